@@ -1,0 +1,98 @@
+namespace ManagementServer.DataEntities
+{
+    using System.Collections.Generic;
+    using System.ComponentModel.DataAnnotations;
+    using System.ComponentModel.DataAnnotations.Schema;
+    
+    /// <summary>
+    /// There are no comments for days_of_the_month in the schema.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("ADO.NET Unit Testable Repository Generator", "0.5")]
+    public class days_of_the_month
+    {
+        #region Primitive Properties
+    
+        /// <summary>
+        /// There are no comments for Property DayOfTheMonthId in the schema.
+        /// </summary>
+        public virtual long DayOfTheMonthId
+        {
+            get;
+            set;
+        }
+    
+        /// <summary>
+        /// There are no comments for Property Day in the schema.
+        /// </summary>
+        public virtual byte Day
+        {
+            get;
+            set;
+        }
+
+        #endregion
+        #region Navigation Properties
+    
+        /// <summary>
+        /// There are no comments for actions in the schema.
+        /// </summary>
+        public virtual ICollection<actions> actions
+        {
+            get
+            {
+                if (_actions == null)
+                {
+                    var newCollection = new FixupCollection<actions>();
+                    newCollection.CollectionChanged += Fixupactions;
+                    _actions = newCollection;
+                }
+                return _actions;
+            }
+            set
+            {
+                if (!ReferenceEquals(_actions, value))
+                {
+                    var previousValue = _actions as FixupCollection<actions>;
+                    if (previousValue != null)
+                    {
+                        previousValue.CollectionChanged -= Fixupactions;
+                    }
+                    _actions = value;
+                    var newValue = value as FixupCollection<actions>;
+                    if (newValue != null)
+                    {
+                        newValue.CollectionChanged += Fixupactions;
+                    }
+                }
+            }
+        }
+        private ICollection<actions> _actions;
+
+        #endregion
+        #region Association Fixup
+    
+        private void Fixupactions(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+            {
+                foreach (actions item in e.NewItems)
+                {
+                    item.days_of_the_month = this;
+                }
+            }
+    
+            if (e.OldItems != null)
+            {
+                foreach (actions item in e.OldItems)
+                {
+                    if (ReferenceEquals(item.days_of_the_month, this))
+                    {
+                        item.days_of_the_month = null;
+                    }
+                }
+            }
+        }
+
+        #endregion
+    }
+}

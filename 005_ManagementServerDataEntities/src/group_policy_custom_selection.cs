@@ -1,0 +1,10 @@
+namespace ManagementServer.DataEntities
+{
+    [System.CodeDom.Compiler.GeneratedCode("ADO.NET Unit Testable Repository Generator", "0.5")]
+    public class group_policy_custom_selection
+    {
+        public virtual long GroupId { get; set; }
+        public virtual long PolicyId { get; set; }
+        public virtual long CustomSelectionId { get; set; }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+
+internal static class BatchExtensions
+{
+    internal static IEnumerable<TItem[]> Batch<TItem>( IEnumerable<TItem> source, int batchSize )
+    {
+        // These checks sit in an iterator, so they throw on the first MoveNext, not at the call.
+        if ( source == null )
+            throw new ArgumentNullException( ResourceStrings.cyf( -513779903 ) );
+        if ( batchSize <= 0 )
+            throw new ArgumentOutOfRangeException( ResourceStrings.cyf( -513779937 ) );
+        int count = 0;
+        TItem[] batch = new TItem[batchSize];
+        foreach ( TItem item in source )
+        {
+            batch[count++] = item;
+            if ( count == batchSize )
+            {
+                yield return batch;
+                count = 0;
+                // A fresh array for each batch lets callers keep arrays that have already been
+                // yielded.
+                batch = new TItem[batchSize];
+            }
+        }
+        // The final partial batch keeps the full length. For 7 items in batches of 3, it is the
+        // last item followed by two default(TItem) slots.
+        if ( count != 0 )
+            yield return batch;
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+using ManagementServer.ManagementService;
+
+namespace ManagementServer.ManagementService
+{
+    public class DateTimeProvider : IDateTimeProvider
+    {
+        /// <summary>
+        /// Provides a simple way to get a utc date time
+        /// </summary>
+        public DateTime UtcNow
+        {
+            get
+            {
+                // The system clock is read on every access, so each call returns a fresh value.
+                return DateTime.UtcNow;
+            }
+        }
+    }
+}

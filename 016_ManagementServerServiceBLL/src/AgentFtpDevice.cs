@@ -1,0 +1,10 @@
+namespace ManagementServer.Service.BLL
+{
+    public class AgentFtpDevice : AgentDevice
+    {
+        public override int GetDeviceType()
+        {
+            return (int)DeviceType.Ftp;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using ManagementServer.Common;
+using System;
+
+namespace ManagementServer.Service.BLL.Helpers
+{
+    /// <summary>
+    /// Converts an account status to its text code.
+    /// </summary>
+    public class AccountStatusHelper
+    {
+        public static string GetAccountStatus(AccountStatus accountStatus)
+        {
+            if (accountStatus == AccountStatus.ACTIVE) return "ACTIVE";
+            if (accountStatus == AccountStatus.DELETED) return "DELETED";
+            if (accountStatus == AccountStatus.PENDING) return "PENDING";
+            // Any status without a code throws instead of returning a default.
+            throw new NotImplementedException(accountStatus.ToString());
+        }
+    }
+}

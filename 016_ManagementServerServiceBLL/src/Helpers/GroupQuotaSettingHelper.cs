@@ -1,0 +1,24 @@
+using ManagementServer.Common;
+using System;
+
+namespace ManagementServer.Service.BLL.Helpers
+{
+    /// <summary>
+    /// Converts a group quota setting to its text code; unmapped values throw.
+    /// </summary>
+    public static class GroupQuotaSettingHelper
+    {
+        public static string GetGroupQuotaSetting(GroupQuotaSetting quotaSetting)
+        {
+            switch (quotaSetting)
+            {
+                case GroupQuotaSetting.OFF:
+                    return "OFF";
+                case GroupQuotaSetting.ON:
+                    return "ON";
+                default:
+                    throw new NotImplementedException(quotaSetting.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using ManagementServer.Common;
+using System;
+
+namespace ManagementServer.Service.BLL.Helpers
+{
+    /// <summary>
+    /// Converts a group status to its text code; any value other than ACTIVE or DELETED throws.
+    /// </summary>
+    public static class GroupStatusHelper
+    {
+        public static string GetGroupStatus(GroupStatus status)
+        {
+            switch (status)
+            {
+                case GroupStatus.ACTIVE:
+                    return "ACTIVE";
+                case GroupStatus.DELETED:
+                    return "DELETED";
+                default:
+                    throw new NotImplementedException(status.ToString());
+            }
+        }
+    }
+}

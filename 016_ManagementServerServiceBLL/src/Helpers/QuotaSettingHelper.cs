@@ -1,0 +1,26 @@
+using ManagementServer.Common;
+using System;
+
+namespace ManagementServer.Service.BLL.Helpers
+{
+    public static class QuotaSettingHelper
+    {
+        /// <summary>
+        /// Hyphenated codes, e.g. GROUP_OPT becomes "GROUP-OPT"; any unlisted setting throws.
+        /// </summary>
+        public static string GetQuotaSetting(QuotaSetting quotaSetting)
+        {
+            switch (quotaSetting)
+            {
+                case QuotaSetting.CUSTOM_OPT:
+                    return "CUSTOM-OPT";
+                case QuotaSetting.GROUP_OPT:
+                    return "GROUP-OPT";
+                case QuotaSetting.NO_QUOTA:
+                    return "NO-QUOTA";
+                default:
+                    throw new NotImplementedException(quotaSetting.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using ManagementServer.Common;
+using System;
+
+namespace ManagementServer.Service.BLL.Helpers
+{
+    public static class RestoreWindowHelper
+    {
+        /// <summary>
+        /// Converts a restore window unit to its text code; any other value throws.
+        /// </summary>
+        public static string GetRestoreWindowType(RestoreWindowType restoreWindowType)
+        {
+            switch (restoreWindowType)
+            {
+                case RestoreWindowType.DAYS:
+                    return "DAYS";
+                case RestoreWindowType.WEEKS:
+                    return "WEEKS";
+                case RestoreWindowType.MONTHS:
+                    return "MONTHS";
+                default:
+                    throw new NotImplementedException(restoreWindowType.ToString());
+            }
+        }
+    }
+}

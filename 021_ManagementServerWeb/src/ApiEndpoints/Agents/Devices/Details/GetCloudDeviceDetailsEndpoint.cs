@@ -1,0 +1,77 @@
+using AutoMapper;
+using ManagementServer.Common;
+using ManagementServer.Database.Model;
+using ManagementServer.Service.BLL;
+using ManagementServer.Web.Attributes;
+using ManagementServer.Web.Common;
+using ManagementServer.Web.Exceptions;
+using ManagementServer.Web.OData.Attributes;
+using ManagementServer.Web.OData.Endpoints;
+using ManagementServer.Web.Security;
+using ManagementServer.Web.Swagger;
+using Microsoft.AspNet.OData.Routing;
+using Microsoft.AspNetCore.Mvc;
+using NSwag.Annotations;
+using System.Linq;
+
+namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.Details
+{
+    /// <summary>
+    /// The "Agents" controller name places this action with the other agent routes, so the OData
+    /// route below resolves under Agents.
+    /// </summary>
+    [ControllerName("Agents")]
+    public class GetCloudDeviceDetailsEndpoint : ODataEndpointBaseSync.WithRequest<long, long>.WithResponse<Common.Models.Agents.Devices.Cloud.CloudDevice>
+    {
+        private readonly ManagementServerDatabase database;
+        private readonly HttpEndpointPermissionsValidator httpEndpointPermissionsValidator;
+        private readonly IMapper mapper;
+
+        public GetCloudDeviceDetailsEndpoint(ManagementServerDatabase database, HttpEndpointPermissionsValidator httpEndpointPermissionsValidator, IMapper mapper)
+        {
+            this.database = database;
+            this.httpEndpointPermissionsValidator = httpEndpointPermissionsValidator;
+            this.mapper = mapper;
+        }
+
+        [HttpGet]
+        [ODataRoute("Agents({key1})/Devices/Devices.CloudDevice({key2})")]
+        [ActionName("GetDevicesOfTypeCloudDeviceAndId")]
+        [AuthorizeAnyRole(Role.ViewAgentsAndGroups, Role.EditAgents, Role.AccessAllGroups)]
+        [EnableSecureQuery]
+        [OpenApiOperation("GetCloudDevice")]
+        [OpenApiTags("Agents")]
+        [OpenApiResponseExample(200, typeof(Examples.GetCloudDeviceDetailsExampleResponse))]
+        [ProducesStatus200OKResponse(typeof(Common.Models.Agents.Devices.Cloud.CloudDevice))]
+        [ProducesStatus401UnathorizedResponse]
+        [ProducesStatus403UserIsForbiddenFromAccessingAgentResponse]
+        [ProducesStatus404NotFoundResponse]
+        [ProducesStatus500InternalServerErrorResponse]
+        public override Common.Models.Agents.Devices.Cloud.CloudDevice Handle(long key1, long key2)
+        {
+            // An unknown agent id fails here with its own not-found error before any permission
+            // check.
+            var agent = database.agents.SingleOrDefault(m => m.AgentId == key1);
+            if (agent is null)
+            {
+                throw new AgentIdNotFoundException(key1);
+            }
+
+            // The permission is checked before the device query, so a caller without access gets a
+            // forbidden response whether or not the device exists.
+            httpEndpointPermissionsValidator.ValidateAgentPermission(agent.AgentId);
+
+            // Cloud devices are read from agent_xsp_devices; the AgentId condition keeps a device
+            // of another agent from being returned.
+            var agentCloudDevice = database.agent_xsp_devices.SingleOrDefault(x => x.AgentId == key1 && x.AgentXspDeviceId == key2);
+            if (agentCloudDevice is null)
+            {
+                // The type name is given as "Devices.CloudDevice" to match the type segment of the
+                // route.
+                throw new AgentDeviceNotFoundException(key1, "Devices." + nameof(Common.Models.Agents.Devices.Cloud.CloudDevice), key2);
+            }
+
+            return mapper.Map<agent_xsp_devices, Common.Models.Agents.Devices.Cloud.CloudDevice>(agentCloudDevice);
+        }
+    }
+}

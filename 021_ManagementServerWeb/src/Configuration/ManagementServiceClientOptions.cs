@@ -1,0 +1,27 @@
+using System;
+
+namespace ManagementServer.Web.Configuration
+{
+    /// <summary>
+    /// Bound from the configuration section named by ManagementServiceClient; a null
+    /// OperationTimeout leaves the client default in place.
+    /// </summary>
+    public class ManagementServiceClientOptions
+    {
+        /// <summary>
+        ///     The name of the section in appsettings.json containing the management service client settings.
+        /// </summary>
+        public const string ManagementServiceClient = nameof(ManagementServiceClient);
+
+        /// <summary>
+        ///     <para>The endpoint address uri for the management service client.</para>
+        ///     <para>Example: http://localhost:9999/ManagementService</para>
+        /// </summary>
+        public string EndpointAddressUri { get; set; }
+
+        /// <summary>
+        ///     Gets or sets the operation timeout used by the management service client.
+        /// </summary>
+        public TimeSpan? OperationTimeout { get; set; }
+    }
+}

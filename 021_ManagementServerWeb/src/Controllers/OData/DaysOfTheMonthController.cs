@@ -1,0 +1,35 @@
+using AutoMapper;
+using AutoMapper.QueryableExtensions;
+using ManagementServer.Database.Model;
+using ManagementServer.Web.Attributes;
+using ManagementServer.Web.Common.Constants;
+using ManagementServer.Web.Common.Models;
+using ManagementServer.Web.Common.Providers;
+using ManagementServer.Web.OData.Attributes;
+using ManagementServer.Web.Security;
+using ManagementServer.Web.Services;
+using Microsoft.AspNet.OData;
+using Microsoft.AspNet.OData.Routing;
+using Microsoft.AspNetCore.Mvc;
+using System.Linq;
+
+namespace ManagementServer.Web.Controllers.OData
+{
+    [ODataRoutePrefix("DaysOfTheMonth")]
+    [ODataAuthorize]
+    public class DaysOfTheMonthController : BaseODataController
+    {
+        public DaysOfTheMonthController(IMapper mapper, IUserProvider userProvider, UserService userService, ManagementServerDatabase database, HttpEndpointPermissionsValidator httpEndpointPermissionsValidator) :base(mapper, userProvider, userService, database, httpEndpointPermissionsValidator)
+        {
+        }
+
+        [EnableSecureQuery]
+        [ODataRoute()]
+        [AuthorizeAnyRole(Roles.ViewAlerts, Roles.EditAlerts)]
+        [NSwag.Annotations.OpenApiOperation("GetDaysOfTheMonth")]
+        public IQueryable<DayOfTheMonth> Get()
+        {
+            return Database.days_of_the_month.ProjectTo<DayOfTheMonth>(Mapper.ConfigurationProvider);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using ManagementServer.Service.Client.ManagementService;
+
+namespace ManagementServer.Web.ManagementServiceClient
+{
+    /// <summary>
+    /// Builds the duplex net.tcp client for the management service.
+    /// </summary>
+    public class ManagementServiceClientFactory
+    {
+        public virtual ManagementServer.Service.Client.ManagementService.ManagementServiceClient Create(Uri endpointAddressUri, InstanceContext callbackInstance)
+        {
+            const string configurationName = "ManagementService";
+            // No transport security; ten-minute open, send and close timeouts, an unlimited
+            // receive timeout, and the maximum message size of 2147483647 bytes. The reliable
+            // session is ordered and uses an inactivity timeout of Int32.MaxValue ms, about 24.8
+            // days.
+            var netTcpBinding = new NetTcpBinding(SecurityMode.None, true) { Name = configurationName, CloseTimeout = TimeSpan.FromMinutes(10), OpenTimeout = TimeSpan.FromMinutes(10), ReceiveTimeout = TimeSpan.MaxValue, SendTimeout = TimeSpan.FromMinutes(10), MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647L, ReliableSession = new OptionalReliableSession { Enabled = true, Ordered = true, InactivityTimeout = TimeSpan.FromMilliseconds(Int32.MaxValue) } };
+            var endpointAddress = new EndpointAddress(endpointAddressUri);
+            // The callback instance makes this a duplex channel.
+            return new ManagementServer.Service.Client.ManagementService.ManagementServiceClient(callbackInstance, netTcpBinding, endpointAddress);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace ManagementServer.Web.Models.Groups
+{
+    using System.ComponentModel.DataAnnotations;
+    using System.Web.Mvc;
+
+    public class BaseGroupViewModel : BaseViewModel
+    {
+        /// <summary>
+        /// At most 20 characters; markup is accepted, so the name must be encoded wherever it is
+        /// rendered.
+        /// </summary>
+        [Required]
+        [Display(Name = "Name")]
+        [MaxLength(20)]
+        [AllowHtml]
+        public string GroupName { get; set; }
+
+        [AllowHtml]
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Null means the group has no parent.
+        /// </summary>
+        [Display(Name = "Parent")]
+        public long? ParentGroupId { get; set; }
+
+        public SelectList Groups { get; set; }
+    }
+}

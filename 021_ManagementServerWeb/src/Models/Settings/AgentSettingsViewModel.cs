@@ -1,0 +1,50 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace ManagementServer.Web.Models.Settings
+{
+    /// <summary>
+    /// Agent timing and log retention settings; each number must be zero or more.
+    /// </summary>
+    public class AgentSettingsViewModel : SettingsViewModel
+    {
+        [Required]
+        [Range(0, int.MaxValue)]
+        [Display(Name = "Agent connection timeout (minutes)")]
+        public int AgentConnectionTimeoutMinutes { get; set; }
+
+        [Required]
+        [Range(0, int.MaxValue)]
+        [Display(Name = "Agent connection ping interval (minutes)")]
+        public int AgentConnectionStatusCheckTimeIntervalMinutes { get; set; }
+
+        [Display(Name = "Delete logs that exceed the maximum number per agent")]
+        public bool EnableDeleteAgentExcessLogs { get; set; }
+
+        /// <summary>
+        /// Limit used when EnableDeleteAgentExcessLogs is set; it has no Display label.
+        /// </summary>
+        [Required]
+        [Range(0, int.MaxValue)]
+        public int MaximumLogNumberPerAgent { get; set; }
+
+        [Display(Name = "Delete logs that exceed the maximum number of days")]
+        public bool EnableDeleteOldLogs { get; set; }
+
+        /// <summary>
+        /// Age limit used when EnableDeleteOldLogs is set.
+        /// </summary>
+        [Required]
+        [Range(0, int.MaxValue)]
+        public int MaximumLogAgeInDays { get; set; }
+
+        [Required]
+        [Range(0, int.MaxValue)]
+        [Display(Name = "The size of the buffer to use when reading job log data streams (bytes)")]
+        public int LogReadBufferSizeInBytes { get; set; }
+
+        /// <summary>
+        /// Lets the view change the form when the database provider is SQLite.
+        /// </summary>
+        public bool IsSQLiteDatabaseProvider { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ManagementServer.Web.Common.Models.Jobs.Settings
+{
+    public class ObnoLorAlerts : EmailServer
+    {
+        /// <summary>
+        /// Tag value for this e-mail server subtype in the JSON.
+        /// </summary>
+        public const string OdataType = "#EmailServer.ObnoLorAlerts";
+    }
+}

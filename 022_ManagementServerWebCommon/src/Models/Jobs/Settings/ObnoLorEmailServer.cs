@@ -1,0 +1,14 @@
+using FluentValidation;
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+
+namespace ManagementServer.Web.Common.Models.Jobs.Settings
+{
+    /// <summary>
+    /// Built-in mail server; it has no settings beyond its type tag.
+    /// </summary>
+    public class ObnoLorEmailServer : EmailServer
+    {
+        public const string OdataType = "#EmailServer.ObnoLorEmailServer";
+    }
+}

@@ -1,0 +1,6 @@
+namespace ManagementServer.Web.Common.Models.Jobs.Settings
+{
+    public abstract class Settings
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace OleDbHelper
+{
+    public delegate void DisplayMessageEventHandler(object sender, MessageEventArgs e);
+}

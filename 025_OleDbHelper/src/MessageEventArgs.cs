@@ -1,0 +1,14 @@
+using System;
+
+namespace OleDbHelper
+{
+    public class MessageEventArgs : EventArgs
+    {
+        public MessageEventArgs(string message)
+        {
+            Message = message;
+        }
+
+        public string Message { get; set; }
+    }
+}
