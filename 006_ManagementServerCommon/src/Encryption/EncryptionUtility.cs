@@ -1,4 +1,4 @@
-namespace ManagementServer.Common
+namespace Encryption
 {
     using System;
     using System.Security.Cryptography;
