@@ -24,6 +24,14 @@ namespace EntLib5Logging
             Write(message, category, TraceEventType.Information);
         }
 
+        /// <summary>
+        /// Logs at Verbose severity; a null category falls back to the Debug category.
+        /// </summary>
+        public static void Debug(string message, string category = null)
+        {
+            Write(message, category ?? LogCategories.Debug, TraceEventType.Verbose);
+        }
+
         public static void Warn(string message)
         {
             Write(message, LogCategories.Warning, TraceEventType.Warning);

@@ -12,5 +12,6 @@ namespace EntLib5Logging
         public const string Information = "Information";
         public const string Error = "Error";
         public const string Warning = "Warning";
+        public const string Debug = "Debug";
     }
 }
