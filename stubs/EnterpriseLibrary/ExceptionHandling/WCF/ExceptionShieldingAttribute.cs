@@ -1,0 +1,88 @@
+// Stands in for Microsoft Enterprise Library 5 Exception Handling WCF integration
+// (Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF.ExceptionShieldingAttribute and its error handler).
+using System;
+using System.Collections.ObjectModel;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
+
+namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF
+{
+    /// <summary>
+    /// Shields a service: an exception that leaves an operation and is not already a FaultException goes through the
+    /// named policy of the static ExceptionPolicy manager; a FaultException the policy returns is sent as the fault,
+    /// anything else becomes a plain fault that names only the error id.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public class ExceptionShieldingAttribute : Attribute, IServiceBehavior
+    {
+        public ExceptionShieldingAttribute(string exceptionPolicyName)
+        {
+            ExceptionPolicyName = exceptionPolicyName;
+        }
+
+        public string ExceptionPolicyName { get; private set; }
+
+        public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+            foreach (ChannelDispatcherBase dispatcher in serviceHostBase.ChannelDispatchers)
+            {
+                var channelDispatcher = dispatcher as ChannelDispatcher;
+                if (channelDispatcher != null)
+                {
+                    channelDispatcher.ErrorHandlers.Add(new ExceptionShieldingErrorHandler(ExceptionPolicyName));
+                }
+            }
+        }
+
+        public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase, Collection<ServiceEndpoint> endpoints, BindingParameterCollection bindingParameters)
+        {
+        }
+
+        public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+        {
+        }
+    }
+
+    public class ExceptionShieldingErrorHandler : IErrorHandler
+    {
+        private readonly string exceptionPolicyName;
+
+        public ExceptionShieldingErrorHandler(string exceptionPolicyName)
+        {
+            this.exceptionPolicyName = exceptionPolicyName;
+        }
+
+        public bool HandleError(Exception error)
+        {
+            return true;
+        }
+
+        public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
+        {
+            if (error is FaultException)
+            {
+                return;
+            }
+            var id = Guid.NewGuid();
+            FaultException faultException = null;
+            try
+            {
+                Exception exceptionToThrow;
+                ExceptionPolicy.HandleException(error, exceptionPolicyName, out exceptionToThrow);
+                faultException = exceptionToThrow as FaultException;
+            }
+            catch (Exception)
+            {
+                // The policy itself failed; the client still gets the shielded fault below.
+            }
+            if (faultException == null)
+            {
+                faultException = new FaultException(new FaultReason("An error has occurred while consuming this service. " +
+                    "Please contact your administrator for more information. Error ID: " + id), FaultCode.CreateSenderFaultCode("ServiceError", string.Empty));
+            }
+            fault = Message.CreateMessage(version, faultException.CreateMessageFault(), faultException.Action);
+        }
+    }
+}
