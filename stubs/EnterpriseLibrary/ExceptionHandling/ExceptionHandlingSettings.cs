@@ -18,7 +18,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.Configuration
     /// replaceExceptionType; WrapHandler: exceptionMessage, wrapExceptionType; FaultContractExceptionHandler (net48):
     /// faultContractType, exceptionMessage, mappings/add (name, source)).
     /// </summary>
-    public static class ExceptionHandlingSettings
+    internal static class ExceptionHandlingSettings
     {
         public const string SectionName = "exceptionHandling";
 

@@ -25,7 +25,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling
     }
 
     /// <summary>The handlers and post-handling action of one exception type in a policy.</summary>
-    public class ExceptionPolicyEntry
+    internal class ExceptionPolicyEntry
     {
         public ExceptionPolicyEntry(Type exceptionType, PostHandlingAction postHandlingAction, IEnumerable<IExceptionHandler> handlers)
         {
@@ -50,7 +50,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling
     {
         private readonly IDictionary<string, IList<ExceptionPolicyEntry>> policies;
 
-        public ExceptionManager(IDictionary<string, IList<ExceptionPolicyEntry>> policies)
+        internal ExceptionManager(IDictionary<string, IList<ExceptionPolicyEntry>> policies)
         {
             this.policies = policies;
         }
@@ -86,17 +86,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling
                 }
             }
             return true;
-        }
-
-        public bool HandleException(Exception exceptionToHandle, string policyName)
-        {
-            Exception exceptionToThrow;
-            bool rethrow = HandleException(exceptionToHandle, policyName, out exceptionToThrow);
-            if (exceptionToThrow != null)
-            {
-                throw exceptionToThrow;
-            }
-            return rethrow;
         }
 
         public void Process(Action action, string policyName)

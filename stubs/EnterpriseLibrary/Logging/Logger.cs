@@ -13,7 +13,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
         private static readonly object SyncRoot = new object();
         private static LogWriter writer;
 
-        public static LogWriter Writer
+        private static LogWriter Writer
         {
             get
             {

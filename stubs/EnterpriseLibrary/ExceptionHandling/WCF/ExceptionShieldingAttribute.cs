@@ -12,7 +12,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF
     /// <summary>
     /// Shields a service: an exception that leaves an operation and is not already a FaultException goes through the
     /// named policy of the static ExceptionPolicy manager; a FaultException the policy returns is sent as the fault,
-    /// anything else becomes a plain fault that names only the error id.
+    /// anything else becomes a plain fault that names only the error id. (Mono 6.8 applies only ServiceBehaviorAttribute
+    /// from a service class: there the host adds this attribute to its description's behaviors.)
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public class ExceptionShieldingAttribute : Attribute, IServiceBehavior
@@ -61,28 +62,34 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF
 
         public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
         {
-            if (error is FaultException)
-            {
-                return;
-            }
-            var id = Guid.NewGuid();
-            FaultException faultException = null;
-            try
-            {
-                Exception exceptionToThrow;
-                ExceptionPolicy.HandleException(error, exceptionPolicyName, out exceptionToThrow);
-                faultException = exceptionToThrow as FaultException;
-            }
-            catch (Exception)
-            {
-                // The policy itself failed; the client still gets the shielded fault below.
-            }
+            var faultException = error as FaultException;
             if (faultException == null)
             {
-                faultException = new FaultException(new FaultReason("An error has occurred while consuming this service. " +
-                    "Please contact your administrator for more information. Error ID: " + id), FaultCode.CreateSenderFaultCode("ServiceError", string.Empty));
+                var id = Guid.NewGuid();
+                try
+                {
+                    Exception exceptionToThrow;
+                    ExceptionPolicy.HandleException(error, exceptionPolicyName, out exceptionToThrow);
+                    faultException = exceptionToThrow as FaultException;
+                }
+                catch (Exception)
+                {
+                    // The policy itself failed; the client still gets the shielded fault below.
+                }
+                if (faultException == null)
+                {
+                    faultException = new FaultException(new FaultReason("An error has occurred while consuming this service. " +
+                        "Please contact your administrator for more information. Error ID: " + id), FaultCode.CreateSenderFaultCode("ServiceError", string.Empty));
+                }
             }
             fault = Message.CreateMessage(version, faultException.CreateMessageFault(), faultException.Action);
+            // The reply must name the request it answers: Mono's dispatcher leaves RelatesTo off fault replies, and a
+            // .NET client then never matches the fault to its call and times out.
+            var context = OperationContext.Current;
+            if (context != null && context.IncomingMessageHeaders.MessageId != null)
+            {
+                fault.Headers.RelatesTo = context.IncomingMessageHeaders.MessageId;
+            }
         }
     }
 }
