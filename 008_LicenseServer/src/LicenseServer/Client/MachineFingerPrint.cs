@@ -64,5 +64,28 @@ namespace LicenseServer.Client
             }
 			return Machine;
         }
+
+        /// <summary>
+        /// Gets the hardware key of this node: the SHA-256 of its hardware values (not its name or
+        /// user), in upper-case hex.
+        /// </summary>
+        public static string GetId()
+        {
+            var machine = GetMachine();
+            string values = string.Join("|", machine.CpuProcessorId, machine.CpuName, machine.BiosSerialNumber, machine.BiosVersion,
+                machine.DiskSerialNumber, machine.DiskSignature, machine.MotherboardSerialNumber, machine.NetworkAdapterMACAddress);
+            using (var sha256 = System.Security.Cryptography.SHA256.Create())
+            {
+                return BitConverter.ToString(sha256.ComputeHash(System.Text.Encoding.UTF8.GetBytes(values))).Replace("-", string.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Tells whether the hardware key an activation was issued for is not this node's.
+        /// </summary>
+        public static bool IsDifferentMachine(string hardwareKey, string machineId)
+        {
+            return !string.Equals(hardwareKey, machineId, StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -21,9 +21,18 @@ namespace LicenseServer.Client
         public static string GetWmiPropertyValue(string classPath, string propertyName, string propertyNameWhoseValueMustBeTrue)
         {
             string value = string.Empty; // returned value
-            // Get query for the class
-            ManagementClass mc = new ManagementClass(classPath);
-            ManagementObjectCollection instances = mc.GetInstances();
+            ManagementObjectCollection instances;
+            try
+            {
+                // Get query for the class
+                ManagementClass mc = new ManagementClass(classPath);
+                instances = mc.GetInstances();
+            }
+            catch
+            {
+                // Where WMI itself is missing (not Windows) the query is unsuccessful: empty string.
+                return value;
+            }
             foreach (ManagementObject m in instances)
             {
                 // Indexing a missing property throws outside the try block below, so the filter
@@ -57,9 +66,18 @@ namespace LicenseServer.Client
         public static string GetWmiPropertyValue(string classPath, string propertyName)
         {
             string value = string.Empty; // returned value
-            // Get query for the class
-            ManagementClass mc = new ManagementClass(classPath);
-            ManagementObjectCollection instances = mc.GetInstances();
+            ManagementObjectCollection instances;
+            try
+            {
+                // Get query for the class
+                ManagementClass mc = new ManagementClass(classPath);
+                instances = mc.GetInstances();
+            }
+            catch
+            {
+                // Where WMI itself is missing (not Windows) the query is unsuccessful: empty string.
+                return value;
+            }
             // If we found the needed value of the property then return it
             foreach (ManagementObject m in instances)
             {

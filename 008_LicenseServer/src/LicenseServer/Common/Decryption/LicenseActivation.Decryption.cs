@@ -10,6 +10,9 @@ namespace LicenseServer.Common.Decryption
 
    using CustomXmlSerializer;
 
+   using LicenseServer.Client;
+   using LicenseServer.Web.Services.LicenseRegistration;
+
    class LicenseActivationDecryptionHelper
    {
       public const string Password = "PASSWORD_PLACEHOLDER";
