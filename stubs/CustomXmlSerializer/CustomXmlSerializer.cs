@@ -57,9 +57,11 @@ namespace CustomXmlSerializer
             }
             else if (value != null)
             {
+                var written = new System.Collections.Generic.HashSet<string>();
                 foreach (var property in value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
                 {
-                    if (!property.CanRead || property.GetIndexParameters().Length > 0)
+                    // A property hidden by a "new" one of a derived class is listed twice: written once.
+                    if (!property.CanRead || property.GetIndexParameters().Length > 0 || !written.Add(property.Name))
                     {
                         continue;
                     }
