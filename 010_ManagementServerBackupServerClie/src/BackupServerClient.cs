@@ -71,13 +71,13 @@ namespace ManagementServer.BackupServerClient
             });
         }
 
-        public Group GetGroup(Int64 groupId)
+        public Group GetGroup(Int64 key)
         {
             return retryPolicy.Execute(() =>
             {
                 try
                 {
-                    var result = Groups.Where(x => x.GroupId == groupId);
+                    var result = Groups.Where(x => x.GroupId == key);
 
                     return result.SingleOrDefault();
                 }

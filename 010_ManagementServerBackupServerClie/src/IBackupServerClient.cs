@@ -13,7 +13,7 @@ namespace ManagementServer.BackupServerClient
     {
         Group GetGroup(string groupName);
 
-        Group GetGroup(Int64 groupId);
+        Group GetGroup(Int64 key);
 
         T GetGroup<T>(Int64 groupId, Func<Group, T> selector);
 
