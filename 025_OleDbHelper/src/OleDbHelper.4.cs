@@ -20,7 +20,6 @@ using ProcessHelper;
 using ADOX;
 using CustomXmlSerializer;
 using FileSystemHelper;
-using ServiceControllerHelper;
 using ChangeType = ADOX.ChangeType;
 using Column = ADOX.Column;
 using DataType = ADOX.DataType;
