@@ -502,7 +502,7 @@ namespace OleDbHelper
                 userRoleExists =
                     ExecuteSqlReturnString(ProviderLessConnectionString,
                         "select is_rolemember('" + "db_owner" + "', '" + EscapeSqlLiteral(userName) +
-                        "')") == "1";
+                        "')", 0) == "1";
             }
 
             if (!userRoleExists)

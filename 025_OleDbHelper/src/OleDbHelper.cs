@@ -835,7 +835,7 @@ namespace OleDbHelper
 
         public void DeleteJob(string jobName)
         {
-            System.Data.SqlClient.SqlConnection connection = this.CreateMasterConnection();
+            IDbConnection connection = this.CreateMasterConnection();
             // The job name is sent as an N'' literal with single quotes doubled, and the command
             // runs on the master connection.
             this.ExecuteSqlReturn(connection, "EXEC msdb.dbo.sp_delete_job @job_name=N'" + jobName?.Replace("'", "''") + "'", "@ReturnCode");
