@@ -121,7 +121,6 @@ namespace BackupClientEngineControlLib
 
         public void Dispose()
         {
-            this.Finalize();
             GC.SuppressFinalize(this);
         }
 
