@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using Microsoft.Practices.Unity;
 
 namespace ALVONO
 {
@@ -102,6 +101,16 @@ namespace ALVONO
         }
 
         /// <summary>
+        /// Moves a local time by the difference between today's UTC offset and the offset on that date, so a time
+        /// on the other side of a daylight saving change keeps its wall-clock hour for an engine that converts with
+        /// today's offset.
+        /// </summary>
+        public static DateTime AdjustForDST(DateTime dateTime)
+        {
+            return dateTime + (TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now) - TimeZone.CurrentTimeZone.GetUtcOffset(dateTime));
+        }
+
+        /// <summary>
         /// Treats the value as Unix seconds, not .NET ticks. The epoch DateTime has Kind
         /// Unspecified, and ToLocalTime treats it as UTC. For example 86400 is 2 January 1970 00:00
         /// UTC shown in local time.
@@ -193,7 +202,7 @@ namespace ALVONO
 
                 for (var index = 0; index < 4096; ++index)
                 {
-                    devData.data[index].value = destinationDeviceDataBytes[index];
+                    devData.data[index] = destinationDeviceDataBytes[index];
                 }
             }
             catch (Exception ex)
@@ -321,7 +330,7 @@ namespace ALVONO
         public void GetSelectedPaths(string scriptPath, JobType jobType, ref int index, out string path)
         {
             var control = this.engineFactory.Create();
-            control.cmc_GetSelectedPaths(scriptPath, jobType, out index, out path);
+            control.cmc_GetSelectedPaths(scriptPath, jobType, ref index, out path);
         }
 
         public void GetDevices(int devType, out NS_DEVICES sdsDevices)

@@ -8,14 +8,25 @@ using System.Configuration;
 using BackupClientEngineControlLib;
 using ManagementServer.Agent.Service.AgentService;
 using ManagementServer.Common;
+using Encryption;
 using System.Xml.Linq;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 namespace ManagementServer.Agent.Service
 {
 
-    public static class PolicyManager
+    public class PolicyManager : Client.IPolicyManager
     {
+        private readonly ALVONO.ILogger logger;
+        private readonly ALVONO.IBackupClientService backupClientService;
+        private readonly ALVONO.IControlFactory backupEngineFactory;
+
+        public PolicyManager(ALVONO.ILogger logger, ALVONO.IBackupClientService backupClientService, ALVONO.IControlFactory backupEngineFactory)
+        {
+            this.logger = logger;
+            this.backupClientService = backupClientService;
+            this.backupEngineFactory = backupEngineFactory;
+        }
+
         #region Private Static Vars
         private static string _xmlFilename=null;
         private static string xmlFilename
@@ -46,7 +57,7 @@ namespace ManagementServer.Agent.Service
         #endregion
 
         #region Public Members
-        public static bool InitXml()
+        public bool InitXml()
         {
             bool validXmlFile = false;
             bool noFile = false;
@@ -72,7 +83,7 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in InitXml: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in InitXml: {0}", e.ToString()));
             }
 
             if (!validXmlFile) // invalid/missing XmlFile - delete/re-create
@@ -85,7 +96,7 @@ namespace ManagementServer.Agent.Service
             } 
             return validXmlFile;
         }
-        private static bool CreateXml()
+        private bool CreateXml()
         {
             bool createOk = true;
             try
@@ -95,13 +106,13 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in CreateXml: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in CreateXml: {0}", e.ToString()));
                 createOk = false;
             }
             return createOk;
         }
 
-        public static List<PolicyState> GetPolicyStateList()
+        public List<PolicyState> GetPolicyStateList()
         {
             List<PolicyState> policyStateList = new List<PolicyState>();
             try
@@ -121,12 +132,12 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in GetPolicyStateList: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in GetPolicyStateList: {0}", e.ToString()));
                 throw;
             }
             return policyStateList;
         }
-        public static bool AddPolicy(BackupPolicy bp)
+        public bool AddPolicy(BackupPolicy bp)
         {
             bool addOk = true;
             try
@@ -160,10 +171,10 @@ namespace ManagementServer.Agent.Service
                 var customSelections = new XElement("CustomSelections");
                 if (bp.CustomSelection != null)
                 {
-                    var agentClient = AgentServiceClientFactory.Create();
+                    var agentClient = Client.AgentServiceClientSingleton.Instance.Create();
                     // The custom selection paths are fetched from the central service at the time
                     // the policy is added, and stored as a snapshot of that moment.
-                    var csm = agentClient.GetCustomSelectionPaths(AgentServiceClientFactory._agentGuid, bp.CustomSelection.CustomSelectionId).ToList();
+                    var csm = agentClient.GetCustomSelectionPaths(bp.CustomSelection.CustomSelectionId).ToList();
                     itemIndex = 0;
                     foreach (var csp in csm)
                     {
@@ -252,12 +263,12 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in AddPolicy: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in AddPolicy: {0}", e.ToString()));
                 throw;
             }
             return addOk;
         }
-        public static bool UpdatePolicy(BackupPolicy bp)
+        public bool UpdatePolicy(BackupPolicy bp)
         {
             bool updateOk = true;
             try
@@ -269,12 +280,12 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in UpdatePolicy: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in UpdatePolicy: {0}", e.ToString()));
                 throw;
             }
             return updateOk;
         }
-        public static bool DeletePolicy(long PolicyId)
+        public bool DeletePolicy(long PolicyId)
         {
             bool deleteOk = true;
             try
@@ -294,12 +305,12 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in DeletePolicy: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in DeletePolicy: {0}", e.ToString()));
                 throw;
             }
             return deleteOk;
         }
-        public static void AddPolicyToClient(BackupPolicy bp)
+        public void AddPolicyToClient(BackupPolicy bp)
         {
             try
             {
@@ -316,7 +327,7 @@ namespace ManagementServer.Agent.Service
                 throw;
             }
         }
-        public static void DeletePolicyFromClient(string policyName)
+        public void DeletePolicyFromClient(string policyName)
         {
             try
             {
@@ -330,48 +341,48 @@ namespace ManagementServer.Agent.Service
                 throw;
             }
         }
-        public static void DeleteScriptFromClient(string policyName, bool asFullyQualified)
+        public void DeleteScriptFromClient(string policyName, bool asFullyQualified)
         {
             try
             {
                 string sPath;
-                jobType jType=jobType.defaultJob;
+                BackupClientEngineControlLib.JobType jType=BackupClientEngineControlLib.JobType.JOB_BACKUP;
                 if (asFullyQualified)
                 {
-                    jType = jobType.backup;
+                    jType = BackupClientEngineControlLib.JobType.JOB_BACKUP;
                     sPath = policyName;
                 }
                 else
                 {
-                    jType=jobType.defaultJob;
+                    jType=BackupClientEngineControlLib.JobType.JOB_BACKUP;
                     sPath = "\\cmc\\" + policyName + ".nbk";
                 }
-                nsc.pEngine.cmc_DeleteScript(sPath, jType);
+                backupEngineFactory.Create().cmc_DeleteScript(sPath, jType);
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in DeleteScriptFromClient: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in DeleteScriptFromClient: {0}", e.ToString()));
                 throw;
             }
         }
-        public static void DeleteScheduleFromClient(string policyName)
+        public void DeleteScheduleFromClient(string policyName)
         {
             try
             {
                 int sId = 0;
                 if ((sId = LookupSchedule(policyName)) != 0)
                 {
-                    nsc.pEngine.Sch_Delete(sId);
+                    backupEngineFactory.Create().Sch_Delete(sId);
                 }
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in DeleteScheduleFromClient: {0}", e.ToString()));
+                logger.Information(string.Format("Exception in DeleteScheduleFromClient: {0}", e.ToString()));
                 throw;
             }
         }
 
-        public static void CreateScriptFromPolicy(BackupPolicy bp) 
+        public void CreateScriptFromPolicy(BackupPolicy bp) 
         {
             try
             {
@@ -379,15 +390,15 @@ namespace ManagementServer.Agent.Service
                 List<string> mediaPools = new List<string>();
                 var scriptEnvVarDups = new List<string>();
                 string policyName = bp.BasicData.PolicyName;
-                nsc.log("CreateScriptFromPolicy for: "+policyName);
+                logger.Information("CreateScriptFromPolicy for: "+policyName);
                 // Policy scripts live under "\cmc\<name>.nbk". Delete, schedule creation and
                 // GetClientBackupPolicies rebuild this same path from the name, so the name must
                 // stay the same across all of them.
                 string scriptPath = @"\cmc\" + policyName + ".nbk";
                 // Settings are decrypted in place on the caller's policy object. After this call,
                 // bp.Settings holds the plain values.
-                bp.Settings = nsc.DecryptPolicySettings(bp.Settings);
-                bSettingsClient.Settings_JobType = BackupClientEngineControlLib.jobType.defaultJob;
+                bp.Settings = Client.CallbackSupport.DecryptPolicySettings(bp.Settings);
+                bSettingsClient.Settings_JobType = BackupClientEngineControlLib.JobType.JOB_BACKUP;
                 string tmpPath = "";
                 if (bp.Device.DevicePath.StartsWith("["))
                 {
@@ -473,20 +484,20 @@ namespace ManagementServer.Agent.Service
                     {
                         path = @"\"+selection.Path.Substring(selection.Path.IndexOf(@"\"));
                     }
-                    nsc.log(" selection.SelectionType= " + selection.SelectionType);
+                    logger.Information(" selection.SelectionType= " + selection.SelectionType);
                     if (selection.SelectionType == "+")
                     {
-                        nsc.log("Include ");
+                        logger.Information("Include ");
                         bSettingsClient.Settings_Select(path);
                     }
                     else
                     {
-                        nsc.log("Exclude ");
+                        logger.Information("Exclude ");
                         bSettingsClient.Settings_Deselect(path);
                     }
                     // This reads the last selected path after each call. It relies on the
                     // selection count being at least 1 at this point.
-                    nsc.log(" Client object has "+ bSettingsClient.Settings_SelectedPathCount.ToString() + " selections, including path= "+ bSettingsClient.Settings_SelectedPaths(bSettingsClient.Settings_SelectedPathCount - 1));
+                    logger.Information(" Client object has "+ bSettingsClient.Settings_SelectedPathCount.ToString() + " selections, including path= "+ bSettingsClient.Settings_SelectedPaths(bSettingsClient.Settings_SelectedPathCount - 1));
                 }
                 var excludeMask = string.Empty;
                 var includeMask = string.Empty;
@@ -501,8 +512,8 @@ namespace ManagementServer.Agent.Service
                     {
                         includeMask = bp.CustomSelection.IncludeMask;
                     }
-                    var agentClient = AgentServiceClientFactory.Create();
-                    var csm = agentClient.GetCustomSelectionPaths(AgentServiceClientFactory._agentGuid, bp.CustomSelection.CustomSelectionId).ToList();
+                    var agentClient = Client.AgentServiceClientSingleton.Instance.Create();
+                    var csm = agentClient.GetCustomSelectionPaths(bp.CustomSelection.CustomSelectionId).ToList();
                     foreach (var csp in csm)
                     {
                         // Custom selection entries go into the same list as the media-pool entry,
@@ -511,7 +522,7 @@ namespace ManagementServer.Agent.Service
                         mediaPools.Add(csp.SelectionType + csp.SelectionPath);
                     }
                 }
-                nsc.WriteCustomSelections(mediaPools, ref scriptEnvVarDups, ref bSettingsClient);
+                backupClientService.WriteCustomSelections(mediaPools, ref scriptEnvVarDups, ref bSettingsClient);
 
                  // map the policy to the settings
                 bSettingsClient.Settings_BackupACL = (bp.Settings.BackupACL ? SecurityMode.useACL : SecurityMode.noACL);
@@ -521,17 +532,17 @@ namespace ManagementServer.Agent.Service
                 bSettingsClient.Settings_BackupEncryptFiles = (bp.Settings.BackupEncryptFiles ? EncryptionMode.encrypt : EncryptionMode.noEncrypt);
                 bSettingsClient.Settings_BackupRunAfter = bp.Settings.RunAfter;
                 bSettingsClient.Settings_BackupRunBefore = bp.Settings.RunBefore;
-                bSettingsClient.Settings_BackupType = bp.Settings.BackupType;
+                bSettingsClient.Settings_BackupType = (int)bp.Settings.BackupType;
                 bSettingsClient.Settings_BackupVerify = (bp.Settings.BackupVerify ? VerifyMode.verify : VerifyMode.noVerify);
-                bSettingsClient.Settings_BackupWriteMode = bp.Settings.BackupWriteMode;
+                bSettingsClient.Settings_BackupWriteMode = (int)bp.Settings.BackupWriteMode;
                 // The policy stores the chunk size in units that are 1024 times smaller than the
                 // engine's units. ActivatePolicy divides by 1024 to reverse this, so a value of 64
                 // becomes 65536 here.
                 bSettingsClient.Settings_ChunkSize = bp.Settings.ChunkSize * 1024;
                 bSettingsClient.Settings_EmailLog = bp.Settings.EmailLog ? 1: 0;
                 bSettingsClient.Settings_EmailLogAttachment = bp.Settings.EmailLogAttachment? 1:0;
-                bSettingsClient.Settings_LogNotifyOpt = bp.Settings.LogNotifyOption;
-                bSettingsClient.Settings_LogWriteOpt = bp.Settings.LogWriteOption;
+                bSettingsClient.Settings_LogNotifyOpt = (LogNotification)bp.Settings.LogNotifyOption;
+                bSettingsClient.Settings_LogWriteOpt = (int)bp.Settings.LogWriteOption;
                 bSettingsClient.Settings_PrintLog = bp.Settings.PrintLog ? 1 : 0;
                 bSettingsClient.Settings_SecretKey = bp.Settings.SecretKey;
                 bSettingsClient.Settings_VirusEnabled = bp.Settings.VirusEnabled ? VirusMode.virusOn : VirusMode.virusOff;
@@ -593,7 +604,7 @@ namespace ManagementServer.Agent.Service
                 if (personalExcludeMask.Length > 0)
                 {
                     scriptFilter.ExcludeMaskEnable = 1;
-                    nsc.PutString(personalExcludeMask, scriptFilter.ExcludeMask);
+                    ALVONO.BackupClientService.PutString(personalExcludeMask, scriptFilter.ExcludeMask);
                 }
                 var includeMaskString = "";
                 if (bp.Settings.IncludeMask != null && bp.Settings.IncludeMask.Trim().Length > 0)
@@ -616,7 +627,7 @@ namespace ManagementServer.Agent.Service
                 if (personalIncludeMask.Length > 0)
                 {
                     scriptFilter.IncludeMaskEnable = 1;
-                    nsc.PutString(personalIncludeMask, scriptFilter.IncludeMask);
+                    ALVONO.BackupClientService.PutString(personalIncludeMask, scriptFilter.IncludeMask);
                 }
                 if (bp.Settings.FileSizeMax.HasValue && bp.Settings.FileSizeMax > 0) 
                 {
@@ -657,32 +668,32 @@ namespace ManagementServer.Agent.Service
                     scriptFilter.AccessDateMaximumEnable = 1;
                     // Each date bound is shifted by AdjustForDST before conversion to the engine's
                     // long form. ActivatePolicy reads dates back without this shift.
-                    scriptFilter.AccessDateMaximum = nsc.DateTimeToLong((DateTime)nsc.AdjustForDST((DateTime)bp.Settings.DateAccessedEnd));
+                    scriptFilter.AccessDateMaximum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateAccessedEnd));
                 }
                 if (bp.Settings.DateAccessedStart != null) 
                 {
                     scriptFilter.AccessDateMinimumEnable = 1;
-                    scriptFilter.AccessDateMinimum = nsc.DateTimeToLong((DateTime)nsc.AdjustForDST((DateTime)bp.Settings.DateAccessedStart));
+                    scriptFilter.AccessDateMinimum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateAccessedStart));
                 }
                 if (bp.Settings.DateCreatedEnd != null) 
                 {
                     scriptFilter.CreateDateMaximumEnable = 1;
-                    scriptFilter.CreateDateMaximum = nsc.DateTimeToLong((DateTime)nsc.AdjustForDST((DateTime)bp.Settings.DateCreatedEnd));
+                    scriptFilter.CreateDateMaximum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateCreatedEnd));
                 }
                 if (bp.Settings.DateCreatedStart != null) 
                 {
                     scriptFilter.CreateDateMinimumEnable = 1;
-                    scriptFilter.CreateDateMinimum = nsc.DateTimeToLong((DateTime)nsc.AdjustForDST((DateTime)bp.Settings.DateCreatedStart));
+                    scriptFilter.CreateDateMinimum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateCreatedStart));
                 }
                 if (bp.Settings.DateModifiedEnd != null) 
                 {
                     scriptFilter.ModifyDateMaximumEnable = 1;
-                    scriptFilter.ModifyDateMaximum = nsc.DateTimeToLong((DateTime)nsc.AdjustForDST((DateTime)bp.Settings.DateModifiedEnd));
+                    scriptFilter.ModifyDateMaximum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateModifiedEnd));
                 }
                 if (bp.Settings.DateModifiedStart != null) 
                 {
                     scriptFilter.ModifyDateMinimumEnable = 1;
-                    scriptFilter.ModifyDateMinimum = nsc.DateTimeToLong((DateTime)nsc.AdjustForDST((DateTime)bp.Settings.DateModifiedStart));
+                    scriptFilter.ModifyDateMinimum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateModifiedStart));
                 }
 
                 // The filter must be written into the settings object before the script is saved,
@@ -693,18 +704,18 @@ namespace ManagementServer.Agent.Service
                 // because it is written against the saved script path.
                 if (scriptEnvVarDups.Count > 0)
                 {
-                    nsc.PutEnvVarTable(scriptPath, scriptEnvVarDups, jobType.defaultJob);
+                    backupClientService.PutEnvVarTable(scriptPath, scriptEnvVarDups, BackupClientEngineControlLib.JobType.JOB_BACKUP);
                 }
-                nsc.log("CreateScriptFromPolicy for: " + policyName+" AFTER");
+                logger.Information("CreateScriptFromPolicy for: " + policyName+" AFTER");
             }
             catch (Exception e)
             {
-                nsc.log("CreateScriptFromPolicy for: " + bp.BasicData.PolicyName + " error: "+e.Message.ToString());
-                Logger.Write(string.Format("Exception in CreateScriptFromPolicy: {0}", e.ToString()));
+                logger.Information("CreateScriptFromPolicy for: " + bp.BasicData.PolicyName + " error: "+e.Message.ToString());
+                logger.Information(string.Format("Exception in CreateScriptFromPolicy: {0}", e.ToString()));
                 throw;
             }
         }
-        public static void CreateScheduleFromPolicy(BackupPolicy bp)
+        public void CreateScheduleFromPolicy(BackupPolicy bp)
         {
             try
             {
@@ -716,12 +727,12 @@ namespace ManagementServer.Agent.Service
                 newSchedule.runAs = new ushort[100];
                 newSchedule.dayOfWeekMask = new int[7];
                 string userName = "";
-                nsc.PutString(userName, newSchedule.runAs);
+                ALVONO.BackupClientService.PutString(userName, newSchedule.runAs);
                 string policyName = bp.BasicData.PolicyName;
-                nsc.PutString(policyName, newSchedule.schName);
+                ALVONO.BackupClientService.PutString(policyName, newSchedule.schName);
                 string scriptPath = @"\cmc\" + policyName + ".nbk";
-                nsc.PutString(scriptPath, newSchedule.scriptPath);
-                newSchedule.schMode = (byte)bp.Schedule.ScheduleType;
+                ALVONO.BackupClientService.PutString(scriptPath, newSchedule.scriptPath);
+                newSchedule.schMode = (SchedMode)(byte)bp.Schedule.ScheduleType;
                 DateTime firstRun = bp.Schedule.FirstRunDateTime;
                 // RandomizeRangeMinutes is read with .Value when Randomize is true, so a null
                 // range throws here.
@@ -729,8 +740,8 @@ namespace ManagementServer.Agent.Service
                 {
                     firstRun = GetRandomDateTimeInRange(bp.Schedule.FirstRunDateTime, bp.Schedule.RandomizeRangeMinutes.Value);
                 }
-                var adjustedFirstRun = nsc.AdjustForDST(firstRun);
-                newSchedule.startTime = nsc.DateTimeToLong(adjustedFirstRun);
+                var adjustedFirstRun = ALVONO.BackupClientService.AdjustForDST(firstRun);
+                newSchedule.startTime = ALVONO.BackupClientService.DateTimeToLong(adjustedFirstRun);
                 // Intervals that are not set default to 1 rather than 0.
                 newSchedule.intervalSeconds = bp.Schedule.IntervalSeconds ?? 1;
                 newSchedule.intervalMinutes = bp.Schedule.IntervalMinutes ?? 1;
@@ -779,30 +790,30 @@ namespace ManagementServer.Agent.Service
                 // The existing script path is also kept instead of the newly built one.
                 if ((i = LookupSchedule(bp.BasicData.PolicyName)) != 0)
                 {
-                    nsc.pEngine.Sch_Get(i, out var existingSchedule);
+                    backupEngineFactory.Create().Sch_Get(i, out var existingSchedule);
                     newSchedule.scriptPath = existingSchedule.scriptPath;
                     // NS_SCHEDULE is passed by ref to the engine, so the whole new record replaces
                     // the fetched one. The id is then restored after the copy.
                     existingSchedule = newSchedule;
                     existingSchedule.id = i;
-                    nsc.pEngine.Sch_Modify(ref existingSchedule);
+                    backupEngineFactory.Create().Sch_Modify(ref existingSchedule);
                 }
                 else
                 {
-                    nsc.pEngine.Sch_Add(ref newSchedule, out i);
+                    backupEngineFactory.Create().Sch_Add(ref newSchedule, out i);
                 }
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Exception in CreateScheduleFromPolicy: {0}", e.Message));
+                logger.Information(string.Format("Exception in CreateScheduleFromPolicy: {0}", e.Message));
                 throw;
             }
         }
 
-        public static void TestSomething()
+        public void TestSomething()
         {
         }
-        public static void GetClientBackupPolicies(ref List<string> policyList)
+        public void GetClientBackupPolicies(ref List<string> policyList)
         {
             try
             {
@@ -811,14 +822,14 @@ namespace ManagementServer.Agent.Service
                 // empty slot. LookupSchedule uses the same bound.
                 for (int idx = 0; idx < 100; idx++)
                 {
-                    nsc.pEngine.Sch_GetByIndex(idx, out ss);
+                    backupEngineFactory.Create().Sch_GetByIndex(idx, out ss);
                     if (ss.id != 0)
                     {
                         string scriptPath;
                         string schName;
                         string tmpScriptPath;
-                        scriptPath = nsc.GetString(ss.scriptPath);
-                        schName = nsc.GetString(ss.schName);
+                        scriptPath = ALVONO.BackupClientService.GetString(ss.scriptPath);
+                        schName = ALVONO.BackupClientService.GetString(ss.schName);
                         tmpScriptPath = @"\cmc\" + schName + ".nbk";
                         // Schedules whose script path contains "\cmc\<name>.nbk" are managed
                         // policies and are excluded. Only the client's own jobs are listed.
@@ -832,11 +843,11 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Error getting policy list from client: {0}", e.ToString()));
+                logger.Information(string.Format("Error getting policy list from client: {0}", e.ToString()));
             }
         }
 
-        public static void ActivatePolicy(string clientPolicyName, string userName, ref BackupPolicy bp, ref string scriptPath)
+        public void ActivatePolicy(string clientPolicyName, string userName, ref BackupPolicy bp, ref string scriptPath)
         {
             int sid;
             if ((sid = LookupSchedule(clientPolicyName)) == 0)
@@ -846,7 +857,7 @@ namespace ManagementServer.Agent.Service
             NS_SCHEDULE schedule;
             try
             {
-                nsc.pEngine.Sch_Get(sid, out schedule);
+                backupEngineFactory.Create().Sch_Get(sid, out schedule);
             }
             catch
             {
@@ -855,11 +866,11 @@ namespace ManagementServer.Agent.Service
             var settings = new BSettingsClass();
             try
             {
-                scriptPath = nsc.GetString(schedule.scriptPath);
+                scriptPath = ALVONO.BackupClientService.GetString(schedule.scriptPath);
                 // The script is loaded with a "[sync]" prefix on its path.
                 settings.Settings_LoadScript("[sync]" + scriptPath);
-                nsc.log(" ActivatePolicy -  bSettingsClient.Settings.DeviceUnit= " + settings.Settings_DeviceUnit);
-                nsc.log(" ActivatePolicy -  bSettingsClient.Settings_MediaName= " + settings.Settings_MediaName);
+                logger.Information(" ActivatePolicy -  bSettingsClient.Settings.DeviceUnit= " + settings.Settings_DeviceUnit);
+                logger.Information(" ActivatePolicy -  bSettingsClient.Settings_MediaName= " + settings.Settings_MediaName);
             }
             catch
             {
@@ -895,7 +906,7 @@ namespace ManagementServer.Agent.Service
                 IntervalDays = schedule.intervalDays,
                 IntervalWeeks = schedule.intervalWeeks,
                 IntervalMonths = schedule.intervalMonths,
-                FirstRunDateTime = nsc.LongToDateTime(schedule.startTime),
+                FirstRunDateTime = ALVONO.BackupClientService.LongToDateTime(schedule.startTime),
                 DayOfMonth = (byte)schedule.dayNumber,
                 DaysOfWeek = (DaysOfWeek)(schedule.dayOfWeekMask[0] | schedule.dayOfWeekMask[1] << 1 | schedule.dayOfWeekMask[2] << 2 | schedule.dayOfWeekMask[3] << 3 | schedule.dayOfWeekMask[4] << 4 | schedule.dayOfWeekMask[5] << 5 | schedule.dayOfWeekMask[6] << 6),
             };
@@ -941,11 +952,11 @@ namespace ManagementServer.Agent.Service
             }
             if (scriptFilter.IncludeMaskEnable == 1)
             {
-                bp.Settings.IncludeMask = nsc.GetString(scriptFilter.IncludeMask);
+                bp.Settings.IncludeMask = ALVONO.BackupClientService.GetString(scriptFilter.IncludeMask);
             }
             if (scriptFilter.ExcludeMaskEnable == 1)
             {
-                bp.Settings.ExcludeMask = nsc.GetString(scriptFilter.ExcludeMask);
+                bp.Settings.ExcludeMask = ALVONO.BackupClientService.GetString(scriptFilter.ExcludeMask);
             }
             if (scriptFilter.MinimumSizeEnable == 1)
             {
@@ -958,27 +969,27 @@ namespace ManagementServer.Agent.Service
 
             if (scriptFilter.AccessDateMaximumEnable == 1)
             {
-                bp.Settings.DateAccessedEnd = nsc.LongToDateTime(scriptFilter.AccessDateMaximum);
+                bp.Settings.DateAccessedEnd = ALVONO.BackupClientService.LongToDateTime(scriptFilter.AccessDateMaximum);
             }
             if (scriptFilter.AccessDateMinimumEnable == 1)
             {
-                bp.Settings.DateAccessedStart = nsc.LongToDateTime(scriptFilter.AccessDateMinimum);
+                bp.Settings.DateAccessedStart = ALVONO.BackupClientService.LongToDateTime(scriptFilter.AccessDateMinimum);
             }
             if (scriptFilter.CreateDateMaximumEnable == 1)
             {
-                bp.Settings.DateCreatedEnd = nsc.LongToDateTime(scriptFilter.CreateDateMaximum);
+                bp.Settings.DateCreatedEnd = ALVONO.BackupClientService.LongToDateTime(scriptFilter.CreateDateMaximum);
             }
             if (scriptFilter.CreateDateMinimumEnable == 1)
             {
-                bp.Settings.DateCreatedStart = nsc.LongToDateTime(scriptFilter.CreateDateMinimum);
+                bp.Settings.DateCreatedStart = ALVONO.BackupClientService.LongToDateTime(scriptFilter.CreateDateMinimum);
             }
             if (scriptFilter.ModifyDateMaximumEnable == 1)
             {
-                bp.Settings.DateModifiedEnd = nsc.LongToDateTime(scriptFilter.ModifyDateMaximum);
+                bp.Settings.DateModifiedEnd = ALVONO.BackupClientService.LongToDateTime(scriptFilter.ModifyDateMaximum);
             }
             if (scriptFilter.ModifyDateMinimumEnable == 1)
             {
-                bp.Settings.DateModifiedStart = nsc.LongToDateTime(scriptFilter.ModifyDateMinimum);
+                bp.Settings.DateModifiedStart = ALVONO.BackupClientService.LongToDateTime(scriptFilter.ModifyDateMinimum);
             }
 
 
@@ -1012,7 +1023,7 @@ namespace ManagementServer.Agent.Service
             bp.Settings.VirusAction = (settings.Settings_VirusAction == VirusAction.virusActionContinue ? VirusInfectedFileAction.IgnoreWarning : VirusInfectedFileAction.SkipFile);
         }
 
-        public static void PurgePolicy(string schName, string scriptPath)
+        public void PurgePolicy(string schName, string scriptPath)
         {
             try
             {
@@ -1023,21 +1034,21 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Error deleting script/schedule ({0} / {1}) after activating a client policy: {2}", scriptPath,schName, e.ToString()));
+                logger.Information(string.Format("Error deleting script/schedule ({0} / {1}) after activating a client policy: {2}", scriptPath,schName, e.ToString()));
             }
         }
         #endregion
 
         #region Private Members
-        private static void GetScriptSelections(string scriptPath, ref List<string> scriptSelections)
+        private void GetScriptSelections(string scriptPath, ref List<string> scriptSelections)
         {
             var scriptPath_ = scriptPath;
 
             string sPath;
-            var jType = jobType.backup;
+            var jType = BackupClientEngineControlLib.JobType.JOB_BACKUP;
             int sCount = 0;
             int sLength = 0;
-            nsc.pEngine.cmc_GetSelectedPaths(scriptPath_, jType, ref sCount, out sPath);
+            backupEngineFactory.Create().cmc_GetSelectedPaths(scriptPath_, jType, ref sCount, out sPath);
             if (sCount == 0)
             {
                 return;
@@ -1048,7 +1059,7 @@ namespace ManagementServer.Agent.Service
             sCount = 1;
             while (sCount <= sLength)
             {
-                nsc.pEngine.cmc_GetSelectedPaths(scriptPath_, jType, ref sCount, out sPath);
+                backupEngineFactory.Create().cmc_GetSelectedPaths(scriptPath_, jType, ref sCount, out sPath);
                 // Entries that do not start with "+" or "-" are skipped.
                 if (sPath.StartsWith("-") || sPath.StartsWith("+"))
                 {
@@ -1057,7 +1068,7 @@ namespace ManagementServer.Agent.Service
                 sCount++;
             }
         }
-        private static bool FillDeviceParams(ref BSettings bSettings)
+        private bool FillDeviceParams(ref BSettings bSettings)
         {
             var foundParams = false;
             string localDevPath = bSettings.Settings_DeviceUnit;
@@ -1065,14 +1076,14 @@ namespace ManagementServer.Agent.Service
             {
                 NS_DEVICES devices;
                 devices = new NS_DEVICES();
-                nsc.pEngine.Ctl_GetDevices(-1, out devices);
+                backupEngineFactory.Create().Ctl_GetDevices(-1, out devices);
                 string ldevice;
                 string rdevice;
                 string cname;
                 for (int d = 0; d < devices.numDevices; d++)
                 {
-                    ldevice = nsc.GetString(devices.device[d].name);
-                    cname = nsc.GetString(devices.device[d].classId);
+                    ldevice = ALVONO.BackupClientService.GetString(devices.device[d].name);
+                    cname = ALVONO.BackupClientService.GetString(devices.device[d].classId);
                     var trimDevice = ldevice.Trim();
                     // For drive-letter device names such as "C: Local Disk", only the text before
                     // the first space is compared with the device unit.
@@ -1094,15 +1105,15 @@ namespace ManagementServer.Agent.Service
                     {
                         foundParams = true;
                         bSettings.Settings_DeviceId = devices.device[d].deviceId;
-                        bSettings.Settings_DeviceClassId = nsc.GetString(devices.device[d].classId);
-                        bSettings.Settings_DeviceName = nsc.GetString(devices.device[d].name);
+                        bSettings.Settings_DeviceClassId = ALVONO.BackupClientService.GetString(devices.device[d].classId);
+                        bSettings.Settings_DeviceName = ALVONO.BackupClientService.GetString(devices.device[d].name);
                         break;
                     }
                 }
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Error in FillDeviceParams: {0}", e.ToString()));
+                logger.Information(string.Format("Error in FillDeviceParams: {0}", e.ToString()));
                 foundParams = false;
             }
             return foundParams;
@@ -1111,14 +1122,14 @@ namespace ManagementServer.Agent.Service
         /// <summary>
         /// Parse symbolic-symbols, ie {[DISK] <DAPI320>}
         /// </summary>
-        private static bool FillDeviceParamsFromSymbol(ref BSettings bSettings, String devSymbol, ref String variableDevicePath)
+        private bool FillDeviceParamsFromSymbol(ref BSettings bSettings, String devSymbol, ref String variableDevicePath)
         {
             var foundParams = false;
             try
             {
                 NS_DEVICES devices;
                 devices = new NS_DEVICES();
-                nsc.pEngine.Ctl_GetDevices(-1, out devices);
+                backupEngineFactory.Create().Ctl_GetDevices(-1, out devices);
                 string targetClassid = "notfound";
                 string classId;
                 
@@ -1172,7 +1183,7 @@ namespace ManagementServer.Agent.Service
                 var idForDiskfound = -1;
                 for (var d = 0; d < devices.numDevices; d++)
                 {
-                    classId = nsc.GetString(devices.device[d].classId);
+                    classId = ALVONO.BackupClientService.GetString(devices.device[d].classId);
                     // The first device whose class id contains "disk" is recorded whatever the
                     // symbol is, but only the [DISK] fallback reads it.
                     if ((classId.Contains("disk")) && (idForDiskfound == -1))
@@ -1188,7 +1199,7 @@ namespace ManagementServer.Agent.Service
                         // the first disk.
                         if ((!exactMatch) || (exactMatch && !devMatchFound))
                         {
-                            bSettings.Settings_DeviceName = nsc.GetString(devices.device[d].name);
+                            bSettings.Settings_DeviceName = ALVONO.BackupClientService.GetString(devices.device[d].name);
                             bSettings.Settings_DeviceId = devices.device[d].deviceId;
                             bSettings.Settings_DeviceClassId = classId;
                         }
@@ -1214,21 +1225,21 @@ namespace ManagementServer.Agent.Service
                 // [DISK] succeeds whenever any disk device exists.
                 if (exactMatch && !devMatchFound && idForDiskfound != -1)
                 {
-                    bSettings.Settings_DeviceName = nsc.GetString(devices.device[idForDiskfound].name);
+                    bSettings.Settings_DeviceName = ALVONO.BackupClientService.GetString(devices.device[idForDiskfound].name);
                     bSettings.Settings_DeviceId = devices.device[idForDiskfound].deviceId;
-                    bSettings.Settings_DeviceClassId = nsc.GetString(devices.device[idForDiskfound].classId);
+                    bSettings.Settings_DeviceClassId = ALVONO.BackupClientService.GetString(devices.device[idForDiskfound].classId);
                     foundParams = true;
                 }
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Error in FillDeviceParams: {0}", e.ToString()));
+                logger.Information(string.Format("Error in FillDeviceParams: {0}", e.ToString()));
                 foundParams = false;
             }
             return foundParams;
         }
 
-        public static DateTime GetRandomDateTimeInRange(DateTime startDateTime, int minuteRange)
+        public DateTime GetRandomDateTimeInRange(DateTime startDateTime, int minuteRange)
         {
             // A new Random is created on each call, so two calls made close together can return
             // the same offset.
@@ -1243,7 +1254,7 @@ namespace ManagementServer.Agent.Service
         /// Lookup schedule id by name - listing is pulled from
         /// the Client Object directly.
         /// </summary>
-        public static int LookupSchedule(string schName)
+        public int LookupSchedule(string schName)
         {
             var sID = 0;
             try
@@ -1256,10 +1267,10 @@ namespace ManagementServer.Agent.Service
                 // the scan fails. Callers treat 0 as "not found".
                 for (var i = 0; i < 100; i++)
                 {
-                    nsc.pEngine.Sch_GetByIndex(i, out schedule);
+                    backupEngineFactory.Create().Sch_GetByIndex(i, out schedule);
                     if (schedule.id != 0)
                     {
-                        name = nsc.GetString(schedule.schName);
+                        name = ALVONO.BackupClientService.GetString(schedule.schName);
                         if (name == schName)
                         {
                             sID = schedule.id;
@@ -1270,7 +1281,7 @@ namespace ManagementServer.Agent.Service
             }
             catch (Exception e)
             {
-                Logger.Write(string.Format("Error in FillDeviceParams: {0}", e.ToString()));
+                logger.Information(string.Format("Error in FillDeviceParams: {0}", e.ToString()));
             }
             return sID;
         }

@@ -78,7 +78,14 @@ namespace ManagementServer.Agent.Service
         {
           // Request 30 second for service start to return
           // https://support.microsoft.com/en-us/help/914277/a-service-that-you-install-by-using-the-sc-command-or-the-new-service
-          RequestAdditionalTime(30000);
+          try
+          {
+            RequestAdditionalTime(30000);
+          }
+          catch (NotImplementedException)
+          {
+            // Mono's service host (mono-service) has no start timeout to extend.
+          }
         }
 
         // Startup work runs on a background thread so OnStart returns quickly; failures there are

@@ -439,6 +439,15 @@ namespace ManagementServer.Agent.Service.Client
         }
     }
 
+    public class MediaRefs
+    {
+        public Instance Sdd { get; set; }
+
+        public SdsId Id { get; set; }
+
+        public NS_MEDIAINFO MediaInfo { get; set; }
+    }
+
     public class SessionRefs
     {
         public Instance Sdd { get; set; }

@@ -7,7 +7,6 @@ using AutoMapper;
 using BackupClientEngineControlLib;
 using ManagementServer.Agent.Service.AgentService;
 using ManagementServer.Agent.Service.Client.Exceptions;
-using ALVONO=ManagementServer.Agent.Service.Virtual;
 
 namespace ManagementServer.Agent.Service.Client
 {
@@ -73,7 +72,7 @@ namespace ManagementServer.Agent.Service.Client
             try
             {
                 this.policyManager.ActivatePolicy(clientPolicyName, userName, 
-                    out backupPolicy, out backupPolicyFilename);
+                    ref backupPolicy, ref backupPolicyFilename);
                 var wrapper = AgentServiceClientSingleton.Instance.Create();
                 // The agent GUID is read before the server call so that any fault raised
                 // afterwards carries it. If ActivatePolicy or Create fails first, the fault
@@ -211,6 +210,319 @@ namespace ManagementServer.Agent.Service.Client
             // nor turned into an AgentFault.
             return this.callbackSupport.GetApplicationInformation();
         }
+        void AgentService.IAgentServiceCallback.Ping()
+        {
+            this.HandlePing();
+        }
+
+        AgentService.BackupSourceObject[] AgentService.IAgentServiceCallback.HandleGetBackupSourceObjects(string path, int backupSourceObjectsTypesFlags)
+        {
+            var items = new List<AgentService.BackupSourceObject>();
+            this.pathFinder.FindSubPaths(path, "*.*", ref items, backupSourceObjectsTypesFlags);
+            return items.ToArray();
+        }
+
+        /// <summary>
+        /// Without a path the agent's devices are listed (only system devices when only the system type is asked
+        /// for); below a device, its folders and .nbd backup files.
+        /// </summary>
+        AgentService.BackupDestinationObject[] AgentService.IAgentServiceCallback.HandleGetBackupDestinationObjects(string path, int types)
+        {
+            var items = new List<AgentService.BackupDestinationObject>();
+            if (string.IsNullOrEmpty(path))
+            {
+                this.callbackSupport.GetDeviceList(ref items, (types & ManagementServer.Common.DeviceTypes.System) == types);
+                return items.ToArray();
+            }
+
+            var sources = new List<AgentService.BackupSourceObject>();
+            this.pathFinder.FindSubPaths(path, "*.nbd", ref sources, types);
+            foreach (var source in sources)
+            {
+                var isFolder = source.Type == AgentService.BackupSourceObjectType.Folder;
+                items.Add(new AgentService.BackupDestinationObject
+                {
+                    Path = source.Path,
+                    Name = isFolder ? source.Name : Path.GetFileNameWithoutExtension(source.Name),
+                    HasChildren = isFolder
+                });
+            }
+            return items.ToArray();
+        }
+
+        void AgentService.IAgentServiceCallback.HandleStartBackupJob(string jobName)
+        {
+            // Policies are re-read before the start, so the job runs against the current policy set.
+            this.RestartAgentMonitorTimer();
+            this.callbackSupport.JobStart(jobName);
+        }
+
+        AgentService.RestoreMedia[] AgentService.IAgentServiceCallback.HandleGetRestoreMediaList(AgentService.RestoreMedia restoreMedia)
+        {
+            var items = new List<AgentService.RestoreMedia>();
+            this.callbackSupport.GetRestoreMediaList(ref items, restoreMedia);
+            return items.ToArray();
+        }
+
+        AgentService.BackupSourceObject[] AgentService.IAgentServiceCallback.HandleGetRestoreObjects(AgentService.RestoreMedia media, string sessionName, string path, string secretKey)
+        {
+            var items = new List<AgentService.BackupSourceObject>();
+            // The key arrives encrypted and is decrypted only here, right before it is used to read the media.
+            this.callbackSupport.GetRestoreObjects(ref items, media, sessionName, path, Encryption.EncryptionUtility.Decrypt(secretKey));
+            return items.ToArray();
+        }
+
+        AgentService.StartJobStatus AgentService.IAgentServiceCallback.HandleStartRestoreJob(AgentService.RestorePolicy restorePolicy)
+        {
+            return this.callbackSupport.StartRestoreJob(restorePolicy);
+        }
+
+        void AgentService.IAgentServiceCallback.HandleBackupPoliciesChanged()
+        {
+            this.RestartAgentMonitorTimer();
+        }
+
+        bool AgentService.IAgentServiceCallback.HandleTestEmailSettings(AgentService.BasePolicySettings settings)
+        {
+            // The SMTP password is sent encrypted and decrypted only for the duration of the test.
+            return this.callbackSupport.TestEmailSettings(settings, Encryption.EncryptionUtility.Decrypt(settings.EmailSMTPPassword));
+        }
+
+        bool AgentService.IAgentServiceCallback.HandleTestCredentials(string domainName, string userName, string encryptedPassword)
+        {
+            return this.callbackSupport.TestCredentials(domainName, userName, Encryption.EncryptionUtility.Decrypt(encryptedPassword));
+        }
+
+        string[] AgentService.IAgentServiceCallback.HandleGetClientBackupPolicies()
+        {
+            return this.GetPolicies();
+        }
+
+        AgentService.AgentDevice[] AgentService.IAgentServiceCallback.HandleGetAgentDevices()
+        {
+            return this.GetDevices();
+        }
+
+        AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleAddNewDevice(AgentService.AgentDevice newDevice)
+        {
+            return this.deviceManager.CreateDevice(GetDeviceType(newDevice), newDevice);
+        }
+
+        AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleUpdateDevice(AgentService.AgentDevice updatedDevice)
+        {
+            return this.deviceManager.UpdateDevice(GetDeviceType(updatedDevice), updatedDevice);
+        }
+
+        AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleDeleteDevice(AgentService.AgentDevice deviceToDelete)
+        {
+            return this.deviceManager.DeleteDevice(GetDeviceType(deviceToDelete), deviceToDelete);
+        }
+
+        AgentService.CheckCredentialResult AgentService.IAgentServiceCallback.HandleCheckDeviceCredential(AgentService.AgentDevice device)
+        {
+            var result = new AgentService.CheckCredentialResult();
+            this.deviceManager.TestDeviceConnection(GetDeviceType(device), device, ref result);
+            return result;
+        }
+
+        AgentService.Hypervisor[] AgentService.IAgentServiceCallback.GetHypervisors()
+        {
+            return this.GetHypervisors();
+        }
+
+        Guid AgentService.IAgentServiceCallback.AddHypervisor(AgentService.Hypervisor hypervisor, bool testConnection)
+        {
+            throw this.HypervisorsNotAvailable();
+        }
+
+        void AgentService.IAgentServiceCallback.DeleteHypervisor(Guid hypervisorId)
+        {
+            throw this.HypervisorsNotAvailable();
+        }
+
+        void AgentService.IAgentServiceCallback.UpdateHypervisor(AgentService.Hypervisor hypervisor)
+        {
+            throw this.HypervisorsNotAvailable();
+        }
+
+        AgentService.VirtualObject[] AgentService.IAgentServiceCallback.GetVirtualObjects(Guid hypervisorId, AgentService.VirtualObject parent, AgentService.VirtualObjectTypes virtualObjectTypes)
+        {
+            throw this.HypervisorsNotAvailable();
+        }
+
+        [Obsolete("This method is deprecated. Use GetJobs instead.", true)]
+        AgentService.BackupJob[] AgentService.IAgentServiceCallback.GetBackupJobs()
+        {
+            throw new NotSupportedException("This method is deprecated. Use GetJobs instead.");
+        }
+
+        AgentService.Job[] AgentService.IAgentServiceCallback.GetJobs()
+        {
+            return this.GetJobs().ToArray();
+        }
+
+        AgentService.Job AgentService.IAgentServiceCallback.GetJob(long jobId)
+        {
+            var job = this.GetJobs().FirstOrDefault(j => j.JobId == jobId);
+            if (job == null)
+            {
+                throw new JobNotFoundException(jobId);
+            }
+            return job;
+        }
+
+        AgentService.RunningJob AgentService.IAgentServiceCallback.GetRunningJob(long jobId)
+        {
+            return this.GetRunningJob();
+        }
+
+        AgentService.RestoreJob AgentService.IAgentServiceCallback.GetActiveRestoreJob()
+        {
+            return this.GetRunningJobStatus();
+        }
+
+        /// <summary>
+        /// A backup job from the management server is a backup policy: it is tracked and becomes the engine's
+        /// script and schedule.
+        /// </summary>
+        long AgentService.IAgentServiceCallback.AddJob(AgentService.Job job)
+        {
+            var policy = AsPolicy(job);
+            this.policyManager.AddPolicy(policy);
+            this.policyManager.AddPolicyToClient(policy);
+            return policy.BasicData.PolicyId;
+        }
+
+        void AgentService.IAgentServiceCallback.UpdateJob(AgentService.Job job)
+        {
+            var policy = AsPolicy(job);
+            this.policyManager.UpdatePolicy(policy);
+            this.policyManager.AddPolicyToClient(policy);
+        }
+
+        void AgentService.IAgentServiceCallback.DeleteJob(long jobId)
+        {
+            var name = this.callbackSupport.JobIdToName(jobId);
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new JobNotFoundException(jobId);
+            }
+            this.policyManager.DeletePolicy(jobId);
+            this.policyManager.DeletePolicyFromClient(name);
+        }
+
+        void AgentService.IAgentServiceCallback.StartBackupJob(long backupJobId)
+        {
+            this.ThrowIfBusy();
+            var name = this.callbackSupport.JobIdToName(backupJobId);
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new JobNotFoundException(backupJobId);
+            }
+            this.callbackSupport.JobStart(name);
+        }
+
+        void AgentService.IAgentServiceCallback.StopJob(long backupJobId)
+        {
+            this.callbackSupport.JobStop();
+            AgentServiceClientSingleton.Instance.ReportJobStopped(DateTime.Now);
+        }
+
+        /// <summary>
+        /// Starts a file-level restore and returns the engine's id of the started job, which runs the restore
+        /// script "cmcrestore".
+        /// </summary>
+        long AgentService.IAgentServiceCallback.StartRestoreJob(AgentService.RestoreJob restoreJob)
+        {
+            var restorePolicy = restoreJob as AgentService.RestorePolicy;
+            if (restorePolicy == null)
+            {
+                throw new NotSupportedException(string.Format("Restore jobs of type {0} are not supported by this agent.", restoreJob.GetType().Name));
+            }
+
+            var status = this.callbackSupport.StartRestoreJob(restorePolicy);
+            if (status == AgentService.StartJobStatus.AgentBusy)
+            {
+                this.ThrowIfBusy();
+            }
+
+            var scriptName = string.Empty;
+            var jobId = 0;
+            this.callbackSupport.GetRunningJobInfo(ref scriptName, ref jobId);
+            if (jobId == 0)
+            {
+                throw new RestoreJobIdDeterminationTimeoutException();
+            }
+            if (scriptName != "cmcrestore")
+            {
+                throw new RestoreJobIdMismatchException("cmcrestore", scriptName);
+            }
+            return jobId;
+        }
+
+        private static int GetDeviceType(AgentService.AgentDevice device)
+        {
+            if (device is AgentService.AgentXspDevice)
+            {
+                return (int)SDSMediaTypes.SDS_NNWEB;
+            }
+            return device is AgentService.AgentNetworkDevice ? (int)SDSMediaTypes.SDS_NETWORK_DISK : 0;
+        }
+
+        private static AgentService.BackupPolicy AsPolicy(AgentService.Job job)
+        {
+            var policy = job as AgentService.BackupPolicy;
+            if (policy == null)
+            {
+                throw new NotSupportedException(string.Format("Jobs of type {0} are not supported by this agent.", job.GetType().Name));
+            }
+            return policy;
+        }
+
+        /// <summary>
+        /// The agent's backup jobs: the engine's backup scripts, those the management server manages carrying
+        /// their policy id.
+        /// </summary>
+        private List<AgentService.Job> GetJobs()
+        {
+            var scripts = new List<string>();
+            this.callbackSupport.GetScriptList(ref scripts);
+            var policies = this.policyManager.GetPolicyStateList();
+            int runningJobId = 0;
+            string runningJobName = string.Empty;
+            this.callbackSupport.GetRunningJobInfo(ref runningJobName, ref runningJobId);
+
+            return scripts.Select(name =>
+            {
+                var policy = policies.FirstOrDefault(p => p.PolicyName == name);
+                var isRunning = name == runningJobName;
+                return (AgentService.Job)new AgentService.BackupJob
+                {
+                    JobId = policy != null ? policy.Id : 0,
+                    Name = name,
+                    JobType = AgentService.JobType.Backup,
+                    ScriptFilePath = string.Format(@"\cmc\{0}.nbk", name),
+                    IsRunning = isRunning,
+                    RunningJobId = isRunning ? runningJobId : 0,
+                    CanStart = !isRunning,
+                    CanStop = isRunning,
+                    CanDelete = policy != null && !isRunning,
+                    CanConvertToPolicy = policy == null,
+                    RunAs = new AgentService.RunAsCurrentUser(),
+                    Trigger = new AgentService.NoTrigger()
+                };
+            }).ToList();
+        }
+
+        private Exception HypervisorsNotAvailable()
+        {
+            if (!this.configuration.IsVirtualizationEnabled)
+            {
+                return new VirtualizationNotPermittedException();
+            }
+            return new NotSupportedException("This agent keeps no hypervisors of its own.");
+        }
+
         #region methode defs 
         private void ThrowIfBusy()
         {
@@ -283,7 +595,7 @@ namespace ManagementServer.Agent.Service.Client
             var result = new List<AgentService.AgentDevice>();
             // The out parameter replaces the list created above. That list only satisfies definite
             // assignment.
-            this.callbackSupport.GetDeviceListEx(out result);
+            this.callbackSupport.GetDeviceListEx(ref result);
             return result.ToArray();
         }
 
@@ -296,7 +608,7 @@ namespace ManagementServer.Agent.Service.Client
         {
             var result = new List<string>();
             // The out parameter replaces the initial list, as in GetDevices.
-            this.policyManager.GetClientBackupPolicies(out result);
+            this.policyManager.GetClientBackupPolicies(ref result);
             return result.ToArray();
         }
  
@@ -315,7 +627,7 @@ namespace ManagementServer.Agent.Service.Client
         {
             int runningAgentJobId = 0;
             string runningJobName = string.Empty;
-            this.callbackSupport.GetRunningJobInfo(out runningJobName, out runningAgentJobId);
+            this.callbackSupport.GetRunningJobInfo(ref runningJobName, ref runningAgentJobId);
 
             // No running job, or a job name that matches neither restore name below, yields null.
             if (string.IsNullOrEmpty(runningJobName))

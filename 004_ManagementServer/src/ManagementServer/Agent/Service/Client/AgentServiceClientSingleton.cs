@@ -9,6 +9,7 @@ using System.Timers;
 using ALVONO;
 using LogTransforms;
 using ManagementServer.Agent.Service.AgentService;
+using Microsoft.Extensions.DependencyInjection;
 using WindowsAPI;
 
 namespace ManagementServer.Agent.Service.Client
@@ -131,6 +132,24 @@ namespace ManagementServer.Agent.Service.Client
 
         //---------------------------------------------------------------------------
         /// <summary>
+        /// Sets the services above from the agent's service provider.
+        /// </summary>
+        public static IServiceProvider ServiceProvider
+        {
+            set
+            {
+                Logger = value.GetRequiredService<ILogger>();
+                DeviceManager = value.GetRequiredService<IDeviceManager>();
+                CallbackSupport = value.GetRequiredService<ICallbackSupport>();
+                Monitor = value.GetRequiredService<IMonitor>();
+                BackupClientService = value.GetRequiredService<IBackupClientService>();
+                AgentServiceCallback = value.GetRequiredService<AgentService.IAgentServiceCallback>();
+                RawCalls = value.GetRequiredService<IRawCalls>();
+            }
+        }
+
+        //---------------------------------------------------------------------------
+        /// <summary>
         /// Gets the unique instance of the <see cref="AgentServiceClientSingleton" /> class if it does not already exist, otherwise
         /// gets the existing instance.
         /// </summary>
@@ -220,6 +239,10 @@ namespace ManagementServer.Agent.Service.Client
                     instanceContext.Faulted += OnInstanceContextFaulted;
                 }
 
+                // The finally block starts the timer even if subscription or reporting throws, so
+                // the agent keeps retrying every 30 seconds.
+                try
+                {
                 // A new client is made only when none exists or the old one is faulted or closed;
                 // that same condition sets reInitialize.
                 if (agentServiceClient == null || agentServiceClient.State == CommunicationState.Faulted ||
@@ -234,13 +257,19 @@ namespace ManagementServer.Agent.Service.Client
                     agentServiceClient = AgentServiceClientWrapper.Create(instanceContext, logger);
                     // The handler only logs; recovery happens on a later timer pass, when Create
                     // sees the faulted state.
-                    agentServiceClient.InnerChannel.Faulted += OnChannelFaulted;
+                    try
+                    {
+                        agentServiceClient.InnerChannel.Faulted += OnChannelFaulted;
+                    }
+                    catch
+                    {
+                        // Mono's duplex client connects as its channel is made. A client that could not
+                        // connect is dropped, so a later pass makes a new one and subscribes again.
+                        agentServiceClient = null;
+                        throw;
+                    }
                 }
 
-                // The finally block starts the timer even if subscription or reporting throws, so
-                // the agent keeps retrying every 30 seconds.
-                try
-                {
                     if (reInitialize)
                     {
                         const string FORMAT = "(Re-)Initialized WebService.";

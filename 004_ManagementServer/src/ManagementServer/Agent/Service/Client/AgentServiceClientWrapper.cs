@@ -17,7 +17,7 @@ namespace ManagementServer.Agent.Service.Client
     /// <summary>
     /// A wrapper for the Management Server web service client that adds the agent GUID to the caller method's parameter list.
     /// </summary>
-    public class AgentServiceClientWrapper : AgentServiceClient
+    public class AgentServiceClientWrapper : AgentServiceClient, IAgentServiceClientWrapper
     {
         private readonly ILogger logger;
 

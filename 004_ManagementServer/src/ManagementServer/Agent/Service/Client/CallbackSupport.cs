@@ -6,12 +6,15 @@ namespace ManagementServer.Agent.Service.Client {
     using ALVONO;
     using AgentService;
     using Encryption;
-    using Microsoft.Practices.Unity;
+    using JobType = BackupClientEngineControlLib.JobType;
+    using RestoreFinalizeDatabase = BackupClientEngineControlLib.RestoreFinalizeDatabase;
+    using RestoreLocation = BackupClientEngineControlLib.RestoreLocation;
     using System.IO;
 
     #region ICallbackSupport interface
 
     public interface ICallbackSupport {
+        Guid AgentGuid { get; set; }
         void SetEvalStarted();
         bool TestCredentials(string domain, string user, string password);
         bool TestEmailSettings(BasePolicySettings settings, string smtpPassword);
@@ -22,6 +25,10 @@ namespace ManagementServer.Agent.Service.Client {
         void GetScriptList(ref List<string> scriptList);
         void GetDeviceList(ref List<BackupDestinationObject> deviceList, bool onlySystem);
         void GetDeviceListEx(ref List<AgentDevice> agentDevices);
+        void JobStart(string jobName);
+        void JobStop();
+        void GetRestoreMediaList(ref List<RestoreMedia> restoreMediaList, RestoreMedia restoreMedia);
+        void GetRestoreObjects(ref List<BackupSourceObject> backupSourceObjects, RestoreMedia media, string sessionName, string inpath, string secretKey);
         StartJobStatus StartRestoreJob(RestorePolicy restorePolicy);
         void GetRunningJobInfo(ref string scriptName, ref int jobId);
         string JobIdToName(long jobId);
@@ -574,6 +581,103 @@ namespace ManagementServer.Agent.Service.Client {
                 }
             } catch (Exception ex) {
                 logger.Error(string.Format("Error in CallbackSupport::GetDeviceListEx: {0}", ex));
+            }
+        }
+
+        /// <summary>
+        /// Without a media, lists the media the engine holds; for a volume, lists its backup sets.
+        /// </summary>
+        public void GetRestoreMediaList(ref List<RestoreMedia> restoreMediaList, RestoreMedia restoreMedia) {
+            try {
+                if (restoreMedia == null || string.IsNullOrEmpty(restoreMedia.Media)) {
+                    FindMedia(7927, ref restoreMediaList);
+                } else if (restoreMedia.Type == RestoreMediaType.Volume) {
+                    FindSessions(ref restoreMediaList, 7927, restoreMedia.Media);
+                } else {
+                    logger.Information("Error in GetRestoreMediaList - passed in RestoreMedia object in unexpected state, cannot process");
+                }
+            } catch (Exception e) {
+                logger.Error(string.Format("Error in CallbackSupport::GetRestoreMediaList: {0}", e));
+            }
+        }
+
+        /// <summary>
+        /// Lists the folders and files of a backup set one level below inpath.
+        /// </summary>
+        public void GetRestoreObjects(ref List<BackupSourceObject> backupSourceObjects, RestoreMedia media, string sessionName, string inpath, string secretKey) {
+            string path = string.Empty;
+            if (!string.IsNullOrEmpty(inpath)) {
+                path = inpath;
+            }
+
+            // The media and session are reopened only on a top-level request (null path) or when
+            // the media or location differs from the last call. Otherwise the store opened earlier
+            // in sdsStore is reused.
+            if ((inpath == null) || (runningMediaName != media.Media) || (runningDevLocation != media.DeviceLocation)) {
+                runningMediaName = media.Media;
+                runningDevLocation = media.DeviceLocation;
+                MediaRefs mref = new MediaRefs();
+                SessionRefs sref = GetSessionInfo(media.Media, sessionName, ref mref);
+
+                if (!SelectSession(mref.Sdd, sref.Id)) {
+                    logger.Error("Error selecting session based on current selections. Will not be able to drill filelist for restore.");
+                    return;
+                }
+            }
+
+            SdsFind findHandle;
+            backupClientService.AllocateFind(out findHandle);
+
+            try {
+                string findResult;
+                DateTime tm;
+                SdsId objId = new SdsId();
+                SdsId parentId;
+                NS_OBJECTINFO objRefs;
+
+                // A trailing backslash is dropped before the search, so "C:\dir\" is looked up as
+                // "C:\dir".
+                if (path.EndsWith(@"\")) path = path.Substring(0, path.Length - 1);
+
+                backupClientService.FindObjectFirst(findHandle, sdsStore, ref objId, path, out parentId, out objRefs);
+
+                while (true) {
+                    findResult = BackupClientService.GetString(objRefs.name);
+                    // An empty object name marks the end of the listing.
+                    if (findResult.Length == 0) break;
+
+                    string file;
+                    if (path.EndsWith(@"\"))
+                        file = path + findResult;
+                    else if (path.Length > 0)
+                        file = path + @"\" + findResult;
+                    else file = findResult;
+
+                    // Drive roots come back as "C:", and a backslash is added so they read as
+                    // "C:\".
+                    if (findResult.EndsWith(":")) findResult = findResult + @"\";
+                    if (file.EndsWith(":")) file = file + @"\";
+
+                    // A zero modify time becomes DateTime.MinValue instead of being converted.
+                    if (objRefs.modifyTime == 0) {
+                        tm = DateTime.MinValue;
+                    } else {
+                        tm = BackupClientService.LongToDateTime(objRefs.modifyTime);
+                    }
+
+                    if (objRefs.isContainer == 1) {
+                        backupSourceObjects.Add(new BackupSourceObject() { Name = findResult, Path = file, Type = BackupSourceObjectType.Folder, Modified = tm });
+                    } else {
+                        backupSourceObjects.Add(new BackupSourceObject() { Name = findResult, Path = file, Type = BackupSourceObjectType.File, SizeInBytes = objRefs.size, Modified = tm });
+                    }
+
+                    backupClientService.FindObjectNext(findHandle, out parentId, out objRefs);
+                }
+
+                backupClientService.FindObjectClose(findHandle);
+                backupClientService.ReleaseFind(findHandle);
+            } catch {
+                // no more files
             }
         }
 
