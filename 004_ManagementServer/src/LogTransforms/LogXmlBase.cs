@@ -10,5 +10,10 @@ namespace LogTransforms
         public string Message { get; set; }
 
         public DateTime TimeStamp { get; set; }
+
+        /// <summary>
+        /// The element the entry was read from: error, exception, warning or info.
+        /// </summary>
+        public string Type { get; set; }
     }
 }

@@ -102,7 +102,7 @@ namespace LogTransforms
 
             // FileMode.Create overwrites an earlier report for the same job; an empty filePath
             // writes to the current directory.
-            using (Stream output = new FileStream((string.IsNullOrEmpty(filePath) ? "." : filePath) + @"\" + jobId + fileExtension, FileMode.Create))
+            using (Stream output = new FileStream(Path.Combine(string.IsNullOrEmpty(filePath) ? "." : filePath, jobId + fileExtension), FileMode.Create))
             {
                 transformer.Transform(summarySource, Params, output);
             }
@@ -120,11 +120,11 @@ namespace LogTransforms
                     argsList.AddParam(key, string.Empty, args[key]);
                 }
 
-            // create a settings object for the writer
-            var settings = new XmlWriterSettings {
-                Encoding = System.Text.Encoding.UTF8,
-                ConformanceLevel = ConformanceLevel.Fragment
-            };
+            // create a settings object for the writer from the stylesheet's xsl:output, so text
+            // output is written as text rather than escaped as XML
+            var settings = xslTransform.OutputSettings.Clone();
+            settings.Encoding = System.Text.Encoding.UTF8;
+            settings.ConformanceLevel = ConformanceLevel.Fragment;
 
             // write the result from input to output
             using (var trans = XmlWriter.Create(output, settings)) {
