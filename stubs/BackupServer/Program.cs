@@ -35,7 +35,10 @@ namespace BackupServer
             var store = new Store(storagePaths);
 
             builder.Services.AddSingleton(store);
+            // Application parts named here so the controllers are found also when a test hosts the server.
             builder.Services.AddControllers()
+                .AddApplicationPart(typeof(Program).Assembly)
+                .AddApplicationPart(typeof(Microsoft.AspNetCore.OData.Routing.Controllers.MetadataController).Assembly)
                 .AddOData(options => options.Select().Filter().Expand().OrderBy().Count().SetMaxTop(1000)
                     .AddRouteComponents("odata", GetEdmModel()));
 

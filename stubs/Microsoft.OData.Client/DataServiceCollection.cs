@@ -18,6 +18,7 @@ namespace Microsoft.OData.Client
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
+            context.TrackInCollection(item);
             if (item is INotifyPropertyChanged notifying)
             {
                 notifying.PropertyChanged += OnEntityPropertyChanged;

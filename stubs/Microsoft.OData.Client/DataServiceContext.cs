@@ -92,6 +92,11 @@ namespace Microsoft.OData.Client
                         result = Send("POST", new Uri(BaseUri, descriptor.EntitySetName), Serialize(descriptor.Entity, null));
                         break;
                     case EntityStates.Modified:
+                        if ((options & SaveChangesOptions.PostOnlySetProperties) != 0 && !descriptor.InCollection)
+                        {
+                            throw new InvalidOperationException("'SaveChangesOptions.OnlyPostExplicitProperties' must be used with 'DataServiceCollection'.");
+                        }
+
                         var names = (options & SaveChangesOptions.PostOnlySetProperties) != 0 && descriptor.ChangedProperties.Count > 0 ? descriptor.ChangedProperties : null;
                         result = Send((options & SaveChangesOptions.ReplaceOnUpdate) != 0 ? "PUT" : "PATCH", EntityUri(descriptor), Serialize(descriptor.Entity, names));
                         break;
@@ -133,6 +138,11 @@ namespace Microsoft.OData.Client
             {
                 descriptors.Add(new EntityDescriptor(entity, entitySetName, EntityStates.Unchanged));
             }
+        }
+
+        internal void TrackInCollection(object entity)
+        {
+            GetDescriptor(entity).InCollection = true;
         }
 
         internal void RecordChange(object entity, string propertyName)
@@ -308,6 +318,8 @@ namespace Microsoft.OData.Client
             public EntityStates State { get; set; }
 
             public List<string> ChangedProperties { get; } = new List<string>();
+
+            public bool InCollection { get; set; }
         }
 
         private class HttpResult
