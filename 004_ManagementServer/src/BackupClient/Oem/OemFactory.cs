@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Microsoft.Practices.Unity;
 using BackupClient.Oem.Xml;
 using System.Xml.Serialization;
 using BackupClient.Oem.Props;

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace Oem.target
+namespace BackupClient.Oem.target
 {
     
     
