@@ -36,15 +36,15 @@ namespace BackupClientEngineControlLib
 
     public enum NsMediaType
     {
-        NS_REMOVABLE_DISK = 2,
-        NS_FIXED_DISK = 3,
-        NS_NETWORK_DISK = 4,
-        NS_CDDVD = 5,
-        NS_DVD = 6,
-        NS_NETWORK_PATH = 7,
+        NS_REMOVABLE_DISK = 1,
+        NS_FIXED_DISK = 2,
+        NS_CDDVD = 3,
+        NS_DVD = 5,
+        NS_NETWORK_PATH = 6,
         NS_NNWEB = 8,
         NS_GRID = 9,
-        NS_SYNC_DISK = 10
+        NS_SYNC_DISK = 10,
+        NS_NETWORK_DISK = 16
     }
 
     /// <summary>The media types of the engine's device drivers: the same numbers as NsMediaType.</summary>

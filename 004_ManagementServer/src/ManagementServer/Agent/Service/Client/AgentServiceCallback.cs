@@ -388,6 +388,7 @@ namespace ManagementServer.Agent.Service.Client
         long AgentService.IAgentServiceCallback.AddJob(AgentService.Job job)
         {
             var policy = AsPolicy(job);
+            this.policyManager.InitXml();
             this.policyManager.AddPolicy(policy);
             this.policyManager.AddPolicyToClient(policy);
             return policy.BasicData.PolicyId;
