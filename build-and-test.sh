@@ -10,7 +10,7 @@ dotnet build ManagementServer.sln -c $CONFIG -nologo -v q -clp:ErrorsOnly || { e
 
 passed=0; failed=0; status=0
 XUNIT_CONSOLE="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-for proj in tests/*/*.csproj; do
+for proj in $(dotnet sln ManagementServer.sln list | grep -E "^tests/.*\.csproj$"); do
   name=$(basename "$proj" .csproj)
   dir=$(dirname "$proj")
   if grep -q '<TargetFramework>net48</TargetFramework>' "$proj"; then
