@@ -9,7 +9,7 @@ namespace ManagementServer.Service.BLL
     /// detected.
     /// </summary>
     [HasSelfValidation]
-    public class ApplicationSettings
+    public class ApplicationSettings : IEmailServerSettings
     {
         public bool EnableDeleteAgentExcessLogs { get; set; }
 

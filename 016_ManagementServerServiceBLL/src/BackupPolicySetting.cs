@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 
 using ManagementServer.Database.Model;
-using ManagementServer.Common.Security;
 
 namespace ManagementServer.Service.BLL
 {

@@ -41,7 +41,7 @@ namespace ManagementServer.Service.BLL {
 			Send(applicationSettings, emailMessage);
 		}
 
-		private static DateTime Send(ApplicationSettings applicationSettings, EmailMessage emailMessage) {
+		internal static DateTime Send(IEmailServerSettings applicationSettings, EmailMessage emailMessage) {
 			string sender = applicationSettings.EmailSenderAddress;
 			string senderFriendlyName = applicationSettings.EmailSenderName;
 			string serverAddress = applicationSettings.EmailServerAddress;

@@ -7,7 +7,6 @@ using System.ServiceModel;
 using AutoMapper;
 using ManagementServer.Common;
 using ManagementServer.Database.Model;
-using ManagementServer.Database.Model.Exceptions;
 using ManagementServer.Database.Model.Localization;
 using ManagementServer.Service.BLL.EqualityComparers;
 using ManagementServer.Service.BLL.Exceptions;

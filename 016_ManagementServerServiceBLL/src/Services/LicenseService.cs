@@ -20,6 +20,11 @@ namespace ManagementServer.Service.BLL.Services
 		private readonly ILicenseServerApiClientFactory licenseServerApiClientFactory;
 		private readonly string licenseServerClientBaseUri;
 
+		public LicenseService(IDateTimeProvider dateTimeProvider) :
+			this(dateTimeProvider, new LicenseServerApiClientFactory())
+		{
+		}
+
 		public LicenseService(IDateTimeProvider dateTimeProvider, ILicenseServerApiClientFactory licenseServerApiClientFactory) :
 			this("https://ls.licensing.example/LicenseServer", dateTimeProvider, licenseServerApiClientFactory)
 		{

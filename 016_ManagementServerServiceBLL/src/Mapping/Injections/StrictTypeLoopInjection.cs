@@ -11,7 +11,7 @@ namespace ManagementServer.Service.BLL.Mapping.Injections
     /// </summary>
     public class StrictTypeLoopInjection : LoopInjection
     {
-        public StrictTypeLoopInjection(String[] ignoredProps)
+        public StrictTypeLoopInjection(params String[] ignoredProps)
             : base(ignoredProps)
         {
         }

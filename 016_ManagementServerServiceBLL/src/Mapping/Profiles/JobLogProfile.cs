@@ -1,6 +1,5 @@
 using LogTransforms;
-using ManagementServer.Service.BLL.Models.BackupLogs;
-using EasyJobLog = ManagementServer.Service.BLL.Models.BackupLogs.JobLog;
+using EasyJobLog = ManagementServer.Service.BLL.JobLog;
 using RawJobLog = LogTransforms.JobXmlLog;
 
 namespace ManagementServer.Service.BLL.Mapping.Profiles

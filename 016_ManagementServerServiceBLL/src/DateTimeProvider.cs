@@ -1,8 +1,6 @@
 using System;
 
-using ManagementServer.ManagementService;
-
-namespace ManagementServer.ManagementService
+namespace ManagementServer.Service.BLL
 {
     public class DateTimeProvider : IDateTimeProvider
     {

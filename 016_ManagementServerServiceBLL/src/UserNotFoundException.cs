@@ -1,0 +1,11 @@
+using System;
+
+namespace ManagementServer.Service.BLL
+{
+    public class UserNotFoundException : Exception
+    {
+        public UserNotFoundException() : base("A user could not be found.")
+        {
+        }
+    }
+}
