@@ -1,10 +1,8 @@
 // Stand-in for Vestris.ResourceLib (not served by the package registry): reads the resources of a setup
-// executable. Here an executable's resources are the entries "<type>/<name>" of the ZIP archive the file
-// holds (the form WindowsAPI's resource update stand-in writes); only the members the project calls.
+// executable through the members the project calls. The resources are the block WindowsAPI's resource
+// update functions keep at the end of the file (WindowsAPI.ReadResources).
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Runtime.InteropServices;
 
 namespace Vestris.ResourceLib
@@ -52,30 +50,16 @@ namespace Vestris.ResourceLib
         public void Load(string filename)
         {
             resources.Clear();
-            using (var archive = ZipFile.OpenRead(filename))
+            foreach (var resource in WindowsAPI.WindowsAPI.ReadResources(filename, out _))
             {
-                foreach (var entry in archive.Entries)
+                var separator = resource.Key.IndexOf('/');
+                var type = resource.Key.Substring(0, separator);
+                if (!resources.TryGetValue(type, out var list))
                 {
-                    var separator = entry.FullName.IndexOf('/');
-                    if (separator <= 0)
-                    {
-                        continue;
-                    }
-
-                    var type = entry.FullName.Substring(0, separator);
-                    var data = new MemoryStream();
-                    using (var stream = entry.Open())
-                    {
-                        stream.CopyTo(data);
-                    }
-
-                    if (!resources.TryGetValue(type, out var list))
-                    {
-                        resources[type] = list = new List<Resource>();
-                    }
-
-                    list.Add(new GenericResource { Type = new ResourceId(type), Name = new ResourceId(entry.FullName.Substring(separator + 1)), Data = data.ToArray() });
+                    resources[type] = list = new List<Resource>();
                 }
+
+                list.Add(new GenericResource { Type = new ResourceId(type), Name = new ResourceId(resource.Key.Substring(separator + 1)), Data = resource.Value });
             }
         }
 

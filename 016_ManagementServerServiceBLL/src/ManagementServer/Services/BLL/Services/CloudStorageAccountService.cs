@@ -26,6 +26,9 @@ using Humanizer;
 using Omu.ValueInjecter;
 using ManagementServer.Service.BLL.Mapping.Injections;
 using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
+using AccountStatus = ManagementServer.Common.AccountStatus;
+using LicenseStatus = ManagementServer.Common.LicenseStatus;
+using QuotaSetting = ManagementServer.Common.QuotaSetting;
 
 namespace ManagementServer.Services.BLL.Services
 {
