@@ -1,3 +1,8 @@
+// Stand-in for the kernel32 resource update functions (BeginUpdateResource, UpdateResource,
+// EndUpdateResource) that 016's setup installer customisation calls through WindowsAPI.WindowsAPI.
+// No kernel32 here: an executable's resources are kept in a block at the end of the file
+// (ReadResources reads it; Vestris.ResourceLib's stand-in reads the same block). Updates are queued
+// per handle and written by EndUpdateResource.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,13 +11,7 @@ using System.Text;
 
 namespace WindowsAPI
 {
-    /// <summary>
-    /// kernel32 resource update (BeginUpdateResource, UpdateResource, EndUpdateResource), used by 016's
-    /// setup installer customisation. No kernel32 here: a plain stand-in that keeps an executable's
-    /// resources in a block at the end of the file (ReadResources reads it; Vestris.ResourceLib's
-    /// stand-in reads the same block). Updates are queued per handle and written by EndUpdateResource.
-    /// </summary>
-    public static partial class WindowsAPI
+    public static class WindowsAPI
     {
         private const int ResourceBlockMagic = 0x43525352; // "RSRC"
 
