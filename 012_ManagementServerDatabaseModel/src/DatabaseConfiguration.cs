@@ -1,3 +1,4 @@
+using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Infrastructure.DependencyResolution;
@@ -26,6 +27,7 @@ namespace ManagementServer.Database.Model
             SetProviderServices("system.data.sqlclient", SqlProviderServices.Instance);
             SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
             SetProviderFactory("System.Data.SQLite.EF6", SQLiteProviderFactory.Instance);
+            SetProviderFactoryResolver(new ProviderFactoryResolver());
             SetProviderServices("System.Data.SQLite", (System.Data.Entity.Core.Common.DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));
             AddInterceptor(new UtcDateTimeConvertingDbCommandInterceptor());
 
@@ -62,6 +64,18 @@ namespace ManagementServer.Database.Model
         {
             // Invalidates every cached query that touched the named set.
             Cache.InvalidateSets(new[] { cacheKey });
+        }
+
+        /// <summary>
+        /// Under Mono, DbProviderFactories finds no factory for a SQLiteConnection, so that one is
+        /// named here; every other connection is resolved as before.
+        /// </summary>
+        private class ProviderFactoryResolver : IDbProviderFactoryResolver
+        {
+            public DbProviderFactory ResolveProviderFactory(DbConnection connection)
+            {
+                return connection is SQLiteConnection ? SQLiteFactory.Instance : DbProviderFactories.GetFactory(connection);
+            }
         }
     }
 }

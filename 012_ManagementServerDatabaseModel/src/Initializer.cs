@@ -369,30 +369,30 @@ namespace ManagementServer.Database.Model
                     Tuple.Create("Enabled", "(0)"),
                     Tuple.Create("CreateStorageServerGroupForEachUser", "(0)"),
                     Tuple.Create("Group", "'Everyone'"),
-                    Tuple.Create("GroupStatus", $"{(byte)AccountStatus.AccountActive}"),
+                    Tuple.Create("GroupStatus", $"{(byte)AccountStatus.Active}"),
                     Tuple.Create("GroupQuotaSetting", $"{(byte)QuotaSetting.NoQuota}"),
                     Tuple.Create("GroupQuotaInMegabytes", "(200)"),
-                    Tuple.Create("GroupNearQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaNearMail}"),
+                    Tuple.Create("GroupNearQuotaAction", $"{(byte)QuotaAction.ReportWarning}"),
                     Tuple.Create("GroupNearQuotaPercent", "(90)"),
-                    Tuple.Create("GroupAtQuotaAction", $"{(byte)QuotaAction.CreateUpdateNoQuotaMail}"),
-                    Tuple.Create("GroupOverQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaOverMail}"),
+                    Tuple.Create("GroupAtQuotaAction", $"{(byte)QuotaAction.WarningWindow}"),
+                    Tuple.Create("GroupOverQuotaAction", $"{(byte)QuotaAction.DisableBackup}"),
                     Tuple.Create("GroupOverQuotaPercent", "(110)"),
-                    Tuple.Create("AccountStatus", $"{(byte)AccountStatus.AccountActive}"),
-                    Tuple.Create("LicenseStatus", $"{(byte)LicenseStatus.LicenseOff}"),
+                    Tuple.Create("AccountStatus", $"{(byte)AccountStatus.Active}"),
+                    Tuple.Create("LicenseStatus", $"{(byte)LicenseStatus.Normal}"),
                     Tuple.Create("MasterKeyAccess", "(0)"),
                     Tuple.Create("UserIsRequiredToEnterBackupClientLicenseKey", "(0)"),
                     Tuple.Create("MultipleComputersAllowed", "(0)"),
                     Tuple.Create("NumberOfComputers", "(1)"),
                     Tuple.Create("MultipleStorageEnabled", "(0)"),
-                    Tuple.Create("QuotaSetting", $"{(byte)QuotaSetting.GroupQuota}"),
+                    Tuple.Create("QuotaSetting", $"{(byte)QuotaSetting.Group}"),
                     Tuple.Create("QuotaInMegabytes", "(200)"),
-                    Tuple.Create("NearQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaNearMail}"),
+                    Tuple.Create("NearQuotaAction", $"{(byte)QuotaAction.ReportWarning}"),
                     Tuple.Create("NearQuotaPercent", "(90)"),
-                    Tuple.Create("AtQuotaAction", $"{(byte)QuotaAction.CreateUpdateNoQuotaMail}"),
-                    Tuple.Create("OverQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaOverMail}"),
+                    Tuple.Create("AtQuotaAction", $"{(byte)QuotaAction.WarningWindow}"),
+                    Tuple.Create("OverQuotaAction", $"{(byte)QuotaAction.DisableBackup}"),
                     Tuple.Create("OverQuotaPercent", "(110)"),
                     Tuple.Create("PreviousRestoreWindowLength", "(1)"),
-                    Tuple.Create("PreviousRestoreWindowType", $"{(byte)DeletedFileExpirationType.Months}"),
+                    Tuple.Create("PreviousRestoreWindowType", $"{(byte)RestoreWindowType.Months}"),
                     Tuple.Create("DeleteAccountAfterGracePeriod", "(0)"),
                     Tuple.Create("DeleteAccountAfterGracePeriodDays", "(60)"),
                     Tuple.Create("DisplayTermsAndConditions", "(0)"),
@@ -1139,13 +1139,13 @@ namespace ManagementServer.Database.Model
 
             // notification service lookups
             var states = new Dictionary<string, byte>();
-            states.Add("Started", (byte)JobStatusState.Started);
-            states.Add("Successful", (byte)JobStatusState.Successful);
-            states.Add("Failed", (byte)JobStatusState.Failed);
-            states.Add("Stopped", (byte)JobStatusState.Stopped);
-            states.Add("Warning", (byte)JobStatusState.Warning);
+            states.Add("Started", (byte)JobStatus.Started);
+            states.Add("Successful", (byte)JobStatus.Completed);
+            states.Add("Failed", (byte)JobStatus.Failed);
+            states.Add("Stopped", (byte)JobStatus.Stopped);
+            states.Add("Warning", (byte)JobStatus.CompletedWithWarning);
 
-            // The stored values come from the JobStatusState enum, so the table stays in step with
+            // The stored values come from the JobStatus enum, so the table stays in step with
             // the enum's numeric values.
             foreach (var key in states.Keys) {
                 context.job_status.Add(new job_status { Status = key, Value = states[key] });

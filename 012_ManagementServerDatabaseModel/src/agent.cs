@@ -6,7 +6,7 @@ namespace ManagementServer.Database.Model
     using System.Collections.Generic;
     using Microsoft.Practices.EnterpriseLibrary.Validation;
     using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
-    using Localization = ManagementServer.Database.Model.Localization;
+    using ValidationResult = Microsoft.Practices.EnterpriseLibrary.Validation.ValidationResult;
     
     [Table("agents")]
     [HasSelfValidation]

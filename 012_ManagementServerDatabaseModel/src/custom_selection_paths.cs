@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using ManagementServer.Database.Model.Localization;
 using Microsoft.Practices.EnterpriseLibrary.Validation;
 using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
+using ValidationResult = Microsoft.Practices.EnterpriseLibrary.Validation.ValidationResult;
 
 namespace ManagementServer.Database.Model
 {

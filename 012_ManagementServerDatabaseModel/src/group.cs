@@ -4,6 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Microsoft.Practices.EnterpriseLibrary.Validation;
 using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
+using ValidationResult = Microsoft.Practices.EnterpriseLibrary.Validation.ValidationResult;
 
 namespace ManagementServer.Database.Model
 {
