@@ -1251,10 +1251,10 @@ namespace OleDbHelper
 		public static void UpdateForCompatibility(string sqlFilePath, string databaseName, string defaultDataPath = null)
 		{
 			// Do not perform case sensitive replacement in case updated scripts are different case. Should otherwise not present a problem.
-			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, ":setvar", string.Empty, true);
-			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, ":on error exit", string.Empty, true);
-			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "$(DatabaseName)", databaseName);
-			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "$(__IsSqlCmdEnabled)", "True");
+			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, ":setvar", string.Empty, true, false);
+			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, ":on error exit", string.Empty, true, false);
+			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "$(DatabaseName)", databaseName, false, false);
+			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "$(__IsSqlCmdEnabled)", "True", false, false);
 			// Drops the N prefix from string literals but restores it for sp_executesql, which
 			// requires a Unicode argument.
 			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, " n'", " '", false, true);
@@ -1262,8 +1262,8 @@ namespace OleDbHelper
 			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "sp_executesql '", "sp_executesql N'", false, true);
 			// Database creation and removal are stripped, because the target database is managed
 			// by this class.
-			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "drop database", string.Empty, true);
-			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "create database", string.Empty, true);
+			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "drop database", string.Empty, true, false);
+			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "create database", string.Empty, true, false);
 			FileSystemHelper.FileSystemHelper.FindAndReplace(sqlFilePath, "$(DefaultDataPath)", defaultDataPath, false, true);
 		}
 
