@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Device = ManagementServer.Database.Model.device;
 using CompareObjects = KellermanSoftware.CompareNetObjects;
 
 namespace ManagementServer.Service.BLL.EqualityComparers

@@ -7,6 +7,7 @@ using ManagementServer.Database.Model;
 using ManagementServer.Database.Model.Localization;
 using ManagementServer.Service.BLL.EqualityComparers;
 using ManagementServer.Service.BLL.Models.Agent.Devices;
+using AgentAmazonS3CompatibleDevice = ManagementServer.Service.BLL.Models.Agent.Devices.AgentAmazonS3CompatibleDevice;
 using Microsoft.Practices.EnterpriseLibrary.Validation.Integration.WCF;
 
 namespace ManagementServer.Service.BLL.Repository

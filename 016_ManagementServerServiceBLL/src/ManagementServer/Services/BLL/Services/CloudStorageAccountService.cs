@@ -29,6 +29,7 @@ using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
 using AccountStatus = ManagementServer.Common.AccountStatus;
 using LicenseStatus = ManagementServer.Common.LicenseStatus;
 using QuotaSetting = ManagementServer.Common.QuotaSetting;
+using AmazonS3CompatibleCloudStorageAccount = ManagementServer.Database.Model.AmazonS3CompatibleCloudStorageAccount;
 
 namespace ManagementServer.Services.BLL.Services
 {

@@ -13,7 +13,6 @@ using System.Linq;
 
 using cloudStorageAccountDatabaseModel = ManagementServer.Database.Model.cloud_storage_account;
 using cloudStorageAccount = ManagementServer.Service.BLL.Models.CloudStorageAccount;
-using cloudStorageAccountComputerDatabaseModel = ManagementServer.Database.Model.cloud_storage_account_computer;
 using cloudStorageAccountComputer = ManagementServer.Service.BLL.Models.CloudStorageAccountComputer;
 using agentAmazonS3CompatibleDevice = ManagementServer.Database.Model.AgentAmazonS3CompatibleDevice;
 
