@@ -176,9 +176,9 @@ namespace ManagementServer.EFProviders.Security
 				return Task.FromResult((IList<string>)new string[] { });
 			}
 
-			// Each name must be a bool property on role; Expression.Property throws for any other
-			// name, and Lambda throws if the property is not bool.
-			string[] permissionNameList = PermissionConstants.GetPermissionColumnNameList();
+			// The list also names permissions the role table does not have (tenants, installers,
+			// AccessAllUsers); only those that are properties of role are looked at.
+			string[] permissionNameList = PermissionConstants.GetPermissionColumnNameList().Where(name => typeof(Database.Model.role).GetProperty(name) != null).ToArray();
 
 			List<string> rolesList = new List<string>();
 

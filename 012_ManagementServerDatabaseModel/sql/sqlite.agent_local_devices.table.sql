@@ -1,0 +1,23 @@
+CREATE TABLE [agent_local_devices] (
+    [AgentLocalDeviceId] integer PRIMARY KEY AUTOINCREMENT,
+    [IsDeleted] bit NOT NULL DEFAULT (0),
+    [Managed] bit NOT NULL DEFAULT (0),
+    [Path] nvarchar(1024) NOT NULL,
+    [Domain] nvarchar(64),
+    [UserName] nvarchar(256),
+    [Password] nvarchar(1408),
+    [EncryptionKey] nvarchar(88),
+    [AgentId] integer NOT NULL,
+    [Name] nvarchar(99) NOT NULL,
+    [DeviceStatus] nvarchar(256),
+    [DeviceStatusType] nvarchar(21),
+    [DeviceStatusUpdated] datetime,
+    [Created] datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    [LastModified] datetime NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    [Size] integer,
+    [FreeSpace] integer,
+    [FileSystem] nvarchar(32),
+    FOREIGN KEY ([AgentId]) REFERENCES [agents] ([AgentId]) ON DELETE CASCADE,
+    CONSTRAINT [CHK_agent_local_devices_Password] CHECK ((Password IS NULL OR (length(Password) >= 24 AND length(Password) <= 1408))),
+    CONSTRAINT [CHK_agent_local_devices_EncryptionKey] CHECK ((EncryptionKey IS NULL OR (length(EncryptionKey) >= 24 AND length(EncryptionKey) <= 88)))
+);
