@@ -10,9 +10,9 @@ namespace ManagementServer.Service.BLL.Helpers
     {
         public static string GetAccountStatus(AccountStatus accountStatus)
         {
-            if (accountStatus == AccountStatus.ACTIVE) return "ACTIVE";
-            if (accountStatus == AccountStatus.DELETED) return "DELETED";
-            if (accountStatus == AccountStatus.PENDING) return "PENDING";
+            if (accountStatus == AccountStatus.Active) return "ACTIVE";
+            if (accountStatus == AccountStatus.Deleted) return "DELETED";
+            if (accountStatus == AccountStatus.Pending) return "PENDING";
             // Any status without a code throws instead of returning a default.
             throw new NotImplementedException(accountStatus.ToString());
         }

@@ -6,6 +6,8 @@ using System;
 
 namespace ManagementServer.Service.BLL.Helpers
 {
+	using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
+
     /// <summary>
     /// Works out quota figures for backup users and S3-compatible cloud storage accounts. Only
     /// CalculateDaysUntilDate reads the injected clock.

@@ -12,9 +12,9 @@ namespace ManagementServer.Service.BLL.Helpers
         {
             switch (quotaSetting)
             {
-                case GroupQuotaSetting.OFF:
+                case GroupQuotaSetting.Off:
                     return "OFF";
-                case GroupQuotaSetting.ON:
+                case GroupQuotaSetting.On:
                     return "ON";
                 default:
                     throw new NotImplementedException(quotaSetting.ToString());

@@ -12,9 +12,9 @@ namespace ManagementServer.Service.BLL.Helpers
         {
             switch (status)
             {
-                case GroupStatus.ACTIVE:
+                case GroupStatus.Active:
                     return "ACTIVE";
-                case GroupStatus.DELETED:
+                case GroupStatus.Deleted:
                     return "DELETED";
                 default:
                     throw new NotImplementedException(status.ToString());

@@ -10,8 +10,8 @@ namespace ManagementServer.Service.BLL.Helpers
         /// </summary>
         internal static string GetLicenseStatus(LicenseStatus licenseStatus)
         {
-            if (licenseStatus == LicenseStatus.NORM) return "NORM";
-            if (licenseStatus == LicenseStatus.EVAL) return "EVAL";
+            if (licenseStatus == LicenseStatus.Normal) return "NORM";
+            if (licenseStatus == LicenseStatus.Evaluation) return "EVAL";
             throw new NotImplementedException(licenseStatus.ToString());
         }
     }

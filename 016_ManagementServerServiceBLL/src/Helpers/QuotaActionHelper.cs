@@ -13,13 +13,13 @@ namespace ManagementServer.Service.BLL.Helpers
         {
             switch (quotaAction)
             {
-                case QuotaAction.NO_ACTION:
+                case QuotaAction.NoAction:
                     return "NO-ACTION";
-                case QuotaAction.REPORT_WARNING:
+                case QuotaAction.ReportWarning:
                     return "REPORT-WARNING";
-                case QuotaAction.WARNING_WINDOW:
+                case QuotaAction.WarningWindow:
                     return "WARNING-WINDOW";
-                case QuotaAction.DISABLE_BACKUP:
+                case QuotaAction.DisableBackup:
                     return "DISABLE-BACKUP";
                 default:
                     throw new NotImplementedException(quotaAction.ToString());

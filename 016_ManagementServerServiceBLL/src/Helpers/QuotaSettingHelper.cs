@@ -12,11 +12,11 @@ namespace ManagementServer.Service.BLL.Helpers
         {
             switch (quotaSetting)
             {
-                case QuotaSetting.CUSTOM_OPT:
+                case QuotaSetting.Custom:
                     return "CUSTOM-OPT";
-                case QuotaSetting.GROUP_OPT:
+                case QuotaSetting.Group:
                     return "GROUP-OPT";
-                case QuotaSetting.NO_QUOTA:
+                case QuotaSetting.NoQuota:
                     return "NO-QUOTA";
                 default:
                     throw new NotImplementedException(quotaSetting.ToString());

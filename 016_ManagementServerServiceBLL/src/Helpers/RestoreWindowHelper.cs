@@ -12,11 +12,11 @@ namespace ManagementServer.Service.BLL.Helpers
         {
             switch (restoreWindowType)
             {
-                case RestoreWindowType.DAYS:
+                case RestoreWindowType.Days:
                     return "DAYS";
-                case RestoreWindowType.WEEKS:
+                case RestoreWindowType.Weeks:
                     return "WEEKS";
-                case RestoreWindowType.MONTHS:
+                case RestoreWindowType.Months:
                     return "MONTHS";
                 default:
                     throw new NotImplementedException(restoreWindowType.ToString());

@@ -5,6 +5,8 @@ using System;
 
 namespace ManagementServer.Service.BLL.Mapping.Resolvers
 {
+	using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
+
 	/// <summary>
 	/// Maps the backup server's account status text to the enum for both the model and the database
 	/// entity.
@@ -31,13 +33,13 @@ namespace ManagementServer.Service.BLL.Mapping.Resolvers
 			switch (accountStatus)
 			{
 				case "ACTIVE":
-					return AccountStatus.ACTIVE;
+					return AccountStatus.Active;
 
 				case "DELETED":
-					return AccountStatus.DELETED;
+					return AccountStatus.Deleted;
 
 				case "PENDING":
-					return AccountStatus.PENDING;
+					return AccountStatus.Pending;
 
 				default:
 					throw new NotImplementedException(accountStatus);

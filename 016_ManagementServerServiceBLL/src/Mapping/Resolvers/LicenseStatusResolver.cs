@@ -25,10 +25,10 @@ namespace ManagementServer.Service.BLL.Mapping.Resolvers
 			switch (licenseStatus)
 			{
 				case "NORM":
-					return LicenseStatus.NORM;
+					return LicenseStatus.Normal;
 
 				case "EVAL":
-					return LicenseStatus.EVAL;
+					return LicenseStatus.Evaluation;
 
 				default:
 					throw new NotImplementedException(licenseStatus);

@@ -14,16 +14,16 @@ namespace ManagementServer.Service.BLL.Mapping.Resolvers
 			switch (quotaAction)
 			{
 				case "NO-ACTION":
-					return QuotaAction.NO_ACTION;
+					return QuotaAction.NoAction;
 
 				case "REPORT-WARNING":
-					return QuotaAction.REPORT_WARNING;
+					return QuotaAction.ReportWarning;
 
 				case "WARNING-WINDOW":
-					return QuotaAction.WARNING_WINDOW;
+					return QuotaAction.WarningWindow;
 
 				case "DISABLE-BACKUP":
-					return QuotaAction.DISABLE_BACKUP;
+					return QuotaAction.DisableBackup;
 
 				default:
 					throw new NotImplementedException(quotaAction);

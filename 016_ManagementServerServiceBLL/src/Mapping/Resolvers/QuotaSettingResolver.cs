@@ -5,6 +5,8 @@ using System;
 
 namespace ManagementServer.Service.BLL.Mapping.Resolvers
 {
+	using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
+
 	internal class QuotaSettingResolver : IValueResolver<User, Models.CloudStorageAccount, QuotaSetting?>,
 		IValueResolver<User, Database.Model.cloud_storage_account, QuotaSetting?>
 	{
@@ -26,13 +28,13 @@ namespace ManagementServer.Service.BLL.Mapping.Resolvers
 			switch (quotaSetting)
 			{
 				case "NO-QUOTA":
-					return QuotaSetting.NO_QUOTA;
+					return QuotaSetting.NoQuota;
 
 				case "GROUP-OPT":
-					return QuotaSetting.GROUP_OPT;
+					return QuotaSetting.Group;
 
 				case "CUSTOM-OPT":
-					return QuotaSetting.CUSTOM_OPT;
+					return QuotaSetting.Custom;
 
 				default:
 					throw new NotImplementedException(quotaSetting);

@@ -7,6 +7,8 @@ using CloudStorageAccount = ManagementServer.Service.BLL.Models.CloudStorageAcco
 
 namespace ManagementServer.Service.BLL.Mapping.Resolvers
 {
+	using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
+
     /// <summary>
     /// Resolves the restore-window unit from a user's previous setting, for both the business
     /// account model and the database account entity.
@@ -34,11 +36,11 @@ namespace ManagementServer.Service.BLL.Mapping.Resolvers
             switch (restoreWindowType)
             {
                 case "DAYS":
-                    return RestoreWindowType.DAYS;
+                    return RestoreWindowType.Days;
                 case "WEEKS":
-                    return RestoreWindowType.WEEKS;
+                    return RestoreWindowType.Weeks;
                 case "MONTHS":
-                    return RestoreWindowType.MONTHS;
+                    return RestoreWindowType.Months;
                 default:
                     // Any other text, including null, empty or different casing, throws, so an
                     // unknown unit fails the whole mapping.

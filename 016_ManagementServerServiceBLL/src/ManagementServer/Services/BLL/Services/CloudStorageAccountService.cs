@@ -743,10 +743,10 @@ namespace ManagementServer.Services.BLL.Services
                 case QuotaSetting.NoQuota:
                     return "NO-QUOTA";
 
-                case QuotaSetting.GroupOpt:
+                case QuotaSetting.Group:
                     return "GROUP-OPT";
 
-                case QuotaSetting.CustomOpt:
+                case QuotaSetting.Custom:
                     return "CUSTOM-OPT";
             }
             throw new NotImplementedException(quotaSetting.ToString());
