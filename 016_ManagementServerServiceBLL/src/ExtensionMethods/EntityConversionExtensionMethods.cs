@@ -110,7 +110,7 @@ namespace ManagementServer.Service.BLL.ExtensionMethods
                 LastModified = u.LastModified,
                 LastLockedOutDate = u.LastLockedOutDate,
                 IsLockedOut = u.IsLockedOut,
-                FailedPasswordAttemptCount = u.FailedPasswordAttemptCount,
+                FailedPasswordAttemptCount = u.FailedPasswordAttemptCount ?? 0,
                 StorageServerGroup = u.StorageServerGroup,
                 GroupIdList = u.groups.Select(g => g.GroupId).ToList(),
                 RequireSetPasswordOnFirstLogin = u.RequireSetPasswordOnFirstLogin

@@ -34,7 +34,7 @@ namespace ManagementServer.Service.BLL.Mapping
             {
                 foreach (var item in items)
                 {
-                    opt.Items.Add(item);
+                    opt.Items.Add(item.Key, item.Value);
                 }
             });
         }

@@ -10,13 +10,14 @@ using System.Linq;
 using System.Linq.Expressions;
 using ManagementServer.Service.BLL.Models;
 using ModelUser = ManagementServer.BackupServerClient.WebApplication.Models.User;
-using Group = ManagementServer.BackupServerClient.WebApplication.Models.Group;
 using LinqHelper;
 using Microsoft.AspNet.OData.Query;
 using ManagementServer.Service.BLL.Exceptions;
 
 namespace ManagementServer.Service.BLL.Repository
 {
+    using Group = ManagementServer.BackupServerClient.WebApplication.Models.Group;
+
     /// <summary>
     /// Storage groups live on a remote backup server reached through an OData client built for each
     /// call from the configured server's Url and ApiKey. Every public method except the two

@@ -10,6 +10,8 @@ using System.Linq;
 
 namespace ManagementServer.Service.BLL.Repository
 {
+    using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
+
     public class StorageServerUserRepository
     {
         private readonly IMapper mapper;

@@ -30,6 +30,7 @@ using AccountStatus = ManagementServer.Common.AccountStatus;
 using LicenseStatus = ManagementServer.Common.LicenseStatus;
 using QuotaSetting = ManagementServer.Common.QuotaSetting;
 using AmazonS3CompatibleCloudStorageAccount = ManagementServer.Database.Model.AmazonS3CompatibleCloudStorageAccount;
+using Group = ManagementServer.BackupServerClient.WebApplication.Models.Group;
 
 namespace ManagementServer.Services.BLL.Services
 {
