@@ -15,7 +15,7 @@ namespace ManagementServer.Database.Model
     /// The Entity Framework 6 database context.
     /// </summary>
     [DbConfigurationType(typeof(DatabaseConfiguration))]
-    public class ManagementServerDatabase : DbContext, IDbModelCacheKeyProvider
+    public partial class ManagementServerDatabase : DbContext, IDbModelCacheKeyProvider
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ManagementServerDatabase"/> class using the connection string
@@ -168,21 +168,6 @@ namespace ManagementServer.Database.Model
         /// Cache key for model for given <see cref="DbSchemaVersion"/> required for <see cref="IDbModelCacheKeyProvider"/> implementation
         /// </summary>
         public string CacheKey => DbSchemaVersion?.ToString();
-
-        /// <summary>
-        /// Initialize the database to use the given database connection.
-        /// </summary>
-        public void InitializeDatabase()
-        {
-            // Runs the initializer once, forcing it even if it has already run for this context
-            // type in this process.
-            Database.SetInitializer(new Initializer());
-            Database.Initialize(true);
-            // Disable initializer so migrations are not executed for each new instantiation of context.
-            // This also helps with ASP.NET and threading when unit tests are executed in parallel
-            // without this it can break unit tests doing integration as integration seems to be using the raw context, also from unit tests
-            Database.SetInitializer<ManagementServerDatabase>(null);
-        }
 
         /// <inheritdoc/>
         public override int SaveChanges()
