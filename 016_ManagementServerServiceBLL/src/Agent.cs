@@ -125,5 +125,37 @@ namespace ManagementServer.Service.BLL
                 results.AddResult(new ValidationResult(LocalizedText.AgentFriendlyNameLength, typeof(Agent), "FriendlyName", "AgentFriendlyNameLength", null));
             }
         }
+
+        /// <summary>
+        /// Copies the fields ConvertToAgent reads back onto a tracked record so the context can
+        /// save them; the id, GUID and creation date stay as they are.
+        /// </summary>
+        public void ApplyChanges(agent a)
+        {
+            a.MachineName = MachineName;
+            a.FriendlyName = FriendlyName;
+            a.GroupId = GroupId;
+            a.LastActivityDate = LastActivityDate;
+            a.LastModified = LastModified;
+            a.LastReportedJobHistoryDate = LastReportedJobHistoryDate;
+            a.LastReportedBackupJobDate = LastReportedBackupJobDate;
+            a.LastReportedBackupJobStatus = LastReportedBackupJobStatus;
+            a.IsNsServiceAvailable = IsNsServiceAvailable;
+            a.IsConnected = IsConnected;
+            a.IPAddress = IpAddress;
+            a.OSPlatformId = OperatingSystemPlatformId;
+            a.OSName = OperatingSystemName;
+            a.OSEdition = OperatingSystemEdition;
+            a.OSServicePack = OperatingSystemServicePack;
+            a.OSArchitecture = OperatingSystemArchitecture;
+            a.OSVersion = OperatingSystemVersion;
+            a.BackupClientType = BackupClientType;
+            a.BackupClientVersionNumber = BackupClientVersionNumber;
+            a.BackupClientLicenseType = BackupClientLicenseType;
+            a.BackupClientLicense = BackupClientLicense;
+            a.BackupClientOemId = BackupClientOemId;
+            a.BackupClientXSPAccount = BackupClientXspAccount;
+            a.DeviceSettingsAreReadOnly = DeviceSettingsAreReadOnly;
+        }
     }
 }

@@ -111,7 +111,7 @@ namespace ManagementServer.Service.BLL
 
         public override int GetDeviceType()
         {
-            return (int)DeviceType.Cyrinor;
+            return (int)Common.DeviceTypes.XSP;
         }
     }
 }

@@ -100,8 +100,8 @@ namespace ManagementServer.Service.BLL
             // Sizes are stored as text. Blank or whitespace-only text means no limit. Otherwise
             // the text is parsed with the current culture, so "1.5" is read as one and a half only
             // where the decimal separator is a point.
-            c.FileSizeMax = (string.IsNullOrWhiteSpace(s.FileSizeMax)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMax);
-            c.FileSizeMin = (string.IsNullOrWhiteSpace(s.FileSizeMin)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMin);
+            c.FileSizeMax = (long?)((string.IsNullOrWhiteSpace(s.FileSizeMax)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMax));
+            c.FileSizeMin = (long?)((string.IsNullOrWhiteSpace(s.FileSizeMin)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMin));
             c.IncludeMask = s.IncludeMask;
             c.LogNotifyOption = (LogNotifyOption)s.LogNotifyOption;
             c.LogWriteOption = (LogMode)s.LogWriteOption;
@@ -186,8 +186,8 @@ namespace ManagementServer.Service.BLL
             c.ExcludeMask = s.ExcludeMask;
             // Blank text gives no limit. Other text is parsed with the current culture and throws
             // FormatException when it is not a number.
-            c.FileSizeMax = (string.IsNullOrWhiteSpace(s.FileSizeMax)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMax);
-            c.FileSizeMin = (string.IsNullOrWhiteSpace(s.FileSizeMin)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMin);
+            c.FileSizeMax = (long?)((string.IsNullOrWhiteSpace(s.FileSizeMax)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMax));
+            c.FileSizeMin = (long?)((string.IsNullOrWhiteSpace(s.FileSizeMin)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMin));
             c.IncludeMask = s.IncludeMask;
             c.LogNotifyOption = (LogNotifyOption)s.LogNotifyOption;
             c.LogWriteOption = (LogMode)s.LogWriteOption;
@@ -270,8 +270,8 @@ namespace ManagementServer.Service.BLL
             c.ExcludeMask = s.ExcludeMask;
             // Blank text gives no limit. Other text is parsed with the current culture and throws
             // FormatException when it is not a number.
-            c.FileSizeMax = (string.IsNullOrWhiteSpace(s.FileSizeMax)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMax);
-            c.FileSizeMin = (string.IsNullOrWhiteSpace(s.FileSizeMin)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMin);
+            c.FileSizeMax = (long?)((string.IsNullOrWhiteSpace(s.FileSizeMax)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMax));
+            c.FileSizeMin = (long?)((string.IsNullOrWhiteSpace(s.FileSizeMin)) ? (decimal?)null : Convert.ToDecimal(s.FileSizeMin));
             c.IncludeMask = s.IncludeMask;
             c.LogNotifyOption = (LogNotifyOption)s.LogNotifyOption;
             c.LogWriteOption = (LogMode)s.LogWriteOption;

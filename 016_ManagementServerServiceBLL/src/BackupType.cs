@@ -13,5 +13,6 @@ namespace ManagementServer.Service.BLL
         Incremental,
         Differential,
         Snapshot,
+        Sysvol,
     }
 }

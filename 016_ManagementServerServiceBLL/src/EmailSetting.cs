@@ -20,13 +20,13 @@ namespace ManagementServer.Service.BLL {
 		}
 
 		public static DateTime Send(ManagementServerDatabase context, IMapper mappingEngine, EmailMessage emailMessage) {
-			var applicationSettings = ApplicationSettings.Get(context);
+			var applicationSettings = new Repository.ApplicationSettingsRepository(context).Get();
 
 			return Send(applicationSettings, emailMessage);
 		}
 
 		public static DateTime? Send(ManagementServerDatabase context, IMapper mappingEngine, notification notification) {
-			var applicationSettings = ApplicationSettings.Get(context);
+			var applicationSettings = new Repository.ApplicationSettingsRepository(context).Get();
 			var emailMessage = new EmailMessage(notification.RecipientTo, notification.Subject, notification.Body, notification.IsBodyHtml);
 
 			return Send(applicationSettings, emailMessage);

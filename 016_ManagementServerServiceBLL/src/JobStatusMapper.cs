@@ -1,3 +1,5 @@
+using JobStatusDatabaseValue = ManagementServer.Common.JobStatus;
+
 namespace ManagementServer.Service.BLL
 {
   /// <summary>
@@ -26,13 +28,13 @@ namespace ManagementServer.Service.BLL
         case JobStatusMapper.Started:
           return (byte)JobStatusDatabaseValue.Started;
         case JobStatusMapper.Successful:
-          return (byte)JobStatusDatabaseValue.Successful;
+          return (byte)JobStatusDatabaseValue.Completed;
         case JobStatusMapper.Failed:
           return (byte)JobStatusDatabaseValue.Failed;
         case JobStatusMapper.Stopped:
           return (byte)JobStatusDatabaseValue.Stopped;
         case JobStatusMapper.Warning:
-          return (byte)JobStatusDatabaseValue.Warning;
+          return (byte)JobStatusDatabaseValue.CompletedWithWarning;
         default:
           return default;
       }
@@ -48,13 +50,13 @@ namespace ManagementServer.Service.BLL
       {
         case (byte)JobStatusDatabaseValue.Started:
           return JobStatusMapper.Started;
-        case (byte)JobStatusDatabaseValue.Successful:
+        case (byte)JobStatusDatabaseValue.Completed:
           return JobStatusMapper.Successful;
         case (byte)JobStatusDatabaseValue.Failed:
           return JobStatusMapper.Failed;
         case (byte)JobStatusDatabaseValue.Stopped:
           return JobStatusMapper.Stopped;
-        case (byte)JobStatusDatabaseValue.Warning:
+        case (byte)JobStatusDatabaseValue.CompletedWithWarning:
           return JobStatusMapper.Warning;
         default:
           return null;

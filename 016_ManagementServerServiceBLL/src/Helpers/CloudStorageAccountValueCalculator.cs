@@ -117,11 +117,11 @@ namespace ManagementServer.Service.BLL.Helpers
         {
             if (quota == null)
             {
-                return QuotaStatus.Unknown;
+                return QuotaStatus.NoQuota;
             }
 
             // A negative quota means unlimited, so no status applies, unlike a missing quota,
-            // which gives Unknown.
+            // which gives NoQuota.
             if (quota < 0)
             {
                 return null;
@@ -151,7 +151,7 @@ namespace ManagementServer.Service.BLL.Helpers
                 return QuotaStatus.NearQuota;
             }
 
-            return QuotaStatus.GoodStanding;
+            return QuotaStatus.BelowQuota;
         }
 
         public static long? ConvertGigabytesToBytes(long? gigabytes)

@@ -26,7 +26,7 @@ namespace ManagementServer.Service.BLL.Mapping
                 new AgentDeviceProfile(),
                 new AgentProfile(),
                 new BackupStatusProfile(),
-                new CloudStorageAccountProfile(licenseService, dateTimeProvider),
+                new CloudStorageAccountProfile(),
                 new DashboardConfigurationProfile(),
                 new GeneralConfigurationProfile(),
                 new NotificationProfile(),
@@ -56,6 +56,13 @@ namespace ManagementServer.Service.BLL.Mapping
                 {
                     configuration.AddProfile(p);
                 }
+
+                // The cloud storage account profile's resolver and after-map action take the
+                // license service and the clock given here.
+                configuration.ConstructServicesUsing(type =>
+                    type == typeof(Resolvers.BackupClientLicenseExpirationDateResolver) ? new Resolvers.BackupClientLicenseExpirationDateResolver(licenseService)
+                    : type == typeof(Actions.SetCloudStorageAccountComputedValuesAction) ? new Actions.SetCloudStorageAccountComputedValuesAction(licenseService, new Helpers.CloudStorageAccountValueCalculator(dateTimeProvider))
+                    : System.Activator.CreateInstance(type));
             });
 
             return new Mapper(configMapper.CreateMapper());

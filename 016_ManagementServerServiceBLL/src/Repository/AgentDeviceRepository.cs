@@ -82,57 +82,57 @@ namespace ManagementServer.Service.BLL.Repository
             // not-found must catch both.
             switch (deviceType)
             {
-                case Common.DeviceType.AmazonS3Compatible:
+                case Common.DeviceTypes.AmazonS3Compatible:
                     // SingleOrDefault throws if the agent has two rows with the same id of one
                     // type, instead of picking one.
                     var amazonS3CompatibleDevice = this.context.AgentAmazonS3CompatibleDevices.SingleOrDefault(x => x.AgentId == agentId && x.AgentAmazonS3CompatibleDeviceId == deviceId);
                     if (amazonS3CompatibleDevice == null)
                     {
-                        throw new DeviceNotFoundException(Common.DeviceType.AmazonS3Compatible, deviceId);
+                        throw new DeviceNotFoundException(Common.DeviceTypes.AmazonS3Compatible, deviceId);
                     }
                     return this.mappingEngine.Map<Database.Model.AgentAmazonS3CompatibleDevice, Models.Agent.Devices.AgentAmazonS3CompatibleDevice>(amazonS3CompatibleDevice);
-                case Common.DeviceType.AmazonS3:
+                case Common.DeviceTypes.AmazonS3:
                     var amazonS3Device = this.context.agent_amazons3_devices.SingleOrDefault(x => x.AgentId == agentId && x.AgentAmazonS3DeviceId == deviceId);
                     if (amazonS3Device == null)
                     {
                         throw new ArgumentException("Device not found.");
                     }
-                    return this.mappingEngine.Map<Database.Model.agent_amazons3_devices, Models.Agent.Devices.AgentAmazonS3Device>(amazonS3Device);
-                case Common.DeviceType.Ftp:
+                    return this.mappingEngine.Map<Database.Model.agent_amazons3_devices, AgentAmazonS3Device>(amazonS3Device);
+                case Common.DeviceTypes.FTP:
                     var ftpDevice = this.context.agent_ftp_devices.SingleOrDefault(x => x.AgentId == agentId && x.AgentFtpDeviceId == deviceId);
                     if (ftpDevice == null)
                     {
                         throw new ArgumentException("Device not found.");
                     }
-                    return this.mappingEngine.Map<Database.Model.agent_ftp_devices, Models.Agent.Devices.AgentFtpDevice>(ftpDevice);
-                case Common.DeviceType.Local:
+                    return this.mappingEngine.Map<Database.Model.agent_ftp_devices, AgentFtpDevice>(ftpDevice);
+                case Common.DeviceTypes.Local:
                     var localDevice = this.context.AgentLocalDevices.SingleOrDefault(x => x.AgentId == agentId && x.AgentLocalDeviceId == deviceId);
                     if (localDevice == null)
                     {
                         throw new ArgumentException("Device not found.");
                     }
                     return this.mappingEngine.Map<Database.Model.AgentLocalDevice, Models.Agent.Devices.AgentLocalDevice>(localDevice);
-                case Common.DeviceType.System:
+                case Common.DeviceTypes.System:
                     var systemDevice = this.context.agent_system_devices.SingleOrDefault(x => x.AgentId == agentId && x.AgentSystemDeviceId == deviceId);
                     if (systemDevice == null)
                     {
                         throw new ArgumentException("Device not found.");
                     }
-                    return this.mappingEngine.Map<Database.Model.agent_system_devices, Models.Agent.Devices.AgentSystemDevice>(systemDevice);
-                case Common.DeviceType.Xsp:
+                    return this.mappingEngine.Map<Database.Model.agent_system_devices, AgentSystemDevice>(systemDevice);
+                case Common.DeviceTypes.XSP:
                     var xspDevice = this.context.agent_xsp_devices.SingleOrDefault(x => x.AgentId == agentId && x.AgentXspDeviceId == deviceId);
                     if (xspDevice == null)
                     {
                         throw new ArgumentException("Device not found.");
                     }
-                    return this.mappingEngine.Map<Database.Model.agent_xsp_devices, Models.Agent.Devices.AgentXspDevice>(xspDevice);
-                case Common.DeviceType.Network:
+                    return this.mappingEngine.Map<Database.Model.agent_xsp_devices, AgentXspDevice>(xspDevice);
+                case Common.DeviceTypes.Network:
                     var networkDevice = this.context.agent_network_devices.SingleOrDefault(x => x.AgentId == agentId && x.AgentNetworkDeviceId == deviceId);
                     if (networkDevice == null)
                     {
                         throw new ArgumentException("Device not found.");
                     }
-                    return this.mappingEngine.Map<Database.Model.agent_network_devices, Models.Agent.Devices.AgentNetworkDevice>(networkDevice);
+                    return this.mappingEngine.Map<Database.Model.agent_network_devices, AgentNetworkDevice>(networkDevice);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(deviceType), deviceType, "Unknown device type");
             }
@@ -144,15 +144,15 @@ namespace ManagementServer.Service.BLL.Repository
             // (system, Xsp, FTP, local, S3, S3-compatible, network); an agent with no devices
             // yields an empty list, not null.
             var agentDevices = new List<AgentDevice>();
-            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_system_devices>, IEnumerable<Models.Agent.Devices.AgentSystemDevice>>(this.context.agent_system_devices.Where(x => x.AgentId == agentId)));
-            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_xsp_devices>, IEnumerable<Models.Agent.Devices.AgentXspDevice>>(this.context.agent_xsp_devices.Where(x => x.AgentId == agentId)));
-            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_ftp_devices>, IEnumerable<Models.Agent.Devices.AgentFtpDevice>>(this.context.agent_ftp_devices.Where(x => x.AgentId == agentId)));
+            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_system_devices>, IEnumerable<AgentSystemDevice>>(this.context.agent_system_devices.Where(x => x.AgentId == agentId)));
+            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_xsp_devices>, IEnumerable<AgentXspDevice>>(this.context.agent_xsp_devices.Where(x => x.AgentId == agentId)));
+            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_ftp_devices>, IEnumerable<AgentFtpDevice>>(this.context.agent_ftp_devices.Where(x => x.AgentId == agentId)));
             agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.AgentLocalDevice>, IEnumerable<Models.Agent.Devices.AgentLocalDevice>>(this.context.AgentLocalDevices.Where(x => x.AgentId == agentId)));
-            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_amazons3_devices>, IEnumerable<Models.Agent.Devices.AgentAmazonS3Device>>(this.context.agent_amazons3_devices.Where(x => x.AgentId == agentId)));
+            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_amazons3_devices>, IEnumerable<AgentAmazonS3Device>>(this.context.agent_amazons3_devices.Where(x => x.AgentId == agentId)));
             // The S3-compatible query eagerly loads its cloud storage account so the mapping can
             // read it without a lazy load per device.
             agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.AgentAmazonS3CompatibleDevice>, IEnumerable<Models.Agent.Devices.AgentAmazonS3CompatibleDevice>>(this.context.AgentAmazonS3CompatibleDevices.Include(x => x.AmazonS3CompatibleCloudStorageAccount).Where(x => x.AgentId == agentId)));
-            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_network_devices>, IEnumerable<Models.Agent.Devices.AgentNetworkDevice>>(this.context.agent_network_devices.Where(x => x.AgentId == agentId)));
+            agentDevices.AddRange(this.mappingEngine.Map<IEnumerable<Database.Model.agent_network_devices>, IEnumerable<AgentNetworkDevice>>(this.context.agent_network_devices.Where(x => x.AgentId == agentId)));
 
             return agentDevices;
         }
@@ -331,19 +331,19 @@ namespace ManagementServer.Service.BLL.Repository
         {
             switch (deviceType)
             {
-                case Common.DeviceType.AmazonS3:
+                case Common.DeviceTypes.AmazonS3:
                     return new AgentAmazonS3DeviceRepository(this.context, this.mappingEngine, this.deviceComparer);
-                case Common.DeviceType.Ftp:
+                case Common.DeviceTypes.FTP:
                     return new AgentFtpDeviceRepository(this.context, this.mappingEngine, this.deviceComparer);
-                case Common.DeviceType.System:
+                case Common.DeviceTypes.System:
                     return new AgentSystemDeviceRepository(this.context, this.mappingEngine, this.deviceComparer);
-                case Common.DeviceType.Xsp:
+                case Common.DeviceTypes.XSP:
                     return new AgentXspDeviceRepository(this.context, this.mappingEngine, this.agentRepository, this.deviceComparer);
-                case Common.DeviceType.Local:
+                case Common.DeviceTypes.Local:
                     return new AgentLocalDeviceRepository(this.context, this.mappingEngine, this.deviceComparer);
-                case Common.DeviceType.Network:
+                case Common.DeviceTypes.Network:
                     return new AgentNetworkDeviceRepository(this.context, this.mappingEngine, this.deviceComparer);
-                case Common.DeviceType.AmazonS3Compatible:
+                case Common.DeviceTypes.AmazonS3Compatible:
                     return new AgentAmazonS3CompatibleDeviceRepository(this.context, this.mappingEngine, this.deviceComparer);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(deviceType), deviceType, "Unknown device type");

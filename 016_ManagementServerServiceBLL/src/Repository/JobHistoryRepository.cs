@@ -40,14 +40,14 @@ namespace ManagementServer.Service.BLL.Repository
 
         public List<JobHistory> GetAllActiveJobs()
         {
-            var jobHistories = context.job_history.Where(x => x.Status == (byte)JobStatus.Active);
+            var jobHistories = context.job_history.Where(x => x.Status == (byte)Common.JobStatus.Started);
 
             return jobHistories.ConvertToJobHistory().ToList();
         }
 
         public List<JobHistory> GetAllActiveJobs(List<long> agentIdList)
         {
-            var jobHistories = context.job_history.Where(x => x.Status == (byte)JobStatus.Active && agentIdList.Contains(x.AgentId));
+            var jobHistories = context.job_history.Where(x => x.Status == (byte)Common.JobStatus.Started && agentIdList.Contains(x.AgentId));
             return jobHistories.ConvertToJobHistory().ToList();
         }
 
@@ -89,7 +89,7 @@ namespace ManagementServer.Service.BLL.Repository
 
             // An agent's job is reported as active only when it is the agent's most recent job. An
             // older job still marked Active is ignored.
-            if (lastAgentJobHistory != null && lastAgentJobHistory.JobStatus == (byte)JobStatus.Active)
+            if (lastAgentJobHistory != null && lastAgentJobHistory.JobStatus == (byte)Common.JobStatus.Started)
                 return lastAgentJobHistory;
 
             return null;
@@ -125,7 +125,7 @@ namespace ManagementServer.Service.BLL.Repository
             // the window after starting before its end. The && conditions bind tighter than ||,
             // which gives exactly those two groups.
             var histories = context.job_history
-                .Where(x => (x.StartDateTime >= startDateUtc && x.StartDateTime <= endDateUtc && x.Status == (int)JobStatus.Active || x.StartDateTime < endDateUtc && x.EndDateTime >= startDateUtc && x.EndDateTime <= endDateUtc && x.Status != (int)JobStatus.Active))
+                .Where(x => (x.StartDateTime >= startDateUtc && x.StartDateTime <= endDateUtc && x.Status == (int)Common.JobStatus.Started || x.StartDateTime < endDateUtc && x.EndDateTime >= startDateUtc && x.EndDateTime <= endDateUtc && x.Status != (int)Common.JobStatus.Started))
                 .OrderByDescending(x => x.StartDateTime)
                 .Select(x => new JobHistory
                 {
@@ -218,10 +218,10 @@ namespace ManagementServer.Service.BLL.Repository
         /// </summary>
         public JobLog GetAgentJob(long agentId, long jobId, LogFileType logFileType, bool includeExceptions)
         {
-            // Log returns the stored bytes as they are. Backup and FileListing both parse the
-            // Backup log together with the FileListing log, and an empty stream stands in when no
-            // FileListing log exists. A missing Backup log gives null.
-            if (logFileType == LogFileType.Log)
+            // PlainText returns the stored bytes as they are. Summary and Details both parse the
+            // Summary log together with the Details (file list) log, and an empty stream stands in when no
+            // Details log exists. A missing Summary log gives null.
+            if (logFileType == LogFileType.PlainText)
             {
                 var backupLog = context.job_log.SingleOrDefault(x => x.JobId == jobId && x.job_history.AgentId == agentId && x.JobTypeId == (int)logFileType);
                 if (backupLog == null)
@@ -235,16 +235,16 @@ namespace ManagementServer.Service.BLL.Repository
                 };
             }
 
-            if (logFileType == LogFileType.Backup)
+            if (logFileType == LogFileType.Summary)
             {
-                var backupJobLog = GetJobLogByType(agentId, jobId, LogFileType.Backup);
+                var backupJobLog = GetJobLogByType(agentId, jobId, LogFileType.Summary);
                 if (backupJobLog == null)
                     return null;
 
                 var backupByteArray = backupJobLog.Log;
                 using (var backupStream = new MemoryStream(backupByteArray, 0, backupByteArray.Length))
                 {
-                    var trackedLog = GetJobLogByType(agentId, jobId, LogFileType.FileListing);
+                    var trackedLog = GetJobLogByType(agentId, jobId, LogFileType.Details);
                     if (trackedLog == null)
                     {
                         using (var trackedStream = new MemoryStream())
@@ -265,16 +265,16 @@ namespace ManagementServer.Service.BLL.Repository
                 }
             }
 
-            if (logFileType == LogFileType.FileListing)
+            if (logFileType == LogFileType.Details)
             {
-                var backupJobLog = GetJobLogByType(agentId, jobId, LogFileType.Backup);
+                var backupJobLog = GetJobLogByType(agentId, jobId, LogFileType.Summary);
                 if (backupJobLog == null)
                     return null;
 
                 var backupByteArray = backupJobLog.Log;
                 using (var backupStream = new MemoryStream(backupByteArray, 0, backupByteArray.Length))
                 {
-                    var trackedLog = GetJobLogByType(agentId, jobId, LogFileType.FileListing);
+                    var trackedLog = GetJobLogByType(agentId, jobId, LogFileType.Details);
                     if (trackedLog == null)
                     {
                         using (var trackedStream = new MemoryStream())
@@ -316,7 +316,7 @@ namespace ManagementServer.Service.BLL.Repository
                     StartDateTime = startDateUtc,
                     JobType = (byte)jobType,
                     JobName = jobName,
-                    Status = (byte)JobStatus.Active
+                    Status = (byte)Common.JobStatus.Started
                 };
                 context.job_history.Add(jobHistory);
 

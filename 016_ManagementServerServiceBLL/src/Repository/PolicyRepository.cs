@@ -182,7 +182,7 @@ namespace ManagementServer.Service.BLL.Repository
             // if the agent doesn't support them, remove the disk and partition backups
             if (!agentRepository.GetAgentById(agentId).SupportsDiskAndPartitionBackup)
             {
-                result = result.Where(p => p.PolicySelectionType == PolicySelectionType.File).ToList();
+                result = result.Where(p => p.PolicySelectionType == Common.SelectionType.FileSystem).ToList();
             }
 
             return result;

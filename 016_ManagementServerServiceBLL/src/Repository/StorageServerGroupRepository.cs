@@ -99,12 +99,12 @@ namespace ManagementServer.Service.BLL.Repository
             }
 
             var client = new BackupServerClient.BackupServerClient(storageServer.Url, storageServer.ApiKey);
-            // A null reply from the server is turned into GroupNotFoundException instead of being
+            // A null reply from the server is turned into GroupIdNotFoundException instead of being
             // mapped.
             var group = client.GetGroup(groupId);
             if (group == null)
             {
-                throw new Services.GroupNotFoundException();
+                throw new Exceptions.GroupIdNotFoundException(groupId);
             }
 
             return mapper.Map<Models.StorageServerGroup>(group);

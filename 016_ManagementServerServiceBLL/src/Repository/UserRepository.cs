@@ -367,7 +367,7 @@ namespace ManagementServer.Service.BLL.Repository
                 g.CanAccess = true;
             });
 
-            if (groupsAccessType != GroupAccessType.AccessibleGroupsOnly)
+            if (groupsAccessType != GroupAccessType.AccessibleGroups)
             {
                 var parentIds = new List<long>();
 
@@ -424,15 +424,15 @@ namespace ManagementServer.Service.BLL.Repository
 
         public long GetNumberOfAgentsRunningOnMicrosoftWindowsWorkstationOperatingSystem(string userName)
         {
-            return AccessibleAgents(userName).Where(x => x.OperatingSystemProductType == OperatingSystemProductType.WorkStation || ((x.OperatingSystemProductType == null && !string.IsNullOrEmpty(x.OSName))
+            return AccessibleAgents(userName).Where(x => x.OperatingSystemProductType == OperatingSystemProductType.Workstation || ((x.OperatingSystemProductType == null && !string.IsNullOrEmpty(x.OSName))
                                                         && (!x.OSName.Contains("Windows 2000") && !x.OSName.Contains("Server"))
                                                         )).Count();
         }
 
         public long GetNumberOfAgentsRunningOnMicrosoftWindowsServerOperatingSystem(string userName)
         {
-            return AccessibleAgents(userName).Where(x => (x.OperatingSystemProductType.HasValue && x.OperatingSystemProductType != OperatingSystemProductType.WorkStation) ||
-                                                        ((x.OperatingSystemProductType == null || x.OperatingSystemProductType == OperatingSystemProductType.WorkStation) &&
+            return AccessibleAgents(userName).Where(x => (x.OperatingSystemProductType.HasValue && x.OperatingSystemProductType != OperatingSystemProductType.Workstation) ||
+                                                        ((x.OperatingSystemProductType == null || x.OperatingSystemProductType == OperatingSystemProductType.Workstation) &&
                                                             (string.IsNullOrEmpty(x.OSName) || x.OSName.Contains("Windows 2000") || x.OSName.Contains("Server")))
                     ).Count();
         }

@@ -23,10 +23,10 @@ namespace ManagementServer.Service.BLL.Mapping.Resolvers
 		private static QuotaStatus? GetQuotaStatus(BackupServerClient.WebApplication.Models.User user)
 		{
 			var quotaBytes = CloudStorageAccountValueCalculator.GetQuotaBytes(user);
-			// A negative quota is reported as TOO_BIG before any percentage is worked out.
+			// A negative quota is reported as NoQuota before any percentage is worked out.
 			if (quotaBytes < 0)
 			{
-				return QuotaStatus.TOO_BIG;
+				return QuotaStatus.NoQuota;
 			}
 
 			var percentOfQuota = CloudStorageAccountValueCalculator.CalculatePercentOfQuota(user.UsedDiskBytes, quotaBytes);
@@ -34,23 +34,23 @@ namespace ManagementServer.Service.BLL.Mapping.Resolvers
 
 			QuotaStatus quotaStatus;
 
-			// A missing percentage counts as over quota, e.g. 110 percent gives OVER and exactly
-			// 100 gives AT.
+			// A missing percentage counts as over quota, e.g. 110 percent gives OverQuota and exactly
+			// 100 gives AtQuota.
 			if (!percentOfQuota.HasValue || percentOfQuota > 100)
 			{
-				quotaStatus = QuotaStatus.OVER;
+				quotaStatus = QuotaStatus.OverQuota;
 			}
 			else if (percentOfQuota == 100)
 			{
-				quotaStatus = QuotaStatus.AT;
+				quotaStatus = QuotaStatus.AtQuota;
 			}
 			else if (percentOfQuota >= nearQuotaPercent && percentOfQuota < 100)
 			{
-				quotaStatus = QuotaStatus.NEAR;
+				quotaStatus = QuotaStatus.NearQuota;
 			}
 			else
 			{
-				quotaStatus = QuotaStatus.NORMAL;
+				quotaStatus = QuotaStatus.BelowQuota;
 			}
 
 			return quotaStatus;

@@ -1,5 +1,6 @@
 using FluentValidation;
 using ManagementServer.Service.BLL.Models.AmazonS3Compatible;
+using ManagementServer.Web.Common.Validation.AmazonS3Compatible;
 
 namespace ManagementServer.Service.BLL.Validation.AmazonS3Compatible
 {

@@ -61,5 +61,26 @@ namespace ManagementServer.Service.BLL.Models.CloudStorageAccounts.Xsp
         public uint ThrottleValue;
 
         public uint ServerPort;
+
+        /// <summary>
+        /// The struct's bytes in its native layout, as the engine reads the device data.
+        /// </summary>
+        public byte[] ToByteArray()
+        {
+            var len = Marshal.SizeOf(this);
+            var arr = new byte[len];
+            var ptr = Marshal.AllocHGlobal(len);
+            try
+            {
+                Marshal.StructureToPtr(this, ptr, false);
+                Marshal.Copy(ptr, arr, 0, len);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
+            }
+
+            return arr;
+        }
     }
 }
