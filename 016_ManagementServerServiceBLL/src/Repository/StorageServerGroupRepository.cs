@@ -294,7 +294,7 @@ namespace ManagementServer.Service.BLL.Repository
             {
                 // Linked group ids and the single StorageServerGroup name both grant access, so
                 // either one is enough.
-                var storageServerGroupIds = user.StorageServerGroups.Select(x => x.GroupId).ToArray();
+                IEnumerable<long> storageServerGroupIds = user.StorageServerGroups.Select(x => x.GroupId).ToArray();
 
                 Expression<Func<Group, bool>> predicate;
                 if (storageServerGroupIds.Any())

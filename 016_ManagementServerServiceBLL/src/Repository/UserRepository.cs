@@ -121,7 +121,7 @@ namespace ManagementServer.Service.BLL.Repository
             {
                 UserName = userToAdd.UserName,
                 Email = userToAdd.EmailAddress,
-                PasswordHash = EncryptionUtility.Decrypt(password),
+                PasswordHash = new ApplicationUserPasswordHasher().HashPassword(null, EncryptionUtility.Decrypt(password)),
                 Description = userToAdd.Description,
                 PasswordHint = passwordHint,
                 RoleId = userToAdd.RoleId,

@@ -26,7 +26,7 @@ namespace ManagementServer.Service.BLL.Services
 		}
 
 		public LicenseService(IDateTimeProvider dateTimeProvider, ILicenseServerApiClientFactory licenseServerApiClientFactory) :
-			this("https://ls.licensing.example/LicenseServer", dateTimeProvider, licenseServerApiClientFactory)
+			this(LicenseServer.Common.LicenseService.Uri.AbsoluteUri, dateTimeProvider, licenseServerApiClientFactory)
 		{
 		}
 
