@@ -9,27 +9,27 @@ namespace ManagementServer.Web.Common.Extensions
     /// </summary>
     public static class ByteSizeExtensions
     {
-        public static string ToReadableBytes(this decimal? bytes, FileSizeType sizeType = FileSizeType.MBytes)
+        public static string ToReadableBytes(this decimal? bytes, FileSizeType sizeType = FileSizeType.Bytes)
         {
             if (!bytes.HasValue)
             {
                 return null;
             }
 
-            // Any size type other than MBytes is shown in gigabytes.
-            return sizeType != FileSizeType.MBytes
+            // Any size type other than Bytes is shown in gigabytes.
+            return sizeType != FileSizeType.Bytes
                        ? ToReadableGigabytes(bytes.Value)
                        : ToReadableBytes(bytes.Value);
         }
 
-        public static string ToReadableBytes(this long? bytes, FileSizeType sizeType = FileSizeType.MBytes)
+        public static string ToReadableBytes(this long? bytes, FileSizeType sizeType = FileSizeType.Bytes)
         {
             if (!bytes.HasValue)
             {
                 return null;
             }
 
-            return sizeType != FileSizeType.MBytes
+            return sizeType != FileSizeType.Bytes
                        ? ToReadableGigabytes(bytes.Value)
                        : ToReadableBytes(bytes.Value);
         }

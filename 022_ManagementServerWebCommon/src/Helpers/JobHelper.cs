@@ -51,8 +51,8 @@ namespace ManagementServer.Web.Common.Helpers
                 agentId = policyRepository.GetAgentIdForJobId(jobIdAccessor.JobId);
             }
 
-            var policy = policyRepository.GetBackupPolicy(jobId: jobIdAccessor.JobId,
-                agentId: agentId);
+            var policy = policyRepository.GetBackupPolicy(jobIdAccessor.JobId, null,
+                agentId, BackupPolicyType.Agent, BackupPolicyCategory.All);
 
             var policySettings = (BackupPolicySetting)policy.Settings;
 
@@ -109,7 +109,7 @@ namespace ManagementServer.Web.Common.Helpers
 
             var agentId = policyRepository.GetAgentIdForJobId(jobId);
 
-            var policy = policyRepository.GetBackupPolicy(jobId, agentId: agentId);
+            var policy = policyRepository.GetBackupPolicy(jobId, null, agentId, BackupPolicyType.Agent, BackupPolicyCategory.All);
 
             return policy.Settings.RunAsLoggedIn ||
                 string.IsNullOrEmpty(policy.Settings.RunAsPassword);
@@ -125,7 +125,7 @@ namespace ManagementServer.Web.Common.Helpers
 
             var agentId = policyRepository.GetAgentIdForJobId(jobId);
 
-            var policy = policyRepository.GetBackupPolicy(jobId, agentId: agentId);
+            var policy = policyRepository.GetBackupPolicy(jobId, null, agentId, BackupPolicyType.Agent, BackupPolicyCategory.All);
 
             var emailServerUsesSmtpAuthentication = (policy.Settings.EmailSMTPAuthenticate ?? false);
 

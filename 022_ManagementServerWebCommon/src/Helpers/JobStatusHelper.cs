@@ -1,4 +1,5 @@
-using ManagementServer.Service.BLL;
+using ManagementServer.Service.BLL.Jobs;
+using JobStatus = ManagementServer.Common.JobStatus;
 
 namespace ManagementServer.Web.Common.Helpers
 {
@@ -11,11 +12,11 @@ namespace ManagementServer.Web.Common.Helpers
         {
             switch (jobStatus)
             {
-                case (int)JobStatus.Running: return "Started";
+                case (int)JobStatus.Started: return "Started";
                 case (int)JobStatus.Completed: return "Completed";
                 case (int)JobStatus.Failed: return "Failed";
                 case (int)JobStatus.Stopped: return "Stopped";
-                case (int)JobStatus.CompletedWithWarnings: return "Completed with warning(s)";
+                case (int)JobStatus.CompletedWithWarning: return "Completed with warning(s)";
                 default: return "Unknown";
             }
         }
@@ -28,12 +29,12 @@ namespace ManagementServer.Web.Common.Helpers
         {
             switch (jobState)
             {
-                case (byte)JobState.None: return "None";
-                case (byte)JobState.Running: return "Running";
-                case (byte)JobState.Paused: return "Paused";
-                case (byte)JobState.StopPending: return "Stop Pending";
-                case (byte)JobState.Completed: return "Completed";
-                case (byte)JobState.Preparing: return "Preparing";
+                case (byte)State.None: return "None";
+                case (byte)State.Running: return "Running";
+                case (byte)State.Paused: return "Paused";
+                case (byte)State.StopPending: return "Stop Pending";
+                case (byte)State.Completed: return "Completed";
+                case (byte)State.Preparing: return "Preparing";
                 default: return "Unknown";
             }
         }

@@ -1,4 +1,4 @@
-using ManagementServer.Service.BLL;
+using ManagementServer.Web.Common.Models.Jobs;
 using System;
 
 namespace ManagementServer.Web.Common.Helpers
@@ -6,7 +6,7 @@ namespace ManagementServer.Web.Common.Helpers
     public class JobTypeHelper
     {
         /// <summary>
-        /// Uses fixed numbers rather than the JobType enum used in GetJobTypeTextForLogs, so the
+        /// Uses fixed numbers rather than the JobLogType enum used in GetJobTypeTextForLogs, so the
         /// two mappings can differ. For example, 2 is "Copy" here. Numbers above 7 give "Unknown".
         /// </summary>
         public static string GetJobHistoryJobTypeText(int jobType)
@@ -33,18 +33,18 @@ namespace ManagementServer.Web.Common.Helpers
         {
             switch (jobType)
             {
-                case (byte)JobType.Unspecified: return "Unspecified";
-                case (byte)JobType.Backup: return "Backup";
-                case (byte)JobType.Verify: return "Verify";
-                case (byte)JobType.Restore: return "Restore";
-                case (byte)JobType.Import: return "Import";
-                case (byte)JobType.Copy: return "Copy";
-                case (byte)JobType.ImageBackup: return "Image Backup";
-                case (byte)JobType.Groom: return "Groom";
-                case (byte)JobType.ImageRestore: return "Image Restore";
-                case (byte)JobType.VSphereReplicationBackup: return "Virtual Machine Replication";
-                case (byte)JobType.VSphereLevelBackup: return "Virtual Machine Single File Restorable Backup";
-                case (byte)JobType.SingleFileRestore: return "Virtual Machine Single File Restore";
+                case (byte)JobLogType.Unspecified: return "Unspecified";
+                case (byte)JobLogType.Backup: return "Backup";
+                case (byte)JobLogType.Verify: return "Verify";
+                case (byte)JobLogType.Restore: return "Restore";
+                case (byte)JobLogType.Import: return "Import";
+                case (byte)JobLogType.Copy: return "Copy";
+                case (byte)JobLogType.ImageBackup: return "Image Backup";
+                case (byte)JobLogType.Groom: return "Groom";
+                case (byte)JobLogType.ImageRestore: return "Image Restore";
+                case (byte)JobLogType.VirtualMachineReplication: return "Virtual Machine Replication";
+                case (byte)JobLogType.VirtualMachineSingleFileRestorableBackup: return "Virtual Machine Single File Restorable Backup";
+                case (byte)JobLogType.VirtualMachineSingleFileRestore: return "Virtual Machine Single File Restore";
                 default: return "Unknown";
             }
         }

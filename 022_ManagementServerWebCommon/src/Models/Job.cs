@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using ManagementServer.Web.Common.Models.Jobs;
 
 namespace ManagementServer.Web.Common.Models
 {

@@ -123,7 +123,7 @@ namespace ManagementServer.Web.Common.Validation
         public static IRuleBuilderOptions<BackupSettings, string> EmptyWhenEncryptionTypeIsNoneOrDestinationIsACloudDevice(this IRuleBuilder<BackupSettings, string> ruleBuilder, IJobHelper jobHelper)
         {
             // Using ApplyConditionTo.CurrentValidator to apply the condition to just this rule (not subsequent rules).
-            return ruleBuilder.Empty().When(x => x.Encryption == Encryption.None || jobHelper.IsDestinationACloudDevice(), ApplyConditionTo.CurrentValidator);
+            return ruleBuilder.Empty().When(x => x.Encryption == EncryptionType.None || jobHelper.IsDestinationACloudDevice(), ApplyConditionTo.CurrentValidator);
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace ManagementServer.Web.Common.Validation
         public static IRuleBuilderOptions<BackupSettings, string> NotEmptyWhenEncryptionTypeIsNotNoneAndDestinationIsNotACloudDevice(this IRuleBuilder<BackupSettings, string> ruleBuilder, IJobHelper jobHelper)
         {
             // Using ApplyConditionTo.CurrentValidator to apply the condition to just this rule (not subsequent rules).
-            return ruleBuilder.NotEmpty().When(x => x.Encryption != Encryption.None && string.IsNullOrEmpty(x.EncryptionKey) && jobHelper.IsNotDestinationACloudDevice() && (jobHelper.IsJobNew() || jobHelper.RequiresEncryptionKey()), ApplyConditionTo.CurrentValidator);
+            return ruleBuilder.NotEmpty().When(x => x.Encryption != EncryptionType.None && string.IsNullOrEmpty(x.EncryptionKey) && jobHelper.IsNotDestinationACloudDevice() && (jobHelper.IsJobNew() || jobHelper.RequiresEncryptionKey()), ApplyConditionTo.CurrentValidator);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using AutoMapper;
 using ManagementServer.BackupServerClient.WebApplication.Models;
 using ManagementServer.Service.BLL.Models;
 using ManagementServer.Web.Common.Models.CloudStorageAccountComputers;
+using CloudStorageAccountComputer = ManagementServer.Web.Common.Models.CloudStorageAccountComputers.CloudStorageAccountComputer;
 
 namespace ManagementServer.Web.Common.Mapping.Profiles
 {

@@ -4,7 +4,6 @@ using ManagementServer.Database.Model;
 using ManagementServer.Database.Model.Mapping.Resolvers;
 using ManagementServer.Service.BLL.Helpers;
 using ManagementServer.Service.BLL.Models;
-using ManagementServer.Service.BLL.Models.Finder;
 using ManagementServer.Web.Common.Mapping.Actions;
 using ManagementServer.Web.Common.Mapping.Resolvers;
 using ManagementServer.Web.Common.Models.CloudStorageAccounts;

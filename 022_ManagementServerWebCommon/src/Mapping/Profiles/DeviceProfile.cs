@@ -11,6 +11,7 @@ using ManagementServer.Web.Common.Models.Agents.Devices.FTP;
 using ManagementServer.Web.Common.Models.Agents.Devices.Network;
 using ManagementServer.Web.Common.Models.Agents.Devices.FileSystem;
 using ManagementServer.Web.Common.Models.Agents.Devices.Cloud;
+using NetworkDevice = ManagementServer.Web.Common.Models.Agents.Devices.Network.NetworkDevice;
 
 namespace ManagementServer.Web.Common.Mapping.Profiles
 {

@@ -15,7 +15,7 @@ namespace ManagementServer.Web.Common.Mapping.Profiles
         public EmailServerTypeProfile()
         {
             // Model to business logic object
-            CreateMap<email_server_types, EmailServerType>();
+            CreateMap<email_server_types, Models.EmailServerType>();
         }
     }
 }

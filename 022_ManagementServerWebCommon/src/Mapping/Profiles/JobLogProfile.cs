@@ -6,6 +6,7 @@ namespace ManagementServer.Web.Common.Mapping.Profiles
     using ManagementServer.Web.Common.Mapping.ValueResolvers;
     using ManagementServer.Web.Common.Models;
     using ManagementServer.Web.Common.Models.Jobs;
+    using JobLog = ManagementServer.Service.BLL.JobLog;
 
     /// <summary>
     /// Maps stored job logs and their targets to the models the console shows.

@@ -3,6 +3,7 @@ namespace ManagementServer.Web.Common.Mapping.Profiles
     using AutoMapper;
     using ManagementServer.Service.BLL;
     using ManagementServer.Web.Common.Models.Jobs;
+    using JobStatus = ManagementServer.Web.Common.Models.Jobs.JobStatus;
 
     public class JobStatusProfile : Profile
     {

@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using ManagementServer.Web.Common.Attributes.OData;
-using ManagementServer.Web.Common.Models.Mixins;
 using ManagementServer.Web.Common.Models.StorageServers;
 using ManagementServer.Web.Common.Resources;
 using Newtonsoft.Json;
@@ -22,7 +21,7 @@ namespace ManagementServer.Web.Common.Models.CloudStorageAccounts
         [Display(Name = "Storage server")]
         public long? StorageServerId { get; set; }
 
-        [Display(Name = nameof(Strings.BackupDirectory), ResourceType = typeof(SharedResources))]
+        [Display(Name = nameof(SharedResources.BackupDirectory), ResourceType = typeof(SharedResources))]
         [ODataMemberName("CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount/BackupDirectory")]
         public string BackupDirectory { get; set; }
 
@@ -31,18 +30,18 @@ namespace ManagementServer.Web.Common.Models.CloudStorageAccounts
         /// null.
         /// </summary>
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
-        [Display(Name = nameof(Strings.EncryptionKey), ResourceType = typeof(SharedResources))]
+        [Display(Name = nameof(SharedResources.EncryptionKey), ResourceType = typeof(SharedResources))]
         [SerializeAsNullValue]
         public string EncryptionKey { get; set; }
 
-        [Display(Name = nameof(Strings.Encrypted), ResourceType = typeof(SharedResources))]
+        [Display(Name = nameof(SharedResources.Encrypted), ResourceType = typeof(SharedResources))]
         public bool Encrypted { get; set; }
 
         /// <summary>
         /// Null means no quota was given and is left out of the JSON; the validator limits it
         /// against the license key.
         /// </summary>
-        [Display(Name = nameof(Strings.QuotaInGigabytes), ResourceType = typeof(SharedResources))]
+        [Display(Name = nameof(SharedResources.QuotaInGigabytes), ResourceType = typeof(SharedResources))]
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public int? QuotaInGigabytes { get; set; }
 

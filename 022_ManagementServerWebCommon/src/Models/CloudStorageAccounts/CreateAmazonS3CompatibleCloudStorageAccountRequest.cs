@@ -2,7 +2,6 @@ using FluentValidation;
 using ManagementServer.Common;
 using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Service.BLL.Services;
-using ManagementServer.Web.Common.Controllers.Endpoints;
 using ManagementServer.Web.Common.Models.AmazonS3Compatible;
 using ManagementServer.Web.Common.Resources;
 using ManagementServer.Web.Common.Serialization;

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using FluentValidation;
-using ManagementServer.Web.Common.Services;
 
 namespace ManagementServer.Web.Common.Models.Groups
 {

@@ -53,7 +53,7 @@ namespace ManagementServer.Web.Common.Models.Users
                 RuleFor(x => x.UserName)
                     .NotEmpty()
                     .MaximumLength(50)
-                    .SetValidator(new UniqueUserNameValidator(this.userRepository));
+                    .SetValidator(new UniqueUserNameValidator<CreateUserViewModel>(this.userRepository));
                 // The password may be left empty; when given it must be 6 to 100 characters.
                 RuleFor(x => x.UserPassword)
                     .Length(6, 100)
@@ -74,9 +74,9 @@ namespace ManagementServer.Web.Common.Models.Users
                 // The new group must not exist yet and the chosen group must exist; both checks
                 // are skipped when StorageServerExists is false.
                 RuleFor(x => x.NewStorageServerGroup)
-                    .SetValidator(new UniqueStorageServerGroupValidator(this.storageServerRepository));
+                    .SetValidator(new UniqueStorageServerGroupValidator<CreateUserViewModel>(this.storageServerRepository));
                 RuleFor(x => x.StorageServerGroup)
-                    .SetValidator(new StorageServerGroupValidator(this.storageServerRepository));
+                    .SetValidator(new StorageServerGroupValidator<CreateUserViewModel>(this.storageServerRepository));
             }
         }
     }

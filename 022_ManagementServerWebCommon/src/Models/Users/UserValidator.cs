@@ -39,7 +39,7 @@ namespace ManagementServer.Web.Common.Models.Users
                 .MaximumLength(128)
                 .SetValidator(new UniqueStorageServerGroupValidator<T>(storageServerRepository))
                 .When(x => storageServerGroupMustBeUnique && !skipValidatingIfStorageServerGroupExistsOrIsUnique, ApplyConditionTo.CurrentValidator)
-                .SetValidator(new StorageServerGroupValidator<T>(storageServerRepository, userRepository, false))
+                .SetValidator(new StorageServerGroupValidator<T>(storageServerRepository))
                 .When(x => x.StorageServerGroup != null && !storageServerGroupMustBeUnique && !skipValidatingIfStorageServerGroupExistsOrIsUnique, ApplyConditionTo.CurrentValidator);
             RuleFor(x => x.Description).MaximumLength(128);
             RuleFor(x => x.RoleId).NotEmpty();

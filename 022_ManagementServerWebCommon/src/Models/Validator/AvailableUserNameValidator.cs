@@ -1,17 +1,15 @@
 using ManagementServer.Service.BLL.Repository;
 using FluentValidation;
-using FluentValidation.Resources;
 using FluentValidation.Validators;
 
 namespace ManagementServer.Web.Common.Models.Validator
 {
-    public class AvailableUserNameValidator : PropertyValidator
+    public class AvailableUserNameValidator<T> : PropertyValidator<T, string>
     {
         private readonly UserRepository userRepository;
-        private readonly StorageServerRepository storageServerRepository;
+        private readonly IStorageServerRepository storageServerRepository;
 
-        public AvailableUserNameValidator(UserRepository userRepository, StorageServerRepository storageServerRepository)
-            : base("This user name has already been taken.")
+        public AvailableUserNameValidator(UserRepository userRepository, IStorageServerRepository storageServerRepository)
         {
             this.userRepository = userRepository;
             this.storageServerRepository = storageServerRepository;
@@ -21,12 +19,13 @@ namespace ManagementServer.Web.Common.Models.Validator
         /// The user name must be unique locally and, when the storage server creates a group per
         /// user, must not already name a group there.
         /// </summary>
-        protected override bool IsValid(PropertyValidatorContext context)
+        public override bool IsValid(ValidationContext<T> context, string value)
         {
-            string userName = context.PropertyValue as string;
+            context.MessageFormatter.AppendArgument("DynamicError", "This user name has already been taken.");
+            string userName = value;
             if (!userRepository.IsUserNameUnique(userName))
             {
-                Options.ErrorMessageSource = new StaticStringSource("The username already exists.");
+                context.MessageFormatter.AppendArgument("DynamicError", "The username already exists.");
                 return false;
             }
             var storageServerModel = storageServerRepository.GetStorageServer();
@@ -42,10 +41,17 @@ namespace ManagementServer.Web.Common.Models.Validator
             var groupResult = client.GetGroup(userName);
             if (groupResult != null)
             {
-                Options.ErrorMessageSource = new StaticStringSource("The username is not available.");
+                context.MessageFormatter.AppendArgument("DynamicError", "The username is not available.");
                 return false;
             }
             return true;
+        }
+
+        public override string Name => "AvailableUserNameValidator";
+
+        protected override string GetDefaultMessageTemplate(string errorCode)
+        {
+            return "{DynamicError}";
         }
     }
 }

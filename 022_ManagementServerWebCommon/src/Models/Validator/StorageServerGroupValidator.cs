@@ -1,40 +1,42 @@
 using ManagementServer.Service.BLL.Repository;
-using ManagementServer.Web.Common.Models.Users;
 using FluentValidation;
 using FluentValidation.Validators;
 
 namespace ManagementServer.Web.Common.Models.Validator
 {
-    public class StorageServerGroupValidator : PropertyValidator
+    public class StorageServerGroupValidator<T> : PropertyValidator<T, string>
     {
-        private readonly StorageServerRepository storageServerRepository;
+        private readonly IStorageServerRepository storageServerRepository;
 
-        public StorageServerGroupValidator(StorageServerRepository storageServerRepository)
-            : base("The storage server group doesn't exist.")
+        public StorageServerGroupValidator(IStorageServerRepository storageServerRepository)
         {
             this.storageServerRepository = storageServerRepository;
         }
 
         /// <summary>
-        /// Passes when the form reports no storage server; otherwise the named group must already
+        /// Passes when no storage server is set up; otherwise the named group must already
         /// exist on the storage server.
         /// </summary>
-        protected override bool IsValid(PropertyValidatorContext context)
+        public override bool IsValid(ValidationContext<T> context, string value)
         {
-            // The cast yields null for any other model type, so this validator only works on
-            // CreateUserViewModel.
-            var instance = context.Instance as CreateUserViewModel;
-            if (!instance.StorageServerExists)
+            // Without a storage server there is no group to look up, so the check is skipped;
+            // this holds for any model the rule is attached to.
+            var storageServerModel = storageServerRepository.GetStorageServer();
+            if (storageServerModel == null)
             {
                 return true;
             }
-            var groupName = context.PropertyValue as string;
-            // Assumes a storage server record exists whenever StorageServerExists is set on the
-            // form.
-            var storageServerModel = storageServerRepository.GetStorageServer();
+            var groupName = value;
             var client = new ManagementServer.BackupServerClient.BackupServerClient(storageServerModel.Url, storageServerModel.ApiKey);
             var groupResult = client.GetGroup(groupName);
             return groupResult != null;
+        }
+
+        public override string Name => "StorageServerGroupValidator";
+
+        protected override string GetDefaultMessageTemplate(string errorCode)
+        {
+            return "The storage server group doesn't exist.";
         }
     }
 }

@@ -1,20 +1,18 @@
 using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Services.BLL.Services;
 using FluentValidation;
-using FluentValidation.Resources;
 using FluentValidation.Validators;
 
 namespace ManagementServer.Web.Common.Models.Validator
 {
-    public class UniqueAndAvailableUserNameValidator : PropertyValidator
+    public class UniqueAndAvailableUserNameValidator<T> : PropertyValidator<T, string>
     {
         private readonly UserRepository userRepository;
-        private readonly StorageServerRepository storageServerRepository;
-        private readonly CloudStorageAccountService cloudStorageAccountService;
+        private readonly IStorageServerRepository storageServerRepository;
+        private readonly ICloudStorageAccountService cloudStorageAccountService;
         private readonly CloudStorageAccountRepository cloudStorageAccountRepository;
 
-        public UniqueAndAvailableUserNameValidator(UserRepository userRepository, StorageServerRepository storageServerRepository, CloudStorageAccountService cloudStorageAccountService, CloudStorageAccountRepository cloudStorageAccountRepository)
-            : base("This user name has already been taken.")
+        public UniqueAndAvailableUserNameValidator(UserRepository userRepository, IStorageServerRepository storageServerRepository, ICloudStorageAccountService cloudStorageAccountService, CloudStorageAccountRepository cloudStorageAccountRepository)
         {
             this.userRepository = userRepository;
             this.storageServerRepository = storageServerRepository;
@@ -26,12 +24,13 @@ namespace ManagementServer.Web.Common.Models.Validator
         /// Checks in order the local users, the cloud storage account service and the cloud storage
         /// account repository, then the storage server groups; the first conflict stops the check.
         /// </summary>
-        protected override bool IsValid(PropertyValidatorContext context)
+        public override bool IsValid(ValidationContext<T> context, string value)
         {
-            string userName = context.PropertyValue as string;
+            context.MessageFormatter.AppendArgument("DynamicError", "This user name has already been taken.");
+            string userName = value;
             if (!userRepository.IsUserNameUnique(userName))
             {
-                Options.ErrorMessageSource = new StaticStringSource("The username already exists.");
+                context.MessageFormatter.AppendArgument("DynamicError", "The username already exists.");
                 return false;
             }
 
@@ -39,13 +38,13 @@ namespace ManagementServer.Web.Common.Models.Validator
             // cloud storage account.
             if (!cloudStorageAccountService.IsUsernameUnique(userName))
             {
-                Options.ErrorMessageSource = new StaticStringSource("The username already exists.");
+                context.MessageFormatter.AppendArgument("DynamicError", "The username already exists.");
                 return false;
             }
 
             if (!cloudStorageAccountRepository.IsUsernameUnique(userName))
             {
-                Options.ErrorMessageSource = new StaticStringSource("The username already exists.");
+                context.MessageFormatter.AppendArgument("DynamicError", "The username already exists.");
                 return false;
             }
 
@@ -62,10 +61,17 @@ namespace ManagementServer.Web.Common.Models.Validator
             var groupResult = client.GetGroup(userName);
             if (groupResult != null)
             {
-                Options.ErrorMessageSource = new StaticStringSource("The username is not available.");
+                context.MessageFormatter.AppendArgument("DynamicError", "The username is not available.");
                 return false;
             }
             return true;
+        }
+
+        public override string Name => "UniqueAndAvailableUserNameValidator";
+
+        protected override string GetDefaultMessageTemplate(string errorCode)
+        {
+            return "{DynamicError}";
         }
     }
 }

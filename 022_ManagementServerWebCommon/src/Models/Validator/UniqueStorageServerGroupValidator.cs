@@ -1,16 +1,14 @@
 using ManagementServer.Service.BLL.Repository;
-using ManagementServer.Web.Common.Models.Users;
 using FluentValidation;
 using FluentValidation.Validators;
 
 namespace ManagementServer.Web.Common.Models.Validator
 {
-    public class UniqueStorageServerGroupValidator : PropertyValidator
+    public class UniqueStorageServerGroupValidator<T> : PropertyValidator<T, string>
     {
-        private readonly StorageServerRepository storageServerRepository;
+        private readonly IStorageServerRepository storageServerRepository;
 
-        public UniqueStorageServerGroupValidator(StorageServerRepository storageServerRepository)
-            : base("The storage server group already exists.")
+        public UniqueStorageServerGroupValidator(IStorageServerRepository storageServerRepository)
         {
             this.storageServerRepository = storageServerRepository;
         }
@@ -19,19 +17,26 @@ namespace ManagementServer.Web.Common.Models.Validator
         /// The reverse of StorageServerGroupValidator: the new group name must not exist yet on the
         /// storage server.
         /// </summary>
-        protected override bool IsValid(PropertyValidatorContext context)
+        public override bool IsValid(ValidationContext<T> context, string value)
         {
-            // A form without a storage server skips the check entirely.
-            var instance = context.Instance as CreateUserViewModel;
-            if (!instance.StorageServerExists)
+            // Without a storage server the check is skipped entirely, for any model the rule is
+            // attached to.
+            var storageServerModel = storageServerRepository.GetStorageServer();
+            if (storageServerModel == null)
             {
                 return true;
             }
-            var groupName = context.PropertyValue as string;
-            var storageServerModel = storageServerRepository.GetStorageServer();
+            var groupName = value;
             var client = new ManagementServer.BackupServerClient.BackupServerClient(storageServerModel.Url, storageServerModel.ApiKey);
             var groupResult = client.GetGroup(groupName);
             return groupResult == null;
+        }
+
+        public override string Name => "UniqueStorageServerGroupValidator";
+
+        protected override string GetDefaultMessageTemplate(string errorCode)
+        {
+            return "The storage server group already exists.";
         }
     }
 }

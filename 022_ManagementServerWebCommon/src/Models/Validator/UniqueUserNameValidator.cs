@@ -1,16 +1,14 @@
 using FluentValidation;
-using FluentValidation.Resources;
 using FluentValidation.Validators;
 using ManagementServer.Service.BLL.Repository;
 
 namespace ManagementServer.Web.Common.Models.Validator
 {
-    public class UniqueUserNameValidator : PropertyValidator
+    public class UniqueUserNameValidator<T> : PropertyValidator<T, string>
     {
         private readonly UserRepository userRepository;
 
         public UniqueUserNameValidator(UserRepository userRepository)
-            : base("The username already exists.")
         {
             this.userRepository = userRepository;
         }
@@ -19,10 +17,17 @@ namespace ManagementServer.Web.Common.Models.Validator
         /// Passes only when no local user has this name; the name is passed through even when null
         /// or empty.
         /// </summary>
-        protected override bool IsValid(PropertyValidatorContext context)
+        public override bool IsValid(ValidationContext<T> context, string value)
         {
-            var userName = context.PropertyValue as string;
+            var userName = value;
             return userRepository.IsUserNameUnique(userName);
+        }
+
+        public override string Name => "UniqueUserNameValidator";
+
+        protected override string GetDefaultMessageTemplate(string errorCode)
+        {
+            return "The username already exists.";
         }
     }
 }

@@ -28,7 +28,7 @@ namespace ManagementServer.Web.Common.Models.Jobs.Settings
         /// </summary>
         public bool IsValid(ValidationContext<BackupSettings> context, string value)
         {
-            if (context.InstanceToValidate.Encryption == EncryptionAlgorithm.None || jobHelper.IsDestinationACloudDevice())
+            if (context.InstanceToValidate.Encryption == EncryptionType.None || jobHelper.IsDestinationACloudDevice())
             {
                 return true;
             }

@@ -9,6 +9,9 @@ namespace ManagementServer.Web.Common.Models.Jobs.Settings
     /// </summary>
     public class ObnoLorEmailServer : EmailServer
     {
+        /// <summary>
+        /// Tag value for this e-mail server subtype in the JSON.
+        /// </summary>
         public const string OdataType = "#EmailServer.ObnoLorEmailServer";
     }
 }

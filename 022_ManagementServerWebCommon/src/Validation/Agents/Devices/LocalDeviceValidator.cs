@@ -1,5 +1,4 @@
 using FluentValidation;
-using ManagementServer.Common.Resources;
 using ManagementServer.Common.Validation;
 using ManagementServer.Web.Common.Models.Agents.Devices.Local;
 

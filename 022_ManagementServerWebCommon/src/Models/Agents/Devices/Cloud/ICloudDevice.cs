@@ -1,0 +1,6 @@
+namespace ManagementServer.Web.Common.Models.Agents.Devices.Cloud
+{
+    public interface ICloudDevice : IDevice
+    {
+    }
+}

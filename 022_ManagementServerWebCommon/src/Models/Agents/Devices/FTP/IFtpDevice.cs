@@ -1,0 +1,6 @@
+namespace ManagementServer.Web.Common.Models.Agents.Devices.FTP
+{
+    public interface IFtpDevice : IDevice
+    {
+    }
+}

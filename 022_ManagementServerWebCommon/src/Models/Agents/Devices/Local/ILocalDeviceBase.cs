@@ -1,0 +1,6 @@
+namespace ManagementServer.Web.Common.Models.Agents.Devices.Local
+{
+    public interface ILocalDeviceBase : IDevice
+    {
+    }
+}
