@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using FluentValidation;
 
 namespace ManagementServer.Web.Common.Models
 {
@@ -15,5 +16,16 @@ namespace ManagementServer.Web.Common.Models
         public DateTime CreationDate { get; set; }
 
         public string Note { get; set; }
+
+        public class GroupNoteValidator : AbstractValidator<GroupNote>
+        {
+            public GroupNoteValidator()
+            {
+                RuleFor(model => model.Note)
+                    .Cascade(CascadeMode.Stop)
+                    .NotEmpty()
+                    .Length(1, 255);
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using ManagementServer.Service.BLL.Models;
 using ManagementServer.Web.Common.Models.StorageServers;
 using ManagementServer.Web.Common.Models.Users;
 using Newtonsoft.Json;
@@ -79,6 +80,8 @@ namespace ManagementServer.Web.Common.Models
         public decimal? UsedSpaceInGigabytes { get; set; }
 
         public virtual ICollection<Group> Groups { get; set; }
+
+        public virtual ICollection<StorageServerGroup> StorageServerGroups { get; set; }
 
         public virtual ICollection<AmazonS3CompatibleStorageServer> AmazonS3CompatibleStorageServers { get; set; }
 
