@@ -209,10 +209,10 @@ namespace ManagementServer.Web
         private class InstallServiceOptions
         {
             /// <summary>
-            /// The default is parsed into ServiceStartMode.Manual. Any other mode except Automatic
+            /// The default is ServiceStartMode.Manual. Any other mode except Automatic
             /// installs as demand start.
             /// </summary>
-            [Option("startMode", Default = "Manual")]
+            [Option("startMode", Default = ServiceStartMode.Manual)]
             public ServiceStartMode StartMode { get; set; }
         }
 
