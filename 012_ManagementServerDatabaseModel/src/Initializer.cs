@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity;
 using System.ComponentModel.DataAnnotations;
-using OleDbHelper;
 using Microsoft.Practices.EnterpriseLibrary.Validation;
 using EFCache;
 using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
@@ -26,7 +25,7 @@ namespace ManagementServer.Database.Model
     /// Builds a new database from scratch on every call. Any existing database is deleted first,
     /// then the schema, constraints, seed data and permissions are applied in a fixed order.
     /// </summary>
-    public class Initializer : IDatabaseInitializer<ManagementServerDatabase>
+    public partial class Initializer
     {
         /// <summary>
         /// This value is written to the versions table during seeding and marks the schema the new
@@ -79,58 +78,6 @@ namespace ManagementServer.Database.Model
 
                 return string.Join(string.Empty, text);
             }
-        }
-
-        public void InitializeDatabase(ManagementServerDatabase context)
-        {
-            // The helper needs a provider prefix in front of the EF connection string to choose
-            // the database engine (see GetEntityFrameworkConnectionString).
-            var helper = new OleDbHelper.OleDbHelper(GetEntityFrameworkConnectionString(context.Database.Connection), null);
-            // An existing database is always deleted, so all of its data is lost. This initializer
-            // is only for a fresh setup.
-            if (helper.DatabaseExists()) {
-                helper.DeleteDatabase();
-            }
-
-            // Read before creation so the FILESTREAM file can be placed next to the database
-            // files.
-            var databasePath = helper.GetDatabasePath();
-            CreateDatabase(context, databasePath);
-
-            /// Since the EF model may have cached metadata about the database
-            /// we need to clear it.
-            DatabaseConfiguration.ClearCache();
-            
-            // These steps alter tables that CreateDatabase produced, so they must come after it.
-            // Check and unique constraints are in place before InsertDefaultData, so the seed rows
-            // are validated by them.
-            CreateDefaultConstraints(context);
-            CreateCheckConstraints(context);
-            CreateUniqueConstraints(context);
-            CreateIndexes(context);
-            // The foreign keys are rebuilt after the indexes and before seeding, so the seed
-            // inserts run against the final cascade rules.
-            UpdateForeignKeyConstraints(context);
-
-            // The single-storage-server trigger is T-SQL. SQLite gets its triggers from the script
-            // files loaded in CreateDatabase.
-            if (context.Database.Connection is SqlConnection) {
-                CreateTriggers(context);
-            }
-
-            // Seeding needs the filtered unique index on roles.Default to be in place, so only the
-            // User role can be the default.
-            InsertDefaultData(context);
-
-            // The migration history table left by database creation is removed. Without it, EF no
-            // longer compares the model against a stored migration.
-            if (helper.TableExists("__MigrationHistory")) {
-                context.Database.ExecuteSqlCommand("DROP TABLE __MigrationHistory");
-            }
-
-            // Permissions are granted last, after every DDL and seed step has run under the
-            // installer's own connection.
-            GrantUserPermissions(context);
         }
 
         /// <summary>
@@ -369,30 +316,30 @@ namespace ManagementServer.Database.Model
                     Tuple.Create("Enabled", "(0)"),
                     Tuple.Create("CreateStorageServerGroupForEachUser", "(0)"),
                     Tuple.Create("Group", "'Everyone'"),
-                    Tuple.Create("GroupStatus", $"{(byte)AccountStatus.AccountActive}"),
+                    Tuple.Create("GroupStatus", $"{(byte)AccountStatus.Active}"),
                     Tuple.Create("GroupQuotaSetting", $"{(byte)QuotaSetting.NoQuota}"),
                     Tuple.Create("GroupQuotaInMegabytes", "(200)"),
-                    Tuple.Create("GroupNearQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaNearMail}"),
+                    Tuple.Create("GroupNearQuotaAction", $"{(byte)QuotaAction.ReportWarning}"),
                     Tuple.Create("GroupNearQuotaPercent", "(90)"),
-                    Tuple.Create("GroupAtQuotaAction", $"{(byte)QuotaAction.CreateUpdateNoQuotaMail}"),
-                    Tuple.Create("GroupOverQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaOverMail}"),
+                    Tuple.Create("GroupAtQuotaAction", $"{(byte)QuotaAction.WarningWindow}"),
+                    Tuple.Create("GroupOverQuotaAction", $"{(byte)QuotaAction.DisableBackup}"),
                     Tuple.Create("GroupOverQuotaPercent", "(110)"),
-                    Tuple.Create("AccountStatus", $"{(byte)AccountStatus.AccountActive}"),
-                    Tuple.Create("LicenseStatus", $"{(byte)LicenseStatus.LicenseOff}"),
+                    Tuple.Create("AccountStatus", $"{(byte)AccountStatus.Active}"),
+                    Tuple.Create("LicenseStatus", $"{(byte)LicenseStatus.Normal}"),
                     Tuple.Create("MasterKeyAccess", "(0)"),
                     Tuple.Create("UserIsRequiredToEnterBackupClientLicenseKey", "(0)"),
                     Tuple.Create("MultipleComputersAllowed", "(0)"),
                     Tuple.Create("NumberOfComputers", "(1)"),
                     Tuple.Create("MultipleStorageEnabled", "(0)"),
-                    Tuple.Create("QuotaSetting", $"{(byte)QuotaSetting.GroupQuota}"),
+                    Tuple.Create("QuotaSetting", $"{(byte)QuotaSetting.Group}"),
                     Tuple.Create("QuotaInMegabytes", "(200)"),
-                    Tuple.Create("NearQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaNearMail}"),
+                    Tuple.Create("NearQuotaAction", $"{(byte)QuotaAction.ReportWarning}"),
                     Tuple.Create("NearQuotaPercent", "(90)"),
-                    Tuple.Create("AtQuotaAction", $"{(byte)QuotaAction.CreateUpdateNoQuotaMail}"),
-                    Tuple.Create("OverQuotaAction", $"{(byte)QuotaAction.CreateUpdateQuotaOverMail}"),
+                    Tuple.Create("AtQuotaAction", $"{(byte)QuotaAction.WarningWindow}"),
+                    Tuple.Create("OverQuotaAction", $"{(byte)QuotaAction.DisableBackup}"),
                     Tuple.Create("OverQuotaPercent", "(110)"),
                     Tuple.Create("PreviousRestoreWindowLength", "(1)"),
-                    Tuple.Create("PreviousRestoreWindowType", $"{(byte)DeletedFileExpirationType.Months}"),
+                    Tuple.Create("PreviousRestoreWindowType", $"{(byte)RestoreWindowType.Months}"),
                     Tuple.Create("DeleteAccountAfterGracePeriod", "(0)"),
                     Tuple.Create("DeleteAccountAfterGracePeriodDays", "(60)"),
                     Tuple.Create("DisplayTermsAndConditions", "(0)"),
@@ -742,42 +689,6 @@ namespace ManagementServer.Database.Model
                         ROLLBACK
                         RETURN
                     END");
-        }
-
-        /// <summary>
-        /// Skipped on SQLite, which has no logins. The statements come from the query builder and
-        /// are run in the order it returns them.
-        /// </summary>
-        void GrantUserPermissions(ManagementServerDatabase context)
-        {
-            if (context.Database.Connection is SQLiteConnection) {
-                return;
-            }
-
-            ///
-            /// The management service is running as NETWORK SERVICE user and requires the following permissions in-order
-            /// to complete all required operations:
-            /// 
-            /// Server Roles:
-            /// * public 
-            /// 
-            /// User Mappings:
-            /// * ManagementServer
-            ///     Default Schema: dbo
-            ///     Role Membership: db_datareader, db_datawriter, db_ddladmin
-            ///
-            
-            var userToGrant = new DatabaseUser();
-            // The account name is the Windows built-in NETWORK SERVICE and is authenticated
-            // through Windows, so no password is set.
-            userToGrant.Name = "NT AUTHORITY\\NETWORK SERVICE";
-            userToGrant.WindowsAuthentication = true;
-            userToGrant.Roles = new string[] { "db_datareader", "db_datawriter", "db_ddladmin" };
-
-            var commands = DatabaseUserManagementQueryBuilder.GetSqlCommandsToCreateDatabaseServerLoginAndUserIfNotExists(userToGrant);
-            foreach (var query in commands) {
-                context.Database.ExecuteSqlCommand(query);
-            }
         }
 
         void InsertDefaultData(ManagementServerDatabase context)
@@ -1139,13 +1050,13 @@ namespace ManagementServer.Database.Model
 
             // notification service lookups
             var states = new Dictionary<string, byte>();
-            states.Add("Started", (byte)JobStatusState.Started);
-            states.Add("Successful", (byte)JobStatusState.Successful);
-            states.Add("Failed", (byte)JobStatusState.Failed);
-            states.Add("Stopped", (byte)JobStatusState.Stopped);
-            states.Add("Warning", (byte)JobStatusState.Warning);
+            states.Add("Started", (byte)JobStatus.Started);
+            states.Add("Successful", (byte)JobStatus.Completed);
+            states.Add("Failed", (byte)JobStatus.Failed);
+            states.Add("Stopped", (byte)JobStatus.Stopped);
+            states.Add("Warning", (byte)JobStatus.CompletedWithWarning);
 
-            // The stored values come from the JobStatusState enum, so the table stays in step with
+            // The stored values come from the JobStatus enum, so the table stays in step with
             // the enum's numeric values.
             foreach (var key in states.Keys) {
                 context.job_status.Add(new job_status { Status = key, Value = states[key] });
