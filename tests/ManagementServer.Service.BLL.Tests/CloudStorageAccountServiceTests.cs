@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
-using System.IO;
+using System.Data.Entity;
 using System.Linq;
-using System.Net.Http;
 using ManagementServer.Common;
 using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Mapping;
@@ -20,14 +18,11 @@ namespace ManagementServer.Service.BLL.Tests
         public void StorageServerAndCloudStorageAccount_AreCreatedOnTheBackupServerAndDeleted()
         {
             var port = TestDatabase.FreePort();
-            var backupServerDll = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "BackupServer", "bin",
-                new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name, "net10.0", "BackupServer.dll");
-            using (var backupServer = Process.Start(new ProcessStartInfo("dotnet", $"\"{backupServerDll}\" --urls http://127.0.0.1:{port} --apikey KEY --storage /srv/backup/storage1") { UseShellExecute = false }))
+            using (var backupServer = TestDatabase.StartStandIn("BackupServer", $"--urls http://127.0.0.1:{port} --apikey KEY --storage /srv/backup/storage1", port))
             using (var db = TestDatabase.Create())
             {
                 try
                 {
-                    WaitForBackupServer(port);
                     db.storage_servers.Add(new storage_server
                     {
                         Url = "http://127.0.0.1:" + port, ApiKey = "KEY", ServerAddress = "127.0.0.1", ServerPort = 2546, Enabled = true,
@@ -63,25 +58,6 @@ namespace ManagementServer.Service.BLL.Tests
                 finally
                 {
                     backupServer.Kill();
-                }
-            }
-        }
-
-        private static void WaitForBackupServer(int port)
-        {
-            using (var client = new HttpClient())
-            {
-                for (var i = 0; i < 100; i++)
-                {
-                    try
-                    {
-                        client.GetAsync("http://127.0.0.1:" + port + "/odata/Groups").Wait();
-                        return;
-                    }
-                    catch (AggregateException)
-                    {
-                        System.Threading.Thread.Sleep(200);
-                    }
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Data.Entity;
 using System.Linq;
 using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Repository;

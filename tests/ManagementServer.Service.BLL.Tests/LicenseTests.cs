@@ -9,12 +9,20 @@ namespace ManagementServer.Service.BLL.Tests
         [Fact]
         public void ValidateBackupClientLicense_RefusesAKeyTheLicenceServerDoesNotKnow()
         {
-            var prefix = "http://127.0.0.1:" + TestDatabase.FreePort() + "/LicenseServer/";
-            using (var licenseServer = LicenseServerStandIn.LicenseServerStandIn.Start(prefix))
+            var port = TestDatabase.FreePort();
+            var prefix = "http://127.0.0.1:" + port + "/LicenseServer/";
+            using (var licenseServer = TestDatabase.StartStandIn("LicenseServerStandIn", prefix, port))
             {
-                var licenseService = new LicenseService(prefix, new DateTimeProvider(), new LicenseServerApiClientFactory());
+                try
+                {
+                    var licenseService = new LicenseService(prefix, new DateTimeProvider(), new LicenseServerApiClientFactory());
 
-                Assert.Throws<BackupClientLicenseKeyNotFoundException>(() => licenseService.ValidateBackupClientLicense("UNKNOWN-KEY"));
+                    Assert.Throws<BackupClientLicenseKeyNotFoundException>(() => licenseService.ValidateBackupClientLicense("UNKNOWN-KEY"));
+                }
+                finally
+                {
+                    licenseServer.Kill();
+                }
             }
         }
     }
