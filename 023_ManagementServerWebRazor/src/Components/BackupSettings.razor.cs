@@ -47,11 +47,6 @@ namespace ManagementServer.Web.Razor.Components
         private bool previousEnableRetention;
         private Memento<BaseFilters> previousFilters;
 
-        private bool displayNotificationForm;
-        private byte previousRetentionPeriod;
-        private string retentionType;
-        private bool displayRetentionForm;
-
         /// <summary>
         /// The filter, drive-letter, eject, compression and other *Enabled flags below mirror the
         /// values forced in OnDestinationDeviceTypeChanged, so the UI locks exactly the options
