@@ -12,6 +12,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace BackupClientEngineControlLib
 {
@@ -350,7 +351,7 @@ namespace BackupClientEngineControlLib
                     Directory.CreateDirectory(Path.GetDirectoryName(stored));
                     File.Copy(file.FullName, stored, true);
                     session.Files.Add(new StoredFile { OriginalPath = file.FullName, StoredPath = stored, Size = file.Length, Modified = DateTimeToLong(file.LastWriteTime) });
-                    files.Add(new[] { file.FullName, file.Length.ToString(CultureInfo.InvariantCulture) });
+                    files.Add(new[] { file.FullName, file.Length.ToString(CultureInfo.InvariantCulture), DateTimeToLong(file.LastWriteTime).ToString(CultureInfo.InvariantCulture) });
                     job.Status.files_processed++;
                     job.Status.bytes_processed += file.Length;
                 }
@@ -408,7 +409,7 @@ namespace BackupClientEngineControlLib
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(destination));
                     File.Copy(file.StoredPath, destination, true);
-                    files.Add(new[] { destination, file.Size.ToString(CultureInfo.InvariantCulture) });
+                    files.Add(new[] { destination, file.Size.ToString(CultureInfo.InvariantCulture), file.Modified.ToString(CultureInfo.InvariantCulture) });
                     job.Status.files_processed++;
                     job.Status.bytes_processed += file.Size;
                 }
@@ -514,27 +515,29 @@ namespace BackupClientEngineControlLib
             return Normalize(originalPath).Replace(":", string.Empty);
         }
 
+        /// <summary>
+        /// Writes the job's XML log as the engine does: summary.xml (job, times, counts and events), files.xml (one
+        /// entry per file) and a plain-text log.
+        /// </summary>
         private static void WriteLogs(RunningJob job, JobRecord record, long end, List<string[]> log, List<string[]> files, int errors)
         {
             var baseName = Path.Combine(LogDirectory, record.Id.ToString("x"));
-            var summary = new System.Xml.Linq.XElement("summary",
-                new System.Xml.Linq.XAttribute("jobName", job.Name),
-                new System.Xml.Linq.XAttribute("jobType", record.Values[record.Keys.IndexOf("jobtypetext")]),
-                new System.Xml.Linq.XAttribute("startTime", job.Id),
-                new System.Xml.Linq.XAttribute("endTime", end),
-                new System.Xml.Linq.XAttribute("elapsedTime", end - job.Id),
-                new System.Xml.Linq.XAttribute("filesSelected", job.Status.files_selected),
-                new System.Xml.Linq.XAttribute("bytesSelected", job.Status.bytes_selected),
-                new System.Xml.Linq.XAttribute("filesCompleted", job.Status.files_processed),
-                new System.Xml.Linq.XAttribute("bytesCompleted", job.Status.bytes_processed),
-                new System.Xml.Linq.XAttribute("errors", errors),
-                log.Select(l => new System.Xml.Linq.XElement(l[0], new System.Xml.Linq.XAttribute("time", end), l[1])));
-            summary.Save(baseName + ".summary.xml");
-            new System.Xml.Linq.XElement("files", files.Select(f => new System.Xml.Linq.XElement("file",
-                new System.Xml.Linq.XAttribute("path", f[0]), new System.Xml.Linq.XAttribute("size", f[1])))).Save(baseName + ".files.xml");
+            var type = record.Values[record.Keys.IndexOf("jobtypetext")];
+            new XElement("summary",
+                new XAttribute("language", "enu"), new XAttribute("type", type), new XAttribute("name", job.Name),
+                new XElement("startTime", job.Id),
+                new XElement("endTime", end),
+                new XElement("elapsedTime", end - job.Id),
+                new XElement("filesSelected", job.Status.files_selected),
+                new XElement("bytesSelected", job.Status.bytes_selected),
+                new XElement("filesCompleted", job.Status.files_processed),
+                new XElement("bytesCompleted", job.Status.bytes_processed),
+                log.Select(l => new XElement(l[0], new XAttribute("timestamp", end), l[1]))).Save(baseName + ".summary.xml");
+            new XElement("files", files.Select((f, i) => new XElement("file",
+                new XAttribute("seqNo", i + 1), new XAttribute("path", f[0]), new XAttribute("timestamp", end), new XAttribute("modifiedDate", f[2]),
+                type == "Restore" ? "Restored" : "Backed up", new XElement("size", f[1])))).Save(baseName + ".files.xml");
             var text = new StringBuilder();
-            text.AppendLine(string.Format("{0} job {1}: {2} of {3} file(s), {4} error(s).", record.Values[record.Keys.IndexOf("jobtypetext")],
-                job.Name, job.Status.files_processed, job.Status.files_selected, errors));
+            text.AppendLine(string.Format("{0} job {1}: {2} of {3} file(s), {4} error(s).", type, job.Name, job.Status.files_processed, job.Status.files_selected, errors));
             foreach (var line in log) text.AppendLine(line[0] + ": " + line[1]);
             File.WriteAllText(baseName + ".txt", text.ToString());
         }

@@ -123,7 +123,11 @@ namespace Agent.Tests
             Assert.Equal("Job1", state.JobName);
             Assert.Equal(ManagementServer.Agent.Service.AgentService.JobType.Backup, state.JobType);
             Assert.True(state.Succeeded && state.EndTime >= state.StartTime);
-            Assert.True(File.Exists(state.LogFilePath));
+            using (var summary = new LogTransforms.XmlSummaryReader(state.LogPath, state.JobIdHex, LogTransforms.XslTransformer.HtmlSummaryOnlyFormatFile))
+            {
+                summary.Read();
+                Assert.Equal(2, summary.Summary.FilesCompleted);
+            }
 
             Assert.Throws<JobNotFoundException>(() => agent.Callback.StartBackupJob(99));
         }
