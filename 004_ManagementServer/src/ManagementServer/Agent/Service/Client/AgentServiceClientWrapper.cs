@@ -222,6 +222,16 @@ namespace ManagementServer.Agent.Service.Client
 
         //---------------------------------------------------------------------------
         /// <summary>
+        /// Disposing aborts the client as Disconnect does, so teardown never blocks; under Mono a duplex client's
+        /// Close waits for ever.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            Abort();
+        }
+
+        //---------------------------------------------------------------------------
+        /// <summary>
         /// Tells the Management Server to add a new job status record using information from the passed JobState class.
         /// </summary>
         /// <param name="job">A JobStates object containing information on a job.</param>
