@@ -1,5 +1,5 @@
 using ManagementServer.Database.Model;
-using ManagementServer.Service.BLL;
+using ManagementServer.Database.Model.BackupAgent;
 using OleDbHelper;
 using System;
 using System.Collections.Generic;
