@@ -5,6 +5,7 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Security.AccessControl;
 using System.Text;
 using System.Threading;
@@ -586,6 +587,9 @@ namespace OleDbHelper
                             using (var ds1 = new DataSet())
                             {
                                 var table = da.FillSchema(ds1, SchemaType.Source, dt.TableName)[0];
+                                // Only the columns the source rows hold are written, so the destination's defaults fill
+                                // the others, as SqlCommitData's column mappings do.
+                                da.SelectCommand.CommandText = "SELECT " + string.Join(", ", table.Columns.Cast<DataColumn>().Where(c => dt.Columns.Contains(c.ColumnName)).Select(c => "[" + c.ColumnName + "]")) + " FROM '" + dt.TableName + "'";
                                 using (var cb = new SQLiteCommandBuilder(da))
                                 {
                                     da.UpdateCommand = cb.GetUpdateCommand();
