@@ -33,7 +33,7 @@ namespace ManagementServer.Database.Updater.Example
                 UseCreationScript = true,
                 DatabaseCreationScriptFiles = Directory.GetFiles(directory, "sqlite.*.table.sql"),
                 DatabaseConstraintsCreationScript = string.Join(";", Directory.GetFiles(directory, "sqlite.*.trigger.sql")),
-                DatabaseUpdateAssembly = "ManagementServer.Database.Updater.dll",
+                DatabaseUpdateAssembly = Path.Combine(directory, "ManagementServer.Database.Updater.dll"),
                 DatabaseUpdateClassName = typeof(DatabaseUpdater).FullName
             });
 
