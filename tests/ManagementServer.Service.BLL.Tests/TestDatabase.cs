@@ -15,7 +15,7 @@ namespace ManagementServer.Service.BLL.Tests
         public static ManagementServerDatabase Create()
         {
             var path = Path.Combine(Path.GetTempPath(), "bll-tests-" + Guid.NewGuid().ToString("N") + ".sqlite");
-            var context = new ManagementServerDatabase(new SQLiteConnection("Data Source=" + path));
+            var context = new ManagementServerDatabase(new SQLiteConnection("Data Source=" + path + ";BinaryGUID=True"));
             context.InitializeDatabase();
             return context;
         }

@@ -494,6 +494,9 @@ namespace ManagementServer.Service.BLL.Repository
                 .Where(j => j.agent.AgentGuid == agentGuid)
                 .OrderByDescending(g => g.JobId)
                 .Skip(maximumNumberOfLogs)
+                // SQLite's SQL generator writes a Skip with no Take as an OFFSET with no LIMIT,
+                // which SQLite rejects; the Take gives it its LIMIT.
+                .Take(int.MaxValue)
                 .Select(x => x.JobId);
 
             DeleteJobHistories(jobAgentsHistoriesToExceptLast);
