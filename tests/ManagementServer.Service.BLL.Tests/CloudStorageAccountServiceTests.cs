@@ -1,10 +1,8 @@
-using System;
 using System.Data.Entity;
 using System.Linq;
 using ManagementServer.Common;
 using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Mapping;
-using ManagementServer.Service.BLL.Models;
 using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Services.BLL.Services;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -15,24 +13,30 @@ namespace ManagementServer.Service.BLL.Tests
     public class CloudStorageAccountServiceTests
     {
         [Fact]
-        public void StorageServerAndCloudStorageAccount_AreCreatedOnTheBackupServerAndDeleted()
+        public void Synchronization_DisablesAnAccountWhoseLicenceKeyIsRefused_AndDeleteMarksItDeletedOnTheBackupServer()
         {
             var port = TestDatabase.FreePort();
+            var licensePort = TestDatabase.FreePort();
+            var licensePrefix = "http://127.0.0.1:" + licensePort + "/LicenseServer/";
             using (var backupServer = TestDatabase.StartStandIn("BackupServer", $"--urls http://127.0.0.1:{port} --apikey KEY --storage /srv/backup/storage1", port))
+            using (var licenseServer = TestDatabase.StartStandIn("LicenseServerStandIn", licensePrefix, licensePort))
             using (var db = TestDatabase.Create())
             {
                 try
                 {
-                    db.storage_servers.Add(new storage_server
+                    var storageServer = new storage_server
                     {
                         Url = "http://127.0.0.1:" + port, ApiKey = "KEY", ServerAddress = "127.0.0.1", ServerPort = 2546, Enabled = true,
                         CreateStorageServerGroupForEachUser = true, PrimaryStoragePath = "/srv/backup/storage1",
-                        AccountStatus = AccountStatus.Active, LicenseStatus = LicenseStatus.Normal, QuotaSetting = QuotaSetting.NoQuota, NumberOfComputers = 1
-                    });
+                        AccountStatus = AccountStatus.Active, LicenseStatus = LicenseStatus.Normal, QuotaSetting = QuotaSetting.NoQuota, NumberOfComputers = 1,
+                        Group = "Default", GroupNearQuotaPercent = 90, GroupOverQuotaPercent = 110, NearQuotaPercent = 90, OverQuotaPercent = 110,
+                        PreviousRestoreWindowLength = 30, TermsAndConditions = ""
+                    };
+                    db.storage_servers.Add(storageServer);
                     db.SaveChanges();
 
                     var dateTimeProvider = new DateTimeProvider();
-                    var licenseService = new Services.LicenseService("http://127.0.0.1:1/LicenseServer", dateTimeProvider, new Services.LicenseServerApiClientFactory());
+                    var licenseService = new Services.LicenseService(licensePrefix, dateTimeProvider, new Services.LicenseServerApiClientFactory());
                     var mapper = MapperFactory.Create(licenseService, dateTimeProvider).Instance;
                     var storageServerRepository = new StorageServerRepository(db, mapper);
                     var storageServerGroupRepository = new StorageServerGroupRepository(db, mapper, storageServerRepository);
@@ -40,24 +44,35 @@ namespace ManagementServer.Service.BLL.Tests
                         storageServerRepository, licenseService, dateTimeProvider, storageServerGroupRepository,
                         new UserRepository(db, null, storageServerGroupRepository), NullLogger<CloudStorageAccountService>.Instance);
 
-                    service.AddCloudStorageAccount(new CloudStorageAccount { UserName = "alice", Password = "secret", CpuUtilizationPercent = 50 }, "admin");
-
-                    var backupServerClient = new BackupServerClient.BackupServerClient("http://127.0.0.1:" + port, "KEY");
+                    // The account as the web server leaves it: a user on the backup server and its row here.
+                    var backupServerClient = new BackupServerClient.BackupServerClient(storageServer.Url, "KEY");
+                    backupServerClient.AddToUsers(new BackupServerClient.WebApplication.Models.User
+                    {
+                        UserName = "alice", Password = "secret", Enabled = true, AccountStatus = "ACTIVE", QuotaSetting = "NO-QUOTA",
+                        GroupId = storageServerGroupRepository.CreateGroup("admin").GroupId, PrimaryStorageId = backupServerClient.GetStorage("/srv/backup/storage1").StorageId
+                    });
+                    backupServerClient.SaveChanges();
+                    db.cloud_storage_accounts.Add(new cloud_storage_account
+                    {
+                        Username = "alice", UserId = db.users.Single().UserId, StorageServerId = storageServer.StorageServerId, BackupClientLicenseKey = "UNKNOWN-KEY"
+                    });
+                    db.SaveChanges();
                     var account = service.GetCloudStorageAccounts("admin").Single();
-                    Assert.Equal("alice", account.Username);
-                    Assert.Equal("admin", backupServerClient.GetUser("alice", includeGroup: true).Group.Name);
-                    Assert.False(service.IsUsernameUnique("alice"));
+
+                    Assert.True(service.UpdateCloudStorageAccount(account));
+
+                    Assert.False(new BackupServerClient.BackupServerClient(storageServer.Url, "KEY").GetUser("alice").Enabled);
+                    Assert.NotNull(db.cloud_storage_accounts.AsNoTracking().Single().Disabled);
 
                     service.DeleteCloudStorageAccount(account);
 
                     Assert.Empty(db.cloud_storage_accounts.AsNoTracking());
-                    var deletedUser = new BackupServerClient.BackupServerClient("http://127.0.0.1:" + port, "KEY").GetUser("alice");
-                    Assert.Equal("DELETED", deletedUser.AccountStatus);
-                    Assert.False(deletedUser.Enabled);
+                    Assert.Equal("DELETED", new BackupServerClient.BackupServerClient(storageServer.Url, "KEY").GetUser("alice").AccountStatus);
                 }
                 finally
                 {
                     backupServer.Kill();
+                    licenseServer.Kill();
                 }
             }
         }
