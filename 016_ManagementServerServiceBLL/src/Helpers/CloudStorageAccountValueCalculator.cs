@@ -6,6 +6,8 @@ using System;
 
 namespace ManagementServer.Service.BLL.Helpers
 {
+	using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
+
     /// <summary>
     /// Works out quota figures for backup users and S3-compatible cloud storage accounts. Only
     /// CalculateDaysUntilDate reads the injected clock.
@@ -115,11 +117,11 @@ namespace ManagementServer.Service.BLL.Helpers
         {
             if (quota == null)
             {
-                return QuotaStatus.Unknown;
+                return QuotaStatus.NoQuota;
             }
 
             // A negative quota means unlimited, so no status applies, unlike a missing quota,
-            // which gives Unknown.
+            // which gives NoQuota.
             if (quota < 0)
             {
                 return null;
@@ -149,7 +151,7 @@ namespace ManagementServer.Service.BLL.Helpers
                 return QuotaStatus.NearQuota;
             }
 
-            return QuotaStatus.GoodStanding;
+            return QuotaStatus.BelowQuota;
         }
 
         public static long? ConvertGigabytesToBytes(long? gigabytes)

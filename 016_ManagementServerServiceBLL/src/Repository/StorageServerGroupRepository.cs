@@ -10,13 +10,14 @@ using System.Linq;
 using System.Linq.Expressions;
 using ManagementServer.Service.BLL.Models;
 using ModelUser = ManagementServer.BackupServerClient.WebApplication.Models.User;
-using Group = ManagementServer.BackupServerClient.WebApplication.Models.Group;
 using LinqHelper;
 using Microsoft.AspNet.OData.Query;
 using ManagementServer.Service.BLL.Exceptions;
 
 namespace ManagementServer.Service.BLL.Repository
 {
+    using Group = ManagementServer.BackupServerClient.WebApplication.Models.Group;
+
     /// <summary>
     /// Storage groups live on a remote backup server reached through an OData client built for each
     /// call from the configured server's Url and ApiKey. Every public method except the two
@@ -98,12 +99,12 @@ namespace ManagementServer.Service.BLL.Repository
             }
 
             var client = new BackupServerClient.BackupServerClient(storageServer.Url, storageServer.ApiKey);
-            // A null reply from the server is turned into GroupNotFoundException instead of being
+            // A null reply from the server is turned into GroupIdNotFoundException instead of being
             // mapped.
             var group = client.GetGroup(groupId);
             if (group == null)
             {
-                throw new Services.GroupNotFoundException();
+                throw new Exceptions.GroupIdNotFoundException(groupId);
             }
 
             return mapper.Map<Models.StorageServerGroup>(group);
@@ -293,7 +294,7 @@ namespace ManagementServer.Service.BLL.Repository
             {
                 // Linked group ids and the single StorageServerGroup name both grant access, so
                 // either one is enough.
-                var storageServerGroupIds = user.StorageServerGroups.Select(x => x.GroupId).ToArray();
+                IEnumerable<long> storageServerGroupIds = user.StorageServerGroups.Select(x => x.GroupId).ToArray();
 
                 Expression<Func<Group, bool>> predicate;
                 if (storageServerGroupIds.Any())
