@@ -78,6 +78,10 @@ namespace Telerik.Blazor
         }
     }
 
+}
+
+namespace Telerik.Blazor.Common
+{
     internal static class Icons
     {
         /// <summary>FontIcon.UserAdd gives "k-icon k-font-icon k-i-user-add"; a string is taken as the icon name.</summary>

@@ -270,49 +270,23 @@ namespace Telerik.Blazor.Components
     }
 
     /// <summary>Lists every validation message of the cascaded EditContext.</summary>
-    public class TelerikValidationSummary : ComponentBase, IDisposable
+    public class TelerikValidationSummary : Validation.ValidationBase
     {
-        private EditContext subscribedEditContext;
-
-        [CascadingParameter] public EditContext CascadedEditContext { get; set; }
-
-        protected override void OnParametersSet()
-        {
-            if (subscribedEditContext != CascadedEditContext)
-            {
-                Dispose();
-                subscribedEditContext = CascadedEditContext;
-                if (subscribedEditContext != null)
-                {
-                    subscribedEditContext.OnValidationStateChanged += ValidationStateChanged;
-                }
-            }
-        }
-
-        private void ValidationStateChanged(object sender, ValidationStateChangedEventArgs e)
-        {
-            InvokeAsync(StateHasChanged);
-        }
-
-        public void Dispose()
-        {
-            if (subscribedEditContext != null)
-            {
-                subscribedEditContext.OnValidationStateChanged -= ValidationStateChanged;
-            }
-        }
-
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            var messages = CascadedEditContext?.GetValidationMessages().ToList() ?? new List<string>();
-            if (messages.Count > 0)
+            ValidationMessages = CascadedEditContext?.GetValidationMessages().ToList() ?? new List<string>();
+            if (Template != null)
             {
-                builder.OpenElement(0, "div");
-                builder.AddAttribute(1, "class", "k-validation-summary k-messagebox k-messagebox-error");
-                foreach (var message in messages)
+                builder.AddContent(0, Template(ValidationMessages));
+            }
+            else if (ValidationMessages.Any())
+            {
+                builder.OpenElement(1, "div");
+                builder.AddAttribute(2, "class", "k-validation-summary k-messagebox k-messagebox-error " + Class);
+                foreach (var message in ValidationMessages)
                 {
-                    builder.OpenElement(2, "div");
-                    builder.AddContent(3, message);
+                    builder.OpenElement(3, "div");
+                    builder.AddContent(4, message);
                     builder.CloseElement();
                 }
 
@@ -322,17 +296,54 @@ namespace Telerik.Blazor.Components
     }
 
     /// <summary>Shows the validation messages of For (through Template when given) beside the element TargetSelector names.</summary>
-    public class TelerikValidationTooltip<TValue> : ComponentBase, IDisposable
+    public class TelerikValidationTooltip<TValue> : Validation.ValidationBase
+    {
+        [Parameter] public Expression<Func<TValue>> For { get; set; }
+        [Parameter] public string TargetSelector { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            ValidationMessages = CascadedEditContext == null || For == null ? new List<string>() : CascadedEditContext.GetValidationMessages(FieldIdentifier.Create(For)).ToList();
+            if (!ValidationMessages.Any())
+            {
+                return;
+            }
+
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "k-tooltip k-tooltip-error k-validation-tooltip " + Class);
+            builder.AddAttribute(2, "data-target", TargetSelector);
+            if (Template != null)
+            {
+                builder.AddContent(3, Template(ValidationMessages));
+            }
+            else
+            {
+                foreach (var message in ValidationMessages)
+                {
+                    builder.OpenElement(4, "div");
+                    builder.AddContent(5, message);
+                    builder.CloseElement();
+                }
+            }
+
+            builder.CloseElement();
+        }
+    }
+}
+
+namespace Telerik.Blazor.Components.Validation
+{
+    /// <summary>What the validation summary and tooltips share: the cascaded EditContext, re-rendering when its
+    /// validation state changes, the messages to show and an optional template for them.</summary>
+    public abstract class ValidationBase : ComponentBase, IDisposable
     {
         private EditContext subscribedEditContext;
 
         [CascadingParameter] public EditContext CascadedEditContext { get; set; }
-        [Parameter] public Expression<Func<TValue>> For { get; set; }
-        [Parameter] public string TargetSelector { get; set; }
         [Parameter] public RenderFragment<IEnumerable<string>> Template { get; set; }
+        [Parameter] public string Class { get; set; }
 
-        protected IEnumerable<string> ValidationMessages =>
-            CascadedEditContext == null || For == null ? Enumerable.Empty<string>() : CascadedEditContext.GetValidationMessages(FieldIdentifier.Create(For)).ToList();
+        protected IEnumerable<string> ValidationMessages { get; set; } = Enumerable.Empty<string>();
 
         protected override void OnParametersSet()
         {
@@ -358,34 +369,6 @@ namespace Telerik.Blazor.Components
             {
                 subscribedEditContext.OnValidationStateChanged -= ValidationStateChanged;
             }
-        }
-
-        protected override void BuildRenderTree(RenderTreeBuilder builder)
-        {
-            var messages = ValidationMessages.ToList();
-            if (messages.Count == 0)
-            {
-                return;
-            }
-
-            builder.OpenElement(0, "div");
-            builder.AddAttribute(1, "class", "k-tooltip k-tooltip-error k-validation-tooltip");
-            builder.AddAttribute(2, "data-target", TargetSelector);
-            if (Template != null)
-            {
-                builder.AddContent(3, Template(messages));
-            }
-            else
-            {
-                foreach (var message in messages)
-                {
-                    builder.OpenElement(4, "div");
-                    builder.AddContent(5, message);
-                    builder.CloseElement();
-                }
-            }
-
-            builder.CloseElement();
         }
     }
 }

@@ -12,6 +12,8 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
+using Telerik.Blazor.Components.FileSelect;
+using Telerik.Blazor.Components.Upload;
 
 namespace Telerik.Blazor.Components
 {
@@ -695,14 +697,6 @@ namespace Telerik.Blazor.Components
         }
     }
 
-    public class UploadFileInfo
-    {
-        public string Id { get; set; }
-        public string Name { get; set; }
-        public long Size { get; set; }
-        public string Extension { get; set; }
-    }
-
     public class UploadSelectEventArgs
     {
         public List<UploadFileInfo> Files { get; set; }
@@ -802,15 +796,6 @@ namespace Telerik.Blazor.Components
         }
     }
 
-    public class FileSelectFileInfo
-    {
-        public string Id { get; set; }
-        public string Name { get; set; }
-        public long Size { get; set; }
-        public string Extension { get; set; }
-        public Stream Stream { get; set; }
-    }
-
     public class FileSelectEventArgs
     {
         public List<FileSelectFileInfo> Files { get; set; }
@@ -879,5 +864,28 @@ namespace Telerik.Blazor.Components
 
             builder.CloseElement();
         }
+    }
+}
+
+namespace Telerik.Blazor.Components.Upload
+{
+    public class UploadFileInfo
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public long Size { get; set; }
+        public string Extension { get; set; }
+    }
+}
+
+namespace Telerik.Blazor.Components.FileSelect
+{
+    public class FileSelectFileInfo
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public long Size { get; set; }
+        public string Extension { get; set; }
+        public Stream Stream { get; set; }
     }
 }

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using Telerik.Blazor.Components.TreeView;
 
 namespace Telerik.Blazor.Components
 {
@@ -40,12 +41,12 @@ namespace Telerik.Blazor.Components
     public class TreeViewBinding : ComponentBase
     {
         [CascadingParameter] public TelerikTreeView TreeView { get; set; }
-        [Parameter] public string TextField { get; set; } = "Text";
-        [Parameter] public string ItemsField { get; set; } = "Items";
-        [Parameter] public string HasChildrenField { get; set; } = "HasChildren";
-        [Parameter] public string IconField { get; set; } = "Icon";
-        [Parameter] public string IdField { get; set; } = "Id";
-        [Parameter] public string ParentIdField { get; set; } = "ParentId";
+        [Parameter] public string TextField { get; set; } = TreeViewFields.Text;
+        [Parameter] public string ItemsField { get; set; } = TreeViewFields.Items;
+        [Parameter] public string HasChildrenField { get; set; } = TreeViewFields.HasChildren;
+        [Parameter] public string IconField { get; set; } = TreeViewFields.Icon;
+        [Parameter] public string IdField { get; set; } = TreeViewFields.Id;
+        [Parameter] public string ParentIdField { get; set; } = TreeViewFields.ParentId;
         [Parameter] public RenderFragment<object> ItemTemplate { get; set; }
 
         protected override void OnParametersSet()
@@ -194,5 +195,19 @@ namespace Telerik.Blazor.Components
 
             builder.CloseElement();
         }
+    }
+}
+
+namespace Telerik.Blazor.Components.TreeView
+{
+    /// <summary>The item fields a tree view reads when its binding names none.</summary>
+    internal static class TreeViewFields
+    {
+        public const string Text = "Text";
+        public const string Items = "Items";
+        public const string HasChildren = "HasChildren";
+        public const string Icon = "Icon";
+        public const string Id = "Id";
+        public const string ParentId = "ParentId";
     }
 }
