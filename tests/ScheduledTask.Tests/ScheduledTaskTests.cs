@@ -22,7 +22,8 @@ namespace ScheduledTask.Tests
 {
     /// <summary>
     /// One run of the scheduled task (Program.Main, which sets its log writer once per process) on a
-    /// database made by InitializeDatabase and seeded through the program's repositories, with
+    /// database made by InitializeDatabase and seeded through 016's repositories (settings, agents,
+    /// job histories, Notification.Add; the actions as rows), with
     /// Python's smtpd DebuggingServer on 127.0.0.1 as the SMTP server.
     /// </summary>
     public class ScheduledTaskRun
