@@ -114,7 +114,8 @@ namespace ManagementServer.Service.BLL.Repository
 
         private Database.Model.action ConvertToAction(Action action)
         {
-            var actionEntity = mappingEngine.Map<Action, Database.Model.action>(action);
+            // The after-map action loads the links through this repository's context.
+            var actionEntity = mappingEngine.Map<Action, Database.Model.action>(action, options => options.ConstructServicesUsing(type => new Mapping.Actions.AfterMapActionAction(context)));
             InjectForeignKeyValuesIntoEntity(action, actionEntity);
             return actionEntity;
         }
