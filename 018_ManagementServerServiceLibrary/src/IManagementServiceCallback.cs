@@ -1,5 +1,5 @@
 using System.ServiceModel;
-using ManagementServer.Service.BLL;
+using LicenseServer.Client;
 
 namespace ManagementServer.Service.Library
 {

@@ -121,17 +121,6 @@ namespace ManagementServer.Service.Library.AgentService
         public int NumberOfBackups { get; set; }
     }
 
-    /// <summary>
-    /// The wire name differs from the class name. Peers match on "VirtualMachineFileLevelShare", so
-    /// renaming the class is harmless, but changing this Name breaks existing clients.
-    /// </summary>
-    [DataContract(Name = "VirtualMachineFileLevelShare", Namespace = "http://alsanix/managementserver")]
-    [KnownType(typeof(LocalPath))]
-    [KnownType(typeof(NetworkPath))]
-    public abstract class FileSystemPath
-    {
-    }
-
     [DataContract(Name = "LocalPath", Namespace = "http://alsanix/managementserver")]
     public class LocalPath : FileSystemPath
     {

@@ -35,7 +35,7 @@ namespace ManagementServer.Service.Client.ManagementService {
             base.Channel.ActivateClientBackupPolicy(agentGuid, backupPolicyName);
         }
         
-        public ManagementServer.Service.BLL.ManagementServerLicenseActivation ActivateLicense(string name, string companyName, string emailAddress, string licenseKey, System.Nullable<int> serialNumber, bool isOfflineActivationKey, string offlineActivationKey)
+        public LicenseServer.Client.ManagementServerLicenseActivation ActivateLicense(string name, string companyName, string emailAddress, string licenseKey, System.Nullable<int> serialNumber, bool isOfflineActivationKey, string offlineActivationKey)
         {
             return base.Channel.ActivateLicense(name, companyName, emailAddress, licenseKey, serialNumber, isOfflineActivationKey, offlineActivationKey);
         }
@@ -370,7 +370,7 @@ namespace ManagementServer.Service.Client.ManagementService {
             return base.Channel.GetJobHistories(startDateUtc, endDateUtc);
         }
         
-        public ManagementServer.Service.BLL.ManagementServerLicenseActivation GetLicense()
+        public LicenseServer.Client.ManagementServerLicenseActivation GetLicense()
         {
             return base.Channel.GetLicense();
         }
