@@ -29,6 +29,8 @@ using User = ManagementServer.BackupServerClient.WebApplication.Models.User;
 using AccountStatus = ManagementServer.Common.AccountStatus;
 using LicenseStatus = ManagementServer.Common.LicenseStatus;
 using QuotaSetting = ManagementServer.Common.QuotaSetting;
+using AmazonS3CompatibleCloudStorageAccount = ManagementServer.Database.Model.AmazonS3CompatibleCloudStorageAccount;
+using Group = ManagementServer.BackupServerClient.WebApplication.Models.Group;
 
 namespace ManagementServer.Services.BLL.Services
 {
@@ -742,10 +744,10 @@ namespace ManagementServer.Services.BLL.Services
                 case QuotaSetting.NoQuota:
                     return "NO-QUOTA";
 
-                case QuotaSetting.GroupOpt:
+                case QuotaSetting.Group:
                     return "GROUP-OPT";
 
-                case QuotaSetting.CustomOpt:
+                case QuotaSetting.Custom:
                     return "CUSTOM-OPT";
             }
             throw new NotImplementedException(quotaSetting.ToString());
