@@ -1145,7 +1145,7 @@ namespace ManagementServer.Service.Library
                 }
                 catch (Exception ex) when (!(ex is FaultException))
                 {
-                    throw new FaultException<LicenseValidationFault>(new LicenseValidationFault(ex.Message), ex.Message);
+                    throw new FaultException<LicenseValidationFault>(new LicenseValidationFault(licenseActivation) { Message = ex.Message }, ex.Message);
                 }
 
                 return licenseActivation;
