@@ -18,6 +18,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using AutoMapper;
 using Z.EntityFramework.Plus;
+using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
 
 namespace ManagementServer.Service.WindowsServiceHost
 {
@@ -329,6 +330,7 @@ namespace ManagementServer.Service.WindowsServiceHost
             agentServerHost.Closed += OnHostClosed;
             agentServerHost.Closing += OnHostClosing;
             agentServerHost.Faulted += OnHostFaulted;
+            AddExceptionShielding(agentServerHost);
             LogConfiguration("Agent Service", agentServerHost);
             agentServerHost.Open();
         }
@@ -340,6 +342,7 @@ namespace ManagementServer.Service.WindowsServiceHost
             agentStreamServerHost.Closed += OnHostClosed;
             agentStreamServerHost.Closing += OnHostClosing;
             agentStreamServerHost.Faulted += OnHostFaulted;
+            AddExceptionShielding(agentStreamServerHost);
             LogConfiguration("Agent Stream Service", agentStreamServerHost);
             agentStreamServerHost.Open();
         }
@@ -406,10 +409,23 @@ namespace ManagementServer.Service.WindowsServiceHost
             serviceHost.Closed += OnHostClosed;
             serviceHost.Closing += OnHostClosing;
             serviceHost.Faulted += OnHostFaulted;
+            AddExceptionShielding(serviceHost);
             LogConfiguration(serviceEndpointName, serviceHost);
             serviceHost.Open();
 
             return serviceHost;
+        }
+
+        /// <summary>
+        /// Mono applies no behavior attribute of a service class but ServiceBehavior, so the services'
+        /// exception shielding is added to the host's behaviors.
+        /// </summary>
+        private static void AddExceptionShielding(ServiceHost serviceHost)
+        {
+            if (serviceHost.Description.Behaviors.Find<ExceptionShieldingAttribute>() == null)
+            {
+                serviceHost.Description.Behaviors.Add(new ExceptionShieldingAttribute("WCF Exception Shielding"));
+            }
         }
 
         private void LogConfiguration(string name, ServiceHost serviceHost)

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using System.Timers;
 using AutoMapper;
 using EntLib5Logging;
+using LicenseServer.Client;
 using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.EqualityComparers;
@@ -20,12 +21,16 @@ using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Service.Library.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
+#if NETFRAMEWORK
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
+#endif
 
 namespace ManagementServer.Service.Library.AgentService
 {
+#if NETFRAMEWORK
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     [ExceptionShielding("WCF Exception Shielding")]
+#endif
     public class AgentService : AgentServiceBase, IAgentService
     {
         private static readonly ConcurrentDictionary<Guid, Lazy<RegisteredClient>> ClientCallbackList = new ConcurrentDictionary<Guid, Lazy<RegisteredClient>>();
