@@ -8,6 +8,7 @@ using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.Jobs;
 using ManagementServer.Service.BLL.Jobs.Virtualization;
 using ManagementServer.Service.BLL.Models.CloudStorageAccounts;
+using AmazonS3CompatibleCloudStorageAccount = ManagementServer.Service.BLL.Models.CloudStorageAccounts.AmazonS3CompatibleCloudStorageAccount;
 
 namespace ManagementServer.Service.Library
 {

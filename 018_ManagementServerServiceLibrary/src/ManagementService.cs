@@ -26,6 +26,7 @@ namespace ManagementServer.Service.Library
     using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
     using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
     using Agent = ManagementServer.Service.BLL.Agent;
+    using AmazonS3CompatibleCloudStorageAccount = ManagementServer.Service.BLL.Models.CloudStorageAccounts.AmazonS3CompatibleCloudStorageAccount;
     using Group = ManagementServer.Service.BLL.Group;
     using JobHistory = ManagementServer.Service.BLL.JobHistory;
 
@@ -1198,7 +1199,7 @@ namespace ManagementServer.Service.Library
             }, operationName);
         }
 
-        private void InvokeOnAgent(Guid agentGuid, Action<AgentService.IAgentServiceCallback> callbackAction, [CallerMemberName] string operationName = null)
+        private void InvokeOnAgent(Guid agentGuid, System.Action<AgentService.IAgentServiceCallback> callbackAction, [CallerMemberName] string operationName = null)
         {
             this.InvokeOnAgent(agentGuid, clientCallback =>
             {
@@ -1238,7 +1239,7 @@ namespace ManagementServer.Service.Library
             }, operationName);
         }
 
-        private void Invoke(Action operation, [CallerMemberName] string operationName = null)
+        private void Invoke(System.Action operation, [CallerMemberName] string operationName = null)
         {
             this.Invoke(() =>
             {

@@ -199,7 +199,7 @@ namespace ManagementServer.Service.Library.AgentService
                     this.EstablishCallbackChannel(context, agentGuid);
                     var applicationSettingsRepository = new ApplicationSettingsRepository(context, this.MappingEngine, null);
                     var jobHistoryRepository = new JobHistoryRepository(context, applicationSettingsRepository, this.LogReader);
-                    var jobHistory = jobHistoryRepository.CreateNewJobHistory(agentGuid, jobType, jobName, startDateTime);
+                    var jobHistory = jobHistoryRepository.CreateNewJobHistory(agentGuid, (ManagementServer.Service.BLL.JobType)jobType, jobName, startDateTime);
                     if (jobHistory == null)
                     {
                         return 0;
@@ -304,7 +304,7 @@ namespace ManagementServer.Service.Library.AgentService
                     this.EstablishCallbackChannel(context, agentGuid);
                     var applicationSettingsRepository = new ApplicationSettingsRepository(context, this.MappingEngine, null);
                     var jobHistoryRepository = new JobHistoryRepository(context, applicationSettingsRepository, this.LogReader);
-                    jobHistoryRepository.UpdateJobLog(agentGuid, jobID, jobLog, logFileType);
+                    jobHistoryRepository.UpdateJobLog(agentGuid, jobID, jobLog, (ManagementServer.Common.LogFileType)logFileType);
 
                     // After updating the log, commit the transaction.
                     context.SaveChanges();
@@ -357,7 +357,7 @@ namespace ManagementServer.Service.Library.AgentService
                     var storageServerGroupRepository = new StorageServerGroupRepository(context, this.MappingEngine, storageServerRepository);
                     var userRepository = new UserRepository(context, this.MappingEngine, storageServerGroupRepository);
                     var policyRepository = new PolicyRepository(context, userRepository, agentRepository);
-                    var policy2 = policyRepository.GetBackupPolicy(policyID, null, agentObject.AgentId);
+                    var policy2 = policyRepository.GetBackupPolicy(policyID, null, agentObject.AgentId, BackupPolicyType.Agent, BackupPolicyCategory.All);
                     return this.MappingEngine.Map<BackupPolicy2>(policy2);
                 }
             }, ExceptionShieldingPolicyName);
@@ -741,11 +741,13 @@ namespace ManagementServer.Service.Library.AgentService
 
             agent.IsConnected = true;
 
+#if NETFRAMEWORK
             // Collect the client IP that just connected and update the database.
-            MessageProperties properties = this.operationContextProvider.IncomingMessageProperties;
+            MessageProperties properties = (MessageProperties)this.operationContextProvider.IncomingMessageProperties;
             var endpointProperty = properties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
             string clientIp = endpointProperty.Address;
             agent.IpAddress = clientIp;
+#endif
             agent.LastActivityDate = DateTime.UtcNow;
 
             agentRepository.Update(agent);

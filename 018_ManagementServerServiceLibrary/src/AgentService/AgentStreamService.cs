@@ -57,7 +57,7 @@ namespace ManagementServer.Service.Library.AgentService
 
                         // The log is saved before any agent is notified, so a hub listener
                         // reacting to UpdateJob can already read the new contents.
-                        jobHistoryRepository.UpdateJobLog(job.AgentGuid, job.JobId, job.LogFileLengthInBytes, job.LogFileType, job.LogFileContents);
+                        jobHistoryRepository.UpdateJobLog(job.AgentGuid, job.JobId, job.LogFileLengthInBytes, (ManagementServer.Common.LogFileType)job.LogFileType, job.LogFileContents);
 
                         // Agents that are not registered are skipped without error; the log is
                         // still stored.

@@ -240,8 +240,4 @@ namespace ManagementServer.Service.Library.Faults
     {
     }
 
-    [DataContract(Namespace = "http://alsanix/managementserver", Name = "DescriptionAttribute")]
-    public class DescriptionAttribute
-    {
-    }
 }

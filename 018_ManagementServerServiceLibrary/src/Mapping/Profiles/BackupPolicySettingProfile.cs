@@ -18,7 +18,7 @@ namespace ManagementServer.Service.Library.Mapping.Profiles
             CreateMap<AgentService.BackupPolicySetting, BLL.BackupPolicySetting2>()
                 .IncludeBase<BasePolicySettings, BLL.BasePolicySettings>()
                 .ForMember(destinationMember => destinationMember.BackupVerify,
-                    memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.BackupVerify ? BLL.BackupVerifyMode.FULL : BLL.BackupVerifyMode.NONE)
+                    memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.BackupVerify ? BLL.BackupVerifyMode.Full : BLL.BackupVerifyMode.None)
                 );
 
             // IncludeBase pulls in the BackupVerify rule from the older contract map, and the
