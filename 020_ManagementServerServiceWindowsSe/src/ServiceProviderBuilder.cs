@@ -36,7 +36,7 @@ namespace ManagementServer.Service.WindowsServiceHost
         /// assembly means adding its type here.
         /// </summary>
         public static Assembly[] AutoMapperProfileAssemblies { get; } =
-                new[] { typeof(AgentDeviceProfile).Assembly, typeof(AgentSettingsProfile).Assembly };
+                new[] { typeof(ManagementServer.Service.BLL.Mapping.Profiles.AgentDeviceProfile).Assembly, typeof(AgentSettingsProfile).Assembly };
 
         /// <summary>
         /// Registers all services and returns the collection unbuilt, so callers can add or
