@@ -402,7 +402,9 @@ namespace ManagementServer.Service.WindowsServiceHost
             // CultureInfoBehavior must be registered with the container for the endpoint to get
             // it.
             var cultureInfoBehavior = serviceProvider.GetService<CultureInfoBehavior>();
-            serviceHost.Description.Endpoints.Single(e => e.Name == serviceEndpointName).Behaviors.Add(cultureInfoBehavior);
+            // Mono names a configured endpoint after its binding and contract, not its name attribute;
+            // there the endpoint is the one whose address ends in that name.
+            serviceHost.Description.Endpoints.Single(e => e.Name == serviceEndpointName || e.Address.Uri.Segments.Last() == serviceEndpointName).Behaviors.Add(cultureInfoBehavior);
 
             // Handlers are attached before Open so that faults raised while opening are logged
             // too.

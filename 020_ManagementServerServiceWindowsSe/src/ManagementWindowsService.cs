@@ -58,7 +58,14 @@ namespace ManagementServer.Service.WindowsServiceHost
             {
                 // Asks the service control manager for 30 more seconds before it treats the start
                 // as hung.
-                RequestAdditionalTime(30 * 1000);
+                try
+                {
+                    RequestAdditionalTime(30 * 1000);
+                }
+                catch (NotImplementedException)
+                {
+                    // mono-service has no service control manager to ask.
+                }
 
                 var versionInfo = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
                 Log.Info($"{versionInfo.ProductName} v{versionInfo.FileVersion}");
