@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using System.ServiceModel;
+using System.Threading;
+using ManagementServer.Database.Model;
+using ManagementServer.EFProviders.Security;
+using ManagementServer.Service.BLL;
+using ManagementServer.Service.Library;
+using Microsoft.Extensions.Logging.Abstractions;
+using Xunit;
+
+namespace ManagementService.Tests
+{
+    /// <summary>The management service's operations over net.tcp, as the web server calls them.</summary>
+    public class ManagementServiceTests : IClassFixture<ServiceFixture>
+    {
+        private readonly ServiceFixture fixture;
+
+        public ManagementServiceTests(ServiceFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void UsersAndRoles_AreListedForTheAdministrator()
+        {
+            var client = fixture.Connect("admin");
+            client.Subscribe();
+
+            Assert.Contains(client.GetAllUsers(), u => u.UserName == "admin");
+            Assert.Contains(client.GetAllRoles(), r => r.RoleName == "Administrator");
+        }
+
+        [Fact]
+        public void Groups_AnAddedGroupAndItsNoteReadBack()
+        {
+            var client = fixture.Connect("admin");
+
+            var group = client.AddGroup(new Group { GroupName = "Branch office", Description = "Second site" });
+            client.CreateGroupNote(new GroupNote { GroupId = group.GroupId, Note = "Racks moved" });
+
+            Assert.Equal("Branch office", client.GetGroupById(group.GroupId).GroupName);
+            Assert.Equal("admin", client.GetAllGroupNotes(group.GroupId, true).Single().UserName);
+        }
+
+        [Fact]
+        public void ApplicationSettings_AnUpdateReadsBack()
+        {
+            var client = fixture.Connect("admin");
+            var settings = client.GetApplicationSettings();
+            settings.MaximumLogAgeInDays = 45;
+            settings.EmailServerAddress = "127.0.0.1";
+
+            client.UpdateApplicationSettings(settings);
+
+            var updated = client.GetApplicationSettings();
+            Assert.Equal(45, updated.MaximumLogAgeInDays);
+            Assert.Equal("127.0.0.1", updated.EmailServerAddress);
+        }
+
+        [Fact]
+        public void CustomSelections_PathsAreKeptPerSelection()
+        {
+            var client = fixture.Connect("admin");
+            var selection = client.AddCustomSelection(new custom_selection { CustomSelectionName = "Documents", Description = string.Empty, IncludeMask = "*.docx", ExcludeMask = string.Empty, CustomSelectionType = 1 });
+            client.AddCustomSelectionPath(selection.CustomSelectionId, new custom_selection_paths { SelectionType = "I", SelectionPath = "/home/docs" });
+
+            Assert.Equal("/home/docs", client.GetCustomSelectionPaths(selection.CustomSelectionId).Single().SelectionPath);
+            Assert.Contains(client.GetCustomSelections(1), c => c.CustomSelectionName == "Documents");
+        }
+
+        [Fact]
+        public void AgentOperations_OnAnAgentThatIsNotConnected_GiveAgentUnavailableFault()
+        {
+            var client = fixture.Connect("admin");
+            var agentGuid = Guid.NewGuid();
+
+            var fault = Assert.Throws<FaultException<AgentUnavailableFault>>(() => client.TestCredentials(agentGuid, "DOMAIN", "backup", "secret"));
+            Assert.Equal(agentGuid, fault.Detail.AgentGuid);
+        }
+
+        [Fact]
+        public void AUserWhoseRoleLacksThePermission_GetsPermissionFault()
+        {
+            using (var context = fixture.OpenDatabase())
+            {
+                var store = new ApplicationUserStore(context, NullLogger<ApplicationUserStore>.Instance);
+                Assert.True(store.CreateAsync(new ApplicationUser { UserName = "operator", Email = "operator@example.org", Enabled = true }, CancellationToken.None).Result.Succeeded);
+            }
+
+            var client = fixture.Connect("operator");
+
+            Assert.Throws<FaultException<PermissionFault>>(() => client.GetAllUsers());
+            Assert.Throws<FaultException<PermissionFault>>(() => client.UpdateApplicationSettings(new ApplicationSettings()));
+        }
+
+        [Fact]
+        public void LicenseActivation_WithoutALicenseServer_GivesLicenseServerUnavailableFault()
+        {
+            var client = fixture.Connect("admin");
+
+            Assert.False(client.GetLicense().Enabled);
+            Assert.Throws<FaultException<LicenseServerUnavailableFault>>(() => client.ActivateLicense("Admin", "Example Ltd", "admin@example.org", "KEY-1", null, false, null));
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using LicenseServer.Client;
+using ManagementServer.Common;
+using ManagementServer.Database.Model;
+using ManagementServer.Service.Library;
+using ManagementServer.Service.Library.AgentService;
+using ManagementServer.Service.WindowsServiceHost;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
+
+namespace ManagementService.Tests
+{
+    /// <summary>
+    /// The management and agent services hosted as the service host builds them, on 127.0.0.1, over a
+    /// fresh SQLite database made by 012's Initializer.
+    /// </summary>
+    public sealed class ServiceFixture : IDisposable
+    {
+        private readonly ServiceHost managementHost;
+        private readonly ServiceHost agentHost;
+
+        public ServiceFixture()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), "management-service-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            AppDomain.CurrentDomain.SetData("DataDirectory", directory + Path.DirectorySeparatorChar);
+            ManagementServerLicenseActivation.LicenseActivationFile = Path.Combine(directory, "LicenseActivation.xml");
+            using (var context = new ManagementServerDatabase(new SQLiteConnection("Data Source=" + Path.Combine(directory, "ManagementServer.db"))))
+            {
+                new Initializer().InitializeDatabase(context);
+            }
+
+            var serviceProvider = new ServiceProviderBuilder().Build(null, TimeSpan.FromSeconds(20));
+            var binding = new NetTcpBinding(SecurityMode.None);
+
+            ManagementAddress = new Uri($"net.tcp://127.0.0.1:{FreePort()}/ManagementService");
+            managementHost = new UnityServiceHost(serviceProvider, typeof(ManagementServer.Service.Library.ManagementService));
+            managementHost.AddServiceEndpoint(typeof(IManagementService), binding, ManagementAddress).Behaviors.Add(serviceProvider.GetService<CultureInfoBehavior>());
+            managementHost.Description.Behaviors.Add(new ExceptionShieldingAttribute("WCF Exception Shielding"));
+            managementHost.Open();
+
+            AgentAddress = new Uri($"net.tcp://127.0.0.1:{FreePort()}/AgentService");
+            agentHost = new ServiceHost(serviceProvider.GetRequiredService<IAgentService>());
+            agentHost.AddServiceEndpoint(typeof(IAgentService), binding, AgentAddress);
+            agentHost.Description.Behaviors.Add(new ExceptionShieldingAttribute("WCF Exception Shielding"));
+            agentHost.Open();
+        }
+
+        public Uri ManagementAddress { get; }
+
+        public Uri AgentAddress { get; }
+
+        public ManagementServerDatabase OpenDatabase()
+        {
+            return new ManagementServerDatabase();
+        }
+
+        /// <summary>A management client that signs its requests with the user's API key, as the web server does.</summary>
+        public IManagementService Connect(string userName)
+        {
+            Guid apiKey;
+            using (var context = OpenDatabase())
+            {
+                apiKey = context.users.Single(u => u.UserName == userName).ApiKey;
+            }
+
+            var factory = new DuplexChannelFactory<IManagementService>(new InstanceContext(new LicenseCallback()), new NetTcpBinding(SecurityMode.None), new EndpointAddress(ManagementAddress));
+            factory.Endpoint.Behaviors.Add(new ClientCultureInfoBehavior(userName, apiKey.ToString()));
+            return factory.CreateChannel();
+        }
+
+        public void Dispose()
+        {
+            managementHost.Abort();
+            agentHost.Abort();
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private class LicenseCallback : IManagementServiceCallback
+        {
+            public void UpdateLicense(ManagementServerLicenseActivation licenseActivation)
+            {
+            }
+        }
+    }
+}
