@@ -31,10 +31,18 @@ namespace ManagementService.Tests
             Directory.CreateDirectory(directory);
             AppDomain.CurrentDomain.SetData("DataDirectory", directory + Path.DirectorySeparatorChar);
             ManagementServerLicenseActivation.LicenseActivationFile = Path.Combine(directory, "LicenseActivation.xml");
-            using (var context = new ManagementServerDatabase(new SQLiteConnection("Data Source=" + Path.Combine(directory, "ManagementServer.db"))))
+            var creation = new System.Threading.Thread(() =>
             {
-                new Initializer().InitializeDatabase(context);
-            }
+                using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(directory, "ManagementServer.db")))
+                using (var context = new ManagementServerDatabase(connection))
+                {
+                    new Initializer().InitializeDatabase(context);
+                }
+            });
+            creation.Start();
+            creation.Join();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
 
             var serviceProvider = new ServiceProviderBuilder().Build(null, TimeSpan.FromSeconds(20));
             var binding = new NetTcpBinding(SecurityMode.None);
@@ -71,7 +79,7 @@ namespace ManagementService.Tests
             }
 
             var factory = new DuplexChannelFactory<IManagementService>(new InstanceContext(new LicenseCallback()), new NetTcpBinding(SecurityMode.None), new EndpointAddress(ManagementAddress));
-            factory.Endpoint.Behaviors.Add(new ClientCultureInfoBehavior(userName, apiKey.ToString()));
+            factory.Endpoint.Behaviors.Add(new CredentialsBehavior(new ClientCultureInfoInspector(userName, Encryption.EncryptionUtility.Encrypt(apiKey.ToString()))));
             return factory.CreateChannel();
         }
 
@@ -88,6 +96,37 @@ namespace ManagementService.Tests
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+
+        /// <summary>
+        /// Adds the credentials inspector as ClientCultureInfoBehavior does, through the inspector
+        /// collection Mono's client runtime implements.
+        /// </summary>
+        private class CredentialsBehavior : System.ServiceModel.Description.IEndpointBehavior
+        {
+            private readonly ClientCultureInfoInspector inspector;
+
+            public CredentialsBehavior(ClientCultureInfoInspector inspector)
+            {
+                this.inspector = inspector;
+            }
+
+            public void AddBindingParameters(System.ServiceModel.Description.ServiceEndpoint endpoint, System.ServiceModel.Channels.BindingParameterCollection bindingParameters)
+            {
+            }
+
+            public void ApplyClientBehavior(System.ServiceModel.Description.ServiceEndpoint endpoint, System.ServiceModel.Dispatcher.ClientRuntime clientRuntime)
+            {
+                clientRuntime.MessageInspectors.Add(inspector);
+            }
+
+            public void ApplyDispatchBehavior(System.ServiceModel.Description.ServiceEndpoint endpoint, System.ServiceModel.Dispatcher.EndpointDispatcher endpointDispatcher)
+            {
+            }
+
+            public void Validate(System.ServiceModel.Description.ServiceEndpoint endpoint)
+            {
+            }
         }
 
         private class LicenseCallback : IManagementServiceCallback
