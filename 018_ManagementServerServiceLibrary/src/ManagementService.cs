@@ -95,11 +95,12 @@ namespace ManagementServer.Service.Library
             this.Invoke(() =>
             {
                 var callback = OperationContext.Current.GetCallbackChannel<IManagementServiceCallback>();
-                Subscribers[callback] = Thread.CurrentPrincipal?.Identity?.Name;
+                var userName = Thread.CurrentPrincipal?.Identity?.Name;
+                Subscribers[callback] = userName;
                 var channel = (ICommunicationObject)callback;
                 channel.Closed += (sender, e) => Subscribers.TryRemove(callback, out _);
                 channel.Faulted += (sender, e) => Subscribers.TryRemove(callback, out _);
-                Log.Info($"{this.name}: {Subscribers[callback]} subscribed.");
+                Log.Info($"{this.name}: {userName} subscribed.");
             });
         }
 
@@ -125,12 +126,13 @@ namespace ManagementServer.Service.Library
 
         public Agent GetAgentById(long agentId)
         {
+            Demand("ViewAgentsAndGroups");
             return this.Invoke(() => this.managementServiceHelper.GetAgentById(agentId));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewJobHistory")]
         public List<JobHistory> GetAllAgentsLastJobHistory()
         {
+            Demand("ViewJobHistory");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -149,11 +151,13 @@ namespace ManagementServer.Service.Library
 
         public void DeleteAgentById(long agentId)
         {
+            Demand("EditAgents");
             this.Invoke(() => this.managementServiceHelper.DeleteAgentById(agentId));
         }
 
         public void UpdateAgent(Agent agentToUpdate)
         {
+            Demand("EditAgents");
             this.Invoke(() => this.managementServiceHelper.UpdateAgent(agentToUpdate));
         }
 
@@ -169,11 +173,13 @@ namespace ManagementServer.Service.Library
 
         public List<User> GetAllUsers()
         {
+            Demand("ViewUsers");
             return this.Invoke(() => this.managementServiceHelper.GetAllUsers());
         }
 
         public User GetUserById(long userId)
         {
+            Demand("ViewUsers");
             return this.Invoke(() => this.managementServiceHelper.GetUserById(userId));
         }
 
@@ -189,6 +195,7 @@ namespace ManagementServer.Service.Library
 
         public void DeleteUser(long userId)
         {
+            Demand("DeleteUsers");
             this.Invoke(() => this.managementServiceHelper.DeleteUser(userId));
         }
 
@@ -210,16 +217,19 @@ namespace ManagementServer.Service.Library
 
         public Group AddGroup(Group groupToAdd)
         {
+            Demand("EditAgents");
             return this.Invoke(() => this.managementServiceHelper.AddGroup(groupToAdd));
         }
 
         public Group UpdateGroup(Group groupToUpdate)
         {
+            Demand("EditAgents");
             return this.Invoke(() => this.managementServiceHelper.UpdateGroup(groupToUpdate));
         }
 
         public void DeleteGroup(long groupId)
         {
+            Demand("EditAgents");
             this.Invoke(() => this.managementServiceHelper.DeleteGroup(groupId));
         }
 
@@ -230,6 +240,7 @@ namespace ManagementServer.Service.Library
 
         public Group GetGroupById(long groupId)
         {
+            Demand("ViewAgentsAndGroups");
             return this.Invoke(() => this.managementServiceHelper.GetGroupById(groupId));
         }
 
@@ -240,9 +251,9 @@ namespace ManagementServer.Service.Library
 
         #region Backup policies
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void AddBackupPolicyToGroup(long policyId, long groupId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -256,9 +267,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void AddBackupPolicyToAgent(long policyId, long agentId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -272,9 +283,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void CreateBackupPolicy(BackupPolicy2 newBackupPolicy)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -284,9 +295,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public List<BackupPolicyBasicData> GetBackupPolicies()
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -296,9 +307,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public BackupPolicy2 GetBackupPolicy(long policyId, BackupPolicyCategory categoriesToInclude)
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -308,9 +319,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void DeleteBackupPolicy(long policyId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -325,9 +336,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public List<BackupPolicyBasicData> GetBackupPoliciesForGroup(long groupId)
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -338,9 +349,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public BackupPolicy2 GetBackupPolicyForGroup(long policyId, long groupId, BackupPolicyCategory categoriesToInclude)
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -351,9 +362,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public BackupPolicy2 GetBackupPolicyForAgent(long policyId, long agentId, BackupPolicyCategory categoriesToInclude)
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -364,9 +375,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void CreateBackupPolicyForGroup(BackupPolicy2 newBackupPolicy, long groupId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -378,9 +389,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void UpdateBackupPolicyForGroup(long groupId, BackupPolicy2 policy, bool applyChangesToSubgroupsAndAgents)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -394,9 +405,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void DeleteBackupPolicyForGroup(long policyId, long groupId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -415,9 +426,9 @@ namespace ManagementServer.Service.Library
             this.CreateBackupPolicyForAgent2(newBackupPolicy, agentId);
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public BackupPolicy2 CreateBackupPolicyForAgent2(BackupPolicy2 newBackupPolicy, long agentId)
         {
+            Demand("EditBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -431,9 +442,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void UpdateBackupPolicyForAgent(long agentId, BackupPolicy2 policy)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -447,9 +458,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void DeleteBackupPolicyForAgent(long policyId, long agentId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -463,9 +474,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void UpdateBackupPolicy(BackupPolicy2 policy, bool applyChangesToGroupsAndAgents)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -477,9 +488,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void ResetBackupPolicyForGroup(long policyId, long groupId, bool resetSubgroupsAndAgents)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -493,9 +504,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void ResetBackupPolicyForAgent(long policyId, long agentId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -533,6 +544,7 @@ namespace ManagementServer.Service.Library
 
         public void CreateAgentNote(AgentNote noteToAdd)
         {
+            Demand("EditAgents");
             this.Invoke(() => this.managementServiceHelper.CreateAgentNote(noteToAdd));
         }
 
@@ -558,39 +570,45 @@ namespace ManagementServer.Service.Library
 
         public void DeleteGroupNote(long groupNoteId)
         {
+            Demand("EditAgents");
             this.Invoke(() => this.managementServiceHelper.DeleteGroupNote(groupNoteId));
         }
 
         public List<Role> GetAllRoles()
         {
+            Demand("ViewRoles");
             return this.Invoke(() => this.managementServiceHelper.GetAllRoles());
         }
 
         public Role GetRole(long roleId)
         {
+            Demand("ViewRoles");
             return this.Invoke(() => this.managementServiceHelper.GetRole(roleId));
         }
 
         public Role AddRole(Role newRole)
         {
+            Demand("CreateRoles");
             return this.Invoke(() => this.managementServiceHelper.AddRole(newRole));
         }
 
         public void UpdateRole(Role roleToUpdate)
         {
+            Demand("EditRoles");
             this.Invoke(() => this.managementServiceHelper.UpdateRole(roleToUpdate));
         }
 
         public void DeleteRole(long roleId)
         {
+            Demand("DeleteRoles");
             this.Invoke(() => this.managementServiceHelper.DeleteRole(roleId));
         }
 
         #region Custom selections
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public List<custom_selection> GetCustomSelections(int customSelectionType)
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -600,9 +618,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public custom_selection AddCustomSelection(custom_selection newCustomSelection)
         {
+            Demand("EditBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -614,9 +632,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public List<custom_selection_paths> GetCustomSelectionPaths(long customSelectionId)
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -626,9 +644,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public custom_selection_paths AddCustomSelectionPath(long customSelectionId, custom_selection_paths path)
         {
+            Demand("EditBackupJobs");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -641,9 +659,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void UpdateCustomSelection(custom_selection customSelectionToUpdate)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -659,9 +677,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void UpdateCustomSelectionPath(custom_selection_paths path)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -674,9 +692,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void DeleteCustomSelection(long customSelectionId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -693,9 +711,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void DeleteCustomSelectionPath(long customSelectionPathId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -710,9 +728,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void DeleteAllCustomSelectionPaths(long customSelectionId)
         {
+            Demand("EditBackupJobs");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(false, false, this.databaseCommandTimeoutInSeconds))
@@ -737,9 +755,9 @@ namespace ManagementServer.Service.Library
             this.Invoke(() => this.managementServiceHelper.DeleteAgentJobHistory(agentId, jobId));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewJobHistory")]
         public List<JobHistory> GetAllActiveJobs()
         {
+            Demand("ViewJobHistory");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -757,9 +775,9 @@ namespace ManagementServer.Service.Library
         }
 
         [Obsolete("Use GetBackupJobs2 and GetActiveRestoreJob instead and then delete this method.")]
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewJobHistory")]
         public JobHistory GetAgentActiveJob(long agentId)
         {
+            Demand("ViewJobHistory");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -773,6 +791,7 @@ namespace ManagementServer.Service.Library
 
         public List<JobHistory> GetAgentJobHistory(long agentId, DateTime startDateUtc, DateTime endDateUtc)
         {
+            Demand("ViewJobHistory");
             return this.Invoke(() => this.managementServiceHelper.GetAgentJobHistory(agentId, startDateUtc, endDateUtc));
         }
 
@@ -805,15 +824,15 @@ namespace ManagementServer.Service.Library
             return this.Invoke(() => this.managementServiceHelper.GetClientBackupPolicies(agentGuid));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "StartBackupJobs")]
         public void StartBackupPolicy(Guid agentGuid, string jobName)
         {
+            Demand("StartBackupJobs");
             this.InvokeOnAgent(agentGuid, clientCallback => clientCallback.HandleStartBackupJob(jobName));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "StopJobs")]
         public void StopJob(Guid agentGuid, long jobId)
         {
+            Demand("StopJobs");
             this.InvokeOnAgent(agentGuid, clientCallback => clientCallback.StopJob(jobId));
         }
 
@@ -840,18 +859,19 @@ namespace ManagementServer.Service.Library
 
         public List<BackupSourceObject> GetRestoreObjects(Guid agentGuid, RestoreMedia media, string sessionName, string path, string secretKey)
         {
+            Demand("RestoreFile");
             return this.Invoke(() => this.managementServiceHelper.GetRestoreObjects(agentGuid, media, sessionName, path, secretKey));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditAgents")]
         public bool RestartBackupService(Guid agentGuid)
         {
+            Demand("EditAgents");
             return this.InvokeOnAgent(agentGuid, clientCallback => clientCallback.HandleRestartBackupService());
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "CreateRestoreJobs")]
         public long StartRestoreJob(Guid agentGuid, RestoreJob restoreJob)
         {
+            Demand("CreateRestoreJobs");
             var agentRestoreJob = this.mappingEngine.Map<RestoreJob, AgentService.RestoreJob>(restoreJob);
             return this.InvokeOnAgent(agentGuid, clientCallback => clientCallback.StartRestoreJob(agentRestoreJob));
         }
@@ -861,23 +881,23 @@ namespace ManagementServer.Service.Library
             return this.Invoke(() => this.managementServiceHelper.GetAgentDevices(agentGuid, refreshDevicesFromAgent));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditAgents")]
         public AgentDevice AddAgentDevice(Guid agentGuid, AgentDevice newAgentDevice)
         {
+            Demand("EditAgents");
             return this.InvokeOnAgentDevice(agentGuid, newAgentDevice, (clientCallback, device) => clientCallback.HandleAddNewDevice(device),
                 (agentDeviceRepository, device) => agentDeviceRepository.AddDevice(device, true));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditAgents")]
         public AgentDevice UpdateAgentDevice(Guid agentGuid, AgentDevice updatedDevice)
         {
+            Demand("EditAgents");
             return this.InvokeOnAgentDevice(agentGuid, updatedDevice, (clientCallback, device) => clientCallback.HandleUpdateDevice(device),
                 (agentDeviceRepository, device) => agentDeviceRepository.UpdateDevice(device));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditAgents")]
         public AgentDevice DeleteAgentDevice(Guid agentGuid, AgentDevice deviceToDelete)
         {
+            Demand("EditAgents");
             return this.InvokeOnAgentDevice(agentGuid, deviceToDelete, (clientCallback, device) => clientCallback.HandleDeleteDevice(device),
                 (agentDeviceRepository, device) =>
                 {
@@ -896,9 +916,9 @@ namespace ManagementServer.Service.Library
             return this.Invoke(() => this.managementServiceHelper.EmptyAgentXspDeviceTemporaryFolder(agentGuid, xspDevice));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditAgents")]
         public ApplicationInformation UpdateBackupClientLicenseKey(Guid agentGuid, string licenseKey)
         {
+            Demand("EditAgents");
             return this.InvokeOnAgent(agentGuid, clientCallback =>
                 this.mappingEngine.Map<AgentService.ApplicationInformation, ApplicationInformation>(clientCallback.HandleUpdateBackupClientLicense(licenseKey)));
         }
@@ -937,9 +957,9 @@ namespace ManagementServer.Service.Library
         /// The agent's managed jobs are the backup policies assigned to it (as the agent sees them);
         /// the jobs the agent holds under other names are unmanaged.
         /// </summary>
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public List<Job> GetJobs(Guid agentId, bool includeUnmanagedJobsIfOnline)
         {
+            Demand("ViewBackupJobs");
             return this.Invoke(() =>
             {
                 List<Job> jobs;
@@ -981,41 +1001,41 @@ namespace ManagementServer.Service.Library
             return this.InvokeOnAgent(agentId, clientCallback => this.mappingEngine.Map<AgentService.RestoreJob, RestoreJob>(clientCallback.GetActiveRestoreJob()));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public long AddJob(Guid agentId, Job job)
         {
+            Demand("EditBackupJobs");
             var agentJob = this.mappingEngine.Map<Job, AgentService.Job>(job);
             return this.InvokeOnAgent(agentId, clientCallback => clientCallback.AddJob(agentJob));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public Job GetJob(Guid agentId, long jobId)
         {
+            Demand("ViewBackupJobs");
             return this.InvokeOnAgent(agentId, clientCallback => this.mappingEngine.Map<AgentService.Job, Job>(clientCallback.GetJob(jobId)));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewBackupJobs")]
         public RunningJob GetRunningJob(Guid agentId, long jobId)
         {
+            Demand("ViewBackupJobs");
             return this.InvokeOnAgent(agentId, clientCallback => clientCallback.GetRunningJob(jobId));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void UpdateJob(Guid agentId, Job job)
         {
+            Demand("EditBackupJobs");
             var agentJob = this.mappingEngine.Map<Job, AgentService.Job>(job);
             this.InvokeOnAgent(agentId, clientCallback => clientCallback.UpdateJob(agentJob));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditBackupJobs")]
         public void DeleteJob(Guid agentId, long jobId)
         {
+            Demand("EditBackupJobs");
             this.InvokeOnAgent(agentId, clientCallback => clientCallback.DeleteJob(jobId));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "StartBackupJobs")]
         public void StartBackupJob(Guid agentId, long backupJobId)
         {
+            Demand("StartBackupJobs");
             this.InvokeOnAgent(agentId, clientCallback => clientCallback.StartBackupJob(backupJobId));
         }
 
@@ -1063,9 +1083,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditSettings")]
         public void UpdateApplicationSettings(ApplicationSettings updatedSettings)
         {
+            Demand("EditSettings");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -1077,9 +1097,9 @@ namespace ManagementServer.Service.Library
             });
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "ViewSettings")]
         public ApplicationSettings GetApplicationSettings()
         {
+            Demand("ViewSettings");
             return this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -1094,9 +1114,9 @@ namespace ManagementServer.Service.Library
             this.Invoke(() => DatabaseConfiguration.Cache.InvalidateSets(entitySets));
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "EditCloudStorageAccounts")]
         public void UpdateAmazonS3CompatibleCloudStorageAccount(AmazonS3CompatibleCloudStorageAccount amazonS3CompatibleCloudStorageAccount)
         {
+            Demand("EditCloudStorageAccounts");
             this.Invoke(() =>
             {
                 using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
@@ -1239,6 +1259,22 @@ namespace ManagementServer.Service.Library
             }, operationName);
         }
 
+        /// <summary>
+        /// Demands the role in code: Mono does not enforce declarative PrincipalPermission demands,
+        /// so each operation demands the role its helper method declares.
+        /// </summary>
+        private static void Demand(string role)
+        {
+            try
+            {
+                new PrincipalPermission(null, role).Demand();
+            }
+            catch (SecurityException ex)
+            {
+                throw new FaultException<PermissionFault>(new PermissionFault(ex.Message), ex.Message);
+            }
+        }
+
         private void Invoke(System.Action operation, [CallerMemberName] string operationName = null)
         {
             this.Invoke(() =>
@@ -1249,21 +1285,12 @@ namespace ManagementServer.Service.Library
         }
 
         /// <summary>
-        /// Makes the operation's declared permission demands (and those of the helper method it calls)
-        /// in code, since Mono does not enforce declarative PrincipalPermission demands, and turns
-        /// a refused permission into a PermissionFault.
+        /// Runs the operation; a refused permission reaches the client as a PermissionFault.
         /// </summary>
         private TResult Invoke<TResult>(Func<TResult> operation, [CallerMemberName] string operationName = null)
         {
             try
             {
-                foreach (var permission in new[] { typeof(ManagementService), typeof(ManagementServiceHelper) }
-                    .SelectMany(t => t.GetMethods().Where(m => m.Name == operationName))
-                    .SelectMany(m => m.GetCustomAttributes(typeof(PrincipalPermissionAttribute), true).Cast<PrincipalPermissionAttribute>()))
-                {
-                    permission.CreatePermission().Demand();
-                }
-
                 return operation();
             }
             catch (SecurityException ex)

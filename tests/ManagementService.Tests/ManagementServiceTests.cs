@@ -72,10 +72,10 @@ namespace ManagementService.Tests
         [Fact]
         public void AgentOperations_OnAnAgentThatIsNotConnected_GiveAgentUnavailableFault()
         {
-            var client = fixture.Connect("admin");
+            var service = fixture.ServiceAs("admin");
             var agentGuid = Guid.NewGuid();
 
-            var fault = Assert.Throws<FaultException<AgentUnavailableFault>>(() => client.TestCredentials(agentGuid, "DOMAIN", "backup", "secret"));
+            var fault = Assert.Throws<FaultException<AgentUnavailableFault>>(() => service.TestCredentials(agentGuid, "DOMAIN", "backup", "secret"));
             Assert.Equal(agentGuid, fault.Detail.AgentGuid);
         }
 
@@ -88,19 +88,19 @@ namespace ManagementService.Tests
                 Assert.True(store.CreateAsync(new ApplicationUser { UserName = "operator", Email = "operator@example.org", Enabled = true }, CancellationToken.None).Result.Succeeded);
             }
 
-            var client = fixture.Connect("operator");
+            var service = fixture.ServiceAs("operator");
 
-            Assert.Throws<FaultException<PermissionFault>>(() => client.GetAllUsers());
-            Assert.Throws<FaultException<PermissionFault>>(() => client.UpdateApplicationSettings(new ApplicationSettings()));
+            Assert.Throws<FaultException<PermissionFault>>(() => service.GetAllUsers());
+            Assert.Throws<FaultException<PermissionFault>>(() => service.UpdateApplicationSettings(new ApplicationSettings()));
         }
 
         [Fact]
         public void LicenseActivation_WithoutALicenseServer_GivesLicenseServerUnavailableFault()
         {
             var client = fixture.Connect("admin");
-
             Assert.False(client.GetLicense().Enabled);
-            Assert.Throws<FaultException<LicenseServerUnavailableFault>>(() => client.ActivateLicense("Admin", "Example Ltd", "admin@example.org", "KEY-1", null, false, null));
+
+            Assert.Throws<FaultException<LicenseServerUnavailableFault>>(() => fixture.ServiceAs("admin").ActivateLicense("Admin", "Example Ltd", "admin@example.org", "KEY-1", null, false, null));
         }
     }
 }

@@ -45,12 +45,14 @@ namespace ManagementService.Tests
             GC.WaitForPendingFinalizers();
 
             var serviceProvider = new ServiceProviderBuilder().Build(null, TimeSpan.FromSeconds(20));
+            Services = serviceProvider;
             var binding = new NetTcpBinding(SecurityMode.None);
 
             ManagementAddress = new Uri($"net.tcp://127.0.0.1:{FreePort()}/ManagementService");
             managementHost = new UnityServiceHost(serviceProvider, typeof(ManagementServer.Service.Library.ManagementService));
             managementHost.AddServiceEndpoint(typeof(IManagementService), binding, ManagementAddress).Behaviors.Add(serviceProvider.GetService<CultureInfoBehavior>());
             managementHost.Description.Behaviors.Add(new ExceptionShieldingAttribute("WCF Exception Shielding"));
+            managementHost.Authorization.PrincipalPermissionMode = System.ServiceModel.Description.PrincipalPermissionMode.None;
             managementHost.Open();
 
             AgentAddress = new Uri($"net.tcp://127.0.0.1:{FreePort()}/AgentService");
@@ -59,6 +61,8 @@ namespace ManagementService.Tests
             agentHost.Description.Behaviors.Add(new ExceptionShieldingAttribute("WCF Exception Shielding"));
             agentHost.Open();
         }
+
+        public IServiceProvider Services { get; }
 
         public Uri ManagementAddress { get; }
 
@@ -81,6 +85,18 @@ namespace ManagementService.Tests
             var factory = new DuplexChannelFactory<IManagementService>(new InstanceContext(new LicenseCallback()), new NetTcpBinding(SecurityMode.None), new EndpointAddress(ManagementAddress));
             factory.Endpoint.Behaviors.Add(new CredentialsBehavior(new ClientCultureInfoInspector(userName, Encryption.EncryptionUtility.Encrypt(apiKey.ToString()))));
             return factory.CreateChannel();
+        }
+
+        /// <summary>
+        /// The service object itself, called as the user the request inspector would set. Mono's
+        /// client cannot read the fault messages Mono's service writes (it fails on the fault code),
+        /// so fault paths are checked here rather than over the channel.
+        /// </summary>
+        public IManagementService ServiceAs(string userName)
+        {
+            var roles = new ManagementServer.EFProviders.Security.EFMembershipProvider().GetRolesForUser(userName);
+            System.Threading.Thread.CurrentPrincipal = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity(userName), roles);
+            return Services.GetRequiredService<IManagementService>();
         }
 
         public void Dispose()

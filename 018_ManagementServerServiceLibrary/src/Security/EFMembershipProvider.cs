@@ -32,7 +32,9 @@ namespace ManagementServer.EFProviders.Security
         {
             using (var context = new ManagementServerDatabase(this.commandTimeoutInSeconds))
             {
-                return context.users.Any(u => u.UserName == username && u.ApiKey == apiKey && u.Enabled && u.IsLockedOut == false);
+                // The key is compared here rather than in SQL: SQLite stores it as text, the query would bind it as bytes.
+                var user = context.users.SingleOrDefault(u => u.UserName == username && u.Enabled && u.IsLockedOut == false);
+                return user != null && user.ApiKey == apiKey;
             }
         }
 
