@@ -176,7 +176,7 @@ namespace ManagementServer.Service.Client.ManagementService
 
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(ValidationFault))]
-        ManagementServer.Service.BLL.JobLog GetAgentJobLog(long agentId, long jobId, LogFileType logFileType, bool includeExceptions);
+        ManagementServer.Service.BLL.JobLog GetAgentJobLog(long agentId, long jobId, ManagementServer.Common.LogFileType logFileType, bool includeExceptions);
 
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(ValidationFault))]

@@ -10,6 +10,8 @@ namespace ManagementServer.Service.Client.ManagementService {
         {
         }
         
+#if NETFRAMEWORK
+        // Endpoints named in an application configuration file: only the .NET Framework client reads one.
         public ManagementServiceClient(System.ServiceModel.InstanceContext callbackInstance, string endpointConfigurationName) : 
                 base(callbackInstance, endpointConfigurationName)
         {
@@ -25,6 +27,7 @@ namespace ManagementServer.Service.Client.ManagementService {
         {
         }
         
+#endif
         public ManagementServiceClient(System.ServiceModel.InstanceContext callbackInstance, System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(callbackInstance, binding, remoteAddress)
         {
@@ -235,7 +238,7 @@ namespace ManagementServer.Service.Client.ManagementService {
             return base.Channel.GetAgentJobHistory(agentId, startDateUtc, endDateUtc);
         }
         
-        public ManagementServer.Service.BLL.JobLog GetAgentJobLog(long agentId, long jobId, LogFileType logFileType, bool includeExceptions)
+        public ManagementServer.Service.BLL.JobLog GetAgentJobLog(long agentId, long jobId, ManagementServer.Common.LogFileType logFileType, bool includeExceptions)
         {
             return base.Channel.GetAgentJobLog(agentId, jobId, logFileType, includeExceptions);
         }
