@@ -15,9 +15,8 @@ namespace ManagementServer.Web.ManagementServiceClient
             const string configurationName = "ManagementService";
             // No transport security; ten-minute open, send and close timeouts, an unlimited
             // receive timeout, and the maximum message size of 2147483647 bytes. The reliable
-            // session is ordered and uses an inactivity timeout of Int32.MaxValue ms, about 24.8
-            // days.
-            var netTcpBinding = new NetTcpBinding(SecurityMode.None, true) { Name = configurationName, CloseTimeout = TimeSpan.FromMinutes(10), OpenTimeout = TimeSpan.FromMinutes(10), ReceiveTimeout = TimeSpan.MaxValue, SendTimeout = TimeSpan.FromMinutes(10), MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647L, ReliableSession = new OptionalReliableSession { Enabled = true, Ordered = true, InactivityTimeout = TimeSpan.FromMilliseconds(Int32.MaxValue) } };
+            // session stays off: the service runs under Mono, whose WCF has no reliable sessions.
+            var netTcpBinding = new NetTcpBinding(SecurityMode.None, true) { Name = configurationName, CloseTimeout = TimeSpan.FromMinutes(10), OpenTimeout = TimeSpan.FromMinutes(10), ReceiveTimeout = TimeSpan.MaxValue, SendTimeout = TimeSpan.FromMinutes(10), MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647L, ReliableSession = new OptionalReliableSession { Enabled = false, Ordered = true, InactivityTimeout = TimeSpan.FromMilliseconds(Int32.MaxValue) } };
             var endpointAddress = new EndpointAddress(endpointAddressUri);
             // The callback instance makes this a duplex channel.
             return new ManagementServer.Service.Client.ManagementService.ManagementServiceClient(callbackInstance, netTcpBinding, endpointAddress);
