@@ -18,6 +18,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using AutoMapper;
 using Z.EntityFramework.Plus;
+using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
 
 namespace ManagementServer.Service.WindowsServiceHost
 {
@@ -329,6 +330,7 @@ namespace ManagementServer.Service.WindowsServiceHost
             agentServerHost.Closed += OnHostClosed;
             agentServerHost.Closing += OnHostClosing;
             agentServerHost.Faulted += OnHostFaulted;
+            AddExceptionShielding(agentServerHost);
             LogConfiguration("Agent Service", agentServerHost);
             agentServerHost.Open();
         }
@@ -340,6 +342,7 @@ namespace ManagementServer.Service.WindowsServiceHost
             agentStreamServerHost.Closed += OnHostClosed;
             agentStreamServerHost.Closing += OnHostClosing;
             agentStreamServerHost.Faulted += OnHostFaulted;
+            AddExceptionShielding(agentStreamServerHost);
             LogConfiguration("Agent Stream Service", agentStreamServerHost);
             agentStreamServerHost.Open();
         }
@@ -399,17 +402,32 @@ namespace ManagementServer.Service.WindowsServiceHost
             // CultureInfoBehavior must be registered with the container for the endpoint to get
             // it.
             var cultureInfoBehavior = serviceProvider.GetService<CultureInfoBehavior>();
-            serviceHost.Description.Endpoints.Single(e => e.Name == serviceEndpointName).Behaviors.Add(cultureInfoBehavior);
+            // Mono names a configured endpoint after its binding and contract, not its name attribute;
+            // there the endpoint is the one whose address ends in that name.
+            serviceHost.Description.Endpoints.Single(e => e.Name == serviceEndpointName || e.Address.Uri.Segments.Last() == serviceEndpointName).Behaviors.Add(cultureInfoBehavior);
 
             // Handlers are attached before Open so that faults raised while opening are logged
             // too.
             serviceHost.Closed += OnHostClosed;
             serviceHost.Closing += OnHostClosing;
             serviceHost.Faulted += OnHostFaulted;
+            AddExceptionShielding(serviceHost);
             LogConfiguration(serviceEndpointName, serviceHost);
             serviceHost.Open();
 
             return serviceHost;
+        }
+
+        /// <summary>
+        /// Mono applies no behavior attribute of a service class but ServiceBehavior, so the services'
+        /// exception shielding is added to the host's behaviors.
+        /// </summary>
+        private static void AddExceptionShielding(ServiceHost serviceHost)
+        {
+            if (serviceHost.Description.Behaviors.Find<ExceptionShieldingAttribute>() == null)
+            {
+                serviceHost.Description.Behaviors.Add(new ExceptionShieldingAttribute("WCF Exception Shielding"));
+            }
         }
 
         private void LogConfiguration(string name, ServiceHost serviceHost)

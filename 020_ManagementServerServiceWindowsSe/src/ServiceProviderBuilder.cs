@@ -36,7 +36,7 @@ namespace ManagementServer.Service.WindowsServiceHost
         /// assembly means adding its type here.
         /// </summary>
         public static Assembly[] AutoMapperProfileAssemblies { get; } =
-                new[] { typeof(AgentDeviceProfile).Assembly, typeof(AgentSettingsProfile).Assembly };
+                new[] { typeof(ManagementServer.Service.BLL.Mapping.Profiles.AgentDeviceProfile).Assembly, typeof(AgentSettingsProfile).Assembly };
 
         /// <summary>
         /// Registers all services and returns the collection unbuilt, so callers can add or
@@ -83,10 +83,11 @@ namespace ManagementServer.Service.WindowsServiceHost
                                               .AddSingleton<DeviceComparer>()
                                               .AddScoped(options => new ManagementServerDatabase(databaseCommandTimeoutInSeconds))
                                               .AddSingleton<ManagementServiceHelper>()
-                                              .AddSingleton<ManagementServiceHelper>()
+                                              .AddSingleton<Library.ManagementServiceHelper>()
                                               .AddSingleton<CultureInfoBehavior>()
                                               .AddSingleton<CultureInfoInspector>()
                                               .AddSingleton<IMembershipProvider>(provider)
+                                              .AddSingleton<IRoleProvider>(provider)
                                               .AddSingleton(exceptionManager)
                                               .AddSingleton<LogReader>()
                                               .AddSingleton<IOperationContextProvider, OperationContextProvider>()
