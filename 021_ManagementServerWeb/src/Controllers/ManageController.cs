@@ -64,7 +64,7 @@ namespace ManagementServer.Web.Controllers
         [HttpGet]
         [ActionName("ChangeUserName")]
         [ModelStateToTempData]
-        [AuthorizeAnyRole(AssemblyConstants.EditUsers)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditUsers)]
         public async Task<ActionResult> ChangeUserNameAsync([FromQuery]ChangeUserNameModel changeUserNameModel)
         {
             if (!this.ModelState.IsValid)

@@ -11,7 +11,7 @@ namespace ManagementServer.Web.Controllers
     using ManagementServer.Web.Security;
 
     [PerSessionAuthorize]
-    [AuthorizeRedirect(Roles = AssemblyConstants.ViewAlerts)]
+    [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.ViewAlerts)]
     public class NotificationsController : Controller
     {
         private readonly ManagementServerDatabase context;

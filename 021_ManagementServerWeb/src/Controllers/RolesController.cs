@@ -23,13 +23,13 @@ namespace ManagementServer.Web.Controllers
             this.exceptionToModelErrorHandler = exceptionToModelErrorHandler;
         }
 
-        [AuthorizeRedirect(Roles = AssemblyConstants.ViewRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.ViewRoles)]
         public ActionResult Index()
         {
             return this.View();
         }
 
-        [AuthorizeRedirect(Roles = AssemblyConstants.EditRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.EditRoles)]
         public ActionResult Delete(long id)
         {
             role role = this.context.roles.Find(id);
@@ -48,7 +48,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [ActionName("Delete")]
-        [AuthorizeRedirect(Roles = AssemblyConstants.EditRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.EditRoles)]
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(long id)
         {
@@ -81,8 +81,8 @@ namespace ManagementServer.Web.Controllers
             return this.View(viewModel);
         }
 
-        [AuthorizeRedirect(Roles = AssemblyConstants.ViewRoles)]
-        [AuthorizeRedirect(Roles = AssemblyConstants.ViewUsers)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.ViewRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.ViewUsers)]
         public ActionResult Users(long id)
         {
             role role = this.context.roles.Find(id);

@@ -44,7 +44,7 @@ namespace ManagementServer.Web.Hubs
         /// </summary>
         /// <param name="request">The Kendo request parameters.</param>
         /// <returns>The Kendo data source for <see cref="Agent" />s.</returns>
-        [AuthorizeAnyRole(Permission.ViewAgentsAndGroups, Permission.EditAgents, Permission.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         public DataSourceResult GetAgents(DataSourceRequest request)
         {
             // The latest request is kept on this connection's record in the broadcaster. The
@@ -75,7 +75,7 @@ namespace ManagementServer.Web.Hubs
         ///     Invoked by connected clients to receive the total number of connected and disconnected agents.
         /// </summary>
         /// <returns>A collection showing the total number of connected and disconnected agents.</returns>
-        [AuthorizeAnyRole(Permission.ViewAgentsAndGroups, Permission.EditAgents, Permission.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         public IEnumerable<ConnectedAgentViewModel> GetAgentTotalsByConnectedStatus()
         {
             var username = Context.User.Identity.Name;
@@ -89,7 +89,7 @@ namespace ManagementServer.Web.Hubs
         /// </summary>
         /// <param name="request">The Kendo request parameters.</param>
         /// <returns>The Kendo data source for the job history.</returns>
-        [AuthorizeAnyRole(Permission.ViewAgentsAndGroups, Permission.ViewJobHistory, Permission.EditAgents, Permission.EditBackupJobs, Permission.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.ViewJobHistory, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.EditBackupJobs, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         public DataSourceResult GetJobs(DataSourceRequest request)
         {
             var client = broadcaster.Client(Context.ConnectionId);
@@ -121,7 +121,7 @@ namespace ManagementServer.Web.Hubs
         /// </summary>
         /// <param name="request">The Kendo request parameters.</param>
         /// <returns>The Kendo data source for the job totals by type.</returns>
-        [AuthorizeAnyRole(Permission.ViewAgentsAndGroups, Permission.EditAgents, Permission.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         public DataSourceResult GetJobTotalsByType(DataSourceRequest request)
         {
             // This keeps the connection's latest totals request. The totals themselves are
@@ -141,7 +141,7 @@ namespace ManagementServer.Web.Hubs
         /// </summary>
         /// <param name="request">The Kendo request parameters.</param>
         /// <returns>The Kendo data source for the job totals by status.</returns>
-        [AuthorizeAnyRole(Permission.ViewAgentsAndGroups, Permission.EditAgents, Permission.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         public DataSourceResult GetJobTotalsByStatus(DataSourceRequest request)
         {
             // This works like GetJobTotalsByType, but for the totals grouped by status.

@@ -37,7 +37,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute("({key})")]
-        [AuthorizeAnyRole(Roles.ViewSettings, Roles.EditSettings)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewSettings, ManagementServer.Common.PermissionConstants.EditSettings)]
         [NSwag.Annotations.OpenApiOperation("GetApplicationSetting")]
         public SingleResult<ApplicationSetting> Get([FromRoute] long key)
         {
@@ -51,7 +51,7 @@ namespace ManagementServer.Web.Controllers.OData
         [ConsumesJson]
         [ODataRoute("({key})")]
         [ProducesStatus204NoContentResponse]
-        [Authorize(Roles = Roles.EditSettings)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditSettings)]
         [NSwag.Annotations.OpenApiOperation("UpdateApplicationSetting")]
         public IActionResult Put([FromRoute] long key, [FromBody] ApplicationSetting update)
         {
@@ -98,7 +98,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [ODataRoute]
         [ProducesODataStatus201CreatedResponse(typeof(ApplicationSetting))]
-        [Authorize(Roles = Roles.EditSettings)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditSettings)]
         [NSwag.Annotations.OpenApiOperation("AddApplicationSetting")]
         public IActionResult Post(ApplicationSetting applicationSetting)
         {
@@ -120,7 +120,7 @@ namespace ManagementServer.Web.Controllers.OData
         [AcceptVerbs("PATCH")]
         [ODataRoute("({key})")]
         [ProducesStatus204NoContentResponse]
-        [Authorize(Roles = Roles.EditSettings)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditSettings)]
         [NSwag.Annotations.OpenApiOperation("PatchApplicationSetting")]
         public IActionResult Patch([FromRoute] long key, Delta<ApplicationSetting> patch)
         {
@@ -166,7 +166,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [ODataRoute("({key})")]
         [ProducesStatus204NoContentResponse]
-        [Authorize(Roles = Roles.EditSettings)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditSettings)]
         [NSwag.Annotations.OpenApiOperation("DeleteApplicationSetting")]
         public IActionResult Delete([FromRoute] long key)
         {

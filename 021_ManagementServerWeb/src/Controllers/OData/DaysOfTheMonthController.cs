@@ -25,7 +25,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute()]
-        [AuthorizeAnyRole(Roles.ViewAlerts, Roles.EditAlerts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAlerts, ManagementServer.Common.PermissionConstants.EditAlerts)]
         [NSwag.Annotations.OpenApiOperation("GetDaysOfTheMonth")]
         public IQueryable<DayOfTheMonth> Get()
         {

@@ -35,7 +35,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery(AllowedQueryOptions = AllowedQueryOptions.All)]
         [ODataRoute]
-        [AuthorizeAnyRole(Roles.ViewAgentsAndGroups, Roles.EditGroups, Roles.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditGroups, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [ProducesStatus200OKResponse(typeof(ODataValue<IEnumerable<Group>>))]
         [NSwag.Annotations.OpenApiOperation("GetGroups")]
         [NSwag.Annotations.OpenApiTags("Groups")]

@@ -51,7 +51,7 @@ namespace ManagementServer.Web.Controllers.OData
         [HttpGet]
         [EnableSecureQuery]
         [ODataRoute]
-        [AuthorizeAnyRole(Roles.ViewBackupJobs, Roles.ViewJobHistory, Roles.ViewBackupLogs, Roles.EditBackupJobs)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewBackupJobs, ManagementServer.Common.PermissionConstants.ViewJobHistory, ManagementServer.Common.PermissionConstants.ViewBackupLogs, ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("GetJobHistories")]
         public IQueryable<JobHistory> Get()
         {
@@ -61,7 +61,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute("({key})")]
-        [AuthorizeAnyRole(Roles.ViewBackupJobs, Roles.ViewJobHistory, Roles.ViewBackupLogs, Roles.EditBackupJobs)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewBackupJobs, ManagementServer.Common.PermissionConstants.ViewJobHistory, ManagementServer.Common.PermissionConstants.ViewBackupLogs, ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("GetJobHistory")]
         public ActionResult<JobHistory> Get([FromRoute] long key)
         {
@@ -109,7 +109,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [ODataRoute("({key})")]
         [ProducesStatus204NoContentResponse]
-        [Authorize(Roles = Roles.EditBackupJobs)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("DeleteJob")]
         public IActionResult Delete([FromRoute] long key)
         {
@@ -120,7 +120,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute("({key})/Agent")]
-        [AuthorizeAnyRole(Roles.ViewAgentsAndGroups, Roles.ViewBackupJobs, Roles.ViewJobHistory, Roles.ViewBackupLogs, Roles.EditBackupJobs)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.ViewBackupJobs, ManagementServer.Common.PermissionConstants.ViewJobHistory, ManagementServer.Common.PermissionConstants.ViewBackupLogs, ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("GetAgentJob")]
         public Agent GetAgent([FromRoute] long key)
         {
@@ -140,7 +140,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute("({key})/Log")]
-        [Authorize(Roles = Roles.ViewBackupLogs)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.ViewBackupLogs)]
         [NSwag.Annotations.OpenApiOperation("GetJobLog")]
         public JobLog GetLog([FromRoute] long key)
         {

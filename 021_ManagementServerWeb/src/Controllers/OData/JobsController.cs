@@ -47,7 +47,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <returns></returns>
         [HttpDelete]
         [ODataRoute("({key})")]
-        [AuthorizeAnyRole(Roles.EditBackupJobs, Roles.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditBackupJobs, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [ProducesJsonAndProblemJson]
         [ProducesStatus204NoContentResponse]
         [ProducesStatus401UnathorizedResponse]
@@ -103,7 +103,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <returns></returns>
         [HttpPut]
         [ODataRoute("({jobId})")]
-        [AuthorizeAnyRole(Roles.EditBackupJobs, Roles.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditBackupJobs, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [ConsumesJson]
         [ProducesJsonAndProblemJson]
         [RequiresValidModelState]

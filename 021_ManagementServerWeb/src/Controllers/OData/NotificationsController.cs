@@ -43,7 +43,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <returns></returns>
         [HttpGet]
         [EnableSecureQuery(MaxExpansionDepth = 3)]
-        [AuthorizeAnyRole(Security.Roles.ViewAlerts, Security.Roles.EditAlerts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAlerts, ManagementServer.Common.PermissionConstants.EditAlerts)]
         [OpenApiOperation("GetNotifications")]
         public IQueryable<Notification> Get()
         {
@@ -68,7 +68,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <returns></returns>
         [ODataRoute("({key})")]
         [EnableSecureQuery]
-        [AuthorizeAnyRole(Roles.ViewAlerts, Roles.EditAlerts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAlerts, ManagementServer.Common.PermissionConstants.EditAlerts)]
         [OpenApiOperation("GetNotification")]
         public Notification Get([FromRoute] long key)
         {
@@ -94,7 +94,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <param name="key">Id of the notification to delete</param>
         /// <returns></returns>
         [ODataRoute("({key})")]
-        [AuthorizeAnyRole(Roles.EditAlerts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditAlerts)]
         [OpenApiOperation("DeleteNotification")]
         [ProducesStatus204NoContentResponse]
         public IActionResult Delete([FromRoute] long key)

@@ -46,7 +46,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <returns>List of roles</returns>
         [HttpGet]
         [EnableSecureQuery]
-        [AuthorizeAnyRole(Security.Roles.ViewRoles, Security.Roles.EditRoles)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewRoles, ManagementServer.Common.PermissionConstants.EditRoles)]
         [ProducesStatus200OKResponse(typeof(ODataValue<IEnumerable<Role>>))]
         [OpenApiResponseExample(200, typeof(GetRolesResponseExample))]
         [ProducesStatus401UnathorizedResponse]
@@ -68,7 +68,7 @@ namespace ManagementServer.Web.Controllers.OData
         [HttpGet]
         [ODataRoute("({key})")]
         [EnableSecureQuery]
-        [AuthorizeAnyRole(Security.Roles.ViewRoles, Security.Roles.EditRoles)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewRoles, ManagementServer.Common.PermissionConstants.EditRoles)]
         [OpenApiResponseExample(200, typeof(CreateRoleResponseExample))]
         [ProducesStatus200OKResponse(typeof(Role))]
         [ProducesStatus401UnathorizedResponse]
@@ -92,7 +92,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <returns></returns>
         [HttpPost]
         [ODataRoute]
-        [Authorize(Roles = Security.Roles.EditRoles)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditRoles)]
         [ConsumesJson]
         [OpenApiRequestExample(typeof(CreateRoleRequest), typeof(CreateRoleRequestExample))]
         [OpenApiResponseExample(201, typeof(CreateRoleResponseExample))]
@@ -140,7 +140,7 @@ namespace ManagementServer.Web.Controllers.OData
         /// <returns></returns>
         [HttpDelete]
         [ODataRoute("({key})")]
-        [Authorize(Roles = Security.Roles.EditRoles)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditRoles)]
         [ProducesStatus204NoContentResponse]
         [ProducesStatus401UnathorizedResponse]
         [ProducesStatus403UserForbiddenResponse]

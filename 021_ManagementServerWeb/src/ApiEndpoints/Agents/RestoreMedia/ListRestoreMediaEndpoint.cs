@@ -39,7 +39,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.RestoreMedia
 		}
 
 		[HttpGet("api/Agents({key})/RestoreMedia")]
-		[AuthorizeAnyRole(Roles.CreateRestoreJobs, Roles.AccessAllGroups)]
+		[AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.CreateRestoreJobs, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
 		[OpenApiOperation("GetRestoreMedia")]
 		[OpenApiTags(TagNames.Agents)]
 		[OpenApiResponseExample(StatusCodes.Status200OK, typeof(ListRestoreMediaResponseExamples))]

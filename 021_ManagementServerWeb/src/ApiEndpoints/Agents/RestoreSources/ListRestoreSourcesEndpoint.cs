@@ -39,7 +39,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.RestoreSources
 
 		[HttpGet("api/Agents({key})/RestoreSources")]
 		[OpenApiOperation("GetRestoreSources")]
-		[AuthorizeAnyRole(Roles.CreateRestoreJobs, Roles.AccessAllGroups)]
+		[AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.CreateRestoreJobs, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
 		[OpenApiTags(TagNames.Agents)]
 		[OpenApiResponseExample(StatusCodes.Status200OK, typeof(ListRestoreSourcesResponseExamples))]
 		[ProducesStatus200OKResponse]

@@ -44,7 +44,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.TestCredentials
         /// Tests the provided credentials.
         /// </summary>
         [HttpPost("api/Agents({key})/TestCredentials")]
-        [AuthorizeAnyRole(Role.EditBackupJobs, Role.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditBackupJobs, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [OpenApiOperation("TestCredentials")]
         [OpenApiTags("Agents")]
         [OpenApiRequestExample(typeof(TestCredentialsRequest), typeof(TestCredentialsRequestExamples))]

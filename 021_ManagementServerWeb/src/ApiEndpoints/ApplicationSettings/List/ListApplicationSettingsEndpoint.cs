@@ -43,7 +43,7 @@ namespace ManagementServer.Web.ApiEndpoints.ApplicationSettings.List
         [ODataRoute("ApplicationSettings")]
         [ActionName("Get")]
         [EnableSecureQuery]
-        [AuthorizeAnyRole(Role.ViewSettings, Role.EditSettings)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewSettings, ManagementServer.Common.PermissionConstants.EditSettings)]
         [OpenApiOperation("GetApplicationSettings")]
         [OpenApiTags("ApplicationSettings")]
         [OpenApiResponseExample(StatusCodes.Status200OK, typeof(Examples.ListApplicationSettingsExampleResponse))]

@@ -48,7 +48,7 @@ namespace ManagementServer.Web.ApiEndpoints.BackupClientSetupInstallers.Create
         [HttpPost]
         [ODataRoute("BackupClientSetupInstallers")]
         [ActionName("PostBackupClientSetupInstallers")] //This is needed as a scaffolded OData OpenAPI document would have named this endpoint in Swagger as PostBackupClientSetupInstaller, which is also what this action would be called but we want the plural name. If renamed to CreateBackupClientSetupInstallers, the BackupClientSetupInstallersController would conflict with the ManagementServer generated one.
-        [AuthorizeAnyRole(Role.EditGroups, Policy = "admin")]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditGroups, Policy = "admin")]
         [EnableSecureQuery]
         [OpenApiOperation("CreateBackupClientSetupInstaller")]
         [OpenApiTags("BackupClientSetupInstallers")]

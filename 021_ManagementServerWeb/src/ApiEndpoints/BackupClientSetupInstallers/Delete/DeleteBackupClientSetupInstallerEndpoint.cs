@@ -37,7 +37,7 @@ namespace ManagementServer.Web.ApiEndpoints.BackupClientSetupInstallers.Delete
         /// <param name="key">The <see cref="BackupClientSetupInstaller"/> identifier to delete. The property is decorated with <see cref="FromODataUriAttribute" /> and will be bound from OData URI.</param>
         [HttpDelete]
         [ODataRoute("BackupClientSetupInstallers({key})")]
-        [AuthorizeAnyRole(Role.EditGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditGroups)]
         [EnableSecureQuery]
         [ActionName("DeleteBackupClientSetupInstaller")]
         [OpenApiOperation("DeleteBackupClientSetupInstaller")]

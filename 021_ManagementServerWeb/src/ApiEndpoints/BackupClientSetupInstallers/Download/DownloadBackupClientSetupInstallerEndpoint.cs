@@ -38,7 +38,7 @@ namespace ManagementServer.Web.ApiEndpoints.BackupClientSetupInstallers.Download
         /// <param name="key">The property is decorated with <see cref="FromODataUriAttribute" /> and will be bound from OData URI.</param>
         /// <param name="backupClientSetupInstallerConfiguration">The property is decorated with <see cref="FromQueryAttribute"/> and will be bound from the query string.</param>
         [HttpGet("api/BackupClientSetupInstallers({key})/Download")]
-        [AuthorizeAnyRole(Role.EditGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditGroups)]
         [EnableSecureQuery]
         [OpenApiTags("BackupClientSetupInstallers")]
         [OpenApiOperation("DownloadBackupClientSetupInstaller")]

@@ -36,7 +36,7 @@ namespace ManagementServer.Web.ApiEndpoints.BackupClientSetupInstallers.List
 
         [HttpGet]
         [ODataRoute("BackupClientSetupInstallers")]
-        [AuthorizeAnyRole(Roles.ViewAgentsAndGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups)]
         [EnableSecureQuery]
         [ActionName("Get")]
         [OpenApiOperation("GetBackupClientSetupInstallers")]

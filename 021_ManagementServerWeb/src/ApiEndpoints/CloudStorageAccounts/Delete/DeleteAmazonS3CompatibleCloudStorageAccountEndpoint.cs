@@ -35,7 +35,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Delete
 
         [HttpDelete]
         [ODataRoute("CloudStorageAccounts({key})/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount")]
-        [AuthorizeAnyRole(Roles.EditCloudStorageAccounts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditCloudStorageAccounts)]
         [ActionName("DeleteAmazonS3CompatibleCloudStorageAccount")]
         [OpenApiOperation("DeleteAmazonS3CompatibleCloudStorageAccount")]
         [OpenApiTags(nameof(CloudStorageAccounts))]
@@ -51,7 +51,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Delete
             // Non-admins are limited to their own accounts; EditStorageServers rebinds the filter
             // to the real owner so any account can be deleted.
             var currentUserName = userProvider.GetName();
-            if (User.IsInRole(Roles.EditStorageServers))
+            if (User.IsInRole(ManagementServer.Common.PermissionConstants.EditStorageServers))
             {
                 currentUserName = cloudStorageAccountService.GetUserNameForAmazonS3CompatibleCloudStorageAccount(key);
             }

@@ -41,7 +41,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Details
         [HttpGet]
         [ODataRoute("CloudStorageAccounts({key})/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount")]
         [ActionName("GetAmazonS3CompatibleCloudStorageAccount")]
-        [AuthorizeAnyRole(Roles.ViewCloudStorageAccounts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewCloudStorageAccounts)]
         [EnableSecureQuery]
         [OpenApiOperation("GetAmazonS3CompatibleCloudStorageAccount")]
         [OpenApiTags(nameof(CloudStorageAccounts))]
@@ -58,7 +58,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Details
             var currentUserName = userProvider.GetName();
             // Holders of EditStorageServers may read any account: the filter name is swapped for
             // the account's actual owner, which turns the owner check into a lookup by key alone.
-            if (User.IsInRole(Roles.EditStorageServers))
+            if (User.IsInRole(ManagementServer.Common.PermissionConstants.EditStorageServers))
             {
                 currentUserName = cloudStorageAccountService.GetUserNameForAmazonS3CompatibleCloudStorageAccount(key);
             }

@@ -42,7 +42,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Details
         [HttpGet]
         [ODataRoute("CloudStorageAccounts({key})/CloudStorageAccount.ObnoLorCloudStorageAccount")]
         [ActionName("GetObnoLorCloudStorageAccount")]
-        [AuthorizeAnyRole(Roles.ViewCloudStorageAccounts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewCloudStorageAccounts)]
         [EnableSecureQuery]
         [OpenApiOperation("GetObnoLorCloudStorageAccount")]
         [OpenApiTags(nameof(CloudStorageAccounts))]
@@ -57,7 +57,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Details
             // Same owner rule as the S3-compatible endpoint: callers see their own account unless
             // they hold EditStorageServers, which rebinds the filter to the real owner.
             var userName = userProvider.GetName();
-            if (User.IsInRole(Roles.EditStorageServers))
+            if (User.IsInRole(ManagementServer.Common.PermissionConstants.EditStorageServers))
             {
                 userName = cloudStorageAccountService.GetUserNameForCloudStorageAccount(key);
             }

@@ -62,7 +62,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers
         [HttpPost]
         [ODataRoute("Groups({key})/BackupClientSetupInstallers/$ref")]
         [ActionName("CreateRefToBackupClientInstallerFromGroup")]
-        [AuthorizeAnyRole(nameof(RoleEnum.EditGroups))]
+        [AuthorizeAnyRole(nameof(ManagementServer.Common.PermissionConstants.EditGroups))]
         [EnableSecureQuery]
         [OpenApiOperation("CreateReferenceForGroupToBackupClientSetupInstaller")]
         [OpenApiTags("Groups")]

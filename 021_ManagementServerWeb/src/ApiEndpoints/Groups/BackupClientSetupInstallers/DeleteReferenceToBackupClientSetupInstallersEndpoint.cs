@@ -54,7 +54,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers
         [HttpDelete]
         [ODataRoute("Groups({key1})/BackupClientSetupInstallers({key2})/$ref")]
         [ActionName("DeleteRefToBackupClientSetupInstallersFromGroup")]
-        [AuthorizeAnyRole(nameof(RoleEnum.EditGroups))]
+        [AuthorizeAnyRole(nameof(ManagementServer.Common.PermissionConstants.EditGroups))]
         [EnableSecureQuery]
         [OpenApiOperation("DeleteReferenceForGroupToBackupClientSetupInstallers")]
         [OpenApiTags("Groups")]

@@ -58,7 +58,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers
         [HttpGet]
         [ODataRoute("Groups({key})/BackupClientSetupInstallers")]
         [ActionName("GetBackupClientSetupInstallers")]
-        [AuthorizeAnyRole(nameof(RoleEnum.ViewAgentsAndGroups))]
+        [AuthorizeAnyRole(nameof(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups))]
         [EnableSecureQuery]
         [OpenApiOperation("GetGroupBackupClientSetupInstallers")]
         [OpenApiTags("Groups")]

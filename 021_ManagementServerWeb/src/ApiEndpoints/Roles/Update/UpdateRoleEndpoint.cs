@@ -50,7 +50,7 @@ namespace ManagementServer.Web.ApiEndpoints.Roles.Update
         [HttpPatch]
         [ODataRoute("Roles({key})")]
         [ActionName("PatchRole")]
-        [AuthorizeAnyRole(Common.Roles.EditRoles)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditRoles)]
         [ConsumesJson]
         [OpenApiRequestExample(typeof(Delta<Role>), typeof(UpdateRoleRequestExamplesProvider))]
         [ProducesStatus204NoContentResponse]

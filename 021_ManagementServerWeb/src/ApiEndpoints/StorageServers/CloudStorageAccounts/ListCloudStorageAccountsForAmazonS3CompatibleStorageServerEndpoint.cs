@@ -64,7 +64,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.CloudStorageAccounts
         [HttpGet]
         [ODataRoute("StorageServers/StorageServer.AmazonS3CompatibleStorageServer({key})/CloudStorageAccounts")]
         [ActionName("GetCloudStorageAccountsFromAmazonS3CompatibleStorageServer")]
-        [AuthorizeAnyRole(Common.Roles.ViewCloudStorageAccounts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewCloudStorageAccounts)]
         [EnableSecureQuery]
         [OpenApiOperation("GetCloudStorageAccountsForAmazonS3CompatibleStorageServer")]
         [OpenApiTags("StorageServers")]
@@ -97,7 +97,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.CloudStorageAccounts
 
             // Callers with EditStorageServers see every account on the server; everyone else sees
             // only accounts whose user name equals their own, so an empty list is a valid result.
-            if (User.IsInRole(Common.Roles.EditStorageServers))
+            if (User.IsInRole(ManagementServer.Common.PermissionConstants.EditStorageServers))
             {
                 cloudStorageAccountsQuery = database
                     .AmazonS3CompatibleCloudStorageAccounts

@@ -62,7 +62,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Create
         [ODataRoute("StorageServers")]
         [ActionName("PostStorageServers")]
         [AuthorizeAnyRole(
-            AuthorizationRoles.EditStorageServers)]
+            ManagementServer.Common.PermissionConstants.EditStorageServers)]
         [RequiresValidModelState]
         [EnableSecureQuery]
         [OpenApiOperation("AddStorageServer")]

@@ -47,7 +47,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Delete
         [HttpDelete]
         [ODataRoute("StorageServers/StorageServer.AmazonS3CompatibleStorageServer({key})")]
         [AuthorizeAnyRole(
-            AuthorizationRoles.EditStorageServers)]
+            ManagementServer.Common.PermissionConstants.EditStorageServers)]
         [ActionName("DeleteAmazonS3CompatibleStorageServer")]
         [OpenApiOperation("DeleteStorageServer")]
         [OpenApiTags(RouteTags.StorageServers)]

@@ -58,8 +58,8 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Details
         [ActionName("Get")]
 
         [AuthorizeAnyRole(
-            AuthorizationRoles.ViewStorageServers,
-            AuthorizationRoles.ViewStorageServerDetails)]
+            ManagementServer.Common.PermissionConstants.ViewStorageServers,
+            ManagementServer.Common.PermissionConstants.ViewStorageServerDetails)]
 
         [EnableSecureQuery]
         [OpenApiOperation("GetAmazonS3CompatibleStorageServer")]

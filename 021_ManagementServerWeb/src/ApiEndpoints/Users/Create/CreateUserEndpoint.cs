@@ -83,8 +83,8 @@ namespace ManagementServer.Web.ApiEndpoints.Users.Create
         [HttpPost]
         [ODataRoute("Users")]
         [ActionName("PostUsers")]
-        [AuthorizeAnyRole(Role.EditUsers)]
-        [AuthorizeAnyRole(Role.EditRoles)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditUsers)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditRoles)]
         [EnableSecureQuery]
         [OpenApiOperation("AddUser")]
         [OpenApiTags("Users")]
@@ -116,7 +116,7 @@ namespace ManagementServer.Web.ApiEndpoints.Users.Create
             // response lists every rejected field.
             if (request.GroupIds != null && request.GroupIds.Any())
             {
-                if (this.User.IsInRole(Role.EditGroups) == false)
+                if (this.User.IsInRole(ManagementServer.Common.PermissionConstants.EditGroups) == false)
                 {
                     this.ModelState.AddModelError("GroupIds", "Permission hasn't been granted to edit groups.");
                 }
@@ -135,7 +135,7 @@ namespace ManagementServer.Web.ApiEndpoints.Users.Create
 
             if (request.StorageServerGroupIds != null && request.StorageServerGroupIds.Any())
             {
-                if (this.User.IsInRole(Role.EditStorageServerGroups) == false)
+                if (this.User.IsInRole(ManagementServer.Common.PermissionConstants.EditStorageServerGroups) == false)
                 {
                     this.ModelState.AddModelError("StorageServerGroupIds", "Permission hasn't been granted to edit storage server groups.");
                 }
@@ -172,7 +172,7 @@ namespace ManagementServer.Web.ApiEndpoints.Users.Create
 
             if (request.AmazonS3CompatibleStorageServerIds != null && request.AmazonS3CompatibleStorageServerIds.Any())
             {
-                if (this.User.IsInRole(Role.EditStorageServers) == false)
+                if (this.User.IsInRole(ManagementServer.Common.PermissionConstants.EditStorageServers) == false)
                 {
                     this.ModelState.AddModelError("AmazonS3CompatibleStorageServerIds", "Permission hasn't been granted to edit storage servers.");
                 }

@@ -40,7 +40,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.Details
         [HttpGet]
         [ODataRoute("Agents({key1})/Devices/Devices.AmazonS3CompatibleDevice({key2})")]
         [ActionName("GetDevicesOfTypeAmazonS3CompatibleDeviceAndId")]
-        [AuthorizeAnyRole(Role.ViewAgentsAndGroups, Role.EditAgents, Role.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [EnableSecureQuery]
         [OpenApiOperation("GetAmazonS3CompatibleDevice")]
         [OpenApiTags("Agents")]

@@ -37,7 +37,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.Details
         [HttpGet]
         [ODataRoute("Agents({key1})/Devices/Devices.CloudDevice({key2})")]
         [ActionName("GetDevicesOfTypeCloudDeviceAndId")]
-        [AuthorizeAnyRole(Role.ViewAgentsAndGroups, Role.EditAgents, Role.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [EnableSecureQuery]
         [OpenApiOperation("GetCloudDevice")]
         [OpenApiTags("Agents")]

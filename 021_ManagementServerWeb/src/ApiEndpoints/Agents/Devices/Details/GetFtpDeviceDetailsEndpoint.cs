@@ -38,7 +38,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.Details
         [HttpGet]
         [ODataRoute("Agents({key1})/Devices/Devices.FtpDevice({key2})")]
         [ActionName("GetDevicesOfTypeFtpDeviceAndId")]
-        [AuthorizeAnyRole(Role.ViewAgentsAndGroups, Role.EditAgents, Role.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [EnableSecureQuery]
         [OpenApiOperation("GetFtpDevice")]
         [OpenApiTags("Agents")]

@@ -42,7 +42,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.List
 		[HttpGet]
 		[ODataRoute("Agents({key})/Devices")]
 		[ActionName("GetDevices")]
-		[AuthorizeAnyRole(Roles.ViewAgentsAndGroups, Roles.EditAgents, Roles.AccessAllGroups)]
+		[AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditAgents, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
 		[EnableSecureQuery]
 		[OpenApiOperation("GetDevices")]
 		[OpenApiTags(TagNames.Agents)]

@@ -48,7 +48,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.SoftwarePublisherCertificates
         [HttpPost]
         [ODataRoute("Groups({key})/SoftwarePublisherCertificates")]
         [ActionName("PostSoftwarePublisherCertificates")]
-        [AuthorizeAnyRole(UserRoles.EditGroups, UserRoles.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditGroups, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [EnableSecureQuery]
         [OpenApiOperation("CreateSoftwarePublisherCertificate")]
         [OpenApiTags("Groups")]

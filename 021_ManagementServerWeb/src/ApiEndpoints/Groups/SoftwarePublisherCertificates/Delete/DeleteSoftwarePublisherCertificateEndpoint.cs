@@ -36,7 +36,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.SoftwarePublisherCertificates
         [HttpDelete]
         [ODataRoute("Groups({key1})/SoftwarePublisherCertificates({key2})")]
         [ActionName("DeleteSoftwarePublisherCertificate")]
-        [AuthorizeAnyRole(UserRoles.EditGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditGroups)]
         [EnableSecureQuery]
         [OpenApiOperation("DeleteGroupSoftwarePublisherCertificate")]
         [OpenApiTags("Groups")]

@@ -41,7 +41,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.SoftwarePublisherCertificates
 
         [HttpGet]
         [ODataRoute("Groups({key})/SoftwarePublisherCertificates")]
-        [AuthorizeAnyRole(UserRoles.ViewAgentsAndGroups, UserRoles.EditGroups, UserRoles.AccessAllGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.EditGroups, ManagementServer.Common.PermissionConstants.AccessAllGroups)]
         [EnableSecureQuery]
         [ActionName("GetSoftwarePublisherCertificates")]
         [OpenApiOperation("GetSoftwarePublisherCertificates")]
