@@ -1,4 +1,4 @@
-// Stands in for Ardalis.ApiEndpoints (BaseEndpointSync, BaseEndpoint.WithRequest/WithoutRequest): each endpoint
+// Stands in for Ardalis.ApiEndpoints (BaseEndpointSync, BaseEndpoint.WithRequest): each endpoint
 // is one MVC controller with a single Handle action, routed by the attributes on that action.
 using Microsoft.AspNetCore.Mvc;
 
@@ -22,19 +22,6 @@ namespace Ardalis.ApiEndpoints
             public abstract class WithoutResponse : BaseEndpointSync
             {
                 public abstract ActionResult Handle(TRequest request);
-            }
-        }
-
-        public static class WithoutRequest
-        {
-            public abstract class WithResponse<TResponse> : BaseEndpointSync
-            {
-                public abstract ActionResult<TResponse> Handle();
-            }
-
-            public abstract class WithoutResponse : BaseEndpointSync
-            {
-                public abstract ActionResult Handle();
             }
         }
     }

@@ -1,4 +1,5 @@
 using Ardalis.ApiEndpoints;
+using Microsoft.AspNetCore.Mvc;
 
 namespace ManagementServer.Web.ApiEndpoints
 {
@@ -19,7 +20,23 @@ namespace ManagementServer.Web.ApiEndpoints
                 /// Function that executes your use case. Perform your business logic here.
                 /// </summary>
                 /// <param name="request">Request</param>
-                public abstract TResponse Handle(TRequest request);
+                public abstract ActionResult<TResponse> Handle(TRequest request);
+            }
+
+            public abstract class WithoutResponse : BaseEndpointSync
+            {
+                public abstract ActionResult Handle(TRequest request);
+            }
+        }
+
+        /// <summary>
+        /// Base for endpoints taking no request value.
+        /// </summary>
+        public static class WithoutRequest
+        {
+            public abstract class WithoutResponse : BaseEndpointSync
+            {
+                public abstract ActionResult Handle();
             }
         }
 

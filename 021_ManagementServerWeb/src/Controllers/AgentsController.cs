@@ -12,7 +12,6 @@ using ManagementServer.Web.Common.Models.Agents.Devices.Network;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.ExceptionHandling;
 using ManagementServer.Web.ManagementServiceClient;
-using ManagementServer.Web.Resources;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
 using Microsoft.AspNetCore.Identity;

@@ -4,7 +4,6 @@ namespace ManagementServer.Web.Controllers
     using AutoMapper;
     using Database.Model;
     using ManagementServer.Web.Common.Models.Roles;
-    using ManagementServer.Web.Resources;
     using Microsoft.AspNetCore.Mvc;
     using ManagementServer.Web.ExceptionHandling;
     using ManagementServer.Web.Security;

@@ -8,7 +8,6 @@ using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Common.Models.Roles;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.OData.Attributes;
-using ManagementServer.Web.Resources;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
 using ManagementServer.Web.Swagger;

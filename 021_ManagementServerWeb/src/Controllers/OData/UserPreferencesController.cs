@@ -6,7 +6,6 @@ using AutoMapper;
 using ManagementServer.Database.Model;
 using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Common.Providers;
-using ManagementServer.Web.Controllers.OData.Base;
 using ManagementServer.Web.Exceptions;
 using ManagementServer.Web.Extensions;
 using ManagementServer.Web.Factories;

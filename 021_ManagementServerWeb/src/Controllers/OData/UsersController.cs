@@ -8,7 +8,6 @@ using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Common.Providers;
-using ManagementServer.Web.Controllers.OData.Base;
 using ManagementServer.Web.Exceptions;
 using ManagementServer.Web.Extensions;
 using ManagementServer.Web.Models;

@@ -16,9 +16,9 @@ namespace ManagementServer.Web.Mapping.Actions
     public class SetStorageServerUserExistsAction : IMappingAction<CloudStorageAccount, ManagementServer.Service.BLL.Models.CloudStorageAccount>
     {
         private readonly ILogger logger;
-        private readonly Services.BLL.Services.ICloudStorageAccountService cloudStorageAccountService;
+        private readonly ManagementServer.Services.BLL.Services.ICloudStorageAccountService cloudStorageAccountService;
 
-        public SetStorageServerUserExistsAction(ILogger<SetStorageServerUserExistsAction> logger, Services.BLL.Services.ICloudStorageAccountService cloudStorageAccountService)
+        public SetStorageServerUserExistsAction(ILogger<SetStorageServerUserExistsAction> logger, ManagementServer.Services.BLL.Services.ICloudStorageAccountService cloudStorageAccountService)
         {
             this.logger = logger;
             this.cloudStorageAccountService = cloudStorageAccountService;

@@ -2,7 +2,6 @@ using System;
 using AutoMapper;
 using ManagementServer.Service.BLL;
 using ManagementServer.Web.Common.Models.Jobs.Settings;
-using ManagementServer.Web.Common.Models.Jobs.Settings.Device;
 
 namespace ManagementServer.Web.Mapping.Converters
 {

@@ -1,7 +1,6 @@
 using AutoMapper;
 using ManagementServer.Service.BLL;
 using ManagementServer.Web.Common.Models.Jobs.Settings;
-using ManagementServer.Web.Common.Models.Jobs.Settings.Device;
 
 namespace ManagementServer.Web.Mapping.Converters
 {

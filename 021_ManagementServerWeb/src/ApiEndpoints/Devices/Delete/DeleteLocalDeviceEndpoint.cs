@@ -7,13 +7,11 @@ using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Exceptions;
 using ManagementServer.Web.OData.Endpoints;
-using ManagementServer.Web.Resources;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.ManagementServiceClient;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using System.Data.Entity;
-using ManagementServer.Web.Mvc;
 using NSwag.Annotations;
 
 namespace ManagementServer.Web.ApiEndpoints.Devices.Delete

@@ -7,7 +7,6 @@ using ManagementServer.Service.BLL;
 using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Common.Models.Roles;
 using ManagementServer.Web.OData.Endpoints;
-using ManagementServer.Web.OData.Responses;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.SwaggerExamples;

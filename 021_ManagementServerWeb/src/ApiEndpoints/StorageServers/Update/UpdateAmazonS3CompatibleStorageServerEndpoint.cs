@@ -29,7 +29,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
     /// updates the default-server flag.
     /// </summary>
     [ControllerName("StorageServers")]
-	public class UpdateAmazonS3CompatibleStorageServerEndpoint : ODataEndpointBaseSync.WithRequest<long, OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>, OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>>.WithResponse<IActionResult>
+	public class UpdateAmazonS3CompatibleStorageServerEndpoint : ODataEndpointBaseSync.WithRequest<long, Microsoft.AspNet.OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>, Microsoft.AspNet.OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>>.WithResponse<IActionResult>
 	{
 		private readonly ManagementServerDatabase database;
 		private readonly AutoMapper.IMapper mapper;
@@ -58,7 +58,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
 		[ProducesJson]
 		[EnableSecureQuery]
 		[RequiresValidModelState]
-        [OpenApiRequestExample(typeof(OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>), typeof(UpdateAmazonS3CompatibleStorageServerRequestExamples))]
+        [OpenApiRequestExample(typeof(Microsoft.AspNet.OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>), typeof(UpdateAmazonS3CompatibleStorageServerRequestExamples))]
         [OpenApiResponseExample(StatusCodes.Status200OK, typeof(UpdateAmazonS3CompatibleStorageServerResponseExamples))]
         [ProducesStatus200OKResponse(typeof(Common.Models.StorageServers.AmazonS3CompatibleStorageServer))]
 		[ProducesStatus204NoContentResponse]
@@ -68,7 +68,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
 		[ProducesStatus404NotFoundResponse()]
 		[ProducesStatus415UnsupportedMediaTypeResponse]
 		[ProducesStatus500InternalServerErrorResponse]
-		public override IActionResult Handle([FromRoute]long key, [FromBody]OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> request, OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> odataQueryOptions)
+		public override IActionResult Handle([FromRoute]long key, [FromBody]Microsoft.AspNet.OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> request, Microsoft.AspNet.OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> odataQueryOptions)
 		{
 			if (ModelState.IsValid == false)
 			{

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ManagementServer.Common;
 using ManagementServer.Web.Common.Models.CloudStorageAccounts;
-using ManagementServer.Web.OData.Responses;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.SwaggerExamples;
 using Microsoft.AspNet.OData;
