@@ -6,7 +6,6 @@ using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL;
 using ManagementServer.Services.BLL.Exceptions;
 using ManagementServer.Services.BLL.Services;
-using ManagementServer.Services.BLL.StackSdk;
 using ManagementServer.Web.Common.Models.Agents.Devices.Cloud;
 using ManagementServer.Web.Common.Models.Agents.Devices.Network;
 using ManagementServer.Web.Common.Providers;

@@ -13,9 +13,7 @@ using ManagementServer.Web.Common.Models.CloudStorageAccounts;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.Extensions;
 using ManagementServer.Web.ExceptionHandling;
-using ManagementServer.Web.Helpers.Navigation;
 using ManagementServer.Web.Security;
-using ManagementServer.Web.Stamp;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 // ReSharper disable UnusedMember.Global

@@ -1,5 +1,5 @@
 using FluentValidation;
-using FluentValidation.AssemblyScanner;
+using static FluentValidation.AssemblyScanner;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 

@@ -5,7 +5,6 @@ using Microsoft.AspNet.OData.Results;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
-using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Options;
 using ManagementServer.Common;
 using ManagementServer.Database.Model;
@@ -17,7 +16,6 @@ using ManagementServer.Web.Extensions;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.OData.Attributes;
 using ManagementServer.Web.OData.Endpoints;
-using ManagementServer.Web.Providers.Configuration;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.SwaggerExamples;
@@ -62,8 +60,8 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts
         [OpenApiOperation("CreateCloudStorageAccount")]
         [OpenApiTags("CloudStorageAccounts")]
         [ConsumesJson]
-        [OpenApiRequestExample(requestType: typeof(CreateCloudStorageAccountRequest), exampleType: typeof(CreateCloudStorageAccountRequestExamples))]
-        [OpenApiResponseExample(httpStatusCode: StatusCodes.Status201Created, exampleType: typeof(CreateCloudStorageAccountResponseExamples))]
+        [OpenApiRequestExample(requestType: typeof(CreateCloudStorageAccountRequest), examplesProviderType: typeof(CreateCloudStorageAccountRequestExamples))]
+        [OpenApiResponseExample(statusCode: StatusCodes.Status201Created, examplesProviderType: typeof(CreateCloudStorageAccountResponseExamples))]
         [RequiresValidModelState]
         [ProducesODataStatus201CreatedResponse(typeof(CloudStorageAccount))]
         [ProducesStatus400BadRequestValidationProblemDetailsResponse]

@@ -8,7 +8,6 @@ using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.Exceptions;
 using ManagementServer.Web.Extensions;
-using ManagementServer.Web.Factories;
 using ManagementServer.Web.OData.Attributes;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;

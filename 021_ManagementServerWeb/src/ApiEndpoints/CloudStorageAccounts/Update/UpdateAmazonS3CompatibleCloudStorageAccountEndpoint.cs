@@ -16,7 +16,6 @@ using ManagementServer.Web.Common.Extensions;
 using ManagementServer.Web.Common.Models.CloudStorageAccounts;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.ManagementServiceClient;
-using ManagementServer.Web.OData.DTO;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.Validation;

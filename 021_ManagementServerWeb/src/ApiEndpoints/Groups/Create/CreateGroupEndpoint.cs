@@ -10,7 +10,6 @@ using ManagementServer.Web.Common.Models.Groups;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.Extensions;
 using ManagementServer.Web.Helpers;
-using ManagementServer.Web.Jobs;
 using ManagementServer.Web.ManagementServiceClient;
 using ManagementServer.Web.OData.Attributes;
 using ManagementServer.Web.OData.Endpoints;

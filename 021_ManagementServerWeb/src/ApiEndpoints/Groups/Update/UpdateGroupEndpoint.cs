@@ -43,7 +43,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.Update
         [HttpPatch]
         [ODataRoute("Groups({key})")]
         [ActionName("PatchGroup")]
-        [AuthorizeAnyRole(Web.Security.UserRoles.EditGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditGroups)]
         [EnableSecureQuery]
         [OpenApiOperation("PatchGroup")]
         [OpenApiTags("Groups")]

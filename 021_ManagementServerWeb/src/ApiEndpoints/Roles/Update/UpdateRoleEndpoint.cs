@@ -11,6 +11,7 @@ using ManagementServer.Web.Security;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.SwaggerExamples;
 using Microsoft.AspNet.OData;
+using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
 

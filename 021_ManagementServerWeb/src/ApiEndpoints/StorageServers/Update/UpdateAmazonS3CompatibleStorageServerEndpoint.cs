@@ -49,7 +49,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
         }
 
         [HttpPatch]
-		[OData.Routing.ODataRoute("StorageServers({key})/StorageServer.AmazonS3CompatibleStorageServer")]
+		[Microsoft.AspNet.OData.Routing.ODataRoute("StorageServers({key})/StorageServer.AmazonS3CompatibleStorageServer")]
 		[ActionName("PatchAmazonS3CompatibleStorageServer")]
 		[OpenApiOperation("PatchStorageServer")]
 		[OpenApiTags("StorageServers")]

@@ -6,6 +6,7 @@ using ManagementServer.Web.OData.Attributes;
 using ManagementServer.Web.OData.Endpoints;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
+using Microsoft.AspNet.OData;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -1,6 +1,6 @@
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.SwaggerExamples;
-using ManagementServer.Web.SwaggerExamples.GetUsersResponseExample;
+using static ManagementServer.Web.SwaggerExamples.GetUsersResponseExample;
 using Microsoft.AspNetCore.Http;
 using System.Linq;
 
