@@ -26,6 +26,7 @@ using System.Data.Entity;
 using System.Linq;
 using System.ServiceModel;
 using System.Web;
+using Action = System.Action;
 
 namespace ManagementServer.Web.Controllers
 {

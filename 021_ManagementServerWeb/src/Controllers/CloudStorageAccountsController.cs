@@ -16,6 +16,7 @@ using ManagementServer.Web.ExceptionHandling;
 using ManagementServer.Web.Security;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using CloudStorageAccount = ManagementServer.Service.BLL.Models.CloudStorageAccount;
 // ReSharper disable UnusedMember.Global
 
 namespace ManagementServer.Web.Controllers

@@ -6,6 +6,7 @@ using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Services.BLL.Exceptions;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Common.Providers;
+using Agent = ManagementServer.Web.Common.Models.Agent;
 
 namespace ManagementServer.Web.Services
 {

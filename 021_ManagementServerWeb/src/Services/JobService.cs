@@ -5,7 +5,7 @@ using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Exceptions;
 using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Services.BLL.Exceptions;
-using ManagementServer.Web.Common.Models;
+using JobHistory = ManagementServer.Web.Common.Models.Jobs.JobHistory;
 
 namespace ManagementServer.Web.Services
 {

@@ -20,6 +20,7 @@ using ManagementServer.Web.Security;
 using ManagementServer.Web.SwaggerExamples;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.Validation;
+using ViewState = ManagementServer.Web.Common.Models.ViewStates.ViewState;
 
 namespace ManagementServer.Web.ApiEndpoints.ViewStates
 {

@@ -37,6 +37,9 @@ using BasicData = ManagementServer.Service.BLL;
 using public_enums = ManagementServer.Web.Common.Models;
 using JobHistory = ManagementServer.Web.Common.Models.Jobs.JobHistory;
 using validation_exceptions = FluentValidation;
+using Agent = ManagementServer.Web.Common.Models.Agent;
+using AgentNote = ManagementServer.Web.Common.Models.AgentNote;
+using Job = ManagementServer.Web.Common.Models.Jobs.Job;
 
 namespace ManagementServer.Web.Controllers.OData
 {

@@ -12,6 +12,7 @@ using Microsoft.AspNet.OData;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq;
+using EmailServerType = ManagementServer.Web.Common.Models.EmailServerType;
 
 namespace ManagementServer.Web.Controllers.OData
 {

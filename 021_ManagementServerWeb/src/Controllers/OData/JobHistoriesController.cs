@@ -26,6 +26,8 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using JobLog = ManagementServer.Web.Common.Models.Jobs.JobLog;
+using Agent = ManagementServer.Web.Common.Models.Agent;
+using JobHistory = ManagementServer.Web.Common.Models.Jobs.JobHistory;
 
 namespace ManagementServer.Web.Controllers.OData
 {

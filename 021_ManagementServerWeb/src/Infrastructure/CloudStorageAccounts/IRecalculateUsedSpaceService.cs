@@ -8,6 +8,7 @@ using Microsoft.AspNet.OData.Query;
 using ManagementServer.Database.Model;
 using ManagementServer.Web.Common.Models.CloudStorageAccounts;
 using ManagementServer.Web.Common.Models.StorageServers;
+using AmazonS3CompatibleStorageServer = ManagementServer.Database.Model.AmazonS3CompatibleStorageServer;
 
 namespace ManagementServer.Web.Infrastructure.CloudStorageAccounts
 {

@@ -6,6 +6,7 @@ using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Models.StorageServers;
 using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Web.Common.Models.StorageServers;
+using StorageServer = ManagementServer.Web.Common.Models.StorageServers.StorageServer;
 
 namespace ManagementServer.Web.Mapping.Actions
 {

@@ -1,6 +1,7 @@
 using AutoMapper;
 using ManagementServer.Service.BLL;
 using ManagementServer.Web.Common.Models.Jobs.Settings;
+using EmailServer = ManagementServer.Web.Common.Models.Jobs.Settings.EmailServer;
 
 namespace ManagementServer.Web.Mapping.Converters
 {

@@ -3,6 +3,7 @@ using AutoMapper;
 using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.Jobs;
 using ManagementServer.Web.Common.Models.Jobs;
+using Job = ManagementServer.Web.Common.Models.Jobs.Job;
 
 namespace ManagementServer.Web.Mapping.Converters
 {

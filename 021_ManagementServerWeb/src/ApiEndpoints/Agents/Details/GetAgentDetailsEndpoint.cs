@@ -21,6 +21,7 @@ using Microsoft.AspNet.OData.Query;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
+using Agent = ManagementServer.Web.Common.Models.Agent;
 
 namespace ManagementServer.Web.ApiEndpoints.Agents.Details
 {

@@ -20,6 +20,7 @@ using NSwag.Annotations;
 using System.Linq;
 using ManagementServer.Web.SwaggerExamples;
 using ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers.Examples;
+using BackupClientSetupInstaller = ManagementServer.Web.Common.Models.BackupClientSetupInstallers.BackupClientSetupInstaller;
 
 
 namespace ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers

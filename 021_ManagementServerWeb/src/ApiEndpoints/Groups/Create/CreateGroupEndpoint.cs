@@ -22,6 +22,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
+using Group = ManagementServer.Web.Common.Models.Group;
 
 namespace ManagementServer.Web.ApiEndpoints.Groups.Create
 {

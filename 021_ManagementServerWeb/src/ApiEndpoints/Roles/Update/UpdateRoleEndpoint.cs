@@ -14,6 +14,7 @@ using Microsoft.AspNet.OData;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
+using Role = ManagementServer.Web.Common.Models.Roles.Role;
 
 namespace ManagementServer.Web.ApiEndpoints.Roles.Update
 {

@@ -22,6 +22,7 @@ using NSwag.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using User = ManagementServer.Web.Common.Models.User;
 
 namespace ManagementServer.Web.ApiEndpoints.Users.Update
 {

@@ -14,6 +14,7 @@ using Microsoft.AspNetCore.Http.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
 using System;
+using NetworkDevice = ManagementServer.Web.Common.Models.Agents.Devices.Network.NetworkDevice;
 
 namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.Details
 {
