@@ -8,6 +8,8 @@ using ManagementServer.Services.BLL.Exceptions;
 using ManagementServer.Services.BLL.Services;
 using ManagementServer.Web.Common.Models.Agents.Devices.Cloud;
 using ManagementServer.Web.Common.Models.Agents.Devices.Network;
+using ManagementServer.Web.Models.Agents;
+using ManagementServer.Web.Models.Agents.Devices.Network;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.ExceptionHandling;
 using ManagementServer.Web.ManagementServiceClient;

@@ -2,7 +2,7 @@ using System;
 using AutoMapper;
 using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.Repository;
-using ManagementServer.Web.Common.ViewModels.StorageServer;
+using ManagementServer.Web.Models.StorageServer;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
 using Microsoft.AspNetCore.Mvc;

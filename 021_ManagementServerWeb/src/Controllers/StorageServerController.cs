@@ -15,7 +15,7 @@ using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Models;
 using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Web.Common.Providers;
-using ManagementServer.Web.Common.ViewModels.StorageServer;
+using ManagementServer.Web.Models.StorageServer;
 using ManagementServer.Web.ExceptionHandling;
 using ManagementServer.Web.Extensions;
 using ManagementServer.Web.Security;

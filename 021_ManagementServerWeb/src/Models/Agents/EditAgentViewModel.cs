@@ -1,10 +1,7 @@
-using System.Web.Mvc;
+using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel.DataAnnotations;
 using FluentValidation;
 using ManagementServer.Common;
-using ManagementServer.Logging;
-using ManagementServer.Web.ViewModels.BackupPolicy;
-using ManagementServer.Web.ViewModels.Repository;
 using BllModels = ManagementServer.Service.BLL.Models;
 
 namespace ManagementServer.Web.Models.Agents

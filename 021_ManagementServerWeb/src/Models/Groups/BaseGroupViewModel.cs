@@ -1,7 +1,7 @@
 namespace ManagementServer.Web.Models.Groups
 {
     using System.ComponentModel.DataAnnotations;
-    using System.Web.Mvc;
+    using Microsoft.AspNetCore.Mvc.Rendering;
 
     public class BaseGroupViewModel : BaseViewModel
     {
@@ -12,10 +12,8 @@ namespace ManagementServer.Web.Models.Groups
         [Required]
         [Display(Name = "Name")]
         [MaxLength(20)]
-        [AllowHtml]
         public string GroupName { get; set; }
 
-        [AllowHtml]
         public string Description { get; set; }
 
         /// <summary>

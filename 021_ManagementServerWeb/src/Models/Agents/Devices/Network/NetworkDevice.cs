@@ -1,11 +1,10 @@
 using System;
 using System.Web;
 using System.ComponentModel.DataAnnotations;
-using System.Web.Mvc;
+using Microsoft.AspNetCore.Mvc.Rendering;
 using FluentValidation;
 using FluentValidation.Results;
 using ManagementServer.Common;
-using ManagementServer.Configuration;
 
 namespace ManagementServer.Web.Models.Agents.Devices.Network
 {
