@@ -165,7 +165,7 @@ namespace ManagementServer.Web.Controllers
             {
                 KeyToAdjust = "StorageServer",
                 AdjustedText = storageServer.ServerAddress,
-                AdjustedUrl = Url.Action("Details", ControllerExtensions.ShortControllerName<StorageServersController>(), new { id = storageServer.StorageServerId }),
+                AdjustedUrl = Url.Action("Details", "StorageServers", new { id = storageServer.StorageServerId }),
                 ViewFilterName = "breadcrumbs"
             };
 
@@ -191,7 +191,7 @@ namespace ManagementServer.Web.Controllers
             {
                 KeyToAdjust = "CloudStorageAccount",
                 AdjustedText = cloudStorageAccount.Username,
-                AdjustedUrl = Url.Action("Details", ControllerExtensions.ShortControllerName<CloudStorageAccountsController>(), new { id = cloudStorageAccount.CloudStorageAccountId }),
+                AdjustedUrl = Url.Action("Details", "CloudStorageAccounts", new { id = cloudStorageAccount.CloudStorageAccountId }),
                 ViewFilterName = "breadcrumbs"
             };
 

@@ -75,7 +75,7 @@ namespace ManagementServer.Web.Security
                 }
                 else if (applicationUserManager.IsInRoleAsync(identityUser, "ViewAgentsAndGroups").Result)
                 {
-                    route = new Route(nameof(Controllers.AgentsAndGroups));
+                    route = new Route("AgentsAndGroups");
                 }
                 else if (applicationUserManager.IsInRoleAsync(identityUser, "ViewJobHistory").Result)
                 {
@@ -83,7 +83,7 @@ namespace ManagementServer.Web.Security
                 }
                 else if (applicationUserManager.IsInRoleAsync(identityUser, "ViewUsers").Result)
                 {
-                    route = new Route(nameof(Controllers.Users));
+                    route = new Route("Users");
                 }
                 else if (applicationUserManager.IsInRoleAsync(identityUser, "ViewRoles").Result)
                 {
@@ -103,11 +103,11 @@ namespace ManagementServer.Web.Security
                 }
                 else if (applicationUserManager.IsInRoleAsync(identityUser, "ViewStorageServers").Result)
                 {
-                    route = GetRoute<StorageServersController>();
+                    route = new Route("StorageServers");
                 }
                 else if (applicationUserManager.IsInRoleAsync(identityUser, "ViewCloudStorageAccounts").Result)
                 {
-                    route = GetRoute<CloudStorageAccountsController>();
+                    route = new Route("CloudStorageAccounts");
                 }
                 else
                 {
