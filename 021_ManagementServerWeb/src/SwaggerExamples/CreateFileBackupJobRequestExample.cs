@@ -19,7 +19,7 @@ namespace ManagementServer.Web.SwaggerExamples
         /// </summary>
         public CreateFileBackupJobRequestExample(
             string applicationBaseUrl,
-            ScheduleType scheduleType = ScheduleType.Recurring,
+            ScheduleType scheduleType = ScheduleType.Daily,
             DateTime? scheduleStartDateTime = null,
             bool runAsLoggedInUser = true,
             bool withFilters = false,

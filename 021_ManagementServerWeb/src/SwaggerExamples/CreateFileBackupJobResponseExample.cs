@@ -52,7 +52,7 @@ namespace ManagementServer.Web.SwaggerExamples
             // NotImplementedException.
             this.Schedule = scheduleType switch
             {
-                ScheduleType.NoSchedule => (Schedule)new NoSchedule(),
+                ScheduleType.None => (Schedule)new NoSchedule(),
                 ScheduleType.OneTime => new OneTimeSchedule { StartDateTime = relativeDateTime.Value, MaximumRuntimeInMinutes = 1 },
                 ScheduleType.Minute => new MinuteSchedule { StartDateTime = relativeDateTime.Value, IntervalInMinutes = 1, IntervalInSeconds = 1, MaximumRuntimeInMinutes = 1 },
                 ScheduleType.Hourly => new HourlySchedule { StartDateTime = relativeDateTime.Value, IntervalInHours = 1, MaximumRuntimeInMinutes = 1 },

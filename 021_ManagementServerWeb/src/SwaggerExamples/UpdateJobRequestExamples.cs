@@ -29,23 +29,23 @@ namespace ManagementServer.Web.SwaggerExamples
             var dateTime = SwaggerExampleQueryStringValuesProvider.DateTime;
 
             // The unscheduled examples take no date and time; only the scheduled ones pass it on.
-            yield return new OpenApiExample<IJob>("File backup without a schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Unscheduled));
+            yield return new OpenApiExample<IJob>("File backup without a schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None));
             yield return new OpenApiExample<IJob>("File backup with a one-time schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.OneTime, dateTime));
-            yield return new OpenApiExample<IJob>("File backup with a minute and second intervaled schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.MinuteSecondInterval, dateTime));
+            yield return new OpenApiExample<IJob>("File backup with a minute and second intervaled schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Minute, dateTime));
             yield return new OpenApiExample<IJob>("File backup with an hourly schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Hourly, dateTime));
             yield return new OpenApiExample<IJob>("File backup with a daily schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Daily, dateTime));
             yield return new OpenApiExample<IJob>("File backup with a weekly schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Weekly, dateTime));
             yield return new OpenApiExample<IJob>("File backup with a monthly schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Monthly, dateTime));
             // These two differ only in whether the custom email server authenticates, so the pair
             // shows both shapes of the email settings.
-            yield return new OpenApiExample<IJob>("File backup with custom email server", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Unscheduled, notificationEmailServerAuthenticate: false, authenticationWithDefaultCredentials: true, emailServerSettingsOverwriteDefaultSettings: true));
-            yield return new OpenApiExample<IJob>("File backup with custom email server with authentication", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Unscheduled, notificationEmailServerAuthenticate: true, authenticationWithDefaultCredentials: true, emailServerSettingsOverwriteDefaultSettings: true));
+            yield return new OpenApiExample<IJob>("File backup with custom email server", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, notificationEmailServerAuthenticate: false, authenticationWithDefaultCredentials: true, emailServerSettingsOverwriteDefaultSettings: true));
+            yield return new OpenApiExample<IJob>("File backup with custom email server with authentication", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, notificationEmailServerAuthenticate: true, authenticationWithDefaultCredentials: true, emailServerSettingsOverwriteDefaultSettings: true));
 
             // The three retention examples pass the same positional arguments and differ only in
             // the retention type.
-            yield return new OpenApiExample<IJob>("File backup with daily retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Unscheduled, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSDaily));
-            yield return new OpenApiExample<IJob>("File backup with monthly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Unscheduled, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSMonthly));
-            yield return new OpenApiExample<IJob>("File backup with yearly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Unscheduled, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSYearly));
+            yield return new OpenApiExample<IJob>("File backup with daily retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSDaily));
+            yield return new OpenApiExample<IJob>("File backup with monthly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSMonthly));
+            yield return new OpenApiExample<IJob>("File backup with yearly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSYearly));
 
             // The remaining job kinds carry only a name, so their examples show the bare default
             // shape of each type.

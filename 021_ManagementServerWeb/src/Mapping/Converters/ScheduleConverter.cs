@@ -75,7 +75,7 @@ namespace ManagementServer.Web.Mapping.Converters
                         IntervalInMonths = source.IntervalMonths ?? default,
                         MaximumRuntimeInMinutes = maximumRuntimeInMinutes
                     };
-                case ScheduleType.NoSchedule:
+                case ScheduleType.None:
                     return new NoSchedule();
                 // Any ScheduleType without a case here throws, so adding an enum value needs a
                 // matching case.
@@ -96,7 +96,7 @@ namespace ManagementServer.Web.Mapping.Converters
             {
                 return new Schedule
                 {
-                    ScheduleType = ScheduleType.NoSchedule,
+                    ScheduleType = ScheduleType.None,
                     FirstRunDateTime = new DateTime(3001, 1, 18, 23, 59, 59),
                 };
             }
