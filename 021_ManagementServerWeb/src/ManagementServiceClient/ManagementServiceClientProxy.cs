@@ -1,0 +1,126 @@
+using System;
+using System.Linq;
+using System.ServiceModel;
+using ManagementServer.Common;
+using ManagementServer.Service.BLL;
+using ManagementServer.Service.BLL.Jobs;
+using ManagementServer.Service.Client.ManagementService;
+using ManagementServer.Web.Configuration;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Options;
+
+namespace ManagementServer.Web.ManagementServiceClient
+{
+    /// <summary>
+    /// One connection to the management service for the signed-in user (user name and API key go with every
+    /// message), with the operations the web server calls. When the service cannot be reached the WCF
+    /// client's EndpointNotFoundException (a CommunicationException) reaches the caller.
+    /// </summary>
+    public class ManagementServiceClientProxy : IDisposable
+    {
+        private readonly ManagementServiceClientFactory managementServiceClientFactory;
+        private readonly IManagementServiceCallback callback;
+        private readonly ILogger<ManagementServiceClientProxy> logger;
+        private readonly ManagementServiceClientOptions options;
+        private Service.Client.ManagementService.ManagementServiceClient client;
+
+        public ManagementServiceClientProxy(ManagementServiceClientFactory managementServiceClientFactory, IManagementServiceCallback callback, ILogger<ManagementServiceClientProxy> logger, IOptions<ManagementServiceClientOptions> options)
+        {
+            this.managementServiceClientFactory = managementServiceClientFactory;
+            this.callback = callback;
+            this.logger = logger;
+            this.options = options.Value;
+        }
+
+        public void InitializeConnection(string username, string apiKey)
+        {
+            client = managementServiceClientFactory.Create(new Uri(options.EndpointAddressUri), new InstanceContext(callback));
+            client.Endpoint.EndpointBehaviors.Add(new ClientCultureInfoBehavior(username, apiKey));
+            if (options.OperationTimeout != null)
+            {
+                client.Endpoint.Binding.SendTimeout = options.OperationTimeout.Value;
+            }
+        }
+
+        public AgentDevice AddAgentDevice(Guid agentGuid, AgentDevice newAgentDevice) => client.AddAgentDevice(agentGuid, newAgentDevice);
+
+        public AgentDevice UpdateAgentDevice(Guid agentGuid, AgentDevice updatedDevice) => client.UpdateAgentDevice(agentGuid, updatedDevice);
+
+        public AgentDevice DeleteAgentDevice(Guid agentGuid, AgentDevice deviceToDelete) => client.DeleteAgentDevice(agentGuid, deviceToDelete);
+
+        public AgentDevice[] GetAgentDevices(Guid agentGuid, bool refreshDevicesFromAgent) => client.GetAgentDevices(agentGuid, refreshDevicesFromAgent);
+
+        public bool IsDeviceInUse(Guid agentId, bool includeUnmanagedJobsIfOnline, string deviceName, int deviceType) => client.IsDeviceInUse(agentId, includeUnmanagedJobsIfOnline, deviceName, deviceType);
+
+        public CallbackActionResult EmptyTemporaryFilesFolder(Guid agentGuid, AgentXspDevice xspDevice) => client.EmptyAgentXspDeviceTemporaryFolder(agentGuid, xspDevice);
+
+        /// <summary>
+        /// The files and folders of a folder on the agent.
+        /// </summary>
+        public BackupSourceObject[] BrowseCloudDeviceTemporaryFilesFolder(Guid agentGuid, string path) => GetBackupSourceObjects(agentGuid, path);
+
+        /// <summary>
+        /// The service contract has no operation that tests a device without saving it.
+        /// </summary>
+        public DeviceActionResult TestDeviceConnection(Guid agentGuid, AgentXspDevice device)
+        {
+            throw new NotSupportedException("The management service has no operation that tests a cloud device connection.");
+        }
+
+        public BackupSourceObject[] GetBackupSourceObjects(Guid agentGuid, string path) => client.GetBackupSourceObjects(agentGuid, path, 0);
+
+        public BackupDestinationObject[] GetBackupDestinationObjects(Guid agentGuid, string path) => client.GetBackupDestinationObjects(agentGuid, path, DeviceTypes.System);
+
+        public RestoreMedia[] GetRestoreMediaList(Guid agentGuid, RestoreMedia restoreMedia) => client.GetRestoreMediaList(agentGuid, restoreMedia);
+
+        public BackupSourceObject[] GetRestoreObjects(Guid agentGuid, RestoreMedia media, string sessionName, string path, string secretKey) => client.GetRestoreObjects(agentGuid, media, sessionName, path, secretKey);
+
+        public Job[] GetJobs(Guid agentId, bool includeUnmanagedJobsIfOnline) => client.GetJobs(agentId, includeUnmanagedJobsIfOnline);
+
+        public BackupPolicy2 CreateJob(long agentId, BackupPolicy2 backupPolicy) => client.CreateBackupPolicyForAgent2(backupPolicy, agentId);
+
+        public void UpdateJob(Guid agentId, Job job) => client.UpdateJob(agentId, job);
+
+        public void DeleteJob(Guid agentId, long jobId) => client.DeleteJob(agentId, jobId);
+
+        public RunningJob GetRunningJob(Guid agentId, long jobId) => client.GetRunningJob(agentId, jobId);
+
+        public void StartJob(Guid agentGuid, string jobName) => client.StartBackupPolicy(agentGuid, jobName);
+
+        public long StartRestoreJob(Guid agentGuid, RestoreJob restoreJob) => client.StartRestoreJob(agentGuid, restoreJob);
+
+        public bool TestCredentials(Guid agentGuid, string domainName, string userName, string encryptedPassword) => client.TestCredentials(agentGuid, domainName, userName, encryptedPassword);
+
+        public void InvalidateCache(string[] entitySets) => client.InvalidateCache(entitySets);
+
+        public void UpdateAmazonS3CompatibleCloudStorageAccount(Service.BLL.Models.CloudStorageAccounts.AmazonS3CompatibleCloudStorageAccount amazonS3CompatibleCloudStorageAccount) => client.UpdateAmazonS3CompatibleCloudStorageAccount(amazonS3CompatibleCloudStorageAccount);
+
+        /// <summary>
+        /// Closes the connection; a faulted or unreachable one is aborted.
+        /// </summary>
+        public void Dispose()
+        {
+            if (client == null)
+            {
+                return;
+            }
+
+            try
+            {
+                if (client.State == CommunicationState.Opened)
+                {
+                    client.Close();
+                }
+                else
+                {
+                    client.Abort();
+                }
+            }
+            catch (Exception exception) when (exception is CommunicationException || exception is TimeoutException)
+            {
+                logger.LogDebug(exception, "Closing the management service connection failed.");
+                client.Abort();
+            }
+        }
+    }
+}
