@@ -8,6 +8,8 @@ using ManagementServer.Service.Client.ManagementService;
 using ManagementServer.Web.Configuration;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
+using AgentDevice = ManagementServer.Service.BLL.AgentDevice;
+using AgentXspDevice = ManagementServer.Service.BLL.AgentXspDevice;
 
 namespace ManagementServer.Web.ManagementServiceClient
 {
