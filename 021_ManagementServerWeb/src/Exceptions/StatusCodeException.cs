@@ -13,6 +13,11 @@ namespace ManagementServer.Web.Exceptions
             StatusCode = statusCode;
         }
 
+        protected StatusCodeException(int statusCode, string message) : base(message)
+        {
+            StatusCode = statusCode;
+        }
+
         public int StatusCode { get; }
     }
 }
