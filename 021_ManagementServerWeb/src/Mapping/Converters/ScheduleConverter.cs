@@ -3,6 +3,8 @@ using AutoMapper;
 using ManagementServer.Service.BLL;
 using ManagementServer.Web.Common.Models.Jobs.Schedules;
 using Schedule = ManagementServer.Service.BLL.BackupPolicySchedule;
+using ScheduleType = ManagementServer.Service.BLL.ScheduleType;
+using DaysOfWeek = ManagementServer.Service.BLL.DaysOfWeek;
 
 namespace ManagementServer.Web.Mapping.Converters
 {
@@ -42,7 +44,7 @@ namespace ManagementServer.Web.Mapping.Converters
                     {
                         StartDateTime = source.FirstRunDateTime,
                         IntervalInDays = source.IntervalDays ?? default,
-                        DaysOfTheWeek = source.DaysOfWeek ?? default,
+                        DaysOfTheWeek = (Common.Models.Jobs.Schedules.DaysOfWeek)(byte)(source.DaysOfWeek ?? default),
                         MaximumRuntimeInMinutes = maximumRuntimeInMinutes
                     };
                 case ScheduleType.Minute:

@@ -20,12 +20,12 @@ namespace ManagementServer.Web.Mapping.Profiles
             // A null UsedBytes maps to zero gigabytes; a value is converted with Humanizer, so
             // 1073741824 bytes becomes 1 gigabyte.
             CreateMap<Group, StorageServerGroup>()
-                .ForMember(destinationMember => destinationMember.Status, memberOptions => memberOptions.ResolveUsing<GroupStatusResolver>())
-                .ForMember(destinationMember => destinationMember.QuotaSetting, memberOptions => memberOptions.ResolveUsing<GroupQuotaSettingResolver>())
+                .ForMember(destinationMember => destinationMember.Status, memberOptions => memberOptions.MapFrom<GroupStatusResolver>())
+                .ForMember(destinationMember => destinationMember.QuotaSetting, memberOptions => memberOptions.MapFrom<GroupQuotaSettingResolver>())
                 .ForMember(destinationMember => destinationMember.QuotaInMegabytes, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.QuotaMegs))
-                .ForMember(destinationMember => destinationMember.NearQuotaAction, memberOptions => memberOptions.ResolveUsing<NearQuotaActionResolver>())
-                .ForMember(destinationMember => destinationMember.AtQuotaAction, memberOptions => memberOptions.ResolveUsing<AtQuotaActionResolver>())
-                .ForMember(destinationMember => destinationMember.OverQuotaAction, memberOptions => memberOptions.ResolveUsing<OverQuotaActionResolver>())
+                .ForMember(destinationMember => destinationMember.NearQuotaAction, memberOptions => memberOptions.MapFrom<NearQuotaActionResolver>())
+                .ForMember(destinationMember => destinationMember.AtQuotaAction, memberOptions => memberOptions.MapFrom<AtQuotaActionResolver>())
+                .ForMember(destinationMember => destinationMember.OverQuotaAction, memberOptions => memberOptions.MapFrom<OverQuotaActionResolver>())
                 .ForMember(destinationMember => destinationMember.UsedGigabytes, memberOptions => memberOptions.MapFrom(x => x.UsedBytes.HasValue ? x.UsedBytes.Value.Bytes().Gigabytes : 0))
                 .ForMember(destinationMember => destinationMember.Users, memberOptions => memberOptions.Ignore())
                 .ForMember(destinationMember => destinationMember.Invoices, memberOptions => memberOptions.Ignore());
@@ -33,12 +33,12 @@ namespace ManagementServer.Web.Mapping.Profiles
             // The reverse map reuses the same resolvers, so each resolver has to handle both
             // directions.
             CreateMap<StorageServerGroup, Group>()
-                .ForMember(destinationMember => destinationMember.Status, memberOptions => memberOptions.ResolveUsing<GroupStatusResolver>())
-                .ForMember(destinationMember => destinationMember.QuotaSetting, memberOptions => memberOptions.ResolveUsing<GroupQuotaSettingResolver>())
+                .ForMember(destinationMember => destinationMember.Status, memberOptions => memberOptions.MapFrom<GroupStatusResolver>())
+                .ForMember(destinationMember => destinationMember.QuotaSetting, memberOptions => memberOptions.MapFrom<GroupQuotaSettingResolver>())
                 .ForMember(destinationMember => destinationMember.QuotaMegs, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.QuotaInMegabytes))
-                .ForMember(destinationMember => destinationMember.NearQuotaAction, memberOptions => memberOptions.ResolveUsing<NearQuotaActionResolver>())
-                .ForMember(destinationMember => destinationMember.AtQuotaAction, memberOptions => memberOptions.ResolveUsing<AtQuotaActionResolver>())
-                .ForMember(destinationMember => destinationMember.OverQuotaAction, memberOptions => memberOptions.ResolveUsing<OverQuotaActionResolver>())
+                .ForMember(destinationMember => destinationMember.NearQuotaAction, memberOptions => memberOptions.MapFrom<NearQuotaActionResolver>())
+                .ForMember(destinationMember => destinationMember.AtQuotaAction, memberOptions => memberOptions.MapFrom<AtQuotaActionResolver>())
+                .ForMember(destinationMember => destinationMember.OverQuotaAction, memberOptions => memberOptions.MapFrom<OverQuotaActionResolver>())
                 .ForMember(destinationMember => destinationMember.RedundantFileListPath, memberOptions => memberOptions.Ignore())
                 .ForMember(destinationMember => destinationMember.LicenseId, memberOptions => memberOptions.Ignore());
 

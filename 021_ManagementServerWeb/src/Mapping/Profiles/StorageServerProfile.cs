@@ -21,27 +21,6 @@ namespace ManagementServer.Web.Mapping.Profiles
             // together. A null TermsAndConditions is stored as an empty string. The Previous
             // restore window fields take the form's RestoreWindow values, and quota and status
             // fields are left for the service to fill.
-            CreateMap<CreateStorageServerViewModel, storage_server>()
-                .ForMember(destinationMember => destinationMember.AccountStatus, memberOptions => memberOptions.Ignore())
-                .ForMember(destinationMember => destinationMember.AtQuotaAction, memberOptions => memberOptions.Ignore())
-                .ForMember(destinationMember => destinationMember.LicenseStatus, memberOptions => memberOptions.Ignore())
-                .ForMember(destinationMember => destinationMember.NearQuotaAction, memberOptions => memberOptions.Ignore())
-                .ForMember(destinationMember => destinationMember.OverQuotaAction, memberOptions => memberOptions.Ignore())
-                .ForMember(destinationMember => destinationMember.PreviousRestoreWindowLength, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.RestoreWindowLength))
-                .ForMember(destinationMember => destinationMember.PreviousRestoreWindowType, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.RestoreWindowType))
-                .ForMember(destinationMember => destinationMember.PreviousRestoreWindowType, memberOptions => memberOptions.Ignore())
-                .ForMember(destinationMember => destinationMember.QuotaSetting, memberOptions => memberOptions.Ignore())
-                .ForMember(destinationMember => destinationMember.MasterKeyAccess, memberOptions => memberOptions.MapFrom(sourceMember => !sourceMember.RestrictBackupsToPrimaryStorage))
-                .ForMember(destinationMember => destinationMember.TermsAndConditions, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.TermsAndConditions ?? string.Empty));
-
-            // The edit form reads the restore window from the Previous fields and shows
-            // RestrictBackupsToPrimaryStorage as the inverse of MasterKeyAccess, mirroring the
-            // create map.
-            CreateMap<storage_server, EditStorageServerViewModel>()
-                .ForMember(destinationMember => destinationMember.RestoreWindowLength, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.PreviousRestoreWindowLength))
-                .ForMember(destinationMember => destinationMember.RestoreWindowType, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.PreviousRestoreWindowType))
-                .ForMember(destinationMember => destinationMember.RestrictBackupsToPrimaryStorage, memberOptions => memberOptions.MapFrom(sourceMember => !sourceMember.MasterKeyAccess));
-            // Only members with matching names are copied.
             CreateMap<storage_server, DeleteStorageServerViewModel>();
 
             // Specific

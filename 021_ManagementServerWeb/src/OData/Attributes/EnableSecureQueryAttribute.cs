@@ -25,6 +25,9 @@ using ManagementServer.Web.Extensions;
 using Microsoft.AspNet.OData;
 using Microsoft.AspNet.OData.Query;
 using Microsoft.AspNetCore.Http;
+using Job = ManagementServer.Web.Common.Models.Jobs.Job;
+using Role = ManagementServer.Web.Common.Models.Roles.Role;
+using StorageServer = ManagementServer.Web.Common.Models.StorageServers.StorageServer;
 
 namespace ManagementServer.Web.OData.Attributes
 {
@@ -624,7 +627,7 @@ namespace ManagementServer.Web.OData.Attributes
                                 $"'{x.Key.Name}' can be selected: " +
                                 $"{string.Join(',', AllowedProperties[x.Key])}"));
 
-                    Hellang.Middleware.ProblemDetails.ProblemDetails problemDetails =
+                    Microsoft.AspNetCore.Mvc.ProblemDetails problemDetails =
                         request.Create403ForbiddenProblemDetails(detail);
 
                     throw new Hellang.Middleware.ProblemDetails.ProblemDetailsException(
@@ -634,7 +637,7 @@ namespace ManagementServer.Web.OData.Attributes
                 // Reached for a non-storage type whose non-empty role list contains none of the
                 // caller's roles. SplitPascalCase turns a role name into readable words for the
                 // message.
-                Hellang.Middleware.ProblemDetails.ProblemDetails usersProblemDetails =
+                Microsoft.AspNetCore.Mvc.ProblemDetails usersProblemDetails =
                     request.Create403ForbiddenProblemDetails(
                         "The user must be granted at least one of the following " +
                         $"permissions: {string.Join(", ", permissions.Select(x => x.SplitPascalCase()))}");
