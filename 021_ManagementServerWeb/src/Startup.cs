@@ -154,7 +154,7 @@ namespace ManagementServer.Web
                     }
                 }
 
-                options.AddPolicy(Common.PermissionConstants.Admin, policy => policy.RequireRole(Common.PermissionConstants.Admin));
+                options.AddPolicy(ManagementServer.Common.PermissionConstants.Admin, policy => policy.RequireRole(ManagementServer.Common.PermissionConstants.Admin));
             });
 
             services.AddScoped(serviceProvider => new ClientIpCheckActionFilter(

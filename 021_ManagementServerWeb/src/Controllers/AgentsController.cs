@@ -305,7 +305,7 @@ namespace ManagementServer.Web.Controllers
         }
       }
 
-      viewModel.IsDeviceInUse = IsDeviceInUse(agentNetworkDevice.Agent.AgentGuid, agentNetworkDevice.Name, (int)DeviceTypeConstants.HTTP);
+      viewModel.IsDeviceInUse = IsDeviceInUse(agentNetworkDevice.Agent.AgentGuid, agentNetworkDevice.Name, DeviceTypes.Network);
       return View(viewModel);
     }
 
@@ -435,7 +435,7 @@ namespace ManagementServer.Web.Controllers
 
         var agentGuid = agentNetworkDevice.Agent.AgentGuid;
 
-        if (IsDeviceInUse(agentGuid, agentNetworkDevice.Name, (int)DeviceTypeConstants.HTTP))
+        if (IsDeviceInUse(agentGuid, agentNetworkDevice.Name, DeviceTypes.Network))
         {
           return BadRequest(Resources.Resources.TheDeviceCannotBeDeletedBecauseItsCurrentlyBeingUsedAsATargetDestinationForAJob);
         }
@@ -755,7 +755,7 @@ namespace ManagementServer.Web.Controllers
         }
       }
 
-      viewModel.IsDeviceInUse = IsDeviceInUse(agentCloudDevice.Agent.AgentGuid, agentCloudDevice.Name, (int)DeviceTypeConstants.XSP);
+      viewModel.IsDeviceInUse = IsDeviceInUse(agentCloudDevice.Agent.AgentGuid, agentCloudDevice.Name, DeviceTypes.XSP);
       return View(viewModel);
     }
 
@@ -968,7 +968,7 @@ namespace ManagementServer.Web.Controllers
 
         var agentGuid = agentCloudDevice.Agent.AgentGuid;
 
-        if (IsDeviceInUse(agentGuid, agentCloudDevice.Name, (int)DeviceTypeConstants.XSP))
+        if (IsDeviceInUse(agentGuid, agentCloudDevice.Name, DeviceTypes.XSP))
         {
           return BadRequest(Resources.Resources.TheDeviceCannotBeDeletedBecauseItsCurrentlyBeingUsedAsATargetDestinationForAJob);
         }

@@ -94,6 +94,19 @@ namespace ManagementServer.Web.Controllers
         /// Each overload sets the text and link of one breadcrumb node, picked by its site map key,
         /// for this request only; a key missing from the site map leaves the breadcrumbs unchanged.
         /// </summary>
+        protected void UpdateNavigationBreadCrumb(user user)
+        {
+            var nodeAdjuster = new NavigationNodeAdjuster(Request.HttpContext)
+            {
+                KeyToAdjust = "User",
+                AdjustedText = user.UserName,
+                AdjustedUrl = $"./Users/Details/{user.UserId}",
+                ViewFilterName = "breadcrumbs"
+            };
+
+            nodeAdjuster.AddToContext();
+        }
+
         protected void UpdateNavigationBreadCrumb(role role)
         {
             var nodeAdjuster = new NavigationNodeAdjuster(Request.HttpContext)

@@ -7,6 +7,7 @@ using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
 using Microsoft.AspNetCore.Mvc;
 using ManagementServer.Web.Common.Models.Billing;
+using StorageServerGroupBillingDetailsViewModel = ManagementServer.Web.Models.Billing.StorageServerGroupBillingDetailsViewModel;
 
 namespace ManagementServer.Web.Controllers
 {

@@ -76,8 +76,9 @@ namespace ManagementServer.Web.Controllers
             var detailScreenViewModel = new ErrorViewModel
             {
                 ErrorStatusCode = statusCode,
-                RequestId = System.Diagnostics.Activity.Current?.Id ?? HttpContext.TraceIdentifier,
-                ModelState = ModelState
+                RequestId = System.Diagnostics.Activity.Current?.Id ?? HttpContext.TraceIdentifier
+                // The model state the page shows is the view's own ModelState (022's
+                // ErrorViewModel has no member for it).
             };
 
             // Retrieve the exception.

@@ -241,7 +241,7 @@ namespace ManagementServer.Web.Controllers
             // includeExceptions is passed to the repository as well as used in the filtering
             // below, so turning it off can change what the repository returns, not just what is
             // shown.
-            var jobLog = jobHistoryRepository.GetAgentJob(jobHistory.AgentId, jobHistory.JobId, LogFileType.Job, includeExceptions);
+            var jobLog = jobHistoryRepository.GetAgentJob(jobHistory.AgentId, jobHistory.JobId, LogFileType.Summary, includeExceptions);
             if (jobLog != null)
             {
                 if (jobLog.Errors != null)
@@ -280,7 +280,7 @@ namespace ManagementServer.Web.Controllers
                 // Mapping the log onto the existing view model overwrites any properties the log
                 // mapping sets on top of those taken from job_history, so this call must stay
                 // after the first map.
-                mapper.Map<JobLog, JobLogViewModel>(jobLog, viewModel);
+                mapper.Map<ManagementServer.Service.BLL.JobLog, JobLogViewModel>(jobLog, viewModel);
             }
 
             // Messages is always set, so a missing log or missing message lists give an empty list

@@ -62,7 +62,7 @@ namespace ManagementServer.Web.Controllers
 
                 if (role.Default)
                 {
-                    throw new Exception(Resources.ARoleCanNotDeleteDefault);
+                    throw new Exception(Resources.Resources.ARoleCanNotDeleteDefault);
                 }
 
                 this.context.roles.Remove(role);

@@ -1,5 +1,6 @@
 using System;
 using ManagementServer.Web.Middleware;
+using ManagementServer.Web.Modules;
 using static ManagementServer.Web.Modules.RedirectHttpsToHttpMiddleware;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;

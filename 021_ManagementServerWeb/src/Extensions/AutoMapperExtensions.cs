@@ -22,35 +22,35 @@ namespace ManagementServer.Web.Extensions
 
         public static IMappingOperationOptions<TSource, TDestination> WithODataQueryOptions<TSource, TDestination>(this IMappingOperationOptions<TSource, TDestination> opts, ODataQueryOptions queryOptions)
         {
-            return Set(opts, ODataQueryOptionsKeyName, queryOptions);
+            return opts.Set(ODataQueryOptionsKeyName, queryOptions);
         }
 
         public static ODataQueryOptions GetODataQueryOptions(this ResolutionContext context)
         {
-            return Get<ODataQueryOptions>(context, ODataQueryOptionsKeyName);
+            return context.Get<ODataQueryOptions>(ODataQueryOptionsKeyName, null);
         }
 
         public static IMappingOperationOptions<TSource, TDestination> WithShouldSkipQueryingStorageServersForUsedSpace<TSource, TDestination>(this IMappingOperationOptions<TSource, TDestination> opts, bool value)
         {
-            return Set(opts, ShouldSkipQueryingStorageServersForUsedSpaceKeyName, value);
+            return opts.Set(ShouldSkipQueryingStorageServersForUsedSpaceKeyName, value);
         }
 
         public static IMappingOperationOptions<TSource, TDestination> WithShouldSkipQueryingCloudStorageAccountsForUsedSpace<TSource, TDestination>(this IMappingOperationOptions<TSource, TDestination> opts, bool value)
         {
-            return Set(opts, ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, value);
+            return opts.Set(ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, value);
         }
 
         public static bool ShouldSkipQueryingStorageServersForUsedSpace(this ResolutionContext context)
         {
             // The default is false, so storage servers are queried unless a caller opts out.
-            return Get(context, ShouldSkipQueryingStorageServersForUsedSpaceKeyName, false);
+            return context.Get(ShouldSkipQueryingStorageServersForUsedSpaceKeyName, false);
         }
 
         public static bool ShouldSkipQueryingCloudStorageAccountsForUsedSpace(this ResolutionContext context)
         {
             // The default is false here as well, so cloud storage accounts are queried unless a
             // caller opts out.
-            return Get(context, ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, false);
+            return context.Get(ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, false);
         }
 
         /// <summary>

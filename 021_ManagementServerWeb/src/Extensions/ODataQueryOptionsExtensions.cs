@@ -53,7 +53,7 @@ namespace ManagementServer.Web.Extensions
 
 		public static bool ShouldIncludeCloudStorageAccountBackupClientLicenseQuotaInGigabytes(this ODataQueryOptions options)
 		{
-			return options.IsCloudStorageAccountPropertySelected(nameof(CloudStorageAccount.QuotaInGigabytes));
+			return options.IsCloudStorageAccountPropertySelected(nameof(AmazonS3CompatibleCloudStorageAccount.QuotaInGigabytes));
 		}
 
 		/// <summary>

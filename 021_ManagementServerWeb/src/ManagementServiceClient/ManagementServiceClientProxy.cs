@@ -64,7 +64,7 @@ namespace ManagementServer.Web.ManagementServiceClient
         /// <summary>
         /// The service contract has no operation that tests a device without saving it.
         /// </summary>
-        public DeviceActionResult TestDeviceConnection(Guid agentGuid, AgentXspDevice device)
+        public CheckCredentialResult TestDeviceConnection(Guid agentGuid, AgentXspDevice device)
         {
             throw new NotSupportedException("The management service has no operation that tests a cloud device connection.");
         }
@@ -77,13 +77,20 @@ namespace ManagementServer.Web.ManagementServiceClient
 
         public BackupSourceObject[] GetRestoreObjects(Guid agentGuid, RestoreMedia media, string sessionName, string path, string secretKey) => client.GetRestoreObjects(agentGuid, media, sessionName, path, secretKey);
 
-        public Job[] GetJobs(Guid agentId, bool includeUnmanagedJobsIfOnline) => client.GetJobs(agentId, includeUnmanagedJobsIfOnline);
+        // The callers' includeScheduled is passed as the service's includeUnmanagedJobsIfOnline.
+        public Job[] GetJobs(Guid agentId, bool includeScheduled) => client.GetJobs(agentId, includeUnmanagedJobsIfOnline: includeScheduled);
 
         public BackupPolicy2 CreateJob(long agentId, BackupPolicy2 backupPolicy) => client.CreateBackupPolicyForAgent2(backupPolicy, agentId);
 
         public void UpdateJob(Guid agentId, Job job) => client.UpdateJob(agentId, job);
 
         public void DeleteJob(Guid agentId, long jobId) => client.DeleteJob(agentId, jobId);
+
+        // A job the web server lists under an agent is that agent's stored backup policy, named by
+        // the agent's record id and the policy id.
+        public void DeleteJob(long agentId, long jobId) => client.DeleteBackupPolicyForAgent(jobId, agentId);
+
+        public void UpdateJob(long agentId, BackupPolicy2 backupPolicy) => client.UpdateBackupPolicyForAgent(agentId, backupPolicy);
 
         public RunningJob GetRunningJob(Guid agentId, long jobId) => client.GetRunningJob(agentId, jobId);
 

@@ -32,7 +32,7 @@ namespace ManagementServer.Web.Security
             {
                 throw new ProblemDetailsException(
                     problemDetailsFactory.CreateProblemDetails(
-                        httpContext: httpContextAccessor.HttpContext,
+                        httpContextAccessor.HttpContext,
                         statusCode: 403,
                         detail: "The user does not have permissions to access the storage server."
                     )
@@ -46,7 +46,7 @@ namespace ManagementServer.Web.Security
             {
                 throw new ProblemDetailsException(
                     problemDetailsFactory.CreateProblemDetails(
-                        httpContext: httpContextAccessor.HttpContext,
+                        httpContextAccessor.HttpContext,
                         statusCode: 403,
                         detail: "The user does not have permissions to access the storage server group."
                     )

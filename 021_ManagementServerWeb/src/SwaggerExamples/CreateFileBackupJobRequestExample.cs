@@ -31,7 +31,7 @@ namespace ManagementServer.Web.SwaggerExamples
             bool withNetworkCredentials = false,
             int destinationDeviceType = 4,
             RetentionTypes? retentionType = null)
-            : base(applicationBaseUrl, scheduleType, scheduleStartDateTime, runAsLoggedInUser, withFilters, sendEmailNotification, customEmailServer, emailAuthentication, withCustomCommands, withEncryption, withNetworkCredentials, destinationDeviceType, retentionType)
+            : base(applicationBaseUrl, scheduleType, scheduleStartDateTime, runAsLoggedInUser, withFilters, sendEmailNotification, customEmailServer, emailAuthentication, withCustomCommands, withEncryption, withNetworkCredentials, (DeviceType)destinationDeviceType, retentionType)
         {
         }
 

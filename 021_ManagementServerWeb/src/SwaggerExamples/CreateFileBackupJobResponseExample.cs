@@ -67,9 +67,9 @@ namespace ManagementServer.Web.SwaggerExamples
             // InfiniteRetention.
             Retention retentionSettings = retentionType switch
             {
-                RetentionTypes.ByVersions => (Retention)new RetentionWithDays { Period = 1 },
-                RetentionTypes.ByDays => new RetentionWithMonths { Period = 1 },
-                RetentionTypes.ByMonths => new RetentionWithYears { Period = 1 },
+                RetentionTypes.RetentionWithDays => (Retention)new RetentionWithDays { Period = 1 },
+                RetentionTypes.RetentionWithMonths => new RetentionWithMonths { Period = 1 },
+                RetentionTypes.RetentionWithYears => new RetentionWithYears { Period = 1 },
                 null => new InfiniteRetention(),
                 _ => throw new NotImplementedException()
             };
@@ -80,7 +80,7 @@ namespace ManagementServer.Web.SwaggerExamples
             {
                 RunAs = runAsLoggedInUser ? (RunAs)new RunAsLoggedInUser() : (RunAs)new RunAsUser { UserName = @"domain1\user1" },
                 Filters = noFilters ? (BaseFilters)new NoFilters() :
-                          withFilters ? new Filters
+                          withFilters ? new Web.Common.Models.Jobs.Settings.Filters
                           {
                               IncludeFiles = "*.*",
                               ExcludeFiles = "*.exe;*.dll",
@@ -94,7 +94,7 @@ namespace ManagementServer.Web.SwaggerExamples
                               IncludeFilesMaximumSizeInBytes = maximumSizeInBytes,
                               ExcludeFileAttributes = (FileAttributes)Enum.GetValues(typeof(FileAttributes)).Cast<int>().Sum()
                           }
-                          : new Filters(),
+                          : new Web.Common.Models.Jobs.Settings.Filters(),
                 Email = sendEmailNotification ? (BaseEmailSettings)
                         new SendEmailNotifications
                         {
@@ -162,7 +162,7 @@ namespace ManagementServer.Web.SwaggerExamples
             // show the defaults.
             if (destinationDeviceType == 32)
             {
-                Settings.Verification = BackupVerifyMode.WithDuration;
+                Settings.Verification = BackupVerifyMode.Full;
                 Settings.BackupEmptyFolders = true;
                 Settings.BackupOpenFilesUsingVolumeShadowCopyService = true;
             }

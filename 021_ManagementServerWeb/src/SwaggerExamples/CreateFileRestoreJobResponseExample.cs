@@ -24,7 +24,7 @@ namespace ManagementServer.Web.SwaggerExamples
             // backup example, so this restore reads what that backup writes.
             Media = new RestoreMedia
             {
-                Type = RestoreMediaType.Device,
+                Type = RestoreMediaType.BackupSet,
                 Media = "My Media Name",
                 DeviceLocation = @"C:\My Backups"
             };

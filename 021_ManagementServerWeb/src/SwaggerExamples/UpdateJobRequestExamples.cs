@@ -38,14 +38,14 @@ namespace ManagementServer.Web.SwaggerExamples
             yield return new OpenApiExample<IJob>("File backup with a monthly schedule", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.Monthly, dateTime));
             // These two differ only in whether the custom email server authenticates, so the pair
             // shows both shapes of the email settings.
-            yield return new OpenApiExample<IJob>("File backup with custom email server", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, notificationEmailServerAuthenticate: false, authenticationWithDefaultCredentials: true, emailServerSettingsOverwriteDefaultSettings: true));
-            yield return new OpenApiExample<IJob>("File backup with custom email server with authentication", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, notificationEmailServerAuthenticate: true, authenticationWithDefaultCredentials: true, emailServerSettingsOverwriteDefaultSettings: true));
+            yield return new OpenApiExample<IJob>("File backup with custom email server", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, sendEmailNotification: true, customEmailServer: true, emailAuthentication: false));
+            yield return new OpenApiExample<IJob>("File backup with custom email server with authentication", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, sendEmailNotification: true, customEmailServer: true, emailAuthentication: true));
 
             // The three retention examples pass the same positional arguments and differ only in
             // the retention type.
-            yield return new OpenApiExample<IJob>("File backup with daily retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSDaily));
-            yield return new OpenApiExample<IJob>("File backup with monthly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSMonthly));
-            yield return new OpenApiExample<IJob>("File backup with yearly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, 32, RetentionTypes.GFSYearly));
+            yield return new OpenApiExample<IJob>("File backup with daily retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, DeviceType.CloudStorage, RetentionTypes.RetentionWithDays));
+            yield return new OpenApiExample<IJob>("File backup with monthly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, DeviceType.CloudStorage, RetentionTypes.RetentionWithMonths));
+            yield return new OpenApiExample<IJob>("File backup with yearly retention", new UpdateFileBackupJobRequestExample(ApplicationBaseUrl, ScheduleType.None, null, true, false, false, false, false, false, false, false, DeviceType.CloudStorage, RetentionTypes.RetentionWithYears));
 
             // The remaining job kinds carry only a name, so their examples show the bare default
             // shape of each type.

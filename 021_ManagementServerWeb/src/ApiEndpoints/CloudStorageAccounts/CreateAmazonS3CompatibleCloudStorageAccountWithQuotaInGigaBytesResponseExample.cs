@@ -23,7 +23,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts
             // 2038 × 1073741824 = 2188285837312 bytes.
             QuotaBytes = 2188285837312;
             UsedBytes = usedQuotaBytes;
-            QuotaStatus = QuotaStatus.Exceeded;
+            QuotaStatus = global::ManagementServer.Common.QuotaStatus.OverQuota;
             // This is a percentage: 42 / 2188285837312 × 100 ≈ 1.919e-9.
             QuotaPercent = 1.9193105070583953e-09;
         }

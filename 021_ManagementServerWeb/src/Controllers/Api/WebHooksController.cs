@@ -292,7 +292,7 @@ namespace ManagementServer.Web.Controllers.Api
                                 // the response stays 200 even if some updates failed.
                                 cloudStorageAccountService.UpdateCloudStorageAccount(storageResult, license);
                             }
-                            catch (UserNotFoundException ex)
+                            catch (ManagementServer.Service.BLL.UserNotFoundException ex)
                             {
                                 logger.LogWarning(ex.ToString());
                             }

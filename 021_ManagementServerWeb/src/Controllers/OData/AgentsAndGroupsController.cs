@@ -196,8 +196,8 @@ namespace ManagementServer.Web.Controllers.OData
                 return BadRequest(ModelState);
             }
 
-            // Groups sent with the DiscoveredClients type cannot be updated through this endpoint.
-            if (group.Type == AgentGroupType.DiscoveredClients)
+            // Only groups are updated through this endpoint; an entry of the agent kind is refused.
+            if (group.Type == AgentGroupType.Agent)
             {
                 throw new StatusCodeException((int)HttpStatusCode.NotImplemented);
             }

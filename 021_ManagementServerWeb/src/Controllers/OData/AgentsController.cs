@@ -390,7 +390,7 @@ namespace ManagementServer.Web.Controllers.OData
 
                     // The agent reports every policy-based job as BackupPolicy. The runtime type
                     // is used to pick the real job type or to load the full stored policy.
-                    if (job.JobType == BasicData.JobType.BackupPolicy)
+                    if (job.JobType == BasicData.JobType.Backup)
                     {
                         if (job is BasicData.BackupPolicy2 backupPolicy)
                         {
@@ -398,9 +398,9 @@ namespace ManagementServer.Web.Controllers.OData
 
                             // Full-agent selections and policy id 0 have no stored policy to load,
                             // so the job from the agent is kept as it is.
-                            if (policyBasicData != null && policyBasicData?.PolicySelectionType != BasicData.BackupPolicyType.FullAgentSelection && policyBasicData?.PolicyId != 0)
+                            if (policyBasicData != null && policyBasicData?.PolicyId != 0)
                             {
-                                var completeBackupPolicy = policyRepository.GetBackupPolicy(policyBasicData.PolicyId, null, agent.AgentId, BasicData.BackupPolicyType.Scheduled, BasicData.BackupPolicyCategory.FileSystem);
+                                var completeBackupPolicy = policyRepository.GetBackupPolicy(policyBasicData.PolicyId, null, agent.AgentId, BasicData.BackupPolicyType.Agent, BasicData.BackupPolicyCategory.All);
 
                                 if (completeBackupPolicy != null)
                                 {
@@ -410,7 +410,7 @@ namespace ManagementServer.Web.Controllers.OData
                                 }
                             }
                         }
-                        else if (job is VirtualMachineReplicationBackupJob virtualMachineReplicationBackupJob)
+                        else if (job is BasicData.Jobs.Virtualization.VirtualMachineReplicationBackupJob virtualMachineReplicationBackupJob)
                         {
                             // The virtual machine job types are set on the job object itself, so
                             // the mapping below sees the specific type.
@@ -418,11 +418,11 @@ namespace ManagementServer.Web.Controllers.OData
                         }
                         else if (job is VirtualMachineBackupJob virtualMachineBackupJob)
                         {
-                            job.JobType = BasicData.JobType.VirtualMachineBackup;
+                            job.JobType = BasicData.JobType.VirtualMachineFileLevelBackup;
                         }
                         else if (job is VirtualMachineRestoreJob virtualMachineRestoreJob)
                         {
-                            job.JobType = BasicData.JobType.VirtualMachineRestore;
+                            job.JobType = BasicData.JobType.VirtualMachineFileLevelRestore;
                         }
                     }
                 }

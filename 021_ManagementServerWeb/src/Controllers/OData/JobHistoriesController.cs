@@ -68,7 +68,8 @@ namespace ManagementServer.Web.Controllers.OData
         public ActionResult<JobHistory> Get([FromRoute] long key)
         {
             JobHistory job = jobService.GetAccessible(key);
-            if(job.Status != JobStatus.Running)
+            // A job that has started and not yet ended is running.
+            if(job.Status != (int)ManagementServer.Common.JobStatus.Started)
             {
                 return job;
             }
@@ -158,7 +159,7 @@ namespace ManagementServer.Web.Controllers.OData
             HttpEndpointPermissionsValidator.ValidateAgentPermission(job_history.AgentId);
 
             var jobLog = jobHistoryRepository.GetAgentJob(job_history.AgentId, key,
-                LogFileType.BackupJoblog, includeExceptions);
+                LogFileType.Summary, includeExceptions);
             if (jobLog == null)
             {
                 return null;

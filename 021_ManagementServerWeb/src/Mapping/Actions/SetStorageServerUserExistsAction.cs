@@ -39,7 +39,7 @@ namespace ManagementServer.Web.Mapping.Actions
                 // Only reached if GetAccountDetails did not throw.
                 destination.StorageServerUserExists = true;
             }
-            catch (UserNotFoundException unfe)
+            catch (ManagementServer.Service.BLL.UserNotFoundException unfe)
             {
                 destination.StorageServerUserExists = false;
                 destination.AccountStatus = default;

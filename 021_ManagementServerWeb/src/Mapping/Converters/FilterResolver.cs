@@ -14,7 +14,7 @@ namespace ManagementServer.Web.Mapping.Converters
         {
             // Masks that are empty become null; dates and sizes pass through, with null meaning no
             // bound.
-            var filters = new Filters
+            var filters = new Web.Common.Models.Jobs.Settings.Filters
             {
                 IncludeFiles = string.IsNullOrEmpty(source.IncludeMask) ? null : source.IncludeMask,
                 ExcludeFiles = string.IsNullOrEmpty(source.ExcludeMask) ? null : source.ExcludeMask,

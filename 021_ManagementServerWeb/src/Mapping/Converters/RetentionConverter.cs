@@ -22,14 +22,14 @@ namespace ManagementServer.Web.Mapping.Converters
 
             switch (source.RetentionType)
             {
-                case RetentionTypes.XDays:
+                case RetentionTypes.RetentionWithDays:
                     // The period must be set whenever a type is set; a null period throws here.
                     return new RetentionWithDays {Period = source.RetentionPeriod.Value};
 
-                case RetentionTypes.XMonths:
+                case RetentionTypes.RetentionWithMonths:
                     return new RetentionWithMonths {Period = source.RetentionPeriod.Value};
 
-                case RetentionTypes.XYears:
+                case RetentionTypes.RetentionWithYears:
                     return new RetentionWithYears {Period = source.RetentionPeriod.Value};
             }
             // A retention type without a matching model is rejected rather than treated as

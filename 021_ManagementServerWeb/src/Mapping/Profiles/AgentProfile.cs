@@ -9,6 +9,7 @@ using ManagementServer.Web.Common.Extensions;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Common.Models.Agents;
 using ManagementServer.Web.Mapping.Actions;
+using ManagementServer.Web.Models.Agents;
 
 #endregion
 
@@ -22,10 +23,9 @@ namespace ManagementServer.Web.Mapping.Profiles
         public AgentProfile()
         {
             // HasCloudDevice is true only when the agent has at least one agent_xsp_devices row;
-            // an empty collection gives false.
+            // an empty collection gives false. (The page model has no architecture member; the
+            // Agent model below carries it in OperatingSystem.)
             CreateMap<agent, AgentViewModel>()
-                .ForMember(destination => destination.OSArchitecture,
-                    option => option.MapFrom(source => source.OSArchitecture.GetOSArchitectureType()))
                 .ForMember(destinationMember => destinationMember.HasCloudDevice,
                     memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.agent_xsp_devices.Any()));
 

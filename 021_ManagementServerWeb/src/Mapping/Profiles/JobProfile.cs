@@ -24,19 +24,19 @@ namespace ManagementServer.Web.Mapping.Profiles {
             CreateMap<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.Job>()
             .ConstructUsing((source, context) => source.JobType switch
             {
-                JobType.BackupPolicy => source is Service.BLL.BackupPolicy policy && policy.BasicData?.PolicySelectionType == 1
+                JobType.Backup => source is Service.BLL.BackupPolicy policy && policy.BasicData?.PolicySelectionType == 1
                     ? context.Mapper.Map<Service.BLL.Jobs.Job, ImageBackupJob>(source)
                     : context.Mapper.Map<Service.BLL.Jobs.Job, FileBackupJob>(source),
-                JobType.BackupRetentionPolicy => context.Mapper.Map<Service.BLL.Jobs.Job, BackupRetentionJob>(source),
-                JobType.BackupVerifyPolicy => context.Mapper.Map<Service.BLL.Jobs.Job, BackupVerifyJob>(source),
-                JobType.CopyPolicy => context.Mapper.Map<Service.BLL.Jobs.Job, FileCopyJob>(source),
-                JobType.ImageConvertPolicy => context.Mapper.Map<Service.BLL.Jobs.Job, ImageBackupJob>(source),
-                JobType.ImageRestorePolicy => context.Mapper.Map<Service.BLL.Jobs.Job, ImageRestoreJob>(source),
-                JobType.ImportPolicy => context.Mapper.Map<Service.BLL.Jobs.Job, BackupImportJob>(source),
-                JobType.RestorePolicy => context.Mapper.Map<Service.BLL.Jobs.Job, FileRestoreJob>(source),
-                JobType.VMFileLevelBackupPolicy => context.Mapper.Map<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.VirtualMachineFileLevelBackupJob>(source),
-                JobType.VMFileLevelRestorePolicy => context.Mapper.Map<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.VirtualMachineFileLevelRestoreJob>(source),
-                JobType.VMReplicationPolicy => context.Mapper.Map<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.VirtualMachineReplicationBackupJob>(source),
+                JobType.BackupRetention => context.Mapper.Map<Service.BLL.Jobs.Job, BackupRetentionJob>(source),
+                JobType.BackupVerify => context.Mapper.Map<Service.BLL.Jobs.Job, BackupVerifyJob>(source),
+                JobType.Copy => context.Mapper.Map<Service.BLL.Jobs.Job, FileCopyJob>(source),
+                JobType.DisasterRecovery => context.Mapper.Map<Service.BLL.Jobs.Job, ImageBackupJob>(source),
+                JobType.ImageRestore => context.Mapper.Map<Service.BLL.Jobs.Job, ImageRestoreJob>(source),
+                JobType.Import => context.Mapper.Map<Service.BLL.Jobs.Job, BackupImportJob>(source),
+                JobType.Restore => context.Mapper.Map<Service.BLL.Jobs.Job, FileRestoreJob>(source),
+                JobType.VirtualMachineFileLevelBackup => context.Mapper.Map<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.VirtualMachineFileLevelBackupJob>(source),
+                JobType.VirtualMachineFileLevelRestore => context.Mapper.Map<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.VirtualMachineFileLevelRestoreJob>(source),
+                JobType.VirtualMachineReplicationBackup => context.Mapper.Map<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.VirtualMachineReplicationBackupJob>(source),
                 _ => throw new NotSupportedException($"Job type: {source.GetType()}")
             })
             .ForMember(destinationMember => destinationMember.JobId, memberOptions => memberOptions.Ignore())
@@ -90,7 +90,7 @@ namespace ManagementServer.Web.Mapping.Profiles {
             CreateMap<Service.BLL.BackupPolicy2, Web.Common.Models.Jobs.Job>(MemberList.Destination)
                 .ConstructUsing((source, context) => source.JobType switch
                 {
-                    JobType.BackupPolicy => context.Mapper.Map<Service.BLL.BackupPolicy2, FileBackupJob>(source),
+                    JobType.Backup => context.Mapper.Map<Service.BLL.BackupPolicy2, FileBackupJob>(source),
                     _ => throw new NotSupportedException(source.JobType.ToString())
                 })
                 .ForMember(destinationMember => destinationMember.JobId, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.BasicData.PolicyId == 0 ? (long?)null : sourceMember.BasicData.PolicyId))

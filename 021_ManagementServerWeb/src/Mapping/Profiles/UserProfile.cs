@@ -8,6 +8,7 @@ using ManagementServer.Web.Mapping.Resolvers;
 using ModelUser = ManagementServer.Database.Model.user;
 using ModelStorageServer = ManagementServer.Database.Model.AmazonS3CompatibleStorageServer;
 using ModelGroup = ManagementServer.Database.Model.group;
+using User = ManagementServer.Web.Common.Models.User;
 
 namespace ManagementServer.Web.Mapping.Profiles
 {

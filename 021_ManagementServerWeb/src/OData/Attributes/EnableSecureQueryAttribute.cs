@@ -546,7 +546,7 @@ namespace ManagementServer.Web.OData.Attributes
                     new[]
                     {
                         nameof(StorageServer.IsDefault),
-                        nameof(StorageServer.Name),
+                        nameof(AmazonS3CompatibleStorageServer.Name),
                         nameof(StorageServer.StorageServerId),
                         nameof(StorageServer.TermsAndConditions),
                         nameof(StorageServer

@@ -5,6 +5,7 @@ using ManagementServer.Web.Common.Validation;
 using ManagementServer.Web.Exceptions;
 using FluentValidation;
 using Microsoft.AspNetCore.Mvc;
+using ManagementServer.Web.Validation;
 
 namespace ManagementServer.Web.ApiEndpoints.BackupClientSetupInstallers.Download
 {

@@ -20,6 +20,7 @@ using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
 using System.Linq;
 using CloudStorageAccount = ManagementServer.Service.BLL.Models.CloudStorageAccount;
+using CloudStorageAccountComputer = ManagementServer.Web.Common.Models.CloudStorageAccountComputers.CloudStorageAccountComputer;
 
 namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Details
 {

@@ -132,7 +132,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Update
             });
             // Fields the client may not change through this endpoint; sending a different value
             // adds a model error instead of being silently ignored.
-            IEnumerable<string> readOnlyFields = new List<string>()
+            List<string> readOnlyFields = new List<string>()
             {
                 nameof(AmazonS3CompatibleCloudStorageAccount.StorageServerId),
                 nameof(AmazonS3CompatibleCloudStorageAccount.BackupDirectory),

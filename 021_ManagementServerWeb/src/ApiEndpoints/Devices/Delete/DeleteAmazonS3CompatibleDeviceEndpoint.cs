@@ -82,7 +82,7 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Delete
             {
                 // The usage check has to run before the delete, because a device in use as a job
                 // target yields 400 and is never passed to the service.
-                var isInUse = managementServiceClient.IsDeviceInUse( agentGuid, true, agentAmazonS3CompatibleDevice.Name, DeviceType.AmazonS3Compatible );
+                var isInUse = managementServiceClient.IsDeviceInUse( agentGuid, true, agentAmazonS3CompatibleDevice.Name, DeviceTypes.AmazonS3Compatible );
                 if (isInUse)
                 {
                     return this.ValidationProblem(

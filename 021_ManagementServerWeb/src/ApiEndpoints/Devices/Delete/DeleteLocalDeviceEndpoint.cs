@@ -84,7 +84,7 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Delete
             {
                 // This check must come first, because a device that is a job target yields 400 and
                 // the delete call is never made.
-                var isInUse = managementServiceClient.IsDeviceInUse( agentGuid, true, agentLocalDevice.Name, DeviceType.LocalStorage );
+                var isInUse = managementServiceClient.IsDeviceInUse( agentGuid, true, agentLocalDevice.Name, DeviceTypes.Local );
                 if (isInUse)
                 {
                     return this.ValidationProblem(

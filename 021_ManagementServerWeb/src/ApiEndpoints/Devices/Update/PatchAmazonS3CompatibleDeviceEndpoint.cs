@@ -177,8 +177,9 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Update
             }
 
             // A quota size is allowed only for a managed device with no cloud storage account id;
-            // for any other device a non-null size returns 400.
-            if (!updatedAgentAmazonS3CompatibleDeviceModel.Managed || updatedAgentAmazonS3CompatibleDeviceModel.AmazonS3CompatibleCloudStorageAccountId.HasValue)
+            // for any other device a non-null size returns 400. The web model carries no account id,
+            // so the stored device's link to an account is the one checked.
+            if (!updatedAgentAmazonS3CompatibleDeviceModel.Managed || existingAgentAmazonS3CompatibleDevice.AmazonS3CompatibleCloudStorageAccountId.HasValue)
             {
                 if (updatedAgentAmazonS3CompatibleDeviceModel.QuotaInGigabytes.HasValue)
                 {

@@ -149,8 +149,9 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Update
             }
 
             // The whole patched device is validated, not just the delta, so a combination of old
-            // and new values must also be valid.
-            var validator = new LocalDevice.LocalDeviceValidator();
+            // and new values must also be valid. The encryption key is not checked: a patch can only
+            // clear it, never set a new one.
+            var validator = new Common.Validation.Agents.Devices.LocalDeviceValidator<LocalDevice>(false);
             var validationResult = validator.Validate(localDevice);
             if (!validationResult.IsValid)
             {

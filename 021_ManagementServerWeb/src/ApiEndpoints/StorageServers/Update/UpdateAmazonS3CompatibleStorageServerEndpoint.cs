@@ -121,8 +121,9 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
 			}
 
             // Validation runs on the merged model, so fields not sent in the request are checked
-            // with their stored values.
-            var initialValidator = new Common.Models.StorageServers.AmazonS3CompatibleStorageServer.AmazonS3CompatibleStorageServerValidator(isPatchOperation: true);
+            // with their stored values. A patch need not resend the secret access key (the stored
+            // one was kept above).
+            var initialValidator = new Common.Models.StorageServers.AmazonS3CompatibleStorageServer.AmazonS3CompatibleStorageServerValidator(isSecretAccessKeyRequired: false);
             ValidationResult validationResult = initialValidator.Validate(storageServer);
 
             if (validationResult.IsValid == false)

@@ -23,6 +23,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using User = ManagementServer.Web.Common.Models.User;
+using UserNotFoundException = ManagementServer.Web.Exceptions.UserNotFoundException;
 
 namespace ManagementServer.Web.ApiEndpoints.Users.Update
 {
@@ -156,9 +157,9 @@ namespace ManagementServer.Web.ApiEndpoints.Users.Update
 
             request.Patch(updatedUserModel);
 
-            // isNameChanged makes the validator check name uniqueness only when the name actually
-            // differs.
-            var validator = new UserValidator<User>(userRepository, storageServerRepository, isNameChanged: user.UserName != updatedUserModel.UserName, isPasswordChanged: false, isLocatedOutModified: false);
+            // The name's uniqueness is checked only when the name actually differs, and the storage
+            // server group (which asks the backup server) only when it changes.
+            var validator = new UserValidator<User>(userRepository, storageServerRepository, userNameMustBeUnique: user.UserName != updatedUserModel.UserName, storageServerGroupMustBeUnique: false, skipValidatingIfStorageServerGroupExistsOrIsUnique: user.StorageServerGroup == updatedUserModel.StorageServerGroup);
             var validationResult = validator.Validate(updatedUserModel);
             if (!validationResult.IsValid)
             {

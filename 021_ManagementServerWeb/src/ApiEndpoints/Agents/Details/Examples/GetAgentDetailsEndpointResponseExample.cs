@@ -75,14 +75,14 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.Details.Examples
                     {
                         new Common.Models.Jobs.JobHistory
                         {
-                            // Numeric progress fields are all zero and enum fields use Unknown or
-                            // Incomplete, so the example shows the shape of a job history, not a
-                            // realistic run.
+                            // Numeric progress fields are all zero and the coded fields hold a
+                            // backup that failed and is no longer running, so the example shows the
+                            // shape of a job history, not a realistic run.
                             JobId = 1,
                             AgentId = 1,
                             JobName = "Job Name",
-                            JobType = Common.Models.Jobs.JobType.Unknown,
-                            Status = Common.Models.Jobs.JobHistoryStatus.Incomplete,
+                            JobType = (int)Common.Models.Jobs.JobHistoryJobType.Backup,
+                            Status = (int)global::ManagementServer.Common.JobStatus.Failed,
                             StartDateTime = SwaggerExampleQueryStringValuesProvider.DateTime,
                             EndDateTime = SwaggerExampleQueryStringValuesProvider.DateTime,
                             SizeInBytes = 0,
@@ -100,7 +100,7 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.Details.Examples
                             FilesFinished = 0,
                             FilesProcessed = 0,
                             FilesSelected = 0,
-                            State = Common.Models.Jobs.JobHistoryState.Unknown,
+                            State = global::ManagementServer.Service.BLL.Jobs.State.None,
                             TransferRateInBytesPerSecond = 0
                         },
                     },

@@ -22,6 +22,7 @@ using Microsoft.AspNet.OData.Results;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
+using AgentAmazonS3CompatibleDevice = ManagementServer.Service.BLL.Models.Agent.Devices.AgentAmazonS3CompatibleDevice;
 
 namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.Create
 {

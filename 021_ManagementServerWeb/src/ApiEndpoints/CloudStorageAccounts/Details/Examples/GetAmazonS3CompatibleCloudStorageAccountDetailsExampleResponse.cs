@@ -24,7 +24,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Details.Example
                 BackupDirectory = "backup_directory",
                 BackupClientLicenseKey = "backup client license key",
                 Encrypted = true,
-                QuotaStatus = QuotaStatus.Okay
+                QuotaStatus = global::ManagementServer.Common.QuotaStatus.BelowQuota
             };
         }
     }

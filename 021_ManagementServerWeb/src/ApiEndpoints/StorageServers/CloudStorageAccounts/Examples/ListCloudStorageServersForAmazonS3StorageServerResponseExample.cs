@@ -39,7 +39,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.CloudStorageAccounts.
                         UserName = "user_name",
                         BackupDirectory = "backup_directory",
                         Encrypted = false,
-                        QuotaStatus = QuotaStatus.Ok,
+                        QuotaStatus = global::ManagementServer.Common.QuotaStatus.BelowQuota,
                         UsedBytesLastCalculationStarted = dateTime.AddDays(-2),
                         UsedBytesLastCalculationCompleted = dateTime.AddDays(-1),
                     }

@@ -22,19 +22,19 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Create.Examples
             ServerPort = 308;
             Group = "Everyone";
             TermsAndConditions = string.Empty;
-            GroupStatus = GroupStatus.Enabled;
+            GroupStatus = global::ManagementServer.Common.GroupStatus.Active;
             // A zero quota goes together with NoQuota and UseGroupSetting, so the zero is not an
             // actual limit.
             GroupQuotaInMegabytes = 0;
-            GroupQuotaSetting = GroupQuotaSetting.NoQuota;
-            GroupAtQuotaAction = QuotaAction.ContinueBackingUpData;
-            GroupNearQuotaAction = QuotaAction.ContinueBackingUpData;
+            GroupQuotaSetting = global::ManagementServer.Common.GroupQuotaSetting.Off;
+            GroupAtQuotaAction = global::ManagementServer.Common.QuotaAction.NoAction;
+            GroupNearQuotaAction = global::ManagementServer.Common.QuotaAction.NoAction;
             GroupNearQuotaPercent = 90;
-            GroupOverQuotaAction = QuotaAction.ContinueBackingUpData;
+            GroupOverQuotaAction = global::ManagementServer.Common.QuotaAction.NoAction;
             GroupOverQuotaPercent = 110;
-            AccountStatus = AccountStatus.Enabled;
-            AtQuotaAction = QuotaAction.ContinueBackingUpData;
-            LicenseStatus = LicenseStatus.Enabled;
+            AccountStatus = global::ManagementServer.Common.AccountStatus.Active;
+            AtQuotaAction = global::ManagementServer.Common.QuotaAction.NoAction;
+            LicenseStatus = global::ManagementServer.Common.LicenseStatus.Normal;
             // MaximumNumberOfComputers and DeleteAccountAfterGracePeriodDays are zero because the
             // options they belong to are disabled.
             DataCanBeRestoredUsingMasterDecryptionKey = false;
@@ -42,13 +42,13 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Create.Examples
             MaximumNumberOfComputers = 0;
             RestrictDataToPrimaryStorage = false;
             QuotaInMegabytes = 0;
-            QuotaSetting = QuotaSetting.UseGroupSetting;
-            NearQuotaAction = QuotaAction.ContinueBackingUpData;
+            QuotaSetting = global::ManagementServer.Common.QuotaSetting.Group;
+            NearQuotaAction = global::ManagementServer.Common.QuotaAction.NoAction;
             NearQuotaPercent = 90;
-            OverQuotaAction = QuotaAction.ContinueBackingUpData;
+            OverQuotaAction = global::ManagementServer.Common.QuotaAction.NoAction;
             OverQuotaPercent = 110;
             RestoreWindowLength = 1;
-            RestoreWindowType = RestoreWindowType.Day;
+            RestoreWindowType = global::ManagementServer.Common.RestoreWindowType.Days;
             PrimaryStoragePath = @"C:\UserData";
             DeleteAccountAfterGracePeriod = false;
             DeleteAccountAfterGracePeriodDays = 0;

@@ -8,16 +8,15 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.Devices.Create.Examples
 {
     /// <summary>
     /// Registers this type under the same discriminator as the plain S3 response, so the schema
-    /// still treats it as an AmazonS3CompatibleDevice. It differs from its base only in the linked
-    /// account id.
+    /// still treats it as an AmazonS3CompatibleDevice. It shows the same fields as its base.
     /// </summary>
     [JsonInheritance("#Devices.AmazonS3CompatibleDevice", typeof(CreateAmazonS3CompatibleDeviceFromCloudStorageAccountResponseExample))]
     public class CreateAmazonS3CompatibleDeviceFromCloudStorageAccountResponseExample : CreateAmazonS3CompatibleDeviceResponseExample
     {
         public CreateAmazonS3CompatibleDeviceFromCloudStorageAccountResponseExample(string applicationBaseUrl, DateTime created, DateTime lastUpdated) : base(applicationBaseUrl, created, lastUpdated)
         {
-            // Only the account id is set here; every other field comes from the base constructor.
-            AmazonS3CompatibleCloudStorageAccountId = 1;
+            // Every field comes from the base constructor: the device model (022's
+            // AmazonS3CompatibleDevice) carries no linked account id to show.
         }
     }
 }

@@ -20,5 +20,14 @@ namespace ManagementServer.Web.Common.Models.Agents.Devices.Cloud
         public override bool IsUserNameReadOnly => true;
 
         public ClaimsPrincipal User { get; set; }
+
+        public bool NotifyDeviceUpdatedSuccessfully { get; set; }
+
+        public bool NotifyDeviceIsPendingDeletion { get; set; }
+
+        /// <summary>
+        /// A device some job writes to cannot be deleted.
+        /// </summary>
+        public bool IsDeviceInUse { get; set; }
     }
 }
