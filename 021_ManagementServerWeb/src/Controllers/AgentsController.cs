@@ -6,13 +6,13 @@ using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL;
 using ManagementServer.Services.BLL.Exceptions;
 using ManagementServer.Services.BLL.Services;
-using ManagementServer.Services.BLL.StackSdk;
 using ManagementServer.Web.Common.Models.Agents.Devices.Cloud;
 using ManagementServer.Web.Common.Models.Agents.Devices.Network;
+using ManagementServer.Web.Models.Agents;
+using ManagementServer.Web.Models.Agents.Devices.Network;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.ExceptionHandling;
 using ManagementServer.Web.ManagementServiceClient;
-using ManagementServer.Web.Resources;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
 using Microsoft.AspNetCore.Identity;
@@ -28,6 +28,7 @@ using System.Data.Entity;
 using System.Linq;
 using System.ServiceModel;
 using System.Web;
+using Action = System.Action;
 
 namespace ManagementServer.Web.Controllers
 {
@@ -304,7 +305,7 @@ namespace ManagementServer.Web.Controllers
         }
       }
 
-      viewModel.IsDeviceInUse = IsDeviceInUse(agentNetworkDevice.Agent.AgentGuid, agentNetworkDevice.Name, (int)DeviceTypeConstants.HTTP);
+      viewModel.IsDeviceInUse = IsDeviceInUse(agentNetworkDevice.Agent.AgentGuid, agentNetworkDevice.Name, DeviceTypes.Network);
       return View(viewModel);
     }
 
@@ -434,7 +435,7 @@ namespace ManagementServer.Web.Controllers
 
         var agentGuid = agentNetworkDevice.Agent.AgentGuid;
 
-        if (IsDeviceInUse(agentGuid, agentNetworkDevice.Name, (int)DeviceTypeConstants.HTTP))
+        if (IsDeviceInUse(agentGuid, agentNetworkDevice.Name, DeviceTypes.Network))
         {
           return BadRequest(Resources.Resources.TheDeviceCannotBeDeletedBecauseItsCurrentlyBeingUsedAsATargetDestinationForAJob);
         }
@@ -754,7 +755,7 @@ namespace ManagementServer.Web.Controllers
         }
       }
 
-      viewModel.IsDeviceInUse = IsDeviceInUse(agentCloudDevice.Agent.AgentGuid, agentCloudDevice.Name, (int)DeviceTypeConstants.XSP);
+      viewModel.IsDeviceInUse = IsDeviceInUse(agentCloudDevice.Agent.AgentGuid, agentCloudDevice.Name, DeviceTypes.XSP);
       return View(viewModel);
     }
 
@@ -967,7 +968,7 @@ namespace ManagementServer.Web.Controllers
 
         var agentGuid = agentCloudDevice.Agent.AgentGuid;
 
-        if (IsDeviceInUse(agentGuid, agentCloudDevice.Name, (int)DeviceTypeConstants.XSP))
+        if (IsDeviceInUse(agentGuid, agentCloudDevice.Name, DeviceTypes.XSP))
         {
           return BadRequest(Resources.Resources.TheDeviceCannotBeDeletedBecauseItsCurrentlyBeingUsedAsATargetDestinationForAJob);
         }

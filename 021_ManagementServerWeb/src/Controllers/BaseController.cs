@@ -94,6 +94,19 @@ namespace ManagementServer.Web.Controllers
         /// Each overload sets the text and link of one breadcrumb node, picked by its site map key,
         /// for this request only; a key missing from the site map leaves the breadcrumbs unchanged.
         /// </summary>
+        protected void UpdateNavigationBreadCrumb(user user)
+        {
+            var nodeAdjuster = new NavigationNodeAdjuster(Request.HttpContext)
+            {
+                KeyToAdjust = "User",
+                AdjustedText = user.UserName,
+                AdjustedUrl = $"./Users/Details/{user.UserId}",
+                ViewFilterName = "breadcrumbs"
+            };
+
+            nodeAdjuster.AddToContext();
+        }
+
         protected void UpdateNavigationBreadCrumb(role role)
         {
             var nodeAdjuster = new NavigationNodeAdjuster(Request.HttpContext)
@@ -165,7 +178,7 @@ namespace ManagementServer.Web.Controllers
             {
                 KeyToAdjust = "StorageServer",
                 AdjustedText = storageServer.ServerAddress,
-                AdjustedUrl = Url.Action("Details", ControllerExtensions.ShortControllerName<StorageServersController>(), new { id = storageServer.StorageServerId }),
+                AdjustedUrl = Url.Action("Details", "StorageServers", new { id = storageServer.StorageServerId }),
                 ViewFilterName = "breadcrumbs"
             };
 
@@ -191,7 +204,7 @@ namespace ManagementServer.Web.Controllers
             {
                 KeyToAdjust = "CloudStorageAccount",
                 AdjustedText = cloudStorageAccount.Username,
-                AdjustedUrl = Url.Action("Details", ControllerExtensions.ShortControllerName<CloudStorageAccountsController>(), new { id = cloudStorageAccount.CloudStorageAccountId }),
+                AdjustedUrl = Url.Action("Details", "CloudStorageAccounts", new { id = cloudStorageAccount.CloudStorageAccountId }),
                 ViewFilterName = "breadcrumbs"
             };
 

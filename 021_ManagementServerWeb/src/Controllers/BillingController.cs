@@ -2,11 +2,12 @@ using System;
 using AutoMapper;
 using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.Repository;
-using ManagementServer.Web.Common.ViewModels.StorageServer;
+using ManagementServer.Web.Models.StorageServer;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
 using Microsoft.AspNetCore.Mvc;
 using ManagementServer.Web.Common.Models.Billing;
+using StorageServerGroupBillingDetailsViewModel = ManagementServer.Web.Models.Billing.StorageServerGroupBillingDetailsViewModel;
 
 namespace ManagementServer.Web.Controllers
 {

@@ -13,11 +13,10 @@ using ManagementServer.Web.Common.Models.CloudStorageAccounts;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.Extensions;
 using ManagementServer.Web.ExceptionHandling;
-using ManagementServer.Web.Helpers.Navigation;
 using ManagementServer.Web.Security;
-using ManagementServer.Web.Stamp;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using CloudStorageAccount = ManagementServer.Service.BLL.Models.CloudStorageAccount;
 // ReSharper disable UnusedMember.Global
 
 namespace ManagementServer.Web.Controllers

@@ -4,7 +4,6 @@ namespace ManagementServer.Web.Controllers
     using AutoMapper;
     using Database.Model;
     using ManagementServer.Web.Common.Models.Roles;
-    using ManagementServer.Web.Resources;
     using Microsoft.AspNetCore.Mvc;
     using ManagementServer.Web.ExceptionHandling;
     using ManagementServer.Web.Security;
@@ -23,13 +22,13 @@ namespace ManagementServer.Web.Controllers
             this.exceptionToModelErrorHandler = exceptionToModelErrorHandler;
         }
 
-        [AuthorizeRedirect(Roles = AssemblyConstants.ViewRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.ViewRoles)]
         public ActionResult Index()
         {
             return this.View();
         }
 
-        [AuthorizeRedirect(Roles = AssemblyConstants.EditRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.EditRoles)]
         public ActionResult Delete(long id)
         {
             role role = this.context.roles.Find(id);
@@ -48,7 +47,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [ActionName("Delete")]
-        [AuthorizeRedirect(Roles = AssemblyConstants.EditRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.EditRoles)]
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(long id)
         {
@@ -63,7 +62,7 @@ namespace ManagementServer.Web.Controllers
 
                 if (role.Default)
                 {
-                    throw new Exception(Resources.ARoleCanNotDeleteDefault);
+                    throw new Exception(Resources.Resources.ARoleCanNotDeleteDefault);
                 }
 
                 this.context.roles.Remove(role);
@@ -81,8 +80,8 @@ namespace ManagementServer.Web.Controllers
             return this.View(viewModel);
         }
 
-        [AuthorizeRedirect(Roles = AssemblyConstants.ViewRoles)]
-        [AuthorizeRedirect(Roles = AssemblyConstants.ViewUsers)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.ViewRoles)]
+        [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.ViewUsers)]
         public ActionResult Users(long id)
         {
             role role = this.context.roles.Find(id);

@@ -19,7 +19,7 @@ namespace ManagementServer.Web.SwaggerExamples
         /// </summary>
         public CreateFileBackupJobRequestExample(
             string applicationBaseUrl,
-            ScheduleType scheduleType = ScheduleType.Recurring,
+            ScheduleType scheduleType = ScheduleType.Daily,
             DateTime? scheduleStartDateTime = null,
             bool runAsLoggedInUser = true,
             bool withFilters = false,
@@ -31,7 +31,7 @@ namespace ManagementServer.Web.SwaggerExamples
             bool withNetworkCredentials = false,
             int destinationDeviceType = 4,
             RetentionTypes? retentionType = null)
-            : base(applicationBaseUrl, scheduleType, scheduleStartDateTime, runAsLoggedInUser, withFilters, sendEmailNotification, customEmailServer, emailAuthentication, withCustomCommands, withEncryption, withNetworkCredentials, destinationDeviceType, retentionType)
+            : base(applicationBaseUrl, scheduleType, scheduleStartDateTime, runAsLoggedInUser, withFilters, sendEmailNotification, customEmailServer, emailAuthentication, withCustomCommands, withEncryption, withNetworkCredentials, (DeviceType)destinationDeviceType, retentionType)
         {
         }
 

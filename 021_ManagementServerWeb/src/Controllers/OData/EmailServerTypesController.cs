@@ -12,6 +12,7 @@ using Microsoft.AspNet.OData;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using System.Linq;
+using EmailServerType = ManagementServer.Web.Common.Models.EmailServerType;
 
 namespace ManagementServer.Web.Controllers.OData
 {
@@ -25,7 +26,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute()]
-        [AuthorizeAnyRole(Roles.ViewAlerts, Roles.EditAlerts)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAlerts, ManagementServer.Common.PermissionConstants.EditAlerts)]
         [NSwag.Annotations.OpenApiOperation("GetEmailServerTypes")]
         public IQueryable<EmailServerType> Get()
         {

@@ -26,6 +26,8 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using JobLog = ManagementServer.Web.Common.Models.Jobs.JobLog;
+using Agent = ManagementServer.Web.Common.Models.Agent;
+using JobHistory = ManagementServer.Web.Common.Models.Jobs.JobHistory;
 
 namespace ManagementServer.Web.Controllers.OData
 {
@@ -51,7 +53,7 @@ namespace ManagementServer.Web.Controllers.OData
         [HttpGet]
         [EnableSecureQuery]
         [ODataRoute]
-        [AuthorizeAnyRole(Roles.ViewBackupJobs, Roles.ViewJobHistory, Roles.ViewBackupLogs, Roles.EditBackupJobs)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewBackupJobs, ManagementServer.Common.PermissionConstants.ViewJobHistory, ManagementServer.Common.PermissionConstants.ViewBackupLogs, ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("GetJobHistories")]
         public IQueryable<JobHistory> Get()
         {
@@ -61,12 +63,13 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute("({key})")]
-        [AuthorizeAnyRole(Roles.ViewBackupJobs, Roles.ViewJobHistory, Roles.ViewBackupLogs, Roles.EditBackupJobs)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewBackupJobs, ManagementServer.Common.PermissionConstants.ViewJobHistory, ManagementServer.Common.PermissionConstants.ViewBackupLogs, ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("GetJobHistory")]
         public ActionResult<JobHistory> Get([FromRoute] long key)
         {
             JobHistory job = jobService.GetAccessible(key);
-            if(job.Status != JobStatus.Running)
+            // A job that has started and not yet ended is running.
+            if(job.Status != (int)ManagementServer.Common.JobStatus.Started)
             {
                 return job;
             }
@@ -109,7 +112,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [ODataRoute("({key})")]
         [ProducesStatus204NoContentResponse]
-        [Authorize(Roles = Roles.EditBackupJobs)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("DeleteJob")]
         public IActionResult Delete([FromRoute] long key)
         {
@@ -120,7 +123,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute("({key})/Agent")]
-        [AuthorizeAnyRole(Roles.ViewAgentsAndGroups, Roles.ViewBackupJobs, Roles.ViewJobHistory, Roles.ViewBackupLogs, Roles.EditBackupJobs)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups, ManagementServer.Common.PermissionConstants.ViewBackupJobs, ManagementServer.Common.PermissionConstants.ViewJobHistory, ManagementServer.Common.PermissionConstants.ViewBackupLogs, ManagementServer.Common.PermissionConstants.EditBackupJobs)]
         [NSwag.Annotations.OpenApiOperation("GetAgentJob")]
         public Agent GetAgent([FromRoute] long key)
         {
@@ -140,7 +143,7 @@ namespace ManagementServer.Web.Controllers.OData
 
         [EnableSecureQuery]
         [ODataRoute("({key})/Log")]
-        [Authorize(Roles = Roles.ViewBackupLogs)]
+        [Authorize(Roles = ManagementServer.Common.PermissionConstants.ViewBackupLogs)]
         [NSwag.Annotations.OpenApiOperation("GetJobLog")]
         public JobLog GetLog([FromRoute] long key)
         {
@@ -156,7 +159,7 @@ namespace ManagementServer.Web.Controllers.OData
             HttpEndpointPermissionsValidator.ValidateAgentPermission(job_history.AgentId);
 
             var jobLog = jobHistoryRepository.GetAgentJob(job_history.AgentId, key,
-                LogFileType.BackupJoblog, includeExceptions);
+                LogFileType.Summary, includeExceptions);
             if (jobLog == null)
             {
                 return null;

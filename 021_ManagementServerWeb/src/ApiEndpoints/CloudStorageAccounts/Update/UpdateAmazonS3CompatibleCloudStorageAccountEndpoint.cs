@@ -16,7 +16,6 @@ using ManagementServer.Web.Common.Extensions;
 using ManagementServer.Web.Common.Models.CloudStorageAccounts;
 using ManagementServer.Web.Common.Providers;
 using ManagementServer.Web.ManagementServiceClient;
-using ManagementServer.Web.OData.DTO;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.Validation;
@@ -133,7 +132,7 @@ namespace ManagementServer.Web.ApiEndpoints.CloudStorageAccounts.Update
             });
             // Fields the client may not change through this endpoint; sending a different value
             // adds a model error instead of being silently ignored.
-            IEnumerable<string> readOnlyFields = new List<string>()
+            List<string> readOnlyFields = new List<string>()
             {
                 nameof(AmazonS3CompatibleCloudStorageAccount.StorageServerId),
                 nameof(AmazonS3CompatibleCloudStorageAccount.BackupDirectory),

@@ -7,13 +7,11 @@ using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Exceptions;
 using ManagementServer.Web.OData.Endpoints;
-using ManagementServer.Web.Resources;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.ManagementServiceClient;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using System.Data.Entity;
-using ManagementServer.Web.Mvc;
 using NSwag.Annotations;
 
 namespace ManagementServer.Web.ApiEndpoints.Devices.Delete
@@ -86,7 +84,7 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Delete
             {
                 // This check must come first, because a device that is a job target yields 400 and
                 // the delete call is never made.
-                var isInUse = managementServiceClient.IsDeviceInUse( agentGuid, true, agentLocalDevice.Name, DeviceType.LocalStorage );
+                var isInUse = managementServiceClient.IsDeviceInUse( agentGuid, true, agentLocalDevice.Name, DeviceTypes.Local );
                 if (isInUse)
                 {
                     return this.ValidationProblem(

@@ -17,10 +17,8 @@ using ManagementServer.Web.Exceptions;
 using ManagementServer.Web.Common.Models.Agents.Devices.Local;
 using ManagementServer.Web.Common.Validation.Agents.Devices;
 using ManagementServer.Web.Extensions;
-using ManagementServer.Web.Mvc;
 using ManagementServer.Web.ManagementServiceClient;
 using ManagementServer.Web.OData.Endpoints;
-using ManagementServer.Web.Resources;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.SwaggerExamples;
@@ -151,8 +149,9 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Update
             }
 
             // The whole patched device is validated, not just the delta, so a combination of old
-            // and new values must also be valid.
-            var validator = new LocalDevice.LocalDeviceValidator();
+            // and new values must also be valid. The encryption key is not checked: a patch can only
+            // clear it, never set a new one.
+            var validator = new Common.Validation.Agents.Devices.LocalDeviceValidator<LocalDevice>(false);
             var validationResult = validator.Validate(localDevice);
             if (!validationResult.IsValid)
             {

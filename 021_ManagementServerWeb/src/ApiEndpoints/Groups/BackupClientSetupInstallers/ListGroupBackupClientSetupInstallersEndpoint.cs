@@ -20,6 +20,7 @@ using NSwag.Annotations;
 using System.Linq;
 using ManagementServer.Web.SwaggerExamples;
 using ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers.Examples;
+using BackupClientSetupInstaller = ManagementServer.Web.Common.Models.BackupClientSetupInstallers.BackupClientSetupInstaller;
 
 
 namespace ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers
@@ -58,7 +59,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.BackupClientSetupInstallers
         [HttpGet]
         [ODataRoute("Groups({key})/BackupClientSetupInstallers")]
         [ActionName("GetBackupClientSetupInstallers")]
-        [AuthorizeAnyRole(nameof(RoleEnum.ViewAgentsAndGroups))]
+        [AuthorizeAnyRole(nameof(ManagementServer.Common.PermissionConstants.ViewAgentsAndGroups))]
         [EnableSecureQuery]
         [OpenApiOperation("GetGroupBackupClientSetupInstallers")]
         [OpenApiTags("Groups")]

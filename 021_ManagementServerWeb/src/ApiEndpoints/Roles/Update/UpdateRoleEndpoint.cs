@@ -7,13 +7,14 @@ using ManagementServer.Service.BLL;
 using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Common.Models.Roles;
 using ManagementServer.Web.OData.Endpoints;
-using ManagementServer.Web.OData.Responses;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.SwaggerExamples;
 using Microsoft.AspNet.OData;
+using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Mvc;
 using NSwag.Annotations;
+using Role = ManagementServer.Web.Common.Models.Roles.Role;
 
 namespace ManagementServer.Web.ApiEndpoints.Roles.Update
 {
@@ -50,7 +51,7 @@ namespace ManagementServer.Web.ApiEndpoints.Roles.Update
         [HttpPatch]
         [ODataRoute("Roles({key})")]
         [ActionName("PatchRole")]
-        [AuthorizeAnyRole(Common.Roles.EditRoles)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditRoles)]
         [ConsumesJson]
         [OpenApiRequestExample(typeof(Delta<Role>), typeof(UpdateRoleRequestExamplesProvider))]
         [ProducesStatus204NoContentResponse]

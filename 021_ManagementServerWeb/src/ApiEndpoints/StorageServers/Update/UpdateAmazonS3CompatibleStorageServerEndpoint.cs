@@ -29,7 +29,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
     /// updates the default-server flag.
     /// </summary>
     [ControllerName("StorageServers")]
-	public class UpdateAmazonS3CompatibleStorageServerEndpoint : ODataEndpointBaseSync.WithRequest<long, OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>, OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>>.WithResponse<IActionResult>
+	public class UpdateAmazonS3CompatibleStorageServerEndpoint : ODataEndpointBaseSync.WithRequest<long, Microsoft.AspNet.OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>, Microsoft.AspNet.OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>>.WithResponse<IActionResult>
 	{
 		private readonly ManagementServerDatabase database;
 		private readonly AutoMapper.IMapper mapper;
@@ -49,7 +49,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
         }
 
         [HttpPatch]
-		[OData.Routing.ODataRoute("StorageServers({key})/StorageServer.AmazonS3CompatibleStorageServer")]
+		[Microsoft.AspNet.OData.Routing.ODataRoute("StorageServers({key})/StorageServer.AmazonS3CompatibleStorageServer")]
 		[ActionName("PatchAmazonS3CompatibleStorageServer")]
 		[OpenApiOperation("PatchStorageServer")]
 		[OpenApiTags("StorageServers")]
@@ -58,7 +58,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
 		[ProducesJson]
 		[EnableSecureQuery]
 		[RequiresValidModelState]
-        [OpenApiRequestExample(typeof(OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>), typeof(UpdateAmazonS3CompatibleStorageServerRequestExamples))]
+        [OpenApiRequestExample(typeof(Microsoft.AspNet.OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer>), typeof(UpdateAmazonS3CompatibleStorageServerRequestExamples))]
         [OpenApiResponseExample(StatusCodes.Status200OK, typeof(UpdateAmazonS3CompatibleStorageServerResponseExamples))]
         [ProducesStatus200OKResponse(typeof(Common.Models.StorageServers.AmazonS3CompatibleStorageServer))]
 		[ProducesStatus204NoContentResponse]
@@ -68,7 +68,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
 		[ProducesStatus404NotFoundResponse()]
 		[ProducesStatus415UnsupportedMediaTypeResponse]
 		[ProducesStatus500InternalServerErrorResponse]
-		public override IActionResult Handle([FromRoute]long key, [FromBody]OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> request, OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> odataQueryOptions)
+		public override IActionResult Handle([FromRoute]long key, [FromBody]Microsoft.AspNet.OData.Delta<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> request, Microsoft.AspNet.OData.Query.ODataQueryOptions<Common.Models.StorageServers.AmazonS3CompatibleStorageServer> odataQueryOptions)
 		{
 			if (ModelState.IsValid == false)
 			{
@@ -121,8 +121,9 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.Update
 			}
 
             // Validation runs on the merged model, so fields not sent in the request are checked
-            // with their stored values.
-            var initialValidator = new Common.Models.StorageServers.AmazonS3CompatibleStorageServer.AmazonS3CompatibleStorageServerValidator(isPatchOperation: true);
+            // with their stored values. A patch need not resend the secret access key (the stored
+            // one was kept above).
+            var initialValidator = new Common.Models.StorageServers.AmazonS3CompatibleStorageServer.AmazonS3CompatibleStorageServerValidator(isSecretAccessKeyRequired: false);
             ValidationResult validationResult = initialValidator.Validate(storageServer);
 
             if (validationResult.IsValid == false)

@@ -6,6 +6,7 @@ using ManagementServer.Web.OData.Attributes;
 using ManagementServer.Web.OData.Endpoints;
 using ManagementServer.Web.Security;
 using ManagementServer.Web.Services;
+using Microsoft.AspNet.OData;
 using Microsoft.AspNet.OData.Routing;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -36,7 +37,7 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.SoftwarePublisherCertificates
         [HttpDelete]
         [ODataRoute("Groups({key1})/SoftwarePublisherCertificates({key2})")]
         [ActionName("DeleteSoftwarePublisherCertificate")]
-        [AuthorizeAnyRole(UserRoles.EditGroups)]
+        [AuthorizeAnyRole(ManagementServer.Common.PermissionConstants.EditGroups)]
         [EnableSecureQuery]
         [OpenApiOperation("DeleteGroupSoftwarePublisherCertificate")]
         [OpenApiTags("Groups")]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ManagementServer.Common;
 using ManagementServer.Web.Common.Models.CloudStorageAccounts;
-using ManagementServer.Web.OData.Responses;
 using ManagementServer.Web.Swagger;
 using ManagementServer.Web.SwaggerExamples;
 using Microsoft.AspNet.OData;
@@ -40,7 +39,7 @@ namespace ManagementServer.Web.ApiEndpoints.StorageServers.CloudStorageAccounts.
                         UserName = "user_name",
                         BackupDirectory = "backup_directory",
                         Encrypted = false,
-                        QuotaStatus = QuotaStatus.Ok,
+                        QuotaStatus = global::ManagementServer.Common.QuotaStatus.BelowQuota,
                         UsedBytesLastCalculationStarted = dateTime.AddDays(-2),
                         UsedBytesLastCalculationCompleted = dateTime.AddDays(-1),
                     }
