@@ -19,6 +19,7 @@ using Telerik.Blazor;
 using Telerik.Blazor.Components;
 using TimeZoneConverter;
 
+using ErrorViewModel = ManagementServer.Web.Razor.Models.ErrorViewModel;
 namespace ManagementServer.Web.Razor;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Blazored.FluentValidation;
 using ManagementServer.Common.Extensions;
-using ManagementServer.Service.BLL.Validators;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Common.Models.Jobs;
 using ManagementServer.Web.Common.Models.Jobs.Settings;

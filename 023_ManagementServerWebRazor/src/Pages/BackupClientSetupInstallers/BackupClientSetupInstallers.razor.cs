@@ -1,7 +1,6 @@
 using ManagementServer.Web.Common.Models.BackupClientSetupInstallers;
 using ManagementServer.Web.Razor.Abstractions;
 using ManagementServer.Web.Razor.Extensions;
-using ManagementServer.Web.Razor.Models.Notifications;
 using ManagementServer.Web.Razor.Models.Users;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

@@ -21,6 +21,7 @@ using Microsoft.Extensions.Logging;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
 
+using AmazonS3CompatibleCloudStorageAccountViewModel = ManagementServer.Web.Razor.Models.CloudStorageAccounts.AmazonS3CompatibleCloudStorageAccountViewModel;
 namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
 {
     /// <summary>

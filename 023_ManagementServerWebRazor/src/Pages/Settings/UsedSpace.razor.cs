@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Blazored.FluentValidation;
 using Humanizer;
 using Humanizer.Localisation;
-using ManagementServer.Service.Abstractions;
 using ManagementServer.Web.ApiClient;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Razor.Abstractions;

@@ -27,6 +27,8 @@ using ManagementServer.Web.Razor.Models.Users;
 using Telerik.DataSource.Extensions;
 using System.IO;
 
+using StorageServerViewModel = ManagementServer.Web.Razor.Models.StorageServers.StorageServerViewModel;
+using Policies = ManagementServer.Web.Common.Authorization.AuthorizationPolicyConstants;
 namespace ManagementServer.Web.Razor.Pages.StorageServers
 {
     /// <summary>

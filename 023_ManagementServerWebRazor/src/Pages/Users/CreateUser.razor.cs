@@ -16,6 +16,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Threading.Tasks;
 
+using CreateUserViewModel = ManagementServer.Web.Razor.Models.Users.CreateUserViewModel;
 namespace ManagementServer.Web.Razor.Pages.Users
 {
     [Authorize(Policy = "CanEditUsers")]

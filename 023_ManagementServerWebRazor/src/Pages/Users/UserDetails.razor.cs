@@ -9,7 +9,6 @@ using ManagementServer.Web.Common.Models.Users;
 using ManagementServer.Web.Razor.Abstractions;
 using ManagementServer.Web.Razor.Components;
 using ManagementServer.Web.Razor.Components.EventArgs;
-using ManagementServer.Web.Razor.Components.Validators;
 using ManagementServer.Web.Razor.Extensions;
 using ManagementServer.Web.Razor.Models.Users;
 using ManagementServer.Web.Razor.Processors;
@@ -35,6 +34,7 @@ using System.Reflection;
 using System.Security.Claims;
 using System.Threading.Tasks;
 
+using Role = ManagementServer.Web.Common.Models.Roles.Role;
 namespace ManagementServer.Web.Razor.Pages.Users
 {
     /// <summary>

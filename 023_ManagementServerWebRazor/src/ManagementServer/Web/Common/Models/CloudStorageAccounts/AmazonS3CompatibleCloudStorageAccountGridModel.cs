@@ -1,4 +1,3 @@
-using ManagementServer.Web.Common.Models.CloudStorageAccounts.Responses;
 using Newtonsoft.Json;
 using Humanizer;
 
