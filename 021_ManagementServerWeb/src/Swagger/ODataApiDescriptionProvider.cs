@@ -93,8 +93,9 @@ namespace ManagementServer.Web.Swagger
             provider.OnProvidersExecuting(odataContext);
             foreach (var description in odataContext.Results)
             {
+                // An action that takes ODataQueryOptions, or whose [EnableQuery] applies them to what it returns.
                 var queryOptions = description.ParameterDescriptions.FirstOrDefault(x => typeof(ODataQueryOptions).IsAssignableFrom(x.Type));
-                if (queryOptions != null)
+                if (queryOptions != null || description.ActionDescriptor.FilterDescriptors.Any(x => x.Filter is Microsoft.AspNet.OData.EnableQueryAttribute))
                 {
                     description.ParameterDescriptions.Remove(queryOptions);
                     foreach (var (name, type) in new[] { ("$select", typeof(string)), ("$expand", typeof(string)), ("$filter", typeof(string)), ("$orderby", typeof(string)), ("$top", typeof(int?)), ("$skip", typeof(int?)), ("$count", typeof(bool?)) })

@@ -129,6 +129,7 @@ using StorageServerGroup = global::ManagementServer.Service.BLL.Models.StorageSe
 using StorageServerUser = global::ManagementServer.Service.BLL.Models.StorageServerUser;
 using SystemDevice = global::ManagementServer.Web.Common.Models.Agents.Devices.FileSystem.SystemDevice;
 using TestCredentialsRequest = global::ManagementServer.Web.Common.Models.Jobs.TestCredentialsRequest;
+using TreeListItem = global::ManagementServer.Web.Common.Models.TreeListItem;
 using Trigger = global::ManagementServer.Web.Common.Models.Trigger;
 using User = global::ManagementServer.Web.Common.Models.User;
 using UserPreference = global::ManagementServer.Web.Common.Models.UserPreference;
@@ -189,9 +190,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, Job job, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, Job job, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -269,40 +277,75 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Device>> GetDevicesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, CreateDeviceRequest request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, CreateDeviceRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetAgentJobHistoriesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// Includes managed jobs, and unmanaged running and scheduled jobs.&lt;br/&gt;&lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<AgentNote>> GetAgentNotesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -332,57 +375,106 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -413,27 +505,48 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(AgentGroup group, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, AgentGroup group, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -463,16 +576,30 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -537,9 +664,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -670,22 +804,43 @@ namespace ManagementServer.Web.ApiClient
         System.Threading.Tasks.Task<System.Collections.Generic.IDictionary<string, string>> GetCountriesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Culture>> GetCulturesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheMonth>> GetDaysOfTheMonthAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheWeek>> GetDaysOfTheWeekAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -727,8 +882,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<EmailServerType>> GetEmailServerTypesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -750,18 +912,32 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Group> CreateGroupAsync(CreateGroupRequest request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Group> CreateGroupAsync(CreateGroupRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, DeltaOfGroup request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, DeltaOfGroup request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -782,119 +958,225 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, GroupNote2 request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, GroupNote2 request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
+        /// </remarks>
+        /// <returns>Success</returns>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<TreeListItem>> GetGroupHierarchyAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetJobHistoriesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -909,15 +1191,29 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewAgentsAndGroups`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -946,26 +1242,54 @@ namespace ManagementServer.Web.ApiClient
         System.Threading.Tasks.Task StartJobAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobStatus>> GetJobStatusesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<NotificationIntervalType>> GetNotificationIntervalTypesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Notification>> GetNotificationsAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -980,9 +1304,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -997,9 +1328,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Role> GetRoleAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1038,8 +1376,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1210,9 +1555,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1236,24 +1588,45 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Trigger>> GetTriggersAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(Trigger trigger, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(Trigger trigger, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1274,9 +1647,16 @@ namespace ManagementServer.Web.ApiClient
         System.Threading.Tasks.Task DeleteTriggerAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
@@ -1316,9 +1696,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<User> AddUserAsync(CreateUserRequest request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<User> AddUserAsync(CreateUserRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1340,34 +1727,62 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<User> PatchUserAsync(long key, DeltaOfUser request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<User> PatchUserAsync(long key, DeltaOfUser request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewUsers`&lt;br/&gt;&lt;br/&gt;And one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1389,27 +1804,48 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
@@ -1702,9 +2138,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, Job job, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, Job job, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (agentId == null)
                 throw new System.ArgumentNullException("agentId");
@@ -1734,6 +2177,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Jobs");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -2668,9 +3141,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Device>> GetDevicesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2690,6 +3170,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -2788,9 +3298,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, CreateDeviceRequest request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, CreateDeviceRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2820,6 +3337,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -2927,8 +3474,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetAgentJobHistoriesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2948,6 +3502,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/JobHistories");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -3005,9 +3589,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// Includes managed jobs, and unmanaged running and scheduled jobs.&lt;br/&gt;&lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3027,6 +3618,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Jobs");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -3124,8 +3745,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<AgentNote>> GetAgentNotesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3145,6 +3773,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -3622,9 +4280,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -3649,6 +4314,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Devices/Devices.AmazonS3CompatibleDevice(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -3746,9 +4441,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -3773,6 +4475,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Devices/Devices.AmazonS3Device(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -3870,9 +4602,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -3897,6 +4636,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Devices/Devices.CloudDevice(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -3994,9 +4763,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4021,6 +4797,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Devices/Devices.FtpDevice(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -4118,9 +4924,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4145,6 +4958,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Devices/Devices.LocalDevice(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -4242,9 +5085,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4269,6 +5119,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Devices/Devices.NetworkDevice(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -4366,9 +5246,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4393,6 +5280,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Devices/Devices.SystemDevice(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -4684,9 +5601,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(AgentGroup group, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (group == null)
                 throw new System.ArgumentNullException("group");
@@ -4711,6 +5635,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/AgentsAndGroups"
                     urlBuilder_.Append("api/AgentsAndGroups");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -4769,9 +5723,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, AgentGroup group, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -4800,6 +5761,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/AgentsAndGroups('");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -4853,9 +5844,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -4877,6 +5875,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/AgentsAndGroups('");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -5138,9 +6166,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5155,6 +6190,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/ApplicationSettings"
                     urlBuilder_.Append("api/ApplicationSettings");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -5242,8 +6307,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -5263,6 +6335,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/ApplicationSettings(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -5891,9 +6993,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -5915,6 +7024,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/BackupClientSetupInstallers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -7470,8 +8609,15 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Culture>> GetCulturesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7486,6 +8632,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Cultures"
                     urlBuilder_.Append("api/Cultures");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -7543,8 +8719,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheMonth>> GetDaysOfTheMonthAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7559,6 +8742,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/DaysOfTheMonth"
                     urlBuilder_.Append("api/DaysOfTheMonth");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -7616,8 +8829,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheWeek>> GetDaysOfTheWeekAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7632,6 +8852,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/DaysOfTheWeek"
                     urlBuilder_.Append("api/DaysOfTheWeek");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -8275,8 +9525,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<EmailServerType>> GetEmailServerTypesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8291,6 +9548,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/EmailServerTypes"
                     urlBuilder_.Append("api/EmailServerTypes");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -8460,9 +9747,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Group> CreateGroupAsync(CreateGroupRequest request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Group> CreateGroupAsync(CreateGroupRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (request == null)
                 throw new System.ArgumentNullException("request");
@@ -8487,6 +9781,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups"
                     urlBuilder_.Append("api/Groups");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -8591,9 +9915,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, DeltaOfGroup request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, DeltaOfGroup request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -8623,6 +9954,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -8892,9 +10253,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -8914,6 +10282,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupClientSetupInstallers");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9012,9 +10410,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9043,6 +10448,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupClientSetupInstallers/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9146,9 +10581,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, GroupNote2 request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, GroupNote2 request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9178,6 +10620,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9291,9 +10763,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9313,6 +10792,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9410,9 +10919,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9432,6 +10948,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/SoftwarePublisherCertificates");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9530,9 +11076,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9578,6 +11131,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/SoftwarePublisherCertificates");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9711,9 +11294,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9733,6 +11323,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9831,9 +11451,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9862,6 +11489,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Groups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9975,9 +11632,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -10004,6 +11668,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/BackupClientSetupInstallers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -10097,9 +11791,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -10126,6 +11827,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Notes(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -10219,9 +11950,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -10248,6 +11986,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/SoftwarePublisherCertificates(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -10331,9 +12099,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -10360,6 +12135,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Users(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -10460,10 +12265,121 @@ namespace ManagementServer.Web.ApiClient
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
+        /// </remarks>
+        /// <returns>Success</returns>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<TreeListItem>> GetGroupHierarchyAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        {
+            var client_ = _httpClient;
+            var disposeClient_ = false;
+            try
+            {
+                using (var request_ = new System.Net.Http.HttpRequestMessage())
+                {
+                    request_.Method = new System.Net.Http.HttpMethod("GET");
+                    request_.Headers.Accept.Add(System.Net.Http.Headers.MediaTypeWithQualityHeaderValue.Parse("application/json"));
+
+                    var urlBuilder_ = new System.Text.StringBuilder();
+                
+                    // Operation Path: "api/Groups/Hierarchy"
+                    urlBuilder_.Append("api/Groups/Hierarchy");
+
+                    PrepareRequest(client_, request_, urlBuilder_);
+
+                    var url_ = urlBuilder_.ToString();
+                    request_.RequestUri = new System.Uri(url_, System.UriKind.RelativeOrAbsolute);
+
+                    PrepareRequest(client_, request_, url_);
+
+                    var response_ = await client_.SendAsync(request_, System.Net.Http.HttpCompletionOption.ResponseHeadersRead, cancellationToken).ConfigureAwait(false);
+                    var disposeResponse_ = true;
+                    try
+                    {
+                        var headers_ = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IEnumerable<string>>();
+                        foreach (var item_ in response_.Headers)
+                            headers_[item_.Key] = item_.Value;
+                        if (response_.Content != null && response_.Content.Headers != null)
+                        {
+                            foreach (var item_ in response_.Content.Headers)
+                                headers_[item_.Key] = item_.Value;
+                        }
+
+                        ProcessResponse(client_, response_);
+
+                        var status_ = (int)response_.StatusCode;
+                        if (status_ == 200)
+                        {
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<TreeListItem>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            if (objectResponse_.Object == null)
+                            {
+                                throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
+                            }
+                            return objectResponse_.Object;
+                        }
+                        else
+                        if (status_ == 401)
+                        {
+                            var objectResponse_ = await ReadObjectResponseAsync<ProblemDetails>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            if (objectResponse_.Object == null)
+                            {
+                                throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
+                            }
+                            throw new ApiException<ProblemDetails>("Unauthorized<br/><em>The user is not authorized or the authorization token is invalid.</em>", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
+                        }
+                        else
+                        if (status_ == 403)
+                        {
+                            var objectResponse_ = await ReadObjectResponseAsync<ProblemDetails>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            if (objectResponse_.Object == null)
+                            {
+                                throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
+                            }
+                            throw new ApiException<ProblemDetails>("Forbidden<br/><em>The user does not have permissions for this resource.</em>", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
+                        }
+                        else
+                        if (status_ == 500)
+                        {
+                            var objectResponse_ = await ReadObjectResponseAsync<ProblemDetails>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            if (objectResponse_.Object == null)
+                            {
+                                throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
+                            }
+                            throw new ApiException<ProblemDetails>("Internal Server Error<br/><em>An unexpected error occurred.</em>", status_, objectResponse_.Text, headers_, objectResponse_.Object, null);
+                        }
+                        else
+                        {
+                            var responseData_ = response_.Content == null ? null : await ReadAsStringAsync(response_.Content, cancellationToken).ConfigureAwait(false);
+                            throw new ApiException("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseData_, headers_, null);
+                        }
+                    }
+                    finally
+                    {
+                        if (disposeResponse_)
+                            response_.Dispose();
+                    }
+                }
+            }
+            finally
+            {
+                if (disposeClient_)
+                    client_.Dispose();
+            }
+        }
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetJobHistoriesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10478,6 +12394,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/JobHistories"
                     urlBuilder_.Append("api/JobHistories");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -10535,8 +12481,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -10556,6 +12509,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/JobHistories(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -10690,8 +12673,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewAgentsAndGroups`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -10711,6 +12701,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/JobHistories(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Agent");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -10768,8 +12788,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -10789,6 +12816,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/JobHistories(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Log");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -11218,8 +13275,15 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobStatus>> GetJobStatusesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -11234,6 +13298,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/JobStatuses"
                     urlBuilder_.Append("api/JobStatuses");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -11288,8 +13382,15 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<NotificationIntervalType>> GetNotificationIntervalTypesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -11304,6 +13405,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/NotificationIntervalTypes"
                     urlBuilder_.Append("api/NotificationIntervalTypes");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -11361,8 +13492,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Notification>> GetNotificationsAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -11377,6 +13515,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Notifications"
                     urlBuilder_.Append("api/Notifications");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -11434,8 +13602,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -11455,6 +13630,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Notifications(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -11589,9 +13794,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -11606,6 +13818,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Roles"
                     urlBuilder_.Append("api/Roles");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -11818,9 +14060,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Role> GetRoleAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -11840,6 +14089,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Roles(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -12289,8 +14568,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -12310,6 +14596,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/StorageServerGroups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14090,9 +16406,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14107,6 +16430,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers/StorageServer.ObnoLorStorageServer"
                     urlBuilder_.Append("api/StorageServers/StorageServer.ObnoLorStorageServer");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14384,8 +16737,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Trigger>> GetTriggersAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14400,6 +16760,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Triggers"
                     urlBuilder_.Append("api/Triggers");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14458,9 +16848,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(Trigger trigger, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(Trigger trigger, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (trigger == null)
                 throw new System.ArgumentNullException("trigger");
@@ -14485,6 +16882,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Triggers"
                     urlBuilder_.Append("api/Triggers");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14542,8 +16969,15 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14563,6 +16997,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Triggers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14778,9 +17242,16 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14795,6 +17266,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/UserPreferences"
                     urlBuilder_.Append("api/UserPreferences");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15238,9 +17739,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<User> AddUserAsync(CreateUserRequest request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<User> AddUserAsync(CreateUserRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (request == null)
                 throw new System.ArgumentNullException("request");
@@ -15265,6 +17773,36 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users"
                     urlBuilder_.Append("api/Users");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15505,9 +18043,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<User> PatchUserAsync(long key, DeltaOfUser request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<User> PatchUserAsync(long key, DeltaOfUser request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -15537,6 +18082,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Users(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15650,9 +18225,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewUsers`&lt;br/&gt;&lt;br/&gt;And one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -15672,6 +18254,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Users(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/AmazonS3CompatibleStorageServers");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15760,9 +18372,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -15791,6 +18410,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Users(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/AmazonS3CompatibleStorageServers/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15893,9 +18542,16 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -15915,6 +18571,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Users(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Groups");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -16089,9 +18775,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, ODataId link, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -16120,6 +18813,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Users(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/StorageServerGroups/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -16223,9 +18946,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -16252,6 +18982,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/AmazonS3CompatibleStorageServers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -16345,9 +19105,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -16374,6 +19141,36 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/StorageServerGroups(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
+                    urlBuilder_.Append('?');
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 

@@ -32,7 +32,7 @@ namespace ManagementServer.Web.Razor.Components
         /// Holds the enum member name rather than the enum, to match the SelectListItem Value
         /// strings in retentionTypes.
         /// </summary>
-        private string retentionType = Web.Common.Models.Jobs.Settings.RetentionTypes.Days.ToString();
+        private string retentionType = Web.Common.Models.Jobs.Settings.RetentionTypes.RetentionWithDays.ToString();
         private bool displayRetentionForm = true;
 
         public List<BackupVerifyMode> BackupVerifyModes { get; set; } = Enum.GetValues(typeof(BackupVerifyMode)).Cast<BackupVerifyMode>().ToList();
@@ -51,6 +51,6 @@ namespace ManagementServer.Web.Razor.Components
         /// Default choice is OnFailure, stored by member name to match the Value strings in
         /// SendNotificationsTypes.
         /// </summary>
-        public string SelectedSendNotificationsType { get; set; } = SendNotification.OnFailure.ToString();
+        public string SelectedSendNotificationsType { get; set; } = SendNotification.WhenLogContainsErrors.ToString();
     }
 }

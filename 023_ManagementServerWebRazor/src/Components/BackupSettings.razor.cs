@@ -223,9 +223,9 @@ namespace ManagementServer.Web.Razor.Components
                 previousWriteMode = Context.WriteMode;
                 Context.WriteMode = BackupWriteMode.Automatic;
                 previousVerification = Context.Verification;
-                Context.Verification = BackupVerifyMode.No;
+                Context.Verification = BackupVerifyMode.None;
                 previousEncryption = Context.Encryption;
-                Context.Encryption = EncryptionType.Aes256;
+                Context.Encryption = EncryptionType.AES256;
                 previousPrintLog = Context.PrintLog;
                 Context.PrintLog = false;
                 // The notification flags are only saved here, not changed, so that a cancel after
@@ -511,15 +511,15 @@ namespace ManagementServer.Web.Razor.Components
 
             if (Context.Retention is RetentionWithDays)
             {
-                retentionType = RetentionTypes.Days.ToString();
+                retentionType = RetentionTypes.RetentionWithDays.ToString();
             }
             else if (Context.Retention is RetentionWithMonths)
             {
-                retentionType = RetentionTypes.Months.ToString();
+                retentionType = RetentionTypes.RetentionWithMonths.ToString();
             }
             else if (Context.Retention is RetentionWithYears)
             {
-                retentionType = RetentionTypes.Years.ToString();
+                retentionType = RetentionTypes.RetentionWithYears.ToString();
             }
             else
             {
@@ -557,16 +557,16 @@ namespace ManagementServer.Web.Razor.Components
         /// </summary>
         private void OnRetentionTypeChanged(object newValue)
         {
-            if ((string)newValue == RetentionTypes.Days.ToString())
+            if ((string)newValue == RetentionTypes.RetentionWithDays.ToString())
             {
                 Context.Retention = new RetentionWithDays() { Period = previousRetentionPeriod };
 
             }
-            else if ((string)newValue == RetentionTypes.Months.ToString())
+            else if ((string)newValue == RetentionTypes.RetentionWithMonths.ToString())
             {
                 Context.Retention = new RetentionWithMonths() { Period = previousRetentionPeriod };
             }
-            else if ((string)newValue == RetentionTypes.Years.ToString())
+            else if ((string)newValue == RetentionTypes.RetentionWithYears.ToString())
             {
                 Context.Retention = new RetentionWithYears() { Period = previousRetentionPeriod };
             }

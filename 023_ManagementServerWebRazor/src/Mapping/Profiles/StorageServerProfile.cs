@@ -3,6 +3,7 @@ using ManagementServer.Web.Common.Models.StorageServers;
 using ManagementServer.Web.Razor.Models.StorageServers;
 using System;
 
+using StorageServerViewModel = ManagementServer.Web.Razor.Models.StorageServers.StorageServerViewModel;
 namespace ManagementServer.Web.Razor.Mapping.Profiles
 {
     public class StorageServerProfile : Profile

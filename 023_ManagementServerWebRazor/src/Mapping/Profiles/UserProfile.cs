@@ -4,6 +4,8 @@ using ManagementServer.Web.Common.Models.Users;
 using ManagementServer.Web.Razor.Models.Users;
 using System.Linq;
 
+using CreateUserViewModel = ManagementServer.Web.Razor.Models.Users.CreateUserViewModel;
+using UserViewModel = ManagementServer.Web.Razor.Models.Users.UserViewModel;
 namespace ManagementServer.Web.Razor.Mapping.Profiles
 {
     public class UserProfile : Profile

@@ -506,7 +506,7 @@ namespace ManagementServer.Web.Razor.Pages.AgentsAndGroups
                     // size.
                     if (item.Type == Common.Models.AgentGroupType.Agent && item.LastBackupSizeInBytes.HasValue)
                     {
-                        size = item.LastBackupSizeInBytes.ToReadableBytes(ManagementServer.Common.FileSizeType.Binary);
+                        size = item.LastBackupSizeInBytes.ToReadableBytes(ManagementServer.Common.FileSizeType.Bytes);
                     }
 
                     templateBuilder.AddContent(150, size);

@@ -23,6 +23,7 @@ using MudBlazor;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
 
+using ButtonType = Telerik.Blazor.ButtonType;
 namespace ManagementServer.Web.Razor.Pages.Settings
 {
     /// <summary>

@@ -214,14 +214,14 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Jobs
                                     Compression = true,
                                     BackupEmptyFolders = true,
                                     AfterJobAction = AfterBackupAction.None,
-                                    Verification = BackupVerifyMode.Complete,
+                                    Verification = BackupVerifyMode.Full,
                                     WriteMode = BackupWriteMode.Append,
-                                    BackupMode = BackupType.FullBackup,
+                                    BackupMode = BackupType.Full,
                                     RunAs = new RunAsLoggedInUser(),
                                     Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters(),
                                     Email = new NoEmailNotifications(),
-                                    Encryption = EncryptionType.NoEncryption,
-                                    NotificationCondition = SendNotification.AlwaysSend,
+                                    Encryption = EncryptionType.None,
+                                    NotificationCondition = SendNotification.Always,
                                     Retention = new InfiniteRetention()
                                 }
                             };
