@@ -271,7 +271,7 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -286,7 +286,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -316,7 +316,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -345,7 +345,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -353,7 +353,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<RestoreMediaListResult>> GetRestoreMediaAsync(long key, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreMediaListResult>> GetRestoreMediaAsync(long key, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -361,7 +361,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<RestoreSourceListResult>> GetRestoreSourcesAsync(long key, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreSourceListResult>> GetRestoreSourcesAsync(long key, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -726,7 +726,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<CloudStorageAccountComputer2>> CloudStorageAccounts_GetComputersAsync(long cloudStorageAccountId, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<CloudStorageAccountComputer2>> CloudStorageAccounts_GetComputersAsync(long cloudStorageAccountId, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -812,7 +812,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -826,7 +826,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -840,7 +840,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -890,7 +890,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1148,7 +1148,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<TreeListItem>> GetGroupHierarchyAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<TreeListItem>> GetGroupHierarchyAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1162,7 +1162,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1250,7 +1250,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="select">Limits the properties returned in the result.</param>
@@ -1261,7 +1261,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1275,7 +1275,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1407,7 +1407,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1421,7 +1421,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1578,7 +1578,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<StorageServerUser>> GetStorageServerUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
@@ -1596,7 +1596,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -3063,7 +3063,7 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3110,7 +3110,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<FileManagerEntry>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<FileManagerEntry>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -3150,7 +3150,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3226,7 +3226,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<Device>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<Device>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -3482,7 +3482,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3558,7 +3558,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<JobHistory>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<JobHistory>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -3753,7 +3753,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3829,7 +3829,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<AgentNote>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<AgentNote>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -3862,7 +3862,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<RestoreMediaListResult>> GetRestoreMediaAsync(long key, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreMediaListResult>> GetRestoreMediaAsync(long key, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3918,7 +3918,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<RestoreMediaListResult>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<RestoreMediaListResult>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -4001,7 +4001,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<RestoreSourceListResult>> GetRestoreSourcesAsync(long key, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreSourceListResult>> GetRestoreSourcesAsync(long key, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -4069,7 +4069,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<RestoreSourceListResult>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<RestoreSourceListResult>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -7594,7 +7594,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<CloudStorageAccountComputer2>> CloudStorageAccounts_GetComputersAsync(long cloudStorageAccountId, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<CloudStorageAccountComputer2>> CloudStorageAccounts_GetComputersAsync(long cloudStorageAccountId, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (cloudStorageAccountId == null)
                 throw new System.ArgumentNullException("cloudStorageAccountId");
@@ -7670,7 +7670,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<CloudStorageAccountComputer2>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<CloudStorageAccountComputer2>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -8617,7 +8617,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8688,7 +8688,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<Culture>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<Culture>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -8727,7 +8727,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8798,7 +8798,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<DayOfTheMonth>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<DayOfTheMonth>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -8837,7 +8837,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8908,7 +8908,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<DayOfTheWeek>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<DayOfTheWeek>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -9533,7 +9533,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9604,7 +9604,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<EmailServerType>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<EmailServerType>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -12269,7 +12269,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<TreeListItem>> GetGroupHierarchyAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<TreeListItem>> GetGroupHierarchyAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12310,7 +12310,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<TreeListItem>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<TreeListItem>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -12379,7 +12379,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12450,7 +12450,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<JobHistory>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<JobHistory>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -13283,7 +13283,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13354,7 +13354,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<JobStatus>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<JobStatus>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -13390,7 +13390,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13461,7 +13461,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<NotificationIntervalType>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<NotificationIntervalType>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -13500,7 +13500,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13571,7 +13571,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<Notification>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<Notification>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -14839,7 +14839,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14915,7 +14915,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<Invoice>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<Invoice>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -14954,7 +14954,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -15030,7 +15030,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<StorageServerUser>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<StorageServerUser>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -16555,7 +16555,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<StorageServerUser>> GetStorageServerUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16626,7 +16626,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<StorageServerUser>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<StorageServerUser>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -16745,7 +16745,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16816,7 +16816,7 @@ namespace ManagementServer.Web.ApiClient
                         var status_ = (int)response_.StatusCode;
                         if (status_ == 200)
                         {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.ICollection<Trigger>>(response_, headers_, cancellationToken).ConfigureAwait(false);
+                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<Trigger>>(response_, headers_, cancellationToken).ConfigureAwait(false);
                             if (objectResponse_.Object == null)
                             {
                                 throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
@@ -19704,10 +19704,10 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("definedTypes", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> DefinedTypes { get; set; }
+        public System.Collections.Generic.IList<string> DefinedTypes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("exportedTypes", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> ExportedTypes { get; set; }
+        public System.Collections.Generic.IList<string> ExportedTypes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("codeBase", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         [System.Obsolete("Assembly.CodeBase and Assembly.EscapedCodeBase are only included for .NET Framework compatibility. Use Assembly.Location.")]
@@ -19738,7 +19738,7 @@ namespace ManagementServer.Web.ApiClient
         public bool IsFullyTrusted { get; set; }
 
         [Newtonsoft.Json.JsonProperty("customAttributes", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<CustomAttributeData> CustomAttributes { get; set; }
+        public System.Collections.Generic.IList<CustomAttributeData> CustomAttributes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("escapedCodeBase", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         [System.Obsolete("Assembly.CodeBase and Assembly.EscapedCodeBase are only included for .NET Framework compatibility. Use Assembly.Location.")]
@@ -19748,7 +19748,7 @@ namespace ManagementServer.Web.ApiClient
         public Module ManifestModule { get; set; }
 
         [Newtonsoft.Json.JsonProperty("modules", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<Module> Modules { get; set; }
+        public System.Collections.Generic.IList<Module> Modules { get; set; }
 
         [Newtonsoft.Json.JsonProperty("globalAssemblyCache", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         [System.Obsolete("The Global Assembly Cache is not supported.")]
@@ -19844,10 +19844,10 @@ namespace ManagementServer.Web.ApiClient
         public ConstructorInfo Constructor { get; set; }
 
         [Newtonsoft.Json.JsonProperty("constructorArguments", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<CustomAttributeTypedArgument> ConstructorArguments { get; set; }
+        public System.Collections.Generic.IList<CustomAttributeTypedArgument> ConstructorArguments { get; set; }
 
         [Newtonsoft.Json.JsonProperty("namedArguments", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<CustomAttributeNamedArgument> NamedArguments { get; set; }
+        public System.Collections.Generic.IList<CustomAttributeNamedArgument> NamedArguments { get; set; }
 
     }
 
@@ -19913,7 +19913,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -19928,7 +19928,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -19949,7 +19949,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -19964,7 +19964,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -19985,7 +19985,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20000,7 +20000,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20021,7 +20021,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20036,7 +20036,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20057,7 +20057,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20072,7 +20072,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20093,7 +20093,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20108,7 +20108,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20129,7 +20129,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20144,7 +20144,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20165,7 +20165,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20180,7 +20180,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20201,7 +20201,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20216,7 +20216,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20237,7 +20237,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20252,7 +20252,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20273,7 +20273,7 @@ namespace ManagementServer.Web.ApiClient
         public string ExpectedClrType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("UpdatableProperties", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<string> UpdatableProperties { get; set; }
+        public System.Collections.Generic.IList<string> UpdatableProperties { get; set; }
 
         [Newtonsoft.Json.JsonProperty("IsComplexType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsComplexType { get; set; }
@@ -20288,7 +20288,7 @@ namespace ManagementServer.Web.ApiClient
         public ODataIdContainer ODataIdContainer { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ODataPath", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ODataPathSegment> ODataPath { get; set; }
+        public System.Collections.Generic.IList<ODataPathSegment> ODataPath { get; set; }
 
         [Newtonsoft.Json.JsonProperty("InstanceAnnotationsPropertyInfo", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public PropertyInfo InstanceAnnotationsPropertyInfo { get; set; }
@@ -20382,7 +20382,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("errors", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.IDictionary<string, System.Collections.Generic.ICollection<string>> Errors { get; set; }
+        public System.Collections.Generic.IDictionary<string, System.Collections.Generic.IList<string>> Errors { get; set; }
 
     }
 
@@ -20410,7 +20410,7 @@ namespace ManagementServer.Web.ApiClient
         public Module Module { get; set; }
 
         [Newtonsoft.Json.JsonProperty("customAttributes", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<CustomAttributeData> CustomAttributes { get; set; }
+        public System.Collections.Generic.IList<CustomAttributeData> CustomAttributes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("isCollectible", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool IsCollectible { get; set; }
@@ -20600,7 +20600,7 @@ namespace ManagementServer.Web.ApiClient
         public ModuleHandle ModuleHandle { get; set; }
 
         [Newtonsoft.Json.JsonProperty("customAttributes", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<CustomAttributeData> CustomAttributes { get; set; }
+        public System.Collections.Generic.IList<CustomAttributeData> CustomAttributes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("metadataToken", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public int MetadataToken { get; set; }
@@ -20660,7 +20660,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<Agent> Value { get; set; }
+        public System.Collections.Generic.IList<Agent> Value { get; set; }
 
     }
 
@@ -20669,7 +20669,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<AgentGroup> Value { get; set; }
+        public System.Collections.Generic.IList<AgentGroup> Value { get; set; }
 
     }
 
@@ -20678,7 +20678,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<AmazonS3CompatibleCloudStorageAccount> Value { get; set; }
+        public System.Collections.Generic.IList<AmazonS3CompatibleCloudStorageAccount> Value { get; set; }
 
     }
 
@@ -20687,7 +20687,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<AmazonS3CompatibleStorageServer> Value { get; set; }
+        public System.Collections.Generic.IList<AmazonS3CompatibleStorageServer> Value { get; set; }
 
     }
 
@@ -20696,7 +20696,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ApplicationSetting> Value { get; set; }
+        public System.Collections.Generic.IList<ApplicationSetting> Value { get; set; }
 
     }
 
@@ -20705,7 +20705,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<BackupClientSetupInstaller> Value { get; set; }
+        public System.Collections.Generic.IList<BackupClientSetupInstaller> Value { get; set; }
 
     }
 
@@ -20714,7 +20714,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<BackupDestination> Value { get; set; }
+        public System.Collections.Generic.IList<BackupDestination> Value { get; set; }
 
     }
 
@@ -20723,7 +20723,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<BackupSource> Value { get; set; }
+        public System.Collections.Generic.IList<BackupSource> Value { get; set; }
 
     }
 
@@ -20732,7 +20732,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<CloudStorageAccount> Value { get; set; }
+        public System.Collections.Generic.IList<CloudStorageAccount> Value { get; set; }
 
     }
 
@@ -20741,7 +20741,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<Group> Value { get; set; }
+        public System.Collections.Generic.IList<Group> Value { get; set; }
 
     }
 
@@ -20750,7 +20750,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<GroupNote> Value { get; set; }
+        public System.Collections.Generic.IList<GroupNote> Value { get; set; }
 
     }
 
@@ -20759,7 +20759,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<GroupSoftwarePublisherCertificate> Value { get; set; }
+        public System.Collections.Generic.IList<GroupSoftwarePublisherCertificate> Value { get; set; }
 
     }
 
@@ -20768,7 +20768,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<Job> Value { get; set; }
+        public System.Collections.Generic.IList<Job> Value { get; set; }
 
     }
 
@@ -20777,7 +20777,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ObnoLorStorageServer> Value { get; set; }
+        public System.Collections.Generic.IList<ObnoLorStorageServer> Value { get; set; }
 
     }
 
@@ -20786,7 +20786,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<Role> Value { get; set; }
+        public System.Collections.Generic.IList<Role> Value { get; set; }
 
     }
 
@@ -20795,7 +20795,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<StorageServer> Value { get; set; }
+        public System.Collections.Generic.IList<StorageServer> Value { get; set; }
 
     }
 
@@ -20804,7 +20804,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<StorageServerGroup> Value { get; set; }
+        public System.Collections.Generic.IList<StorageServerGroup> Value { get; set; }
 
     }
 
@@ -20813,7 +20813,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<User> Value { get; set; }
+        public System.Collections.Generic.IList<User> Value { get; set; }
 
     }
 
@@ -20890,7 +20890,7 @@ namespace ManagementServer.Web.ApiClient
         public bool HasDefaultValue { get; set; }
 
         [Newtonsoft.Json.JsonProperty("customAttributes", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<CustomAttributeData> CustomAttributes { get; set; }
+        public System.Collections.Generic.IList<CustomAttributeData> CustomAttributes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("metadataToken", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public int MetadataToken { get; set; }
@@ -21007,7 +21007,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("queryable", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<object> Queryable { get; set; }
+        public System.Collections.Generic.IList<object> Queryable { get; set; }
 
     }
 
@@ -21016,7 +21016,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("queryable", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<ApplicationSetting> Queryable { get; set; }
+        public System.Collections.Generic.IList<ApplicationSetting> Queryable { get; set; }
 
     }
 
@@ -21025,7 +21025,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("queryable", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.ICollection<StorageServerGroup> Queryable { get; set; }
+        public System.Collections.Generic.IList<StorageServerGroup> Queryable { get; set; }
 
     }
 
@@ -21046,7 +21046,7 @@ namespace ManagementServer.Web.ApiClient
     {
 
         [Newtonsoft.Json.JsonProperty("errors", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.IDictionary<string, System.Collections.Generic.ICollection<string>> Errors { get; set; }
+        public System.Collections.Generic.IDictionary<string, System.Collections.Generic.IList<string>> Errors { get; set; }
 
     }
 
