@@ -69,8 +69,9 @@ namespace ManagementServer.Web
         /// </summary>
         private static int RunAndReturnExitCode(string[] args)
         {
-            // NLog: setup the logger first to catch all errors
-            logger = NLogBuilder.ConfigureNLog("nlog.config").GetCurrentClassLogger();
+            // NLog: setup the logger first to catch all errors. nlog.config is read from beside the
+            // program, whatever the working directory (dotnet run, a service manager).
+            logger = NLogBuilder.ConfigureNLog(Path.Combine(AppContext.BaseDirectory, "nlog.config")).GetCurrentClassLogger();
             try
             {
                 logger.Debug("Application starting up...");
@@ -94,6 +95,10 @@ namespace ManagementServer.Web
 
         private static IHostBuilder CreateHostBuilder(string[] args)
         {
+            // Tools that build the host without Main (WebApplicationFactory in the tests) find
+            // this method by name; NLog is then configured by the host's UseNLog alone.
+            logger ??= LogManager.GetCurrentClassLogger();
+
             var environment = Environment.GetEnvironmentVariable("DOTNET_ENVIRONMENT");
 
             // This configuration is built early to find the content root before the host exists.
@@ -173,14 +178,20 @@ namespace ManagementServer.Web
                        // from the merged sources, not only the earlier standalone build.
                        ApplicationSettings config = context.Configuration.Get<ApplicationSettings>();
                        options.AddServerHeader = false;
-                       options.ListenAnyIP(config.PortNumber, configure => {
+                       Action<ListenOptions> configureEndpoint = configure => {
                            // UseHttps is nullable-aware here: null or false both leave the
                            // endpoint on plain HTTP.
                            if (config.UseHttps == true)
                            {
                                configure.UseHttps();
                            }
-                       });
+                       };
+                       // ListenAddress names one address (127.0.0.1 keeps the server local);
+                       // without it every interface listens.
+                       if (string.IsNullOrEmpty(config.ListenAddress))
+                           options.ListenAnyIP(config.PortNumber, configureEndpoint);
+                       else
+                           options.Listen(System.Net.IPAddress.Parse(config.ListenAddress), config.PortNumber, configureEndpoint);
                    })
                    .UseIIS()
                    .UseStartup<Startup>()

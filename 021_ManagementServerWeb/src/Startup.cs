@@ -9,6 +9,32 @@ using AutoMapper;
 using FluentValidation.AspNetCore;
 using Hellang.Middleware.ProblemDetails;
 using ManagementServer.Database.Model;
+using ManagementServer.Service.BLL;
+using ManagementServer.Service.BLL.EqualityComparers;
+using ManagementServer.Service.BLL.Factories;
+using ManagementServer.Service.BLL.Helpers;
+using ManagementServer.Service.BLL.Jobs.Log;
+using ManagementServer.Service.BLL.Repository;
+using ManagementServer.Service.BLL.Services;
+using ManagementServer.Service.Library;
+using ManagementServer.Service.Library.Configuration;
+using ManagementServer.Services.BLL.Services;
+using ManagementServer.Web.Common.AmazonS3;
+using ManagementServer.Web.Common.CloudStorageAccounts;
+using ManagementServer.Web.Common.Helpers;
+using ManagementServer.Web.Common.Models.BackupClientSetupInstallers;
+using ManagementServer.Web.Common.Models.Jobs;
+using ManagementServer.Web.Common.Models.Jobs.Settings;
+using ManagementServer.Web.Common.Models.Validator;
+using ManagementServer.Web.Common.Providers;
+using ManagementServer.Web.ExceptionHandling;
+using ManagementServer.Web.Helpers;
+using ManagementServer.Web.ManagementServiceClient;
+using ManagementServer.Web.Providers;
+using ManagementServer.Web.Repositories;
+using ManagementServer.Web.Services;
+using ManagementServer.Web.SwaggerExamples;
+using ManagementServer.Web.Validation;
 using ManagementServer.EFProviders.Security;
 using ManagementServer.Web.Common.Authorization;
 using ManagementServer.Web.Common.Extensions;
@@ -44,6 +70,7 @@ using Microsoft.IdentityModel.Tokens;
 using Microsoft.OData;
 using Microsoft.OData.Edm;
 using static ManagementServer.Web.Modules.RedirectHttpsToHttpMiddleware;
+using ApplicationSettings = ManagementServer.Web.Configuration.ApplicationSettings;
 
 namespace ManagementServer.Web
 {
@@ -81,6 +108,10 @@ namespace ManagementServer.Web
             services.AddSingleton(jwtOptions);
 
             services.AddHttpContextAccessor();
+            // The session the pages need ([PerSessionAuthorize]; UserProvider keeps the signed-in
+            // user's password in it for the management service), kept in memory.
+            services.AddDistributedMemoryCache();
+            services.AddSession();
             services.AddSingleton<IActionContextAccessor, ActionContextAccessor>();
 
             // One EF6 context (and its connection) per request.
@@ -94,7 +125,10 @@ namespace ManagementServer.Web
             });
             services.AddScoped(serviceProvider => new ManagementServerDatabase(serviceProvider.GetRequiredService<DbConnection>()));
 
-            services.AddAutoMapper(typeof(Startup).Assembly, typeof(Common.Models.User).Assembly);
+            // The maps of the web server (021), the web models (022), the business layer (016) and the
+            // management service library (018), whose repositories and helper run here too.
+            services.AddAutoMapper(typeof(Startup).Assembly, typeof(Common.Models.User).Assembly,
+                typeof(ManagementServer.Service.BLL.Mapping.Profiles.AgentDeviceProfile).Assembly, typeof(ManagementServiceHelper).Assembly);
 
             // ASP.NET Core Identity over the database's users.
             services.AddScoped<IUserStore<ApplicationUser>, ApplicationUserStore>();
@@ -102,7 +136,7 @@ namespace ManagementServer.Web
             services.AddIdentityCore<ApplicationUser>()
                 .AddSignInManager()
                 .AddDefaultTokenProviders();
-            services.AddScoped<IUserClaimsPrincipalFactory<ApplicationUser>, UserClaimsPrincipalFactory<ApplicationUser>>();
+            services.AddScoped<IUserClaimsPrincipalFactory<ApplicationUser>, ApplicationUserClaimsPrincipalFactory>();
 
             services.AddScoped<CustomCookieAuthenticationEvents>();
             services.AddAuthentication(options =>
@@ -155,6 +189,10 @@ namespace ManagementServer.Web
                 }
 
                 options.AddPolicy(ManagementServer.Common.PermissionConstants.Admin, policy => policy.RequireRole(ManagementServer.Common.PermissionConstants.Admin));
+
+                // Every page and endpoint needs a signed-in user unless it says [AllowAnonymous]
+                // (sign-in, token, web hooks, error pages), as those attributes expect.
+                options.FallbackPolicy = new Microsoft.AspNetCore.Authorization.AuthorizationPolicyBuilder().RequireAuthenticatedUser().Build();
             });
 
             services.AddScoped(serviceProvider => new ClientIpCheckActionFilter(
@@ -175,8 +213,10 @@ namespace ManagementServer.Web
                 })
                 .AddNewtonsoftJson();
             services.AddFluentValidationAutoValidation();
-            services.FindValidatorsInAssemblyContaining<Common.Models.User>();
-            services.FindValidatorsInAssemblyContaining<Startup>();
+            // Validators built with settings of their own (a flag, a repository chosen by the caller)
+            // are made by their callers, not by the container.
+            services.FindValidatorsInAssemblyContaining<Common.Models.User>(IsConstructibleByContainer);
+            services.FindValidatorsInAssemblyContaining<Startup>(IsConstructibleByContainer);
 
             services.AddProblemDetails(options =>
             {
@@ -212,6 +252,102 @@ namespace ManagementServer.Web
             services.AddHostedService<PeriodicRecalculateUsedSpaceBackgroundService>();
 
             // The services, repositories and providers the controllers, endpoints, hub and pages take.
+            AddApplicationServices(services);
+        }
+
+        /// <summary>
+        /// The business layer (016) over the per-request database, the web server's own services,
+        /// repositories and providers, and the management service connection. Per-request services
+        /// are scoped, stateless helpers singletons.
+        /// </summary>
+        private void AddApplicationServices(IServiceCollection services)
+        {
+            // Clock, licences (the licence server's address from LicenseServerUri) and comparers.
+            services.AddSingleton<IDateTimeProvider, DateTimeProvider>();
+            services.AddSingleton<ILicenseServerApiClientFactory, LicenseServerApiClientFactory>();
+            var licenseServerUri = Configuration["LicenseServerUri"];
+            if (!string.IsNullOrEmpty(licenseServerUri))
+            {
+                LicenseServer.Common.LicenseService.Uri = new Uri(licenseServerUri);
+            }
+
+            services.AddSingleton(serviceProvider => new LicenseService(LicenseServer.Common.LicenseService.Uri.AbsoluteUri, serviceProvider.GetRequiredService<IDateTimeProvider>(), serviceProvider.GetRequiredService<ILicenseServerApiClientFactory>()));
+            services.AddSingleton<ILicenseService>(serviceProvider => serviceProvider.GetRequiredService<LicenseService>());
+            services.AddSingleton<CloudStorageAccountValueCalculator>();
+            services.AddSingleton<DeviceComparer>();
+            services.AddSingleton<BackupClientSetupInstallerCustomizationService>();
+            services.AddScoped<IProductUpdateCacheFactory, ProductUpdateCacheFactory>();
+            services.AddScoped<LogReader>();
+
+            // Business-layer repositories and services (016).
+            services.AddScoped<UserRepository>();
+            services.AddScoped<RoleRepository>();
+            services.AddScoped<StorageServerGroupRepository>();
+            services.AddScoped<StorageServerRepository>();
+            services.AddScoped<IStorageServerRepository>(serviceProvider => serviceProvider.GetRequiredService<StorageServerRepository>());
+            services.AddScoped<StorageServerUserRepository>();
+            services.AddScoped<CloudStorageAccountRepository>();
+            services.AddScoped<ApplicationSettingsRepository>();
+            services.AddScoped<AmazonS3CompatibleStorageServerRepository>();
+            services.AddScoped<AgentRepository>();
+            services.AddScoped<IAgentRepository>(serviceProvider => serviceProvider.GetRequiredService<AgentRepository>());
+            services.AddScoped<AgentDeviceRepository>();
+            services.AddScoped<IAgentDeviceRepository>(serviceProvider => serviceProvider.GetRequiredService<AgentDeviceRepository>());
+            services.AddScoped<JobHistoryRepository>();
+            services.AddScoped<PolicyRepository>();
+            services.AddScoped<IPolicyRepository>(serviceProvider => serviceProvider.GetRequiredService<PolicyRepository>());
+            services.AddScoped<ActionRepository>();
+            services.AddScoped<ViewStateRepository>();
+            services.AddScoped<CloudStorageAccountService>();
+            services.AddScoped<ICloudStorageAccountService>(serviceProvider => serviceProvider.GetRequiredService<CloudStorageAccountService>());
+
+            // The management service's helper (018) the account page changes passwords through.
+            services.AddSingleton(new DatabaseSettings());
+            services.AddScoped<ManagementServiceHelper>();
+
+            // 022's job helpers (the job validators read the job, agent and device through them).
+            services.AddScoped<IFileBackupJobAccessor, FileBackupJobAccessor>();
+            services.AddScoped<IAgentIdAccessor, AgentIdAccessor>();
+            services.AddScoped<IJobIdAccessor, JobIdAccessor>();
+            services.AddScoped<IJobHelper, JobHelper>();
+
+            // The web server's own providers, services and repositories.
+            services.AddScoped<IUserProvider, UserProvider>();
+            services.AddScoped<IUserTimeZoneProvider>(serviceProvider =>
+            {
+                var userTimeZoneProvider = new UserTimeZoneProvider();
+                userTimeZoneProvider.SetUserTimeZoneInfo(serviceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext);
+                return userTimeZoneProvider;
+            });
+            services.AddScoped<AccessibilityService>();
+            services.AddScoped<UserService>();
+            services.AddScoped<AgentService>();
+            services.AddScoped<JobService>();
+            services.AddScoped<EmailService>();
+            services.AddScoped<AgentDeviceService>();
+            services.AddScoped<HttpEndpointPermissionsValidator>();
+            services.AddScoped<UserInRoleRedirector>();
+            services.AddScoped<ExceptionToModelErrorHandler>();
+            services.AddScoped<HelperGenerator>();
+            services.AddScoped<SwaggerExampleQueryStringValuesProvider>();
+            services.AddScoped<BackupClientSetupInstallersRepository>();
+            services.AddScoped<CountriesRepository>();
+            services.AddScoped<TimeZonesRepository>();
+            services.AddScoped<GroupRepository>();
+            services.AddScoped<IAccessibleGroupValidator, AccessibleGroupValidator>();
+            services.AddScoped<IUniqueBackupClientSetupInstallerApiValidator, UniqueBackupClientSetupInstallerApiValidator>();
+            services.AddScoped<ExceptionHandlingAttribute>();
+
+            // Cloud storage used space (S3 and the backup server).
+            services.AddSingleton<IAmazonS3ClientServiceFactory, AmazonS3ClientServiceFactory>();
+            services.AddSingleton<IAmazonS3UsedSpaceCalculator, AmazonS3UsedSpaceCalculator>();
+            services.AddSingleton<IBackupServerClientFactory, BackupServerClientFactory>();
+            services.AddSingleton<IRecalculateUsedSpaceService, RecalculateUsedSpaceService>();
+
+            // The management service connection: one proxy per use, made for the signed-in user.
+            services.AddSingleton<ManagementServiceClientFactory>();
+            services.AddSingleton<ManagementServer.Service.Client.ManagementService.IManagementServiceCallback, ManagementServiceCallback>();
+            services.AddScoped<ManagementServiceClientProxyFactory>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
@@ -226,15 +362,15 @@ namespace ManagementServer.Web
             }
 
             app.UseStaticFiles();
+            // The OpenAPI document and its UI are open to everyone, like the sign-in they describe.
+            app.UseOpenApi();
+            app.UseSwaggerUi();
             app.UseRouting();
+            app.UseSession();
             app.UseAuthentication();
             app.UseAuthorization();
             app.UseMustChangePassword();
 
-            app.UseOpenApi();
-            app.UseSwaggerUi();
-
-            var modelConfigurations = app.ApplicationServices.GetServices<IModelConfiguration>().ToList();
             var apiVersion = new ApiVersion(1, 0);
             app.UseEndpoints(endpoints =>
             {
@@ -252,6 +388,10 @@ namespace ManagementServer.Web
                 endpoints.MapControllerRoute("default", "{controller=Home}/{action=Index}/{id?}");
             });
         }
+
+        private static bool IsConstructibleByContainer(FluentValidation.AssemblyScanner.AssemblyScanResult scanResult) =>
+            scanResult.ValidatorType.GetConstructors().Any(constructor => constructor.GetParameters().All(parameter =>
+                !parameter.ParameterType.IsPrimitive && !parameter.ParameterType.IsEnum && parameter.ParameterType != typeof(string)));
 
         private static IEdmModel BuildEdmModel(IServiceProvider serviceProvider, ApiVersion apiVersion)
         {

@@ -25,6 +25,8 @@ namespace ManagementServer.Web.Common.Models
 
         public virtual ICollection<BackupClientSetupInstaller> BackupClientSetupInstallers { get; set; }
 
+        public virtual ICollection<SoftwarePublisherCertificates.GroupSoftwarePublisherCertificate> SoftwarePublisherCertificates { get; set; }
+
         [JsonExtensionData]
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public Dictionary<string, object> ExtensionData { get; set; }

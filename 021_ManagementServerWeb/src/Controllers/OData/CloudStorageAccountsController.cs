@@ -23,8 +23,8 @@ namespace ManagementServer.Web.Controllers.OData
     {
         private readonly CloudStorageAccountService cloudStorageAccountService;
 
-        public CloudStorageAccountsController(IMapper mapper, IUserProvider userProvider, UserService userService, ManagementServerDatabase database, HttpEndpointPermissionsValidator httpEndpointPermissionsValidator, CloudStorageAccountService cloudStorageAccountService)
-            : base(mapper, userProvider, userService, database, httpEndpointPermissionsValidator)
+        public CloudStorageAccountsController(IMapper mapper, IUserProvider userProvider, UserService userService, ManagementServerDatabase database, CloudStorageAccountService cloudStorageAccountService)
+            : base(mapper, userProvider, userService, database)
         {
             this.cloudStorageAccountService = cloudStorageAccountService;
         }
