@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Security.Claims;
 using System.Text;
 using AutoMapper;
+using AutoMapper.Internal;
 using FluentValidation.AspNetCore;
 using Hellang.Middleware.ProblemDetails;
 using ManagementServer.Database.Model;
@@ -127,7 +128,8 @@ namespace ManagementServer.Web
 
             // The maps of the web server (021), the web models (022), the business layer (016) and the
             // management service library (018), whose repositories and helper run here too.
-            services.AddAutoMapper(typeof(Startup).Assembly, typeof(Common.Models.User).Assembly,
+            services.AddAutoMapper(configuration => configuration.Internal().ProjectionMappers.Insert(0, new Mapping.ProjectionMappers.NumericConversionProjectionMapper()),
+                typeof(Startup).Assembly, typeof(Common.Models.User).Assembly,
                 typeof(ManagementServer.Service.BLL.Mapping.Profiles.AgentDeviceProfile).Assembly, typeof(ManagementServiceHelper).Assembly);
 
             // ASP.NET Core Identity over the database's users.
@@ -203,6 +205,8 @@ namespace ManagementServer.Web
                 .AddControllersWithViews(options =>
                 {
                     options.AddTrimModelBinderProvider();
+                    options.Filters.Add(new EntityFrameworkQueryableResultFilter());
+                    options.Conventions.Add(new Routing.ControllerNameAttributeConvention());
                     options.ModelBinderProviders.Insert(0, new QueryBooleanModelBinderProvider());
                     // The OData formatters carry no media types of their own until routing sets them; the
                     // OpenAPI generator needs one on each.
@@ -222,6 +226,50 @@ namespace ManagementServer.Web
             {
                 options.IncludeExceptionDetails = (context, exception) => Environment.IsDevelopment();
                 options.Map<StatusCodeException>(exception => new StatusCodeProblemDetails(exception.StatusCode));
+                // The business layer's "not found" exceptions are the 404s the endpoints document.
+                foreach (var notFound in new[]
+                         {
+                             typeof(AgentIdNotFoundException), typeof(AgentGuidNotFoundException), typeof(ManagementServer.Service.BLL.UserNotFoundException),
+                             typeof(ManagementServer.Service.BLL.Exceptions.GroupIdNotFoundException), typeof(ManagementServer.Service.BLL.Exceptions.GroupNoteNotFoundException),
+                             typeof(ManagementServer.Service.BLL.Exceptions.JobIdNotFoundException), typeof(ManagementServer.Service.BLL.Exceptions.StorageServerNotFoundException),
+                             typeof(ManagementServer.Service.BLL.Exceptions.AmazonS3CompatibleCloudStorageAccountNotFoundException),
+                             typeof(ManagementServer.Service.BLL.Exceptions.AmazonS3CompatibleStorageServerNotFoundException),
+                             typeof(ManagementServer.Service.BLL.Exceptions.CloudStorageAccountNotFoundException),
+                             typeof(ManagementServer.Service.BLL.Exceptions.CloudStorageAccountComputerNotFoundException),
+                             typeof(ManagementServer.Service.BLL.Exceptions.DeviceNotFoundException)
+                         })
+                {
+                    options.Map<Exception>((context, exception) => notFound.IsInstanceOfType(exception),
+                        (context, exception) => new ProblemDetails { Status = StatusCodes.Status404NotFound, Title = "Not Found", Detail = exception.Message, Type = "https://httpstatuses.io/404" });
+                }
+
+                // A group (or its agents) the signed-in user may not reach.
+                options.Map<ManagementServer.Services.BLL.Exceptions.UnauthorizedGroupAccessException>(exception => new StatusCodeProblemDetails(StatusCodes.Status403Forbidden));
+                // A request the validators refuse, as validation problem details (errors by property).
+                options.Map<FluentValidation.ValidationException>(exception => new ValidationProblemDetails(
+                    exception.Errors.GroupBy(error => error.PropertyName ?? string.Empty).ToDictionary(group => group.Key, group => group.Select(error => error.ErrorMessage).ToArray()))
+                {
+                    Status = StatusCodes.Status400BadRequest,
+                    Detail = exception.Errors.Any() ? null : exception.Message
+                });
+                options.Map<ManagementServer.Service.BLL.Exceptions.BackupClientLicenseKeyValidationException>(exception => new ProblemDetails
+                    { Status = StatusCodes.Status400BadRequest, Title = "Bad Request", Detail = exception.Message, Type = "https://httpstatuses.io/400" });
+                // The management service (agents, jobs, devices, restore) cannot be reached, or
+                // answers a fault: the operation is unavailable, not a server error.
+                options.Map<System.ServiceModel.CommunicationException>(exception => new ProblemDetails
+                {
+                    Status = StatusCodes.Status503ServiceUnavailable,
+                    Title = "The management service is unavailable.",
+                    Detail = exception.Message,
+                    Type = "https://httpstatuses.io/503"
+                });
+                options.Map<TimeoutException>(exception => new ProblemDetails
+                    { Status = StatusCodes.Status503ServiceUnavailable, Title = "The management service is unavailable.", Detail = exception.Message, Type = "https://httpstatuses.io/503" });
+                // An operation the management service has no counterpart for.
+                options.Map<NotSupportedException>(exception => new ProblemDetails
+                    { Status = StatusCodes.Status501NotImplemented, Title = "Not Implemented", Detail = exception.Message, Type = "https://httpstatuses.io/501" });
+                // Two edits of the same record: the later one is refused.
+                options.Map<System.Data.Entity.Infrastructure.DbUpdateConcurrencyException>(exception => new StatusCodeProblemDetails(StatusCodes.Status409Conflict));
             });
 
             // OData with the model configurations, the custom serializer and its property handlers.

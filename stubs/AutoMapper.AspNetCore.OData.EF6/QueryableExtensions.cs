@@ -1,6 +1,8 @@
 // Stands in for AutoMapper.AspNet.OData.QueryableExtensions.GetQueryAsync and LinqExtensions.GetExpansions: the
 // entity query is projected to the model type (expanding the members $expand names), then $filter, $orderby,
-// $skip, $top and $count of the model's query options are applied to the projection.
+// $skip, $top and $count of the model's query options are applied to the projection. As the EF6 flavour of the
+// package, the projection's default(T) expressions (AutoMapper's null checks) are written as constants, which
+// Entity Framework 6 can translate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,10 +24,19 @@ namespace AutoMapper.AspNet.OData
                 .ToArray();
 
             IQueryable<TModel> projected = query.ProjectTo<TModel>(mapper.ConfigurationProvider, null, membersToExpand);
+            projected = projected.Provider.CreateQuery<TModel>(DefaultToConstantVisitor.Instance.Visit(projected.Expression));
             var settings = new ODataQuerySettings { HandleNullPropagation = handleNullPropagation, EnsureStableOrdering = false };
             var result = (IQueryable<TModel>)options.ApplyTo(projected, settings, AllowedQueryOptions.Select | AllowedQueryOptions.Expand);
             return Task.FromResult(result);
         }
+    }
+
+    internal sealed class DefaultToConstantVisitor : System.Linq.Expressions.ExpressionVisitor
+    {
+        public static readonly DefaultToConstantVisitor Instance = new DefaultToConstantVisitor();
+
+        protected override System.Linq.Expressions.Expression VisitDefault(System.Linq.Expressions.DefaultExpression node) =>
+            node.Type == typeof(void) ? node : System.Linq.Expressions.Expression.Constant(node.Type.IsValueType ? Activator.CreateInstance(node.Type) : null, node.Type);
     }
 
     public static class LinqExtensions

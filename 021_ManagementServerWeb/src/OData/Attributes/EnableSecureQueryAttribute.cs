@@ -377,6 +377,24 @@ namespace ManagementServer.Web.OData.Attributes
                     }
                 },
                 {
+                    // The notification triggers' lookups, read by those who see or edit alerts
+                    // (as the DaysOfTheMonth/DaysOfTheWeek lists demand).
+                    typeof(DayOfTheMonth),
+                    new[]
+                    {
+                        "ViewAlerts",
+                        "EditAlerts"
+                    }
+                },
+                {
+                    typeof(DayOfTheWeek),
+                    new[]
+                    {
+                        "ViewAlerts",
+                        "EditAlerts"
+                    }
+                },
+                {
                     typeof(NotificationIntervalType),
                     new[]
                     {

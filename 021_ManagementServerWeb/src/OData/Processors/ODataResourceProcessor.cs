@@ -41,7 +41,9 @@ namespace ManagementServer.Web.OData.Processors
                 return odataProperty.Value;
             }
             // The root provider is passed in; each handler opens its own scope from it.
-            return handler?.Handle(resourceInstance, serviceProvider);
+            // The resource goes in as dynamic so the call binds to the handler's Handle for its
+            // runtime type (an object-typed argument would bind as object and match no Handle).
+            return handler?.Handle((dynamic)resourceInstance, serviceProvider);
         }
     }
 }

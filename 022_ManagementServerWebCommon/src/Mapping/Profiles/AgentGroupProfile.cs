@@ -65,7 +65,7 @@ namespace ManagementServer.Web.Common.Mapping.Profiles
                 .ForMember(destinationMember => destinationMember.ParentGroupId, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.ParentGroupId))
                 .ForMember(destinationMember => destinationMember.HasChildren, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.Children.Count + sourceMember.agents.Count > 0))
                 .ForMember(destinationMember => destinationMember.Parent, memberOptions => memberOptions.MapFrom<GroupParentResolver>())
-                .ForMember(destinationMember => destinationMember.Children, memberOptions => memberOptions.MapFrom<ChildrenResolver>())
+                .ForMember(destinationMember => destinationMember.Children, memberOptions => { memberOptions.MapFrom<ChildrenResolver>(); memberOptions.ExplicitExpansion(); })
                 .ForMember(destinationMember => destinationMember.Users, memberOptions => { memberOptions.MapFrom(sourceMember => sourceMember.users); memberOptions.ExplicitExpansion(); });
 
             // Identity map so an AgentGroup can be copied or projected onto another AgentGroup; it
