@@ -206,6 +206,7 @@ namespace ManagementServer.Web
                 {
                     options.AddTrimModelBinderProvider();
                     options.Filters.Add(new EntityFrameworkQueryableResultFilter());
+                    options.Filters.Add(new FluentValidationActionFilter());
                     options.Conventions.Add(new Routing.ControllerNameAttributeConvention());
                     options.ModelBinderProviders.Insert(0, new QueryBooleanModelBinderProvider());
                     // The OData formatters carry no media types of their own until routing sets them; the
@@ -216,7 +217,6 @@ namespace ManagementServer.Web
                     }
                 })
                 .AddNewtonsoftJson();
-            services.AddFluentValidationAutoValidation();
             // Validators built with settings of their own (a flag, a repository chosen by the caller)
             // are made by their callers, not by the container.
             services.FindValidatorsInAssemblyContaining<Common.Models.User>(IsConstructibleByContainer);
@@ -384,6 +384,8 @@ namespace ManagementServer.Web
             services.AddScoped<GroupRepository>();
             services.AddScoped<IAccessibleGroupValidator, AccessibleGroupValidator>();
             services.AddScoped<IUniqueBackupClientSetupInstallerApiValidator, UniqueBackupClientSetupInstallerApiValidator>();
+            services.AddScoped<ManagementServer.Web.Common.Models.Roles.IUniqueRoleValidator, UniqueRoleValidator>();
+            services.AddScoped<ManagementServer.Web.Common.Models.Groups.IUniqueGroupValidator, UniqueGroupValidator>();
             services.AddScoped<ExceptionHandlingAttribute>();
 
             // Cloud storage used space (S3 and the backup server).
@@ -401,7 +403,9 @@ namespace ManagementServer.Web
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
         {
             app.UseProblemDetails();
-            app.UseStatusCodePagesWithReExecute("/Home/Error", "?statusCode={0}");
+            // Pages show their errors on the error page; API requests keep the status and get
+            // problem details (written by the middleware above).
+            app.UseWhen(context => !context.IsApiRequest(), pages => pages.UseStatusCodePagesWithReExecute("/Home/Error", "?statusCode={0}"));
 
             if (Configuration.Get<ApplicationSettings>().UseHttps)
             {
