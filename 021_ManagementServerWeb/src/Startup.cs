@@ -252,6 +252,11 @@ namespace ManagementServer.Web
                     Status = StatusCodes.Status400BadRequest,
                     Detail = exception.Errors.Any() ? null : exception.Message
                 });
+                options.Map<System.ComponentModel.DataAnnotations.ValidationException>(exception => new ValidationProblemDetails(
+                    new System.Collections.Generic.Dictionary<string, string[]> { [exception.ValidationResult?.MemberNames?.FirstOrDefault() ?? string.Empty] = new[] { exception.Message } })
+                {
+                    Status = StatusCodes.Status400BadRequest
+                });
                 options.Map<ManagementServer.Service.BLL.Exceptions.BackupClientLicenseKeyValidationException>(exception => new ProblemDetails
                     { Status = StatusCodes.Status400BadRequest, Title = "Bad Request", Detail = exception.Message, Type = "https://httpstatuses.io/400" });
                 // The management service (agents, jobs, devices, restore) cannot be reached, or

@@ -100,7 +100,26 @@ namespace ManagementServer.Web.ManagementServiceClient
 
         public bool TestCredentials(Guid agentGuid, string domainName, string userName, string encryptedPassword) => client.TestCredentials(agentGuid, domainName, userName, encryptedPassword);
 
-        public void InvalidateCache(string[] entitySets) => client.InvalidateCache(entitySets);
+        /// <summary>
+        /// Tells the management service that the web server changed these tables, so its query
+        /// cache drops them. A service that cannot be reached has no cache to drop (it starts with
+        /// an empty one), so the change stands and only a warning is logged.
+        /// </summary>
+        public void InvalidateCache(string[] entitySets)
+        {
+            try
+            {
+                client.InvalidateCache(entitySets);
+            }
+            catch (CommunicationException exception)
+            {
+                logger.LogWarning("The management service could not be told to refresh {EntitySets}: {Message}", string.Join(", ", entitySets ?? Array.Empty<string>()), exception.Message);
+            }
+            catch (TimeoutException exception)
+            {
+                logger.LogWarning("The management service could not be told to refresh {EntitySets}: {Message}", string.Join(", ", entitySets ?? Array.Empty<string>()), exception.Message);
+            }
+        }
 
         public void UpdateAmazonS3CompatibleCloudStorageAccount(Service.BLL.Models.CloudStorageAccounts.AmazonS3CompatibleCloudStorageAccount amazonS3CompatibleCloudStorageAccount) => client.UpdateAmazonS3CompatibleCloudStorageAccount(amazonS3CompatibleCloudStorageAccount);
 
