@@ -118,6 +118,7 @@ namespace ManagementServer.Web
             // One EF6 context (and its connection) per request.
             var databaseOptions = Configuration.GetSection("ConnectionStrings").Get<DatabaseOptions>();
             DbProviderFactories.RegisterFactory("System.Data.SQLite", SQLiteFactory.Instance);
+            SQLiteFunction.RegisterFunction(typeof(Sqlite.SQLiteBigCountFunction));
             services.AddScoped<DbConnection>(serviceProvider =>
             {
                 var connection = DbProviderFactories.GetFactory(databaseOptions.ManagementServerDatabase_ProviderName ?? "System.Data.SQLite").CreateConnection();
@@ -459,6 +460,17 @@ namespace ManagementServer.Web
             {
                 modelConfiguration.Apply(builder, apiVersion, "api");
             }
+
+            // The convention builder adds every loaded subclass of a model type as a derived
+            // entity type. The web server's own subclasses of the models are OpenAPI examples
+            // (its models are 022's), and 022's JobTypesViewModel/JobStatusViewModel are the hub's
+            // chart rows: none is part of the API, and as derived types they would put type tests
+            // into every query Entity Framework runs for $select.
+            var modelAssemblies = new[] { typeof(Startup).Assembly, typeof(Common.Models.User).Assembly };
+            builder.Ignore(typeof(Startup).Assembly.GetTypes()
+                .Where(type => type.IsClass && type.BaseType != null && modelAssemblies.Contains(type.BaseType.Assembly))
+                .Concat(new[] { typeof(Common.Models.Jobs.JobTypesViewModel), typeof(Common.Models.Jobs.JobStatusViewModel) })
+                .ToArray());
 
             return builder.GetEdmModel();
         }

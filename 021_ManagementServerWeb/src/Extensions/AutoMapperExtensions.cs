@@ -27,7 +27,8 @@ namespace ManagementServer.Web.Extensions
 
         public static ODataQueryOptions GetODataQueryOptions(this ResolutionContext context)
         {
-            return context.Get<ODataQueryOptions>(ODataQueryOptionsKeyName, null);
+            // A plain Map call (no options) has no items: then there are no query options.
+            return context.TryGetItems(out var items) && items.TryGetValue(ODataQueryOptionsKeyName, out var value) ? value as ODataQueryOptions : null;
         }
 
         public static IMappingOperationOptions<TSource, TDestination> WithShouldSkipQueryingStorageServersForUsedSpace<TSource, TDestination>(this IMappingOperationOptions<TSource, TDestination> opts, bool value)
@@ -43,14 +44,14 @@ namespace ManagementServer.Web.Extensions
         public static bool ShouldSkipQueryingStorageServersForUsedSpace(this ResolutionContext context)
         {
             // The default is false, so storage servers are queried unless a caller opts out.
-            return context.Get(ShouldSkipQueryingStorageServersForUsedSpaceKeyName, false);
+            return context.TryGetItems(out _) && context.Get(ShouldSkipQueryingStorageServersForUsedSpaceKeyName, false);
         }
 
         public static bool ShouldSkipQueryingCloudStorageAccountsForUsedSpace(this ResolutionContext context)
         {
             // The default is false here as well, so cloud storage accounts are queried unless a
             // caller opts out.
-            return context.Get(ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, false);
+            return context.TryGetItems(out _) && context.Get(ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, false);
         }
 
         /// <summary>

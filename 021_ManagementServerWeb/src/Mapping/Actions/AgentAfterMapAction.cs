@@ -39,6 +39,13 @@ namespace ManagementServer.Web.Mapping.Actions
             using (var proxy = this.managementServiceClientProxyFactory.Create())
             {
                 var odataQueryOptions = context.GetODataQueryOptions();
+                // Mapped outside an OData query (no options): nothing is selected beyond the
+                // record itself.
+                if (odataQueryOptions == null)
+                {
+                    return;
+                }
+
                 var selectedProperties = odataQueryOptions.GetSelectedProperties();
 
                 // Devices load when any selected property key is Device or a subtype of it.
