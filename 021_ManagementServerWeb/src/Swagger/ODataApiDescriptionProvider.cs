@@ -95,10 +95,19 @@ namespace ManagementServer.Web.Swagger
             {
                 // An action that takes ODataQueryOptions, or whose [EnableQuery] applies them to what it returns.
                 var queryOptions = description.ParameterDescriptions.FirstOrDefault(x => typeof(ODataQueryOptions).IsAssignableFrom(x.Type));
+                description.ParameterDescriptions.Remove(queryOptions);
+                // As the OData API explorer describes them: the body optional, then the api-version every OData
+                // route takes (one version, 1.0, assumed when absent), then the query options - on a single
+                // result only $select and $expand.
+                foreach (var body in description.ParameterDescriptions.Where(x => x.Source == BindingSource.Body))
+                {
+                    body.IsRequired = false;
+                }
+                description.ParameterDescriptions.Add(new ApiParameterDescription { Name = "api-version", Type = typeof(string), Source = BindingSource.Query, IsRequired = false });
                 if (queryOptions != null || description.ActionDescriptor.FilterDescriptors.Any(x => x.Filter is Microsoft.AspNet.OData.EnableQueryAttribute))
                 {
-                    description.ParameterDescriptions.Remove(queryOptions);
-                    foreach (var (name, type) in new[] { ("$select", typeof(string)), ("$expand", typeof(string)), ("$filter", typeof(string)), ("$orderby", typeof(string)), ("$top", typeof(int?)), ("$skip", typeof(int?)), ("$count", typeof(bool?)) })
+                    var isCollection = description.SupportedResponseTypes.Any(x => x.StatusCode < 300 && IsCollection(x.Type));
+                    foreach (var (name, type) in new[] { ("$select", typeof(string)), ("$expand", typeof(string)), ("$filter", typeof(string)), ("$orderby", typeof(string)), ("$top", typeof(int?)), ("$skip", typeof(int?)), ("$count", typeof(bool?)) }.Take(isCollection ? 7 : 2))
                     {
                         description.ParameterDescriptions.Add(new ApiParameterDescription { Name = name, Type = type, Source = BindingSource.Query, IsRequired = false });
                     }
@@ -111,6 +120,22 @@ namespace ManagementServer.Web.Swagger
                     context.Results.Add(description);
                 }
             }
+        }
+
+        private static bool IsCollection(Type type)
+        {
+            if (type == null || type == typeof(string))
+            {
+                return false;
+            }
+            for (var baseType = type; baseType != null; baseType = baseType.BaseType)
+            {
+                if (baseType.IsGenericType && baseType.GetGenericTypeDefinition() == typeof(Microsoft.AspNet.OData.ODataValue<>))
+                {
+                    return true;
+                }
+            }
+            return typeof(System.Collections.IEnumerable).IsAssignableFrom(type);
         }
 
         public void OnProvidersExecuted(ApiDescriptionProviderContext context)

@@ -174,6 +174,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -183,88 +184,80 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgent> GetAgentsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgent> GetAgentsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, Job job, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, string prefer = null, Job job = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateAgentAsync(long key, Agent agent, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateAgentAsync(long key, string prefer = null, Agent agent = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchAgentAsync(long key, DeltaOfAgent patch, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchAgentAsync(long key, string prefer = null, DeltaOfAgent patch = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -277,6 +270,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -286,28 +280,25 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, CreateDeviceRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, string prefer = null, CreateDeviceRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -316,12 +307,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// Includes managed jobs, and unmanaged running and scheduled jobs.&lt;br/&gt;&lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -331,12 +323,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -345,7 +338,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -375,120 +368,94 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentNoteAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentNoteAsync(long key1, long key2, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -498,60 +465,49 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentsAndGroupsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentsAndGroupsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -561,21 +517,23 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -585,53 +543,53 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateApplicationSettingAsync(long key, ApplicationSetting update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateApplicationSettingAsync(long key, string prefer = null, ApplicationSetting update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchApplicationSettingAsync(long key, DeltaOfApplicationSetting patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchApplicationSettingAsync(long key, string prefer = null, DeltaOfApplicationSetting patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteApplicationSettingAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteApplicationSettingAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -641,39 +599,31 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetBackupClientSetupInstallersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetBackupClientSetupInstallersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<BackupClientSetupInstaller> CreateBackupClientSetupInstallerAsync(string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, FileParameter file = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<BackupClientSetupInstaller> CreateBackupClientSetupInstallerAsync(string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -688,21 +638,18 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<CloudStorageAccount> CreateCloudStorageAccountAsync(CreateCloudStorageAccountRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<CloudStorageAccount> CreateCloudStorageAccountAsync(string prefer = null, CreateCloudStorageAccountRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -712,59 +659,55 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfCloudStorageAccount> GetCloudStorageAccountsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`&lt;br/&gt;`ViewCloudStorageAccounts`
-        /// </remarks>
-        /// <param name="select">Limits the properties returned in the result.</param>
-        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<CloudStorageAccountComputer2>> CloudStorageAccounts_GetComputersAsync(long cloudStorageAccountId, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfCloudStorageAccount> GetCloudStorageAccountsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, DeltaOfAmazonS3CompatibleCloudStorageAccount request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, DeltaOfAmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, bool? deleteBackupDirectory = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, bool? deleteBackupDirectory = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <returns>Success</returns>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
+        /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -774,22 +717,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
-        /// </remarks>
-        /// <param name="select">Limits the properties returned in the result.</param>
-        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
-        /// <returns>Success</returns>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -804,6 +732,7 @@ namespace ManagementServer.Web.ApiClient
         System.Threading.Tasks.Task<System.Collections.Generic.IDictionary<string, string>> GetCountriesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -812,12 +741,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Culture>> GetCulturesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -826,12 +756,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheMonth>> GetDaysOfTheMonthAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -840,48 +771,53 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheWeek>> GetDaysOfTheWeekAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, DeltaOfAmazonS3CompatibleDevice request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, DeltaOfAmazonS3CompatibleDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, DeltaOfLocalDevice request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, DeltaOfLocalDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteLocalDeviceAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteLocalDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -890,12 +826,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<EmailServerType>> GetEmailServerTypesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -905,59 +842,48 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetGroupsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetGroupsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Group> CreateGroupAsync(CreateGroupRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Group> CreateGroupAsync(string prefer = null, CreateGroupRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, DeltaOfGroup request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, string prefer = null, DeltaOfGroup request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -967,44 +893,37 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, GroupNote2 request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, string prefer = null, GroupNote2 request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1014,12 +933,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1029,28 +949,25 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1060,87 +977,67 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1154,6 +1051,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1162,76 +1060,67 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetJobHistoriesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteJobAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewAgentsAndGroups`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateJobAsync(long jobId, Job updatedJob, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateJobAsync(long jobId, string prefer = null, Job updatedJob = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentJobAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1242,6 +1131,7 @@ namespace ManagementServer.Web.ApiClient
         System.Threading.Tasks.Task StartJobAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1250,9 +1140,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobStatus>> GetJobStatusesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1261,26 +1152,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
-        /// </remarks>
-        /// <param name="select">Limits the properties returned in the result.</param>
-        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1289,21 +1167,33 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Notification>> GetNotificationsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
+        /// </remarks>
+        /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteNotificationAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteNotificationAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1313,21 +1203,54 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Role> CreateRoleAsync(CreateRoleRequest role, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <returns>Success</returns>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
+        /// </remarks>
+        /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
+        /// <returns>Success without content</returns>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        System.Threading.Tasks.Task DeleteRoleAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
+        /// </remarks>
+        /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
+        /// <returns>Success without content</returns>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        System.Threading.Tasks.Task UpdateRoleAsync(long key, string prefer = null, DeltaOfRole patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
+        /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1337,68 +1260,33 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
-        /// </remarks>
-        /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
-        /// <returns>Success without content</returns>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteRoleAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
-        /// </remarks>
-        /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
-        /// <returns>Success without content</returns>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateRoleAsync(long key, DeltaOfRole patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetStorageServerGroupsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
-        /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetStorageServerGroupsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
-        /// </remarks>
-        /// <param name="select">Limits the properties returned in the result.</param>
-        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long key, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long key, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1407,12 +1295,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1421,12 +1310,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1436,71 +1326,67 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServer> GetStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServer> GetStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<StorageServer> AddStorageServerAsync(CreateStorageServerRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<StorageServer> AddStorageServerAsync(string prefer = null, CreateStorageServerRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateStorageServerAsync(long key, ObnoLorStorageServer update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateStorageServerAsync(long key, string prefer = null, ObnoLorStorageServer update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchStorageServerAsync(long key, DeltaOfObnoLorStorageServer patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchStorageServerAsync(long key, string prefer = null, DeltaOfObnoLorStorageServer patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteStorageServerAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteStorageServerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServer2Async(long key, DeltaOfAmazonS3CompatibleStorageServer request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServer2Async(long key, string prefer = null, DeltaOfAmazonS3CompatibleStorageServer request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllStorageServers`&lt;br/&gt;`ViewCloudStorageAccounts`&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1510,36 +1396,34 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteStorageServer2Async(long key, string prefer = null, bool? deleteBucket = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteStorageServer2Async(long key, string prefer = null, bool? deleteBucket = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1549,12 +1433,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1564,12 +1449,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1578,7 +1464,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerUsersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
@@ -1588,6 +1474,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1596,90 +1483,84 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Trigger>> GetTriggersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(Trigger trigger, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(string prefer = null, Trigger trigger = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateTriggerAsync(long key, Trigger update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateTriggerAsync(long key, string prefer = null, Trigger update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteTriggerAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteTriggerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(UserPreference userPreference, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchUserPreferenceAsync(long key, DeltaOfUserPreference patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchUserPreferenceAsync(long key, string prefer = null, DeltaOfUserPreference patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateUserPreferenceAsync(long key, UserPreference update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateUserPreferenceAsync(long key, string prefer = null, UserPreference update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1689,59 +1570,48 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetUsersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<User> AddUserAsync(CreateUserRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<User> AddUserAsync(string prefer = null, CreateUserRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<User> GetUserAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<User> GetUserAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<User> PatchUserAsync(long key, DeltaOfUser request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<User> PatchUserAsync(long key, string prefer = null, DeltaOfUser request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewUsers`&lt;br/&gt;&lt;br/&gt;And one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1751,28 +1621,25 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1782,12 +1649,13 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -1797,68 +1665,52 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ViewState> CreateViewStateAsync(CreateViewStateRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ViewState> CreateViewStateAsync(string prefer = null, CreateViewStateRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <returns>Success</returns>
@@ -2026,6 +1878,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -2035,7 +1888,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgent> GetAgentsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgent> GetAgentsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2051,6 +1904,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Agents"
                     urlBuilder_.Append("api/Agents");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -2138,22 +1995,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, Job job, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Job> CreateAgentJobAsync(long agentId, string prefer = null, Job job = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (agentId == null)
                 throw new System.ArgumentNullException("agentId");
-
-            if (job == null)
-                throw new System.ArgumentNullException("job");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2178,6 +2028,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Jobs");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -2185,26 +2039,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -2335,15 +2169,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateAgentAsync(long key, Agent agent, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateAgentAsync(long key, string prefer = null, Agent agent = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (agent == null)
-                throw new System.ArgumentNullException("agent");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2366,125 +2198,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
-
-                    PrepareRequest(client_, request_, urlBuilder_);
-
-                    var url_ = urlBuilder_.ToString();
-                    request_.RequestUri = new System.Uri(url_, System.UriKind.RelativeOrAbsolute);
-
-                    PrepareRequest(client_, request_, url_);
-
-                    var response_ = await client_.SendAsync(request_, System.Net.Http.HttpCompletionOption.ResponseHeadersRead, cancellationToken).ConfigureAwait(false);
-                    var disposeResponse_ = true;
-                    try
-                    {
-                        var headers_ = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IEnumerable<string>>();
-                        foreach (var item_ in response_.Headers)
-                            headers_[item_.Key] = item_.Value;
-                        if (response_.Content != null && response_.Content.Headers != null)
-                        {
-                            foreach (var item_ in response_.Content.Headers)
-                                headers_[item_.Key] = item_.Value;
-                        }
-
-                        ProcessResponse(client_, response_);
-
-                        var status_ = (int)response_.StatusCode;
-                        if (status_ == 204)
-                        {
-                            return;
-                        }
-                        else
-                        {
-                            var responseData_ = response_.Content == null ? null : await ReadAsStringAsync(response_.Content, cancellationToken).ConfigureAwait(false);
-                            throw new ApiException("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseData_, headers_, null);
-                        }
-                    }
-                    finally
-                    {
-                        if (disposeResponse_)
-                            response_.Dispose();
-                    }
-                }
-            }
-            finally
-            {
-                if (disposeClient_)
-                    client_.Dispose();
-            }
-        }
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
-        /// </remarks>
-        /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
-        /// <param name="select">Limits the properties returned in the result.</param>
-        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
-        /// <returns>Success without content</returns>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchAgentAsync(long key, DeltaOfAgent patch, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
-        {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
-
-            if (patch == null)
-                throw new System.ArgumentNullException("patch");
-
-            var client_ = _httpClient;
-            var disposeClient_ = false;
-            try
-            {
-                using (var request_ = new System.Net.Http.HttpRequestMessage())
-                {
-
-                    if (prefer != null)
-                        request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(patch, JsonSerializerSettings);
-                    var content_ = new System.Net.Http.StringContent(json_);
-                    content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
-                    request_.Content = content_;
-                    request_.Method = new System.Net.Http.HttpMethod("PATCH");
-
-                    var urlBuilder_ = new System.Text.StringBuilder();
-                
-                    // Operation Path: "api/Agents({key})"
-                    urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
-                    urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
-                    if (select != null)
+                    if (api_version != null)
                     {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (expand != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -2540,9 +2257,108 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchAgentAsync(long key, string prefer = null, DeltaOfAgent patch = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        {
+            if (key == null)
+                throw new System.ArgumentNullException("key");
+
+            var client_ = _httpClient;
+            var disposeClient_ = false;
+            try
+            {
+                using (var request_ = new System.Net.Http.HttpRequestMessage())
+                {
+
+                    if (prefer != null)
+                        request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(patch, JsonSerializerSettings);
+                    var content_ = new System.Net.Http.StringContent(json_);
+                    content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
+                    request_.Content = content_;
+                    request_.Method = new System.Net.Http.HttpMethod("PATCH");
+
+                    var urlBuilder_ = new System.Text.StringBuilder();
+                
+                    // Operation Path: "api/Agents({key})"
+                    urlBuilder_.Append("api/Agents(");
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
+
+                    PrepareRequest(client_, request_, urlBuilder_);
+
+                    var url_ = urlBuilder_.ToString();
+                    request_.RequestUri = new System.Uri(url_, System.UriKind.RelativeOrAbsolute);
+
+                    PrepareRequest(client_, request_, url_);
+
+                    var response_ = await client_.SendAsync(request_, System.Net.Http.HttpCompletionOption.ResponseHeadersRead, cancellationToken).ConfigureAwait(false);
+                    var disposeResponse_ = true;
+                    try
+                    {
+                        var headers_ = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IEnumerable<string>>();
+                        foreach (var item_ in response_.Headers)
+                            headers_[item_.Key] = item_.Value;
+                        if (response_.Content != null && response_.Content.Headers != null)
+                        {
+                            foreach (var item_ in response_.Content.Headers)
+                                headers_[item_.Key] = item_.Value;
+                        }
+
+                        ProcessResponse(client_, response_);
+
+                        var status_ = (int)response_.StatusCode;
+                        if (status_ == 204)
+                        {
+                            return;
+                        }
+                        else
+                        {
+                            var responseData_ = response_.Content == null ? null : await ReadAsStringAsync(response_.Content, cancellationToken).ConfigureAwait(false);
+                            throw new ApiException("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseData_, headers_, null);
+                        }
+                    }
+                    finally
+                    {
+                        if (disposeResponse_)
+                            response_.Dispose();
+                    }
+                }
+            }
+            finally
+            {
+                if (disposeClient_)
+                    client_.Dispose();
+            }
+        }
+
+        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <remarks>
+        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
+        /// </remarks>
+        /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
+        /// <returns>Success without content</returns>
+        /// <exception cref="ApiException">A server side error occurred.</exception>
+        public virtual async System.Threading.Tasks.Task DeleteAgentAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2564,6 +2380,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Agents(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -2616,16 +2438,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2646,6 +2464,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -2653,26 +2475,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -2772,9 +2574,10 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2798,6 +2601,10 @@ namespace ManagementServer.Web.ApiClient
                     if (path != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("path")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(path, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -2917,9 +2724,10 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2943,6 +2751,10 @@ namespace ManagementServer.Web.ApiClient
                     if (path != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("path")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(path, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -3141,6 +2953,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -3150,7 +2963,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3171,6 +2984,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -3298,22 +3115,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, CreateDeviceRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, string prefer = null, CreateDeviceRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3338,6 +3148,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -3345,26 +3159,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -3474,6 +3268,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -3482,7 +3277,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3503,6 +3298,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/JobHistories");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -3589,6 +3388,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// Includes managed jobs, and unmanaged running and scheduled jobs.&lt;br/&gt;&lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`CreateRestoreJobs`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`StartBackupJobs`&lt;br/&gt;`StopJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -3598,7 +3398,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3619,6 +3419,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Jobs");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -3745,6 +3549,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -3753,7 +3558,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -3774,6 +3579,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -4280,16 +4089,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> GetAmazonS3CompatibleDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4315,6 +4120,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -4322,26 +4131,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -4441,16 +4230,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3Device> GetAmazonS3DeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4476,6 +4261,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -4483,26 +4272,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -4602,16 +4371,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<CloudDevice> GetCloudDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4637,6 +4402,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -4644,26 +4413,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -4763,16 +4512,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<FtpDevice> GetFtpDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4798,6 +4543,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -4805,26 +4554,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -4924,16 +4653,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<LocalDevice> GetLocalDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -4959,6 +4684,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -4966,26 +4695,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -5085,16 +4794,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<NetworkDevice> GetNetworkDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -5120,6 +4825,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -5127,26 +4836,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -5246,16 +4935,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SystemDevice> GetSystemDeviceAsync(long key1, long key2, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -5281,6 +4966,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -5288,26 +4977,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -5408,9 +5077,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentNoteAsync(long key1, long key2, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAgentNoteAsync(long key1, long key2, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -5437,6 +5107,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(")/Notes(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -5489,6 +5165,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -5498,7 +5175,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentsAndGroupsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentsAndGroupsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5514,6 +5191,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/AgentsAndGroups"
                     urlBuilder_.Append("api/AgentsAndGroups");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -5601,20 +5282,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (group == null)
-                throw new System.ArgumentNullException("group");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -5636,6 +5310,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/AgentsAndGroups"
                     urlBuilder_.Append("api/AgentsAndGroups");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -5643,26 +5321,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -5723,22 +5381,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, AgentGroup group, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (group == null)
-                throw new System.ArgumentNullException("group");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5762,6 +5413,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -5769,26 +5424,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -5844,16 +5479,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -5876,6 +5507,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -5883,26 +5518,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -5957,6 +5572,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -5966,7 +5582,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -5987,6 +5603,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')/Children");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -6074,9 +5694,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6107,6 +5728,10 @@ namespace ManagementServer.Web.ApiClient
                     if (settingValue != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("SettingValue")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(settingValue, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -6166,6 +5791,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -6175,7 +5801,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfApplicationSetting> GetApplicationSettingsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6191,6 +5817,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/ApplicationSettings"
                     urlBuilder_.Append("api/ApplicationSettings");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -6307,15 +5937,11 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditSettings`&lt;br/&gt;`ViewSettings`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -6336,6 +5962,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -6343,26 +5973,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -6423,15 +6033,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateApplicationSettingAsync(long key, ApplicationSetting update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateApplicationSettingAsync(long key, string prefer = null, ApplicationSetting update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (update == null)
-                throw new System.ArgumentNullException("update");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6454,6 +6062,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/ApplicationSettings(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -6507,15 +6121,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchApplicationSettingAsync(long key, DeltaOfApplicationSetting patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchApplicationSettingAsync(long key, string prefer = null, DeltaOfApplicationSetting patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (patch == null)
-                throw new System.ArgumentNullException("patch");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6538,6 +6150,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/ApplicationSettings(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -6591,9 +6209,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditSettings`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteApplicationSettingAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteApplicationSettingAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -6615,6 +6234,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/ApplicationSettings(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -6667,6 +6292,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -6676,7 +6302,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetBackupClientSetupInstallersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetBackupClientSetupInstallersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6692,6 +6318,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/BackupClientSetupInstallers"
                     urlBuilder_.Append("api/BackupClientSetupInstallers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -6809,16 +6439,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<BackupClientSetupInstaller> CreateBackupClientSetupInstallerAsync(string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, FileParameter file = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<BackupClientSetupInstaller> CreateBackupClientSetupInstallerAsync(string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6850,6 +6476,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/BackupClientSetupInstallers"
                     urlBuilder_.Append("api/BackupClientSetupInstallers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -6857,26 +6487,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -6993,16 +6603,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -7025,6 +6631,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -7032,26 +6642,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -7284,20 +6874,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<CloudStorageAccount> CreateCloudStorageAccountAsync(CreateCloudStorageAccountRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<CloudStorageAccount> CreateCloudStorageAccountAsync(string prefer = null, CreateCloudStorageAccountRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (request == null)
-                throw new System.ArgumentNullException("request");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -7319,6 +6902,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/CloudStorageAccounts"
                     urlBuilder_.Append("api/CloudStorageAccounts");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -7326,26 +6913,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -7445,6 +7012,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -7454,7 +7022,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfCloudStorageAccount> GetCloudStorageAccountsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfCloudStorageAccount> GetCloudStorageAccountsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7470,6 +7038,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/CloudStorageAccounts"
                     urlBuilder_.Append("api/CloudStorageAccounts");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -7584,133 +7156,16 @@ namespace ManagementServer.Web.ApiClient
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
-        /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`&lt;br/&gt;`ViewCloudStorageAccounts`
-        /// </remarks>
-        /// <param name="select">Limits the properties returned in the result.</param>
-        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
-        /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<CloudStorageAccountComputer2>> CloudStorageAccounts_GetComputersAsync(long cloudStorageAccountId, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
-        {
-            if (cloudStorageAccountId == null)
-                throw new System.ArgumentNullException("cloudStorageAccountId");
-
-            var client_ = _httpClient;
-            var disposeClient_ = false;
-            try
-            {
-                using (var request_ = new System.Net.Http.HttpRequestMessage())
-                {
-                    request_.Method = new System.Net.Http.HttpMethod("GET");
-                    request_.Headers.Accept.Add(System.Net.Http.Headers.MediaTypeWithQualityHeaderValue.Parse("application/json"));
-
-                    var urlBuilder_ = new System.Text.StringBuilder();
-                
-                    // Operation Path: "api/CloudStorageAccounts({cloudStorageAccountId})/Computers"
-                    urlBuilder_.Append("api/CloudStorageAccounts(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(cloudStorageAccountId, System.Globalization.CultureInfo.InvariantCulture)));
-                    urlBuilder_.Append(")/Computers");
-                    urlBuilder_.Append('?');
-                    if (select != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (expand != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    urlBuilder_.Length--;
-
-                    PrepareRequest(client_, request_, urlBuilder_);
-
-                    var url_ = urlBuilder_.ToString();
-                    request_.RequestUri = new System.Uri(url_, System.UriKind.RelativeOrAbsolute);
-
-                    PrepareRequest(client_, request_, url_);
-
-                    var response_ = await client_.SendAsync(request_, System.Net.Http.HttpCompletionOption.ResponseHeadersRead, cancellationToken).ConfigureAwait(false);
-                    var disposeResponse_ = true;
-                    try
-                    {
-                        var headers_ = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IEnumerable<string>>();
-                        foreach (var item_ in response_.Headers)
-                            headers_[item_.Key] = item_.Value;
-                        if (response_.Content != null && response_.Content.Headers != null)
-                        {
-                            foreach (var item_ in response_.Content.Headers)
-                                headers_[item_.Key] = item_.Value;
-                        }
-
-                        ProcessResponse(client_, response_);
-
-                        var status_ = (int)response_.StatusCode;
-                        if (status_ == 200)
-                        {
-                            var objectResponse_ = await ReadObjectResponseAsync<System.Collections.Generic.IList<CloudStorageAccountComputer2>>(response_, headers_, cancellationToken).ConfigureAwait(false);
-                            if (objectResponse_.Object == null)
-                            {
-                                throw new ApiException("Response was null which was not expected.", status_, objectResponse_.Text, headers_, null);
-                            }
-                            return objectResponse_.Object;
-                        }
-                        else
-                        {
-                            var responseData_ = response_.Content == null ? null : await ReadAsStringAsync(response_.Content, cancellationToken).ConfigureAwait(false);
-                            throw new ApiException("The HTTP status code of the response was not expected (" + status_ + ").", status_, responseData_, headers_, null);
-                        }
-                    }
-                    finally
-                    {
-                        if (disposeResponse_)
-                            response_.Dispose();
-                    }
-                }
-            }
-            finally
-            {
-                if (disposeClient_)
-                    client_.Dispose();
-            }
-        }
-
-        /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
-        /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, DeltaOfAmazonS3CompatibleCloudStorageAccount request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, DeltaOfAmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7734,6 +7189,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/CloudStorageAccounts(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount");
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -7857,16 +7318,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -7887,6 +7344,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -7894,26 +7355,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -8014,9 +7455,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditCloudStorageAccounts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, bool? deleteBackupDirectory = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, bool? deleteBackupDirectory = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -8042,6 +7484,10 @@ namespace ManagementServer.Web.ApiClient
                     if (deleteBackupDirectory != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("deleteBackupDirectory")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(deleteBackupDirectory, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -8146,16 +7592,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -8176,6 +7618,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccount.ObnoLorCloudStorageAccount");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -8183,26 +7629,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -8302,6 +7728,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -8311,7 +7738,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8327,6 +7754,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/CloudStorageAccounts/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount"
                     urlBuilder_.Append("api/CloudStorageAccounts/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -8609,6 +8040,7 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -8617,7 +8049,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Culture>> GetCulturesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Culture>> GetCulturesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8633,6 +8065,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Cultures"
                     urlBuilder_.Append("api/Cultures");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -8719,6 +8155,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -8727,7 +8164,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheMonth>> GetDaysOfTheMonthAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheMonth>> GetDaysOfTheMonthAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8743,6 +8180,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/DaysOfTheMonth"
                     urlBuilder_.Append("api/DaysOfTheMonth");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -8829,6 +8270,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -8837,7 +8279,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheWeek>> GetDaysOfTheWeekAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<DayOfTheWeek>> GetDaysOfTheWeekAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8853,6 +8295,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/DaysOfTheWeek"
                     urlBuilder_.Append("api/DaysOfTheWeek");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -8940,15 +8386,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, DeltaOfAmazonS3CompatibleDevice request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, DeltaOfAmazonS3CompatibleDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8972,6 +8416,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Devices(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.AmazonS3CompatibleDevice");
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9096,9 +8546,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9120,6 +8571,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Devices(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.AmazonS3CompatibleDevice");
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9238,15 +8695,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, DeltaOfLocalDevice request, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, DeltaOfLocalDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9270,6 +8725,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Devices(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.LocalDevice");
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9394,9 +8855,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteLocalDeviceAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteLocalDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -9418,6 +8880,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Devices(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.LocalDevice");
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -9525,6 +8993,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -9533,7 +9002,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<EmailServerType>> GetEmailServerTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<EmailServerType>> GetEmailServerTypesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9549,6 +9018,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/EmailServerTypes"
                     urlBuilder_.Append("api/EmailServerTypes");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -9635,6 +9108,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -9644,7 +9118,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetGroupsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetGroupsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9660,6 +9134,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Groups"
                     urlBuilder_.Append("api/Groups");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -9747,20 +9225,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Group> CreateGroupAsync(CreateGroupRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Group> CreateGroupAsync(string prefer = null, CreateGroupRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (request == null)
-                throw new System.ArgumentNullException("request");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -9782,6 +9253,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Groups"
                     urlBuilder_.Append("api/Groups");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -9789,26 +9264,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -9915,22 +9370,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, DeltaOfGroup request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, string prefer = null, DeltaOfGroup request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9955,6 +9403,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -9962,26 +9414,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -10097,16 +9529,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -10127,6 +9555,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -10134,26 +9566,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -10253,6 +9665,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -10262,7 +9675,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -10283,6 +9696,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupClientSetupInstallers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -10410,22 +9827,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (link == null)
-                throw new System.ArgumentNullException("link");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10449,6 +9859,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupClientSetupInstallers/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -10456,26 +9870,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -10581,22 +9975,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, GroupNote2 request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, string prefer = null, GroupNote2 request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10621,6 +10008,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -10628,26 +10019,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -10763,6 +10134,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -10772,7 +10144,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -10793,6 +10165,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -10919,6 +10295,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`&lt;br/&gt;`ViewAgentsAndGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -10928,7 +10305,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -10949,6 +10326,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/SoftwarePublisherCertificates");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -11076,16 +10457,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -11132,6 +10509,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/SoftwarePublisherCertificates");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -11139,26 +10520,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -11294,6 +10655,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -11303,7 +10665,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -11324,6 +10686,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -11451,22 +10817,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (link == null)
-                throw new System.ArgumentNullException("link");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -11490,6 +10849,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -11497,26 +10860,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -11632,16 +10975,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToBackupClientSetupInstallersAsync(long key1, System.Guid key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -11669,6 +11008,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -11676,26 +11019,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -11791,16 +11114,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteGroupNoteAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -11828,6 +11147,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -11835,26 +11158,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -11950,16 +11253,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteGroupSoftwarePublisherCertificateAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -11987,6 +11286,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -11994,26 +11297,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -12099,16 +11382,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditGroups`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForGroupToUserAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -12136,6 +11415,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -12143,26 +11426,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -12371,6 +11634,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -12379,7 +11643,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetJobHistoriesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetJobHistoriesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12395,6 +11659,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/JobHistories"
                     urlBuilder_.Append("api/JobHistories");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -12481,15 +11749,11 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -12510,6 +11774,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -12517,26 +11785,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -12597,9 +11845,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteJobAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -12621,6 +11870,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/JobHistories(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -12673,15 +11928,11 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewAgentsAndGroups`&lt;br/&gt;`ViewBackupJobs`&lt;br/&gt;`ViewBackupLogs`&lt;br/&gt;`ViewJobHistory`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -12702,6 +11953,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Agent");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -12709,26 +11964,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -12788,15 +12023,11 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewBackupLogs`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -12817,6 +12048,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Log");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -12824,26 +12059,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -12904,15 +12119,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateJobAsync(long jobId, Job updatedJob, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateJobAsync(long jobId, string prefer = null, Job updatedJob = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (jobId == null)
                 throw new System.ArgumentNullException("jobId");
-
-            if (updatedJob == null)
-                throw new System.ArgumentNullException("updatedJob");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12935,6 +12148,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Jobs(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(jobId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -13048,9 +12267,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentJobAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAgentJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -13072,6 +12292,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Jobs(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -13275,6 +12501,7 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -13283,7 +12510,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobStatus>> GetJobStatusesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobStatus>> GetJobStatusesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13299,6 +12526,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/JobStatuses"
                     urlBuilder_.Append("api/JobStatuses");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -13382,6 +12613,7 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -13390,7 +12622,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<NotificationIntervalType>> GetNotificationIntervalTypesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13406,6 +12638,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/NotificationIntervalTypes"
                     urlBuilder_.Append("api/NotificationIntervalTypes");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -13492,6 +12728,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -13500,7 +12737,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Notification>> GetNotificationsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Notification>> GetNotificationsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13516,6 +12753,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Notifications"
                     urlBuilder_.Append("api/Notifications");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -13602,15 +12843,11 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -13631,6 +12868,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -13638,26 +12879,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -13718,9 +12939,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteNotificationAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteNotificationAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -13742,6 +12964,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Notifications(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -13794,6 +13022,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -13803,7 +13032,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfRole> GetRolesAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13819,6 +13048,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Roles"
                     urlBuilder_.Append("api/Roles");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -13936,13 +13169,11 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Role> CreateRoleAsync(CreateRoleRequest role, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (role == null)
-                throw new System.ArgumentNullException("role");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -13963,6 +13194,12 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Roles"
                     urlBuilder_.Append("api/Roles");
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14060,16 +13297,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditRoles`&lt;br/&gt;`ViewRoles`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14090,6 +13323,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -14097,26 +13334,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -14197,9 +13414,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteRoleAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteRoleAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14221,6 +13439,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Roles(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14324,15 +13548,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateRoleAsync(long key, DeltaOfRole patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateRoleAsync(long key, string prefer = null, DeltaOfRole patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (patch == null)
-                throw new System.ArgumentNullException("patch");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14355,6 +13577,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Roles(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -14457,6 +13685,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -14466,7 +13695,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetStorageServerGroupsAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetStorageServerGroupsAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14482,6 +13711,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/StorageServerGroups"
                     urlBuilder_.Append("api/StorageServerGroups");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -14568,15 +13801,11 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14597,6 +13826,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -14604,26 +13837,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -14684,9 +13897,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long key, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long key, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14778,6 +13992,10 @@ namespace ManagementServer.Web.ApiClient
                     {
                             foreach (var item_ in invoices) { urlBuilder_.Append(System.Uri.EscapeDataString("Invoices")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(item_, System.Globalization.CultureInfo.InvariantCulture))).Append('&'); }
                     }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
@@ -14831,6 +14049,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -14839,7 +14058,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14860,6 +14079,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Invoices");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -14946,6 +14169,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`&lt;br/&gt;`ViewStorageServerGroups`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -14954,7 +14178,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -14975,6 +14199,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -15061,6 +14289,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -15070,7 +14299,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServer> GetStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServer> GetStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15089,6 +14318,10 @@ namespace ManagementServer.Web.ApiClient
                     if (includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     if (select != null)
                     {
@@ -15207,20 +14440,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<StorageServer> AddStorageServerAsync(CreateStorageServerRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<StorageServer> AddStorageServerAsync(string prefer = null, CreateStorageServerRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (request == null)
-                throw new System.ArgumentNullException("request");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -15242,6 +14468,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/StorageServers"
                     urlBuilder_.Append("api/StorageServers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -15249,26 +14479,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -15369,15 +14579,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateStorageServerAsync(long key, ObnoLorStorageServer update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateStorageServerAsync(long key, string prefer = null, ObnoLorStorageServer update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (update == null)
-                throw new System.ArgumentNullException("update");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15400,6 +14608,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/StorageServers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15453,15 +14667,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchStorageServerAsync(long key, DeltaOfObnoLorStorageServer patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchStorageServerAsync(long key, string prefer = null, DeltaOfObnoLorStorageServer patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (patch == null)
-                throw new System.ArgumentNullException("patch");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15484,6 +14696,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/StorageServers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15537,9 +14755,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteStorageServerAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteStorageServerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -15561,6 +14780,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/StorageServers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -15614,22 +14839,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServer2Async(long key, DeltaOfAmazonS3CompatibleStorageServer request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServer2Async(long key, string prefer = null, DeltaOfAmazonS3CompatibleStorageServer request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15654,6 +14872,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/StorageServer.AmazonS3CompatibleStorageServer");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -15661,26 +14883,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -15806,6 +15008,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllStorageServers`&lt;br/&gt;`ViewCloudStorageAccounts`&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -15815,7 +15018,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServersAsync(bool? includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15834,6 +15037,10 @@ namespace ManagementServer.Web.ApiClient
                     if (includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     if (select != null)
                     {
@@ -15951,16 +15158,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -15981,6 +15184,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -15988,26 +15195,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -16108,9 +15295,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteStorageServer2Async(long key, string prefer = null, bool? deleteBucket = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteStorageServer2Async(long key, string prefer = null, bool? deleteBucket = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -16136,6 +15324,10 @@ namespace ManagementServer.Web.ApiClient
                     if (deleteBucket != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("deleteBucket")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(deleteBucket, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -16250,6 +15442,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewCloudStorageAccounts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -16259,7 +15452,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -16280,6 +15473,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccounts");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -16406,6 +15603,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -16415,7 +15613,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfObnoLorStorageServer> GetObnoLorStorageServersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16431,6 +15629,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/StorageServers/StorageServer.ObnoLorStorageServer"
                     urlBuilder_.Append("api/StorageServers/StorageServer.ObnoLorStorageServer");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -16547,6 +15749,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -16555,7 +15758,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerUsersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16571,6 +15774,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/StorageServerUsers"
                     urlBuilder_.Append("api/StorageServerUsers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -16737,6 +15944,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -16745,7 +15953,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Trigger>> GetTriggersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Trigger>> GetTriggersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16761,6 +15969,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Triggers"
                     urlBuilder_.Append("api/Triggers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -16848,20 +16060,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(Trigger trigger, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Trigger> CreateTriggerAsync(string prefer = null, Trigger trigger = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (trigger == null)
-                throw new System.ArgumentNullException("trigger");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -16883,6 +16088,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Triggers"
                     urlBuilder_.Append("api/Triggers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -16890,26 +16099,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -16969,15 +16158,11 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditAlerts`&lt;br/&gt;`ViewAlerts`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -16998,6 +16183,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -17005,26 +16194,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -17085,15 +16254,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateTriggerAsync(long key, Trigger update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateTriggerAsync(long key, string prefer = null, Trigger update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (update == null)
-                throw new System.ArgumentNullException("update");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17116,6 +16283,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Triggers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -17169,9 +16342,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditAlerts`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteTriggerAsync(long key, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteTriggerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -17193,6 +16367,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/Triggers(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -17242,16 +16422,12 @@ namespace ManagementServer.Web.ApiClient
         }
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<UserPreference> GetUserPreferenceAsync(string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17267,6 +16443,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/UserPreferences"
                     urlBuilder_.Append("api/UserPreferences");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -17274,26 +16454,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -17351,13 +16511,11 @@ namespace ManagementServer.Web.ApiClient
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(UserPreference userPreference, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (userPreference == null)
-                throw new System.ArgumentNullException("userPreference");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -17378,6 +16536,12 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/UserPreferences"
                     urlBuilder_.Append("api/UserPreferences");
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -17433,15 +16597,13 @@ namespace ManagementServer.Web.ApiClient
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchUserPreferenceAsync(long key, DeltaOfUserPreference patch, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchUserPreferenceAsync(long key, string prefer = null, DeltaOfUserPreference patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (patch == null)
-                throw new System.ArgumentNullException("patch");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17464,6 +16626,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/UserPreferences(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -17514,15 +16682,13 @@ namespace ManagementServer.Web.ApiClient
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateUserPreferenceAsync(long key, UserPreference update, string prefer = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateUserPreferenceAsync(long key, string prefer = null, UserPreference update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (update == null)
-                throw new System.ArgumentNullException("update");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17545,6 +16711,12 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append("api/UserPreferences(");
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
+                    urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    urlBuilder_.Length--;
 
                     PrepareRequest(client_, request_, urlBuilder_);
 
@@ -17597,6 +16769,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -17606,7 +16779,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetUsersAsync(string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetUsersAsync(string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17622,6 +16795,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Users"
                     urlBuilder_.Append("api/Users");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -17739,20 +16916,13 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditRoles`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<User> AddUserAsync(CreateUserRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<User> AddUserAsync(string prefer = null, CreateUserRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (request == null)
-                throw new System.ArgumentNullException("request");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -17774,6 +16944,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/Users"
                     urlBuilder_.Append("api/Users");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -17781,26 +16955,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -17906,16 +17060,12 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<User> GetUserAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<User> GetUserAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -17936,6 +17086,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -17943,26 +17097,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -18043,22 +17177,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<User> PatchUserAsync(long key, DeltaOfUser request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<User> PatchUserAsync(long key, string prefer = null, DeltaOfUser request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (request == null)
-                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -18083,6 +17210,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -18090,26 +17221,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -18225,6 +17336,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`ViewUsers`&lt;br/&gt;&lt;br/&gt;And one of the following permissions:&lt;br/&gt;&lt;br/&gt;`ViewStorageServerDetails`&lt;br/&gt;`ViewStorageServers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -18234,7 +17346,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -18255,6 +17367,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/AmazonS3CompatibleStorageServers");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -18372,22 +17488,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (link == null)
-                throw new System.ArgumentNullException("link");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -18411,6 +17520,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/AmazonS3CompatibleStorageServers/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -18418,26 +17531,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -18542,6 +17635,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -18551,7 +17645,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -18572,6 +17666,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Groups");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -18658,6 +17756,7 @@ namespace ManagementServer.Web.ApiClient
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;`ViewUsers`
         /// </remarks>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
@@ -18667,7 +17766,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long key, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -18688,6 +17787,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/StorageServerGroups");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -18775,22 +17878,15 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, ODataId link, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
-
-            if (link == null)
-                throw new System.ArgumentNullException("link");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -18814,6 +17910,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/StorageServerGroups/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -18821,26 +17921,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -18946,16 +18026,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServers`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -18983,6 +18059,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -18990,26 +18070,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -19105,16 +18165,12 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having the following permission:&lt;br/&gt;&lt;br/&gt;`EditUsers`&lt;br/&gt;&lt;br/&gt;And the following permission:&lt;br/&gt;&lt;br/&gt;`EditStorageServerGroups`
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteReferenceForUserToStorageServerGroupAsync(long key1, long key2, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key1 == null)
                 throw new System.ArgumentNullException("key1");
@@ -19142,6 +18198,10 @@ namespace ManagementServer.Web.ApiClient
                     urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key2, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/$ref");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -19149,26 +18209,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -19261,20 +18301,13 @@ namespace ManagementServer.Web.ApiClient
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
+        /// <param name="api_version">The requested API version</param>
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
-        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
-        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
-        /// <param name="top">Limits the number of items returned from a collection.</param>
-        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
-        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ViewState> CreateViewStateAsync(CreateViewStateRequest request, string prefer = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ViewState> CreateViewStateAsync(string prefer = null, CreateViewStateRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (request == null)
-                throw new System.ArgumentNullException("request");
-
             var client_ = _httpClient;
             var disposeClient_ = false;
             try
@@ -19296,6 +18329,10 @@ namespace ManagementServer.Web.ApiClient
                     // Operation Path: "api/ViewStates"
                     urlBuilder_.Append("api/ViewStates");
                     urlBuilder_.Append('?');
+                    if (api_version != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
                     if (select != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
@@ -19303,26 +18340,6 @@ namespace ManagementServer.Web.ApiClient
                     if (expand != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (filter != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (orderby != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (top != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (skip != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
-                    }
-                    if (count != null)
-                    {
-                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -19776,30 +18793,6 @@ namespace ManagementServer.Web.ApiClient
         HasThis = 32,
 
         ExplicitThis = 64,
-
-    }
-
-    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.8.0.0 (NJsonSchema v11.6.2.0 (Newtonsoft.Json v13.0.0.0))")]
-    public partial class CloudStorageAccountComputer2
-    {
-
-        [Newtonsoft.Json.JsonProperty("cloudStorageAccountComputerId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public long CloudStorageAccountComputerId { get; set; }
-
-        [Newtonsoft.Json.JsonProperty("userId", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public long UserId { get; set; }
-
-        [Newtonsoft.Json.JsonProperty("computerName", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public string ComputerName { get; set; }
-
-        [Newtonsoft.Json.JsonProperty("friendlyName", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public string FriendlyName { get; set; }
-
-        [Newtonsoft.Json.JsonProperty("created", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTimeOffset Created { get; set; }
-
-        [Newtonsoft.Json.JsonProperty("modified", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTimeOffset Modified { get; set; }
 
     }
 
