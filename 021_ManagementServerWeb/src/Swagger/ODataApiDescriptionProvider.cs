@@ -96,12 +96,17 @@ namespace ManagementServer.Web.Swagger
                 // An action that takes ODataQueryOptions, or whose [EnableQuery] applies them to what it returns.
                 var queryOptions = description.ParameterDescriptions.FirstOrDefault(x => typeof(ODataQueryOptions).IsAssignableFrom(x.Type));
                 description.ParameterDescriptions.Remove(queryOptions);
-                // As the OData API explorer describes them: the body optional, then the api-version every OData
+                // As the OData API explorer describes them: the body optional (a Delta<T> as T), then the api-version every OData
                 // route takes (one version, 1.0, assumed when absent), then the query options - on a single
                 // result only $select and $expand.
                 foreach (var body in description.ParameterDescriptions.Where(x => x.Source == BindingSource.Body))
                 {
                     body.IsRequired = false;
+                    // A Delta<T> patch is described as the T it carries.
+                    if (body.Type.IsGenericType && body.Type.GetGenericTypeDefinition() == typeof(Microsoft.AspNet.OData.Delta<>))
+                    {
+                        body.Type = body.Type.GetGenericArguments()[0];
+                    }
                 }
                 description.ParameterDescriptions.Add(new ApiParameterDescription { Name = "api-version", Type = typeof(string), Source = BindingSource.Query, IsRequired = false });
                 if (queryOptions != null || description.ActionDescriptor.FilterDescriptors.Any(x => x.Filter is Microsoft.AspNet.OData.EnableQueryAttribute))
