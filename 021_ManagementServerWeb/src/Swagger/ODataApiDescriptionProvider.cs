@@ -109,7 +109,9 @@ namespace ManagementServer.Web.Swagger
                     }
                 }
                 description.ParameterDescriptions.Add(new ApiParameterDescription { Name = "api-version", Type = typeof(string), Source = BindingSource.Query, IsRequired = false });
-                if (queryOptions != null || description.ActionDescriptor.FilterDescriptors.Any(x => x.Filter is Microsoft.AspNet.OData.EnableQueryAttribute))
+                // OData writes the entity a change returns (Prefer: return=representation) through $select and $expand.
+                if (queryOptions != null || description.ActionDescriptor.FilterDescriptors.Any(x => x.Filter is Microsoft.AspNet.OData.EnableQueryAttribute)
+                    || description.SupportedResponseTypes.Any(x => x.StatusCode < 300 && x.Type != null && x.Type != typeof(void) && !typeof(Microsoft.AspNetCore.Mvc.IActionResult).IsAssignableFrom(x.Type)))
                 {
                     var isCollection = description.SupportedResponseTypes.Any(x => x.StatusCode < 300 && IsCollection(x.Type));
                     foreach (var (name, type) in new[] { ("$select", typeof(string)), ("$expand", typeof(string)), ("$filter", typeof(string)), ("$orderby", typeof(string)), ("$top", typeof(int?)), ("$skip", typeof(int?)), ("$count", typeof(bool?)) }.Take(isCollection ? 7 : 2))

@@ -140,6 +140,8 @@ using VirtualMachineFileLevelBackupJob = global::ManagementServer.Web.Common.Mod
 using VirtualMachineFileLevelRestoreJob = global::ManagementServer.Web.Common.Models.Jobs.VirtualMachineFileLevelRestoreJob;
 using VirtualMachineReplicationBackupJob = global::ManagementServer.Web.Common.Models.Jobs.VirtualMachineReplicationBackupJob;
 using WeeklySchedule = global::ManagementServer.Web.Common.Models.Jobs.Schedules.WeeklySchedule;
+using ODataValueOfIEnumerableOfUser = global::ManagementServer.Web.ApiClient.ODataValueWithCount<System.Collections.Generic.IList<global::ManagementServer.Web.Common.Models.User>>;
+using ODataValueOfIEnumerableOfGroupNote = global::ManagementServer.Web.ApiClient.ODataValueWithCount<System.Collections.Generic.IList<global::ManagementServer.Web.Common.Models.GroupNote>>;
 
 #pragma warning disable 108 // Disable "CS0108 '{derivedDto}.ToJson()' hides inherited member '{dtoBase}.ToJson()'. Use the new keyword if hiding was intended."
 #pragma warning disable 114 // Disable "CS0114 '{derivedDto}.RaisePropertyChanged(String)' hides inherited member 'dtoBase.RaisePropertyChanged(String)'. To make the current member override that implementation, add the override keyword. Otherwise add the new keyword."
@@ -246,18 +248,32 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -525,9 +541,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -667,9 +685,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, AmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, AmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -779,9 +799,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, AmazonS3CompatibleDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, AmazonS3CompatibleDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -799,9 +821,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, LocalDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, LocalDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1211,9 +1235,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1538,9 +1564,11 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(string prefer = null, UserPreference userPreference = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
@@ -2575,9 +2603,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditBackupJobs`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2605,6 +2640,34 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -2725,9 +2788,16 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`ViewBackupJobs`
         /// </remarks>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
+        /// <param name="filter">Restricts the set of items returned. The maximum number of expressions is 100.</param>
+        /// <param name="orderby">Specifies the order in which items are returned. The maximum number of expressions is 5.</param>
+        /// <param name="top">Limits the number of items returned from a collection.</param>
+        /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
+        /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -2755,6 +2825,34 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (filter != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$filter")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(filter, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (orderby != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$orderby")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(orderby, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (top != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$top")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(top, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (skip != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$skip")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(skip, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (count != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$count")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(count, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -5695,9 +5793,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ApplicationSetting> AddApplicationSettingAsync(string prefer = null, long? settingId = null, string settingName = null, string settingValue = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5732,6 +5832,14 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -7160,9 +7268,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, AmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, AmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -7193,6 +7303,14 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -8387,9 +8505,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, AmazonS3CompatibleDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, AmazonS3CompatibleDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -8420,6 +8540,14 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -8696,9 +8824,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, LocalDevice request = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, LocalDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (key == null)
                 throw new System.ArgumentNullException("key");
@@ -8729,6 +8859,14 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -13170,9 +13308,11 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13198,6 +13338,14 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -16512,9 +16660,11 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
+        /// <param name="select">Limits the properties returned in the result.</param>
+        /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<UserPreference> CreateUserPreferenceAsync(string prefer = null, UserPreference userPreference = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16540,6 +16690,14 @@ namespace ManagementServer.Web.ApiClient
                     if (api_version != null)
                     {
                         urlBuilder_.Append(System.Uri.EscapeDataString("api-version")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(api_version, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (select != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$select")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(select, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
+                    }
+                    if (expand != null)
+                    {
+                        urlBuilder_.Append(System.Uri.EscapeDataString("$expand")).Append('=').Append(System.Uri.EscapeDataString(ConvertToString(expand, System.Globalization.CultureInfo.InvariantCulture))).Append('&');
                     }
                     urlBuilder_.Length--;
 
@@ -18940,15 +19098,6 @@ namespace ManagementServer.Web.ApiClient
     }
 
     [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.8.0.0 (NJsonSchema v11.6.2.0 (Newtonsoft.Json v13.0.0.0))")]
-    public partial class ODataValueOfIEnumerableOfGroupNote
-    {
-
-        [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.IList<GroupNote> Value { get; set; }
-
-    }
-
-    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.8.0.0 (NJsonSchema v11.6.2.0 (Newtonsoft.Json v13.0.0.0))")]
     public partial class ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate
     {
 
@@ -18999,15 +19148,6 @@ namespace ManagementServer.Web.ApiClient
 
         [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public System.Collections.Generic.IList<StorageServerGroup> Value { get; set; }
-
-    }
-
-    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.8.0.0 (NJsonSchema v11.6.2.0 (Newtonsoft.Json v13.0.0.0))")]
-    public partial class ODataValueOfIEnumerableOfUser
-    {
-
-        [Newtonsoft.Json.JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.IList<User> Value { get; set; }
 
     }
 
