@@ -2,7 +2,7 @@ using System;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel.DataAnnotations;
 using ManagementServer.Web.Models;
-using ManagementServer.Web.Models.Groups;
+using ManagementServer.Web.Common.Models.Groups;
 using FluentValidation;
 
 namespace ManagementServer.Web.Models.Agents
