@@ -25,6 +25,8 @@ namespace ManagementServer.Web.Swagger
             SortPaths(context);
             SortSchemas(context);
             SetDefaultValuesForODataQueryOptions(context);
+            NameKeysAndBodies(context);
+            NumberRepeatedOperationIds(context);
         }
 
         #endregion IDocumentProcessor Members
@@ -121,6 +123,41 @@ namespace ManagementServer.Web.Swagger
                             p.Default = false;
                             break;
                     }
+                }
+            }
+        }
+    
+        private static void NameKeysAndBodies(DocumentProcessorContext context)
+        {
+            // The client names an entity's key after the entity ("Groups({key})/Notes" takes groupId) and a body after
+            // its type (a GroupNote is groupNote, a *Request is request).
+            foreach (var operation in context.Document.Operations)
+            {
+                var entitySet = operation.Path.Split('/', '(').FirstOrDefault(x => x.Length > 0 && x != "api");
+                foreach (var p in operation.Operation.Parameters.Where(x => x.Kind == OpenApiParameterKind.Path && x.Name == "key" && entitySet != null))
+                {
+                    p.OriginalName = char.ToLowerInvariant(entitySet[0]) + entitySet.Substring(1).TrimEnd('s') + "Id";
+                }
+                var body = operation.Operation.RequestBody;
+                var type = body?.Content.Values.Select(x => x.Schema?.ActualSchema).FirstOrDefault(x => x != null);
+                var typeName = type == null ? null : context.Document.Components.Schemas.FirstOrDefault(x => x.Value == type).Key?.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+                if (!string.IsNullOrEmpty(typeName))
+                {
+                    body.Name = typeName.EndsWith("Request") ? "request" : char.ToLowerInvariant(typeName[0]) + typeName.Substring(1);
+                }
+            }
+        }
+    
+        private static void NumberRepeatedOperationIds(DocumentProcessorContext context)
+        {
+            // Where several operations share an id, the one on a derived type's path ("StorageServer.AmazonS3CompatibleStorageServer")
+            // keeps it and the others are numbered 2, 3, ... (the generator may have numbered them already)
+            foreach (var group in context.Document.Operations.Where(x => x.Operation.OperationId != null).GroupBy(x => x.Operation.OperationId.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9')).Where(x => x.Count() > 1))
+            {
+                var number = 0;
+                foreach (var operation in group.OrderBy(x => x.Path.Split('/').Any(segment => segment.Contains('.')) ? 0 : 1))
+                {
+                    operation.Operation.OperationId = group.Key + (++number == 1 ? "" : number.ToString());
                 }
             }
         }
