@@ -158,4 +158,11 @@ namespace ManagementServer.Web.ApiClient
         [JsonProperty("@odata.count")]
         public int Count { get; set; }
     }
+
+    public partial class ODataId
+    {
+        // The pages set the reference as Value; it is written as @odata.id.
+        [JsonIgnore]
+        public System.Uri Value { get => OdataId; set => OdataId = value; }
+    }
 }

@@ -170,7 +170,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<string> AuthenticateAsync(AuthenticationRequest model, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<string> AuthenticateAsync(AuthenticationRequest request, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -208,7 +208,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateAgentAsync(long key, string prefer = null, Agent agent = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateAgentAsync(long agentId, string prefer = null, Agent agent = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -220,7 +220,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchAgentAsync(long key, string prefer = null, Agent patch = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchAgentAsync(long agentId, string prefer = null, Agent agent = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -230,7 +230,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentAsync(long agentId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -241,7 +241,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long agentId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -257,7 +257,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long agentId, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -273,14 +273,14 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long agentId, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long agentId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -296,7 +296,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -308,7 +308,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, string prefer = null, CreateDeviceRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Device> CreateDeviceAsync(long agentId, string prefer = null, CreateDeviceRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -323,7 +323,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -339,7 +339,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -354,7 +354,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -362,7 +362,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreMediaListResult>> GetRestoreMediaAsync(long key, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreMediaListResult>> GetRestoreMediaAsync(long agentId, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -370,7 +370,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreSourceListResult>> GetRestoreSourcesAsync(long key, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreSourceListResult>> GetRestoreSourcesAsync(long agentId, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -378,7 +378,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task TestCredentialsAsync(TestCredentialsRequest request, string key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task TestCredentialsAsync(TestCredentialsRequest request, string agentId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -493,7 +493,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(string prefer = null, AgentGroup agentGroup = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -505,7 +505,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateAgentGroupAsync(string agentsAndGroupId, string prefer = null, AgentGroup agentGroup = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -517,7 +517,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentGroupAsync(string agentsAndGroupId, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -533,7 +533,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string agentsAndGroupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -571,7 +571,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long applicationSettingId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -581,7 +581,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateApplicationSettingAsync(long key, string prefer = null, ApplicationSetting update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateApplicationSettingAsync(long applicationSettingId, string prefer = null, ApplicationSetting applicationSetting = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -591,7 +591,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchApplicationSettingAsync(long key, string prefer = null, ApplicationSetting patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchApplicationSettingAsync(long applicationSettingId, string prefer = null, ApplicationSetting applicationSetting = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -601,7 +601,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteApplicationSettingAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteApplicationSettingAsync(long applicationSettingId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -641,7 +641,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid backupClientSetupInstallerId, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -649,7 +649,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DownloadBackupClientSetupInstallerAsync(System.Guid key, System.Uri managementServerUrl = null, long? managementServerDefaultGroupId = null, bool? useDefaultManagementServerUrl = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DownloadBackupClientSetupInstallerAsync(System.Guid backupClientSetupInstallerId, System.Uri managementServerUrl = null, long? managementServerDefaultGroupId = null, bool? useDefaultManagementServerUrl = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -689,7 +689,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, AmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long cloudStorageAccountId, string prefer = null, AmazonS3CompatibleCloudStorageAccount amazonS3CompatibleCloudStorageAccount = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -700,7 +700,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long cloudStorageAccountId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -710,7 +710,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, bool? deleteBackupDirectory = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long cloudStorageAccountId, string prefer = null, bool? deleteBackupDirectory = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -721,7 +721,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long cloudStorageAccountId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -803,7 +803,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, AmazonS3CompatibleDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long deviceId, string prefer = null, AmazonS3CompatibleDevice amazonS3CompatibleDevice = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -813,7 +813,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long deviceId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -825,7 +825,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, LocalDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long deviceId, string prefer = null, LocalDevice localDevice = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -835,7 +835,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteLocalDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteLocalDeviceAsync(long deviceId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -890,7 +890,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, string prefer = null, Group request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Group> PatchGroupAsync(long groupId, string prefer = null, Group group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -901,7 +901,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long groupId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -917,7 +917,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -929,7 +929,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long groupId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -941,7 +941,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, string prefer = null, GroupNote2 request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long groupId, string prefer = null, GroupNote2 groupNote = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -957,7 +957,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -973,7 +973,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -985,7 +985,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long groupId, string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1001,7 +1001,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1013,7 +1013,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long groupId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1094,7 +1094,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long jobHistorieId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1104,7 +1104,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteJobAsync(long jobHistorieId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1114,7 +1114,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long jobHistorieId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1124,7 +1124,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long jobHistorieId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1134,7 +1134,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateJobAsync(long jobId, string prefer = null, Job updatedJob = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateJobAsync(long jobId, string prefer = null, Job job = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1144,7 +1144,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteAgentJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteAgentJobAsync(long jobId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1152,7 +1152,7 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task StartJobAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task StartJobAsync(long jobId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="api_version">The requested API version</param>
@@ -1201,7 +1201,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Notification> GetNotificationAsync(long notificationId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1211,7 +1211,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteNotificationAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteNotificationAsync(long notificationId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1239,7 +1239,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1250,7 +1250,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Role> GetRoleAsync(long roleId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1260,7 +1260,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteRoleAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteRoleAsync(long roleId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1270,7 +1270,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateRoleAsync(long key, string prefer = null, Role patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateRoleAsync(long roleId, string prefer = null, Role role = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1296,7 +1296,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long storageServerGroupId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1306,7 +1306,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long key, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long storageServerGroupId, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1321,7 +1321,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long storageServerGroupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1336,7 +1336,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long storageServerGroupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1374,7 +1374,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateStorageServerAsync(long key, string prefer = null, ObnoLorStorageServer update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateStorageServerAsync(long storageServerId, string prefer = null, ObnoLorStorageServer obnoLorStorageServer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1384,7 +1384,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchStorageServerAsync(long key, string prefer = null, ObnoLorStorageServer patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchStorageServer2Async(long storageServerId, string prefer = null, ObnoLorStorageServer obnoLorStorageServer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1394,7 +1394,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteStorageServerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteStorageServer2Async(long storageServerId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1406,7 +1406,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServer2Async(long key, string prefer = null, AmazonS3CompatibleStorageServer request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServerAsync(long storageServerId, string prefer = null, AmazonS3CompatibleStorageServer amazonS3CompatibleStorageServer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1433,7 +1433,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long storageServerId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1443,7 +1443,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteStorageServer2Async(long key, string prefer = null, bool? deleteBucket = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteStorageServerAsync(long storageServerId, string prefer = null, bool? deleteBucket = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1459,7 +1459,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long storageServerId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1531,7 +1531,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long triggerId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1541,7 +1541,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateTriggerAsync(long key, string prefer = null, Trigger update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateTriggerAsync(long triggerId, string prefer = null, Trigger trigger = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1551,7 +1551,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task DeleteTriggerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task DeleteTriggerAsync(long triggerId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="api_version">The requested API version</param>
@@ -1575,14 +1575,14 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task PatchUserPreferenceAsync(long key, string prefer = null, UserPreference patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task PatchUserPreferenceAsync(long userPreferenceId, string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <param name="prefer">Apply a preference for the response (return=minimal|representation)</param>
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task UpdateUserPreferenceAsync(long key, string prefer = null, UserPreference update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task UpdateUserPreferenceAsync(long userPreferenceId, string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1621,7 +1621,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<User> GetUserAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<User> GetUserAsync(long userId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1633,7 +1633,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<User> PatchUserAsync(long key, string prefer = null, User request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<User> PatchUserAsync(long userId, string prefer = null, User user = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1649,7 +1649,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long userId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1661,7 +1661,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long userId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1677,7 +1677,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long userId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1693,7 +1693,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long userId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1705,7 +1705,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long userId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
 
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <remarks>
@@ -1787,10 +1787,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="cancellationToken">A cancellation token that can be used by other objects or threads to receive notice of cancellation.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<string> AuthenticateAsync(AuthenticationRequest model, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<string> AuthenticateAsync(AuthenticationRequest request, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (model == null)
-                throw new System.ArgumentNullException("model");
+            if (request == null)
+                throw new System.ArgumentNullException("request");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -1798,7 +1798,7 @@ namespace ManagementServer.Web.ApiClient
             {
                 using (var request_ = new System.Net.Http.HttpRequestMessage())
                 {
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(model, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -2200,10 +2200,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateAgentAsync(long key, string prefer = null, Agent agent = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateAgentAsync(long agentId, string prefer = null, Agent agent = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2224,7 +2224,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -2290,10 +2290,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchAgentAsync(long key, string prefer = null, Agent patch = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchAgentAsync(long agentId, string prefer = null, Agent agent = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2304,7 +2304,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(patch, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(agent, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -2314,7 +2314,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -2386,10 +2386,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAgentAsync(long agentId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2406,7 +2406,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -2471,10 +2471,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Agent> GetAgentDetailsAsync(long agentId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2489,7 +2489,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -2612,10 +2612,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupDestination> BackupDestinationsAsync(long agentId, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2630,7 +2630,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/BackupDestinations"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupDestinations");
                     urlBuilder_.Append('?');
                     if (path != null)
@@ -2797,10 +2797,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long key, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupSource> BackupSourcesAsync(long agentId, string path = null, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2815,7 +2815,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/BackupSources"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupSources");
                     urlBuilder_.Append('?');
                     if (path != null)
@@ -2973,10 +2973,10 @@ namespace ManagementServer.Web.ApiClient
         /// &lt;h2&gt;Permissions&lt;/h2&gt;Authorized for users having one of the following permissions:&lt;br/&gt;&lt;br/&gt;`AccessAllGroups`&lt;br/&gt;`EditAgents`
         /// </remarks>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<FileManagerEntry>> BrowseCloudDeviceTemporaryFilesFolderAsync(long agentId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -2992,7 +2992,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/BrowseCloudDeviceTemporaryFilesFolder"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BrowseCloudDeviceTemporaryFilesFolder");
 
                     PrepareRequest(client_, request_, urlBuilder_);
@@ -3061,10 +3061,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Device>> GetDevicesAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3079,7 +3079,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/Devices"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -3218,10 +3218,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Device> CreateDeviceAsync(long key, string prefer = null, CreateDeviceRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Device> CreateDeviceAsync(long agentId, string prefer = null, CreateDeviceRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3243,7 +3243,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/Devices"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -3375,10 +3375,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<JobHistory>> GetAgentJobHistoriesAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3393,7 +3393,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/JobHistories"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/JobHistories");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -3496,10 +3496,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfJob> GetJobsByAgentIdAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3514,7 +3514,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/Jobs"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Jobs");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -3656,10 +3656,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<AgentNote>> GetAgentNotesAsync(long agentId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3674,7 +3674,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/Notes"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -3769,10 +3769,10 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreMediaListResult>> GetRestoreMediaAsync(long key, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreMediaListResult>> GetRestoreMediaAsync(long agentId, string media = null, RestoreMediaType? type = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3787,7 +3787,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/RestoreMedia"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/RestoreMedia");
                     urlBuilder_.Append('?');
                     if (media != null)
@@ -3908,10 +3908,10 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreSourceListResult>> GetRestoreSourcesAsync(long key, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<RestoreSourceListResult>> GetRestoreSourcesAsync(long agentId, string media = null, string deviceLocation = null, string sessionName = null, string path = null, string secretyKey = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -3926,7 +3926,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/RestoreSources"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/RestoreSources");
                     urlBuilder_.Append('?');
                     if (media != null)
@@ -4069,10 +4069,10 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task TestCredentialsAsync(TestCredentialsRequest request, string key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task TestCredentialsAsync(TestCredentialsRequest request, string agentId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentId == null)
+                throw new System.ArgumentNullException("agentId");
 
             if (request == null)
                 throw new System.ArgumentNullException("request");
@@ -4093,7 +4093,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Agents({key})/TestCredentials"
                     urlBuilder_.Append("api/Agents(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/TestCredentials");
 
                     PrepareRequest(client_, request_, urlBuilder_);
@@ -5385,7 +5385,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AgentGroup> AddAgentGroupAsync(string prefer = null, AgentGroup agentGroup = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5396,7 +5396,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(group, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(agentGroup, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -5484,10 +5484,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateAgentGroupAsync(string key, string prefer = null, AgentGroup group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateAgentGroupAsync(string agentsAndGroupId, string prefer = null, AgentGroup agentGroup = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentsAndGroupId == null)
+                throw new System.ArgumentNullException("agentsAndGroupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5498,7 +5498,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(group, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(agentGroup, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -5508,7 +5508,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/AgentsAndGroups('{key}')"
                     urlBuilder_.Append("api/AgentsAndGroups('");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentsAndGroupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -5582,10 +5582,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentGroupAsync(string key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAgentGroupAsync(string agentsAndGroupId, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentsAndGroupId == null)
+                throw new System.ArgumentNullException("agentsAndGroupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5602,7 +5602,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/AgentsAndGroups('{key}')"
                     urlBuilder_.Append("api/AgentsAndGroups('");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentsAndGroupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -5680,10 +5680,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAgentGroup> GetAgentGroupChildrenAsync(string agentsAndGroupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (agentsAndGroupId == null)
+                throw new System.ArgumentNullException("agentsAndGroupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -5698,7 +5698,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/AgentsAndGroups('{key}')/Children"
                     urlBuilder_.Append("api/AgentsAndGroups('");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(agentsAndGroupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append("')/Children");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -6049,10 +6049,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SingleResultOfApplicationSetting> GetApplicationSettingAsync(long applicationSettingId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (applicationSettingId == null)
+                throw new System.ArgumentNullException("applicationSettingId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6067,7 +6067,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/ApplicationSettings({key})"
                     urlBuilder_.Append("api/ApplicationSettings(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(applicationSettingId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -6144,10 +6144,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateApplicationSettingAsync(long key, string prefer = null, ApplicationSetting update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateApplicationSettingAsync(long applicationSettingId, string prefer = null, ApplicationSetting applicationSetting = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (applicationSettingId == null)
+                throw new System.ArgumentNullException("applicationSettingId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6158,7 +6158,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(update, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(applicationSetting, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -6168,7 +6168,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/ApplicationSettings({key})"
                     urlBuilder_.Append("api/ApplicationSettings(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(applicationSettingId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -6232,10 +6232,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchApplicationSettingAsync(long key, string prefer = null, ApplicationSetting patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchApplicationSettingAsync(long applicationSettingId, string prefer = null, ApplicationSetting applicationSetting = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (applicationSettingId == null)
+                throw new System.ArgumentNullException("applicationSettingId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6246,7 +6246,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(patch, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(applicationSetting, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -6256,7 +6256,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/ApplicationSettings({key})"
                     urlBuilder_.Append("api/ApplicationSettings(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(applicationSettingId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -6320,10 +6320,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteApplicationSettingAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteApplicationSettingAsync(long applicationSettingId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (applicationSettingId == null)
+                throw new System.ArgumentNullException("applicationSettingId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6340,7 +6340,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/ApplicationSettings({key})"
                     urlBuilder_.Append("api/ApplicationSettings(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(applicationSettingId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -6716,10 +6716,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid key, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteBackupClientSetupInstallerAsync(System.Guid backupClientSetupInstallerId, string prefer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (backupClientSetupInstallerId == null)
+                throw new System.ArgumentNullException("backupClientSetupInstallerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6736,7 +6736,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/BackupClientSetupInstallers({key})"
                     urlBuilder_.Append("api/BackupClientSetupInstallers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(backupClientSetupInstallerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -6846,10 +6846,10 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DownloadBackupClientSetupInstallerAsync(System.Guid key, System.Uri managementServerUrl = null, long? managementServerDefaultGroupId = null, bool? useDefaultManagementServerUrl = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DownloadBackupClientSetupInstallerAsync(System.Guid backupClientSetupInstallerId, System.Uri managementServerUrl = null, long? managementServerDefaultGroupId = null, bool? useDefaultManagementServerUrl = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (backupClientSetupInstallerId == null)
+                throw new System.ArgumentNullException("backupClientSetupInstallerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -6863,7 +6863,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/BackupClientSetupInstallers({key})/Download"
                     urlBuilder_.Append("api/BackupClientSetupInstallers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(backupClientSetupInstallerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Download");
                     urlBuilder_.Append('?');
                     if (managementServerUrl != null)
@@ -7272,10 +7272,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, AmazonS3CompatibleCloudStorageAccount request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> PatchAmazonS3CompatibleCloudStorageAccountAsync(long cloudStorageAccountId, string prefer = null, AmazonS3CompatibleCloudStorageAccount amazonS3CompatibleCloudStorageAccount = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (cloudStorageAccountId == null)
+                throw new System.ArgumentNullException("cloudStorageAccountId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7286,7 +7286,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(amazonS3CompatibleCloudStorageAccount, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -7297,7 +7297,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/CloudStorageAccounts({key})/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount"
                     urlBuilder_.Append("api/CloudStorageAccounts(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(cloudStorageAccountId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -7441,10 +7441,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleCloudStorageAccount> GetAmazonS3CompatibleCloudStorageAccountAsync(long cloudStorageAccountId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (cloudStorageAccountId == null)
+                throw new System.ArgumentNullException("cloudStorageAccountId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7459,7 +7459,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/CloudStorageAccounts({key})/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount"
                     urlBuilder_.Append("api/CloudStorageAccounts(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(cloudStorageAccountId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -7576,10 +7576,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long key, string prefer = null, bool? deleteBackupDirectory = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleCloudStorageAccountAsync(long cloudStorageAccountId, string prefer = null, bool? deleteBackupDirectory = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (cloudStorageAccountId == null)
+                throw new System.ArgumentNullException("cloudStorageAccountId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7596,7 +7596,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/CloudStorageAccounts({key})/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount"
                     urlBuilder_.Append("api/CloudStorageAccounts(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(cloudStorageAccountId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccount.AmazonS3CompatibleCloudStorageAccount");
                     urlBuilder_.Append('?');
                     if (deleteBackupDirectory != null)
@@ -7715,10 +7715,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ObnoLorCloudStorageAccount> GetObnoLorCloudStorageAccountAsync(long cloudStorageAccountId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (cloudStorageAccountId == null)
+                throw new System.ArgumentNullException("cloudStorageAccountId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -7733,7 +7733,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/CloudStorageAccounts({key})/CloudStorageAccount.ObnoLorCloudStorageAccount"
                     urlBuilder_.Append("api/CloudStorageAccounts(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(cloudStorageAccountId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccount.ObnoLorCloudStorageAccount");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -8509,10 +8509,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long key, string prefer = null, AmazonS3CompatibleDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleDevice> PatchDeviceAsync(long deviceId, string prefer = null, AmazonS3CompatibleDevice amazonS3CompatibleDevice = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (deviceId == null)
+                throw new System.ArgumentNullException("deviceId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8523,7 +8523,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(amazonS3CompatibleDevice, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -8534,7 +8534,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Devices({key})/Devices.AmazonS3CompatibleDevice"
                     urlBuilder_.Append("api/Devices(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(deviceId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.AmazonS3CompatibleDevice");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -8677,10 +8677,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAmazonS3CompatibleDeviceAsync(long deviceId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (deviceId == null)
+                throw new System.ArgumentNullException("deviceId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8697,7 +8697,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Devices({key})/Devices.AmazonS3CompatibleDevice"
                     urlBuilder_.Append("api/Devices(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(deviceId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.AmazonS3CompatibleDevice");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -8828,10 +8828,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long key, string prefer = null, LocalDevice request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<LocalDevice> PatchDevice2Async(long deviceId, string prefer = null, LocalDevice localDevice = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (deviceId == null)
+                throw new System.ArgumentNullException("deviceId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -8842,7 +8842,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(localDevice, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -8853,7 +8853,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Devices({key})/Devices.LocalDevice"
                     urlBuilder_.Append("api/Devices(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(deviceId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.LocalDevice");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -8996,10 +8996,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Accepted&lt;br/&gt;&lt;em&gt;The request has been accepted for processing, and may not have been completed yet.&lt;/em&gt;</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteLocalDeviceAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteLocalDeviceAsync(long deviceId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (deviceId == null)
+                throw new System.ArgumentNullException("deviceId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9016,7 +9016,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Devices({key})/Devices.LocalDevice"
                     urlBuilder_.Append("api/Devices(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(deviceId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Devices.LocalDevice");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -9513,10 +9513,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Group> PatchGroupAsync(long key, string prefer = null, Group request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Group> PatchGroupAsync(long groupId, string prefer = null, Group group = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9527,7 +9527,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(group, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -9538,7 +9538,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -9672,10 +9672,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Group> GetGroupDetailsAsync(long groupId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9690,7 +9690,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -9813,10 +9813,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfBackupClientSetupInstaller> GetGroupBackupClientSetupInstallersAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9831,7 +9831,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/BackupClientSetupInstallers"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupClientSetupInstallers");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -9970,10 +9970,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToBackupClientSetupInstallerAsync(long groupId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -9984,7 +9984,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(link, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(oDataId, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -9994,7 +9994,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/BackupClientSetupInstallers/$ref"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/BackupClientSetupInstallers/$ref");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -10118,10 +10118,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long key, string prefer = null, GroupNote2 request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<GroupNote> CreateGroupNoteAsync(long groupId, string prefer = null, GroupNote2 groupNote = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10132,7 +10132,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(groupNote, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -10143,7 +10143,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/Notes"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -10282,10 +10282,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupNote> GetGroupNotesAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10300,7 +10300,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/Notes"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Notes");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -10443,10 +10443,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroupSoftwarePublisherCertificate> GetSoftwarePublisherCertificatesAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10461,7 +10461,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/SoftwarePublisherCertificates"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/SoftwarePublisherCertificates");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -10600,10 +10600,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long key, string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<GroupSoftwarePublisherCertificate> CreateSoftwarePublisherCertificateAsync(long groupId, string prefer = null, string api_version = null, string select = null, string expand = null, FileParameter file = null, string name = null, string password = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10644,7 +10644,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/SoftwarePublisherCertificates"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/SoftwarePublisherCertificates");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -10803,10 +10803,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfUser> GetGroupUsersAsync(long groupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10821,7 +10821,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/Users"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -10960,10 +10960,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForGroupToUserAsync(long groupId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (groupId == null)
+                throw new System.ArgumentNullException("groupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -10974,7 +10974,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(link, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(oDataId, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -10984,7 +10984,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Groups({key})/Users/$ref"
                     urlBuilder_.Append("api/Groups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(groupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users/$ref");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -11891,10 +11891,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<JobHistory> GetJobHistoryAsync(long jobHistorieId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (jobHistorieId == null)
+                throw new System.ArgumentNullException("jobHistorieId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -11909,7 +11909,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/JobHistories({key})"
                     urlBuilder_.Append("api/JobHistories(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(jobHistorieId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -11986,10 +11986,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteJobAsync(long jobHistorieId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (jobHistorieId == null)
+                throw new System.ArgumentNullException("jobHistorieId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12006,7 +12006,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/JobHistories({key})"
                     urlBuilder_.Append("api/JobHistories(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(jobHistorieId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -12070,10 +12070,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Agent> GetAgentJobAsync(long jobHistorieId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (jobHistorieId == null)
+                throw new System.ArgumentNullException("jobHistorieId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12088,7 +12088,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/JobHistories({key})/Agent"
                     urlBuilder_.Append("api/JobHistories(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(jobHistorieId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Agent");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -12165,10 +12165,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<JobLog> GetJobLogAsync(long jobHistorieId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (jobHistorieId == null)
+                throw new System.ArgumentNullException("jobHistorieId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12183,7 +12183,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/JobHistories({key})/Log"
                     urlBuilder_.Append("api/JobHistories(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(jobHistorieId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Log");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -12260,7 +12260,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateJobAsync(long jobId, string prefer = null, Job updatedJob = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateJobAsync(long jobId, string prefer = null, Job job = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             if (jobId == null)
                 throw new System.ArgumentNullException("jobId");
@@ -12274,7 +12274,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(updatedJob, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(job, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -12408,10 +12408,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteAgentJobAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteAgentJobAsync(long jobId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (jobId == null)
+                throw new System.ArgumentNullException("jobId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12428,7 +12428,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Jobs({key})"
                     urlBuilder_.Append("api/Jobs(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(jobId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -12530,10 +12530,10 @@ namespace ManagementServer.Web.ApiClient
         /// </remarks>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task StartJobAsync(long key, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task StartJobAsync(long jobId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (jobId == null)
+                throw new System.ArgumentNullException("jobId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -12548,7 +12548,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Jobs({key})/Start"
                     urlBuilder_.Append("api/Jobs(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(jobId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Start");
 
                     PrepareRequest(client_, request_, urlBuilder_);
@@ -12985,10 +12985,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Notification> GetNotificationAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Notification> GetNotificationAsync(long notificationId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (notificationId == null)
+                throw new System.ArgumentNullException("notificationId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13003,7 +13003,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Notifications({key})"
                     urlBuilder_.Append("api/Notifications(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(notificationId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -13080,10 +13080,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteNotificationAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteNotificationAsync(long notificationId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (notificationId == null)
+                throw new System.ArgumentNullException("notificationId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13100,7 +13100,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Notifications({key})"
                     urlBuilder_.Append("api/Notifications(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(notificationId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -13312,7 +13312,7 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Created</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest role = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Role> CreateRoleAsync(string prefer = null, CreateRoleRequest request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13323,7 +13323,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(role, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -13450,10 +13450,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Role> GetRoleAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Role> GetRoleAsync(long roleId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (roleId == null)
+                throw new System.ArgumentNullException("roleId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13468,7 +13468,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Roles({key})"
                     urlBuilder_.Append("api/Roles(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(roleId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -13565,10 +13565,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteRoleAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteRoleAsync(long roleId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (roleId == null)
+                throw new System.ArgumentNullException("roleId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13585,7 +13585,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Roles({key})"
                     urlBuilder_.Append("api/Roles(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(roleId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -13699,10 +13699,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateRoleAsync(long key, string prefer = null, Role patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateRoleAsync(long roleId, string prefer = null, Role role = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (roleId == null)
+                throw new System.ArgumentNullException("roleId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13713,7 +13713,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(patch, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(role, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -13723,7 +13723,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Roles({key})"
                     urlBuilder_.Append("api/Roles(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(roleId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -13953,10 +13953,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<SingleResultOfStorageServerGroup> GetStorageServerGroupAsync(long storageServerGroupId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerGroupId == null)
+                throw new System.ArgumentNullException("storageServerGroupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -13971,7 +13971,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServerGroups({key})"
                     urlBuilder_.Append("api/StorageServerGroups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerGroupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -14048,10 +14048,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long key, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateStorageServerGroupAsync(long storageServerGroupId, string prefer = null, long? groupId = null, string name = null, string description = null, GroupStatus? status = null, GroupQuotaSetting? quotaSetting = null, long? quotaInMegabytes = null, int? nearQuotaPercent = null, QuotaAction? nearQuotaAction = null, QuotaAction? atQuotaAction = null, int? overQuotaPercent = null, QuotaAction? overQuotaAction = null, int? numberOfUsers = null, long? numberOfComputers = null, long? usedBytes = null, double? usedGigabytes = null, System.Collections.Generic.IEnumerable<StorageServerUser> users = null, System.Collections.Generic.IEnumerable<Invoice> invoices = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerGroupId == null)
+                throw new System.ArgumentNullException("storageServerGroupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14069,7 +14069,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServerGroups({key})"
                     urlBuilder_.Append("api/StorageServerGroups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerGroupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (groupId != null)
@@ -14206,10 +14206,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<Invoice>> GetStorageServerGroupInvoicesAsync(long storageServerGroupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerGroupId == null)
+                throw new System.ArgumentNullException("storageServerGroupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14224,7 +14224,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServerGroups({key})/Invoices"
                     urlBuilder_.Append("api/StorageServerGroups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerGroupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Invoices");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -14326,10 +14326,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="skip">Excludes the specified number of items of the queried collection from the result.</param>
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<System.Collections.Generic.IList<StorageServerUser>> GetStorageServerGroupUsersAsync(long storageServerGroupId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerGroupId == null)
+                throw new System.ArgumentNullException("storageServerGroupId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14344,7 +14344,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServerGroups({key})/Users"
                     urlBuilder_.Append("api/StorageServerGroups(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerGroupId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Users");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -14730,10 +14730,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateStorageServerAsync(long key, string prefer = null, ObnoLorStorageServer update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateStorageServerAsync(long storageServerId, string prefer = null, ObnoLorStorageServer obnoLorStorageServer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerId == null)
+                throw new System.ArgumentNullException("storageServerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14744,7 +14744,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(update, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(obnoLorStorageServer, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -14754,7 +14754,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers({key})"
                     urlBuilder_.Append("api/StorageServers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -14818,10 +14818,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchStorageServerAsync(long key, string prefer = null, ObnoLorStorageServer patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchStorageServer2Async(long storageServerId, string prefer = null, ObnoLorStorageServer obnoLorStorageServer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerId == null)
+                throw new System.ArgumentNullException("storageServerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14832,7 +14832,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(patch, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(obnoLorStorageServer, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -14842,7 +14842,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers({key})"
                     urlBuilder_.Append("api/StorageServers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -14906,10 +14906,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteStorageServerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteStorageServer2Async(long storageServerId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerId == null)
+                throw new System.ArgumentNullException("storageServerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -14926,7 +14926,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers({key})"
                     urlBuilder_.Append("api/StorageServers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -14992,10 +14992,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServer2Async(long key, string prefer = null, AmazonS3CompatibleStorageServer request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> PatchStorageServerAsync(long storageServerId, string prefer = null, AmazonS3CompatibleStorageServer amazonS3CompatibleStorageServer = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerId == null)
+                throw new System.ArgumentNullException("storageServerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15006,7 +15006,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(amazonS3CompatibleStorageServer, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -15017,7 +15017,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers({key})/StorageServer.AmazonS3CompatibleStorageServer"
                     urlBuilder_.Append("api/StorageServers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/StorageServer.AmazonS3CompatibleStorageServer");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -15311,10 +15311,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<AmazonS3CompatibleStorageServer> GetAmazonS3CompatibleStorageServerAsync(long storageServerId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerId == null)
+                throw new System.ArgumentNullException("storageServerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15329,7 +15329,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers/StorageServer.AmazonS3CompatibleStorageServer({key})"
                     urlBuilder_.Append("api/StorageServers/StorageServer.AmazonS3CompatibleStorageServer(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -15446,10 +15446,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteStorageServer2Async(long key, string prefer = null, bool? deleteBucket = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteStorageServerAsync(long storageServerId, string prefer = null, bool? deleteBucket = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerId == null)
+                throw new System.ArgumentNullException("storageServerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15466,7 +15466,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers/StorageServer.AmazonS3CompatibleStorageServer({key})"
                     urlBuilder_.Append("api/StorageServers/StorageServer.AmazonS3CompatibleStorageServer(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (deleteBucket != null)
@@ -15600,10 +15600,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount> GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(long storageServerId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (storageServerId == null)
+                throw new System.ArgumentNullException("storageServerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -15618,7 +15618,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/StorageServers/StorageServer.AmazonS3CompatibleStorageServer({key})/CloudStorageAccounts"
                     urlBuilder_.Append("api/StorageServers/StorageServer.AmazonS3CompatibleStorageServer(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(storageServerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/CloudStorageAccounts");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -16310,10 +16310,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="select">Limits the properties returned in the result.</param>
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<Trigger> GetTriggerAsync(long triggerId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (triggerId == null)
+                throw new System.ArgumentNullException("triggerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16328,7 +16328,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Triggers({key})"
                     urlBuilder_.Append("api/Triggers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(triggerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -16405,10 +16405,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateTriggerAsync(long key, string prefer = null, Trigger update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateTriggerAsync(long triggerId, string prefer = null, Trigger trigger = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (triggerId == null)
+                throw new System.ArgumentNullException("triggerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16419,7 +16419,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(update, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(trigger, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -16429,7 +16429,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Triggers({key})"
                     urlBuilder_.Append("api/Triggers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(triggerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -16493,10 +16493,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task DeleteTriggerAsync(long key, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task DeleteTriggerAsync(long triggerId, string prefer = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (triggerId == null)
+                throw new System.ArgumentNullException("triggerId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16513,7 +16513,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Triggers({key})"
                     urlBuilder_.Append("api/Triggers(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(triggerId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -16758,10 +16758,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task PatchUserPreferenceAsync(long key, string prefer = null, UserPreference patch = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task PatchUserPreferenceAsync(long userPreferenceId, string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userPreferenceId == null)
+                throw new System.ArgumentNullException("userPreferenceId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16772,7 +16772,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(patch, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(userPreference, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -16782,7 +16782,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/UserPreferences({key})"
                     urlBuilder_.Append("api/UserPreferences(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userPreferenceId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -16843,10 +16843,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="api_version">The requested API version</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task UpdateUserPreferenceAsync(long key, string prefer = null, UserPreference update = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task UpdateUserPreferenceAsync(long userPreferenceId, string prefer = null, UserPreference userPreference = null, string api_version = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userPreferenceId == null)
+                throw new System.ArgumentNullException("userPreferenceId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -16857,7 +16857,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(update, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(userPreference, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -16867,7 +16867,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/UserPreferences({key})"
                     urlBuilder_.Append("api/UserPreferences(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userPreferenceId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -17223,10 +17223,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<User> GetUserAsync(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<User> GetUserAsync(long userId, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userId == null)
+                throw new System.ArgumentNullException("userId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17241,7 +17241,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users({key})"
                     urlBuilder_.Append("api/Users(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -17340,10 +17340,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<User> PatchUserAsync(long key, string prefer = null, User request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<User> PatchUserAsync(long userId, string prefer = null, User user = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userId == null)
+                throw new System.ArgumentNullException("userId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17354,7 +17354,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(request, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(user, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -17365,7 +17365,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users({key})"
                     urlBuilder_.Append("api/Users(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(')');
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -17504,10 +17504,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfAmazonS3CompatibleStorageServer> GetUserAmazonS3CompatibleStorageServersAsync(long userId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userId == null)
+                throw new System.ArgumentNullException("userId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17522,7 +17522,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users({key})/AmazonS3CompatibleStorageServers"
                     urlBuilder_.Append("api/Users(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/AmazonS3CompatibleStorageServers");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -17651,10 +17651,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToAmazonS3CompatibleStorageServerAsync(long userId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userId == null)
+                throw new System.ArgumentNullException("userId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17665,7 +17665,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(link, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(oDataId, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -17675,7 +17675,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users({key})/AmazonS3CompatibleStorageServers/$ref"
                     urlBuilder_.Append("api/Users(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/AmazonS3CompatibleStorageServers/$ref");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -17803,10 +17803,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfGroup> GetUserGroupsAsync(long userId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userId == null)
+                throw new System.ArgumentNullException("userId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17821,7 +17821,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users({key})/Groups"
                     urlBuilder_.Append("api/Users(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/Groups");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -17924,10 +17924,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="count">Indicates whether the total count of items within a collection are returned in the result.</param>
         /// <returns>Success</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long key, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task<ODataValueOfIEnumerableOfStorageServerGroup> GetUserStorageServerGroupsAsync(long userId, string api_version = null, string select = null, string expand = null, string filter = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userId == null)
+                throw new System.ArgumentNullException("userId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -17942,7 +17942,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users({key})/StorageServerGroups"
                     urlBuilder_.Append("api/Users(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/StorageServerGroups");
                     urlBuilder_.Append('?');
                     if (api_version != null)
@@ -18041,10 +18041,10 @@ namespace ManagementServer.Web.ApiClient
         /// <param name="expand">Indicates the related entities to be represented inline. The maximum depth is 2.</param>
         /// <returns>Success without content</returns>
         /// <exception cref="ApiException">A server side error occurred.</exception>
-        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long key, string prefer = null, ODataId link = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        public virtual async System.Threading.Tasks.Task CreateReferenceForUserToStorageServerGroupAsync(long userId, string prefer = null, ODataId oDataId = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            if (key == null)
-                throw new System.ArgumentNullException("key");
+            if (userId == null)
+                throw new System.ArgumentNullException("userId");
 
             var client_ = _httpClient;
             var disposeClient_ = false;
@@ -18055,7 +18055,7 @@ namespace ManagementServer.Web.ApiClient
 
                     if (prefer != null)
                         request_.Headers.TryAddWithoutValidation("Prefer", ConvertToString(prefer, System.Globalization.CultureInfo.InvariantCulture));
-                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(link, JsonSerializerSettings);
+                    var json_ = Newtonsoft.Json.JsonConvert.SerializeObject(oDataId, JsonSerializerSettings);
                     var content_ = new System.Net.Http.StringContent(json_);
                     content_.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                     request_.Content = content_;
@@ -18065,7 +18065,7 @@ namespace ManagementServer.Web.ApiClient
                 
                     // Operation Path: "api/Users({key})/StorageServerGroups/$ref"
                     urlBuilder_.Append("api/Users(");
-                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(key, System.Globalization.CultureInfo.InvariantCulture)));
+                    urlBuilder_.Append(System.Uri.EscapeDataString(ConvertToString(userId, System.Globalization.CultureInfo.InvariantCulture)));
                     urlBuilder_.Append(")/StorageServerGroups/$ref");
                     urlBuilder_.Append('?');
                     if (api_version != null)

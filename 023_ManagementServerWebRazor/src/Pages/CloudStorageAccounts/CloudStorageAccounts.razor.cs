@@ -104,7 +104,7 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
                     {
                         // Only enabled servers are loaded. Both the add permission and the
                         // redirect decisions are based on this list.
-                        storageServers = (await apiClient.GetStorageServersAsync(enabledOnly: true, orderBy: "StorageServerId")).Value;
+                        storageServers = (await apiClient.GetStorageServersAsync(enabledOnly: true, orderby: "StorageServerId")).Value;
                     }
 
                     // Adding requires edit rights and at least one enabled storage server. Without
@@ -177,7 +177,7 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
 
                     var odata = await apiClient.GetCloudStorageAccountsAsync(
                         filter: filterString,
-                        orderBy: orderByString,
+                        orderby: orderByString,
                         top: top,
                         skip: skip,
                         count: true);

@@ -110,7 +110,7 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
                     {
                         // Only the fields this page reads are requested.
                         var select = new[] { nameof(StorageServer.StorageServerId), nameof(StorageServer.Name), nameof(StorageServer.IsDefault), nameof(StorageServer.UserIsRequiredToEnterBackupClientLicenseKey) };
-                        var amazonS3CompatibleStorageServersRequest = await apiClient.GetAmazonS3CompatibleStorageServersAsync(true, Select: string.Join(',', select), OrderBy: nameof(StorageServer.Name));
+                        var amazonS3CompatibleStorageServersRequest = await apiClient.GetAmazonS3CompatibleStorageServersAsync(true, select: string.Join(',', select), orderby: nameof(StorageServer.Name));
 
                         amazonS3CompatibleStorageServers = amazonS3CompatibleStorageServersRequest.Value;
 
@@ -137,7 +137,7 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
                         var select = new[] { nameof(StorageServer.StorageServerId), nameof(StorageServer.IsDefault), nameof(StorageServer.UserIsRequiredToEnterBackupClientLicenseKey) };
                         // Only the default server is asked for. Top 1 with SingleOrDefault yields
                         // null when no default exists.
-                        var storageServersRequest = await apiClient.GetStorageServersAsync(Filter: $"{nameof(StorageServer.IsDefault)} eq true", Select: string.Join(',', select), Top: 1);
+                        var storageServersRequest = await apiClient.GetStorageServersAsync(filter: $"{nameof(StorageServer.IsDefault)} eq true", select: string.Join(',', select), top: 1);
                         var storageServer = storageServersRequest.Value.SingleOrDefault();
 
                         if (storageServer == null)

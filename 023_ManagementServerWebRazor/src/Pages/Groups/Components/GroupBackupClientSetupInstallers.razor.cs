@@ -100,7 +100,7 @@ namespace ManagementServer.Web.Razor.Pages.Groups.Components
                 {
                     // count: true makes the server return the total, which the pager needs in
                     // order to show the page count.
-                    var result = await apiClient.GetBackupClientSetupInstallersAsync(filter: filter, orderBy: orderBy, top: top, skip: skip, count: true);
+                    var result = await apiClient.GetBackupClientSetupInstallersAsync(filter: filter, orderby: orderBy, top: top, skip: skip, count: true);
 
                     args.Data = result.Value;
                     args.Total = result.Count;

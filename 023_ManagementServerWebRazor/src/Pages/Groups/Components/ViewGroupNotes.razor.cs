@@ -203,7 +203,7 @@ namespace ManagementServer.Web.Razor.Pages.Groups.Components
                 {
                     // count: true makes the response carry the total number of matching notes as
                     // well as the current page.
-                    ODataValueWithCount<IList<Common.Models.GroupNote>> response = await apiClient.GetGroupNotesAsync(groupId: GroupId, filter: filter, orderBy: orderBy, top: top, skip: skip, count: true);
+                    ODataValueWithCount<IList<Common.Models.GroupNote>> response = await apiClient.GetGroupNotesAsync(groupId: GroupId, filter: filter, orderby: orderBy, top: top, skip: skip, count: true);
 
                     // Assign the current page of notes
                     args.Data = response.Value;

@@ -287,7 +287,7 @@ namespace ManagementServer.Web.Razor.Pages.Users.Components
                             // plus the Groups key, for example BaseUri + "api/Groups(42)" for
                             // GroupId 42.
                             var odataId = new ODataId { Value = new Uri($"{NavigationManager.BaseUri}api/Groups({item.GroupId})") };
-                            await apiClient.CreateReferenceForUserToGroupAsync(UserId, body: odataId);
+                            await apiClient.CreateReferenceForUserToGroupAsync(UserId, oDataId: odataId);
                         }
 
                         // OnUpdated is called only when at least one link changed. A failure part
