@@ -3,6 +3,7 @@
 // @odata.count the server adds when $count=true (Users and GroupNotes as ODataValueWithCount, as the pages
 // take them); the three detail calls the pages make with their own view model type.
 using Newtonsoft.Json;
+using Agent = global::ManagementServer.Web.Common.Models.Agent;
 using AmazonS3CompatibleStorageServer = global::ManagementServer.Web.Common.Models.StorageServers.AmazonS3CompatibleStorageServer;
 using AmazonS3CompatibleCloudStorageAccount = global::ManagementServer.Web.Common.Models.CloudStorageAccounts.AmazonS3CompatibleCloudStorageAccount;
 
@@ -10,6 +11,11 @@ namespace ManagementServer.Web.ApiClient
 {
     public partial class ApiClient
     {
+        public System.Threading.Tasks.Task<Agent> GetAgentAsync(long agentId, System.Threading.CancellationToken cancellationToken = default)
+        {
+            return GetAgentDetailsAsync(agentId, null, null, null, cancellationToken);
+        }
+
         public void Dispose()
         {
             _httpClient.Dispose();
@@ -24,7 +30,7 @@ namespace ManagementServer.Web.ApiClient
         public async System.Threading.Tasks.Task<T> PatchStorageServerAsync<T>(long key, string prefer = null, AmazonS3CompatibleStorageServer request = null, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default)
             where T : AmazonS3CompatibleStorageServer
         {
-            return As<T>(await PatchStorageServer2Async(key, prefer, request, api_version, select, expand, cancellationToken));
+            return As<T>(await PatchStorageServerAsync(key, prefer, request, api_version, select, expand, cancellationToken));
         }
 
         public async System.Threading.Tasks.Task<T> GetAmazonS3CompatibleCloudStorageAccountAsync<T>(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default)
@@ -42,6 +48,9 @@ namespace ManagementServer.Web.ApiClient
 
     public partial interface IApiClient
     {
+        /// <summary>The agent as GetAgentDetails reads it (one route, Agents({key})).</summary>
+        System.Threading.Tasks.Task<Agent> GetAgentAsync(long agentId, System.Threading.CancellationToken cancellationToken = default);
+
         System.Threading.Tasks.Task<T> GetAmazonS3CompatibleStorageServerAsync<T>(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default)
             where T : AmazonS3CompatibleStorageServer;
 
