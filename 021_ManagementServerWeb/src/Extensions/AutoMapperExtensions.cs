@@ -44,14 +44,14 @@ namespace ManagementServer.Web.Extensions
         public static bool ShouldSkipQueryingStorageServersForUsedSpace(this ResolutionContext context)
         {
             // The default is false, so storage servers are queried unless a caller opts out.
-            return context.TryGetItems(out _) && context.Get(ShouldSkipQueryingStorageServersForUsedSpaceKeyName, false);
+            return context.Get(ShouldSkipQueryingStorageServersForUsedSpaceKeyName, false);
         }
 
         public static bool ShouldSkipQueryingCloudStorageAccountsForUsedSpace(this ResolutionContext context)
         {
             // The default is false here as well, so cloud storage accounts are queried unless a
             // caller opts out.
-            return context.TryGetItems(out _) && context.Get(ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, false);
+            return context.Get(ShouldSkipQueryingCloudStorageAccountsForUsedSpaceKeyName, false);
         }
 
         /// <summary>

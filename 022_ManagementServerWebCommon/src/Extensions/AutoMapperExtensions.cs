@@ -35,23 +35,24 @@ namespace ManagementServer.Web.Common.Extensions
         /// </summary>
         public static T Get<T>(this ResolutionContext context, string keyName, T defaultValue) where T : class
         {
-            if (!context.Items.ContainsKey(keyName))
+            // A Map call without options has no items (AutoMapper 11+ throws on reading them).
+            if (!context.TryGetItems(out var items) || !items.ContainsKey(keyName))
             {
                 return defaultValue;
             }
 
-            return context.Items[keyName] as T;
+            return items[keyName] as T;
         }
 
         public static bool Get(this ResolutionContext context, string keyName, bool defaultValue)
         {
-            if (!context.Items.ContainsKey(keyName))
+            if (!context.TryGetItems(out var items) || !items.ContainsKey(keyName))
             {
                 return defaultValue;
             }
 
             // The hard cast throws if the key holds something other than a bool.
-            return (bool)context.Items[keyName];
+            return (bool)items[keyName];
         }
     }
 }

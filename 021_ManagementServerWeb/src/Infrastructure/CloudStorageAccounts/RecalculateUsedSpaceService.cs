@@ -75,18 +75,19 @@ namespace ManagementServer.Web.Infrastructure.CloudStorageAccounts
                 foreach (var storageServer in database.amazon_s3_compatible_storage_servers.ToList())
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-                    storageServer.UsedSpaceInBytesLastCalculationStarted = DateTime.UtcNow;
-                    database.SaveChanges();
-
+                    // Start and completion are stored together with the figure (the table allows
+                    // both or neither, the start not after the completion); a calculation that
+                    // fails leaves the last figure as it was.
+                    var started = DateTime.UtcNow;
                     var amazonS3ClientService = amazonS3ClientServiceFactory.Create(storageServer);
                     var usedSpaceInBytes = amazonS3UsedSpaceCalculator.CalculateBucketUsedSpaceInBytesAsync(amazonS3ClientService, storageServer.AmazonS3CompatibleStorageServerId, cancellationToken).GetAwaiter().GetResult();
                     if (usedSpaceInBytes != null)
                     {
                         storageServer.UsedSpaceInBytes = usedSpaceInBytes;
+                        storageServer.UsedSpaceInBytesLastCalculationStarted = started;
                         storageServer.UsedSpaceInBytesLastCalculationCompleted = DateTime.UtcNow;
+                        database.SaveChanges();
                     }
-
-                    database.SaveChanges();
                 }
             }
 
@@ -112,18 +113,17 @@ namespace ManagementServer.Web.Infrastructure.CloudStorageAccounts
                 foreach (var account in getAmazonS3CompatibleCloudStorageAccounts(database).ToList())
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-                    account.UsedSpaceInBytesLastCalculationStarted = DateTime.UtcNow;
-                    database.SaveChanges();
-
+                    // As for the storage servers: start, completion and figure stored together.
+                    var started = DateTime.UtcNow;
                     var amazonS3ClientService = amazonS3ClientServiceFactory.Create(account.AmazonS3CompatibleStorageServer);
                     var usedSpaceInBytes = amazonS3UsedSpaceCalculator.CalculateFolderUsedSpaceInBytesAsync(amazonS3ClientService, account.AmazonS3CompatibleCloudStorageAccountId, account.Folder, cancellationToken).GetAwaiter().GetResult();
                     if (usedSpaceInBytes != null)
                     {
                         account.UsedSpaceInBytes = usedSpaceInBytes;
+                        account.UsedSpaceInBytesLastCalculationStarted = started;
                         account.UsedSpaceInBytesLastCalculationCompleted = DateTime.UtcNow;
+                        database.SaveChanges();
                     }
-
-                    database.SaveChanges();
                 }
 
                 foreach (var account in getObnoLorCloudStorageAccounts(database).ToList())
