@@ -109,6 +109,10 @@ namespace ManagementServer.Web.Controllers.Api
         [ProducesStatus200OKResponse]
         public async Task<IActionResult> Post()
         {
+            // The body is read twice (signature, then JSON): it is buffered so the second read can
+            // rewind it.
+            Microsoft.AspNetCore.Http.HttpRequestRewindExtensions.EnableBuffering(Request);
+
             var isReceiverEnabled = this.applicationSettingsRepository.GetEnableWebHookReceiver();
             if (!isReceiverEnabled)
             {
