@@ -108,6 +108,11 @@ namespace ManagementServer.Web.Swagger
                         body.Type = body.Type.GetGenericArguments()[0];
                     }
                 }
+                // A SingleResult<T> is written as the T it holds.
+                foreach (var response in description.SupportedResponseTypes.Where(x => x.Type != null && x.Type.IsGenericType && x.Type.GetGenericTypeDefinition() == typeof(Microsoft.AspNet.OData.SingleResult<>)))
+                {
+                    response.Type = response.Type.GetGenericArguments()[0];
+                }
                 description.ParameterDescriptions.Add(new ApiParameterDescription { Name = "api-version", Type = typeof(string), Source = BindingSource.Query, IsRequired = false });
                 // OData writes the entity a change returns (Prefer: return=representation) through $select and $expand.
                 if (queryOptions != null || description.ActionDescriptor.FilterDescriptors.Any(x => x.Filter is Microsoft.AspNet.OData.EnableQueryAttribute)

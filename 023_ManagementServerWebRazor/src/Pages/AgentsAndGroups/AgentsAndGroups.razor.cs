@@ -241,7 +241,7 @@ namespace ManagementServer.Web.Razor.Pages.AgentsAndGroups
                 // the request body.
                 args.Item.ParentGroupId = args.DestinationItem.GroupId;
 
-                await apiClient.UpdateAgentGroupAsync(args.Item.GroupId.ToString(), obj: args.Item);
+                await apiClient.UpdateAgentGroupAsync(args.Item.GroupId.ToString(), agentGroup: args.Item);
             }
             else
             {
@@ -251,7 +251,7 @@ namespace ManagementServer.Web.Razor.Pages.AgentsAndGroups
                 // already carries the destination group.
                 var agent = Mapper.Map<Agent>(args.Item);
 
-                await apiClient.UpdateAgentAsync((Guid)args.Item.AgentId, obj: agent);
+                await apiClient.UpdateAgentAsync((long)args.Item.AgentId, agent: agent);
             }
 
             // The tree links rows by AgentGroupId and ParentAgentGroupId, not by GroupId or

@@ -104,7 +104,7 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
                     {
                         // Only enabled servers are loaded. Both the add permission and the
                         // redirect decisions are based on this list.
-                        storageServers = (await apiClient.GetStorageServersAsync(enabledOnly: true, orderby: "StorageServerId")).Value;
+                        storageServers = (await apiClient.GetStorageServersAsync(filter: "StorageServer.ObnoLorStorageServer/Enabled ne false", orderby: "StorageServerId")).Value;
                     }
 
                     // Adding requires edit rights and at least one enabled storage server. Without

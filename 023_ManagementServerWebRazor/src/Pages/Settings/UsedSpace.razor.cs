@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -62,7 +63,7 @@ namespace ManagementServer.Web.Razor.Pages.Settings
 
                 using (var apiClient = ApiClientFactory.CreateClient(BaseAddressProvider, CookieProvider))
                 {
-                    this.applicationSetting = await apiClient.GetApplicationSettingAsync("PeriodicallyRecalculateUsedSpaceIntervalInTicks");
+                    this.applicationSetting = (await apiClient.GetApplicationSettingsAsync(filter: "SettingName eq 'PeriodicallyRecalculateUsedSpaceIntervalInTicks'")).Value.Single();
                 }
 
                 // A null, empty or non-numeric setting value fails to parse and throws. The catch

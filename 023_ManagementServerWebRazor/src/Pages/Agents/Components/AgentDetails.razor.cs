@@ -96,7 +96,7 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Components
                 // Shows the loader overlay for the duration of the save.
                 showLoading = true;
                 using var apiClient = ApiClientFactory.CreateClient(BaseAddressProvider, CookieProvider);
-                await apiClient.PatchAgentAsync(AgentId, model: model);
+                await apiClient.PatchAgentAsync(AgentId, agent: model);
                 notificationReference.Show(
                     new NotificationModel
                     {

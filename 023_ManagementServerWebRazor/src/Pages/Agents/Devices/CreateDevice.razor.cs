@@ -76,7 +76,7 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Devices
                     // accounts or storage servers; otherwise both existence flags stay false.
                     if (canViewCloudStorageAccounts || authenticatedUser.CanViewStorageServers)
                     {
-                        var storageServers = await apiClient.GetStorageServersAsync(onlyFetchSubTypes: true);
+                        var storageServers = await apiClient.GetStorageServersAsync();
                         obnolorStorageServerExists = storageServers.Value.Any(x => x is ObnoLorStorageServer);
                         amazonS3CompatibleStorageServerExists = storageServers.Value.Any(x => x is AmazonS3CompatibleStorageServer);
                     }

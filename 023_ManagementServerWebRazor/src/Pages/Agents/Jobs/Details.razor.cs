@@ -178,17 +178,17 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Jobs
                         // new job is created.
                         if (AgentJobId != 0)
                         {
-                            Job = await apiClient.GetManagedJobAsync(AgentId, AgentJobId) ??
+                            Job = (await apiClient.GetJobsByAgentIdAsync(AgentId, filter: $"JobId eq {AgentJobId}")).Value.SingleOrDefault() ??
                                   throw new JobIdNotFoundException(AgentJobId);
                         }
                         else if (UnmanagedJobScheduleId != 0)
                         {
-                            Job = await apiClient.GetUnmanagedJobAsync(AgentId, UnmanagedJobScheduleId) ??
+                            Job = (await apiClient.GetJobsByAgentIdAsync(AgentId, filter: $"ScheduleId eq {UnmanagedJobScheduleId}")).Value.SingleOrDefault() ??
                                   throw new UnmanagedJobNotFoundException(AgentId, UnmanagedJobScheduleId, BaseAddressProvider);
                         }
                         else if (!string.IsNullOrEmpty(UnmanagedScheduledAgentJobName))
                         {
-                            Job = await apiClient.GetUnmanagedVirtualizationJobAsync(AgentId, UnmanagedScheduledAgentJobName) ??
+                            Job = (await apiClient.GetJobsByAgentIdAsync(AgentId, filter: $"JobName eq '{UnmanagedScheduledAgentJobName.Replace("'", "''")}'")).Value.SingleOrDefault() ??
                                   throw new UnmanagedJobNotFoundException(AgentId, UnmanagedScheduledAgentJobName, BaseAddressProvider);
                         }
                         else

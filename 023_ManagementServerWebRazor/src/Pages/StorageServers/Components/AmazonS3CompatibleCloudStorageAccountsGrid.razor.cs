@@ -220,10 +220,9 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers.Components
                         storageServerId: this.StorageServerId,
                         select: null,
                         expand: String.Join(',', expandedFields),
-                        filter: null,
-                        searchPhrase: filter,
+                        filter: filter,
                         orderby: orderBy,
-                        take: takeCount,
+                        top: takeCount,
                         skip: skip,
                         count: true,
                         cancellationToken: default);

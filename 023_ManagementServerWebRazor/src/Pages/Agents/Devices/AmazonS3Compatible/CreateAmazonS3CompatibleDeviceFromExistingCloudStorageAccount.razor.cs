@@ -159,7 +159,7 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Devices.AmazonS3Compatible
                 {
                     ApiClient.ODataValueOfIEnumerableOfAmazonS3CompatibleCloudStorageAccount result =
                         await apiClient.GetAmazonS3CompatibleCloudStorageAccountsAsync(
-                            filter: null,
+                            api_version: null,
                             select: selectedProperties,
                             expand: null,
                             filterString,
@@ -254,7 +254,7 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Devices.AmazonS3Compatible
 
                 using(ApiClient.IApiClient apiClient = ApiClientFactory.CreateClient(BaseAddressProvider, CookieProvider))
                 {
-                    Device createdDevice = await apiClient.CreateDeviceAsync(AgentId, organizationId: null, model);
+                    Device createdDevice = await apiClient.CreateDeviceAsync(AgentId, prefer: null, model);
 
                     // A pending or successful add does a full page reload to the devices tab, with
                     // a flag in the query string. Any other status is shown in an alert before the
