@@ -528,7 +528,7 @@ namespace ManagementServer.Web.Razor.Components
             // but because we declare it as a child component of the whole control, we can't access it.
             await this.JSRuntime.InvokeVoidAsync("eval", @$"(function(){{ $(""#TreeView"").find({pathToClickSelector}).first().parent().parent().children("".k-in"").click(); }})()");
 
-            await this.OnClicked(new TreeViewItemClickEventArgs(args.Item, new EventArgs()));
+            await this.OnClicked(new TreeViewItemClickEventArgs(args.Item, new System.EventArgs()));
 
             args.ShouldRender = true;
         }

@@ -14,6 +14,10 @@ namespace ManagementServer.Web.Common.Models.Jobs
         Folder,
         [Display(Name = "Plugin Folder")]
         PluginFolder,
-        Plugin
+        Plugin,
+        System,
+        Volume,
+        NetworkShare,
+        PhysicalDrive
     }
 }

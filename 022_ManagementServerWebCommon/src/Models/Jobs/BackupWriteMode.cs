@@ -10,6 +10,8 @@ namespace ManagementServer.Web.Common.Models.Jobs
     public enum BackupWriteMode
     {
         Append,
-        Overwrite
+        Overwrite,
+        Automatic,
+        Synthetic
     }
 }
