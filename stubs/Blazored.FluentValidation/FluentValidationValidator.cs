@@ -1,4 +1,4 @@
-// Stands in for Blazored.FluentValidation's FluentValidationValidator component: on EditContext.Validate() the whole
+// Stands in for Blazored.FluentValidation's FluentValidationValidator component and EditContext.AddFluentValidation: on EditContext.Validate() the whole
 // model is validated; on a field change the model is validated and that field's messages are replaced. Error property
 // paths ("Destination.Path", "Items[0].Name") are resolved to the object that holds the property.
 using System;
@@ -35,6 +35,11 @@ namespace Blazored.FluentValidation
                 throw new InvalidOperationException($"{nameof(FluentValidationValidator)} requires a cascading parameter of type {nameof(EditContext)}.");
             }
 
+            Attach();
+        }
+
+        internal void Attach()
+        {
             if (subscribed != CurrentEditContext)
             {
                 Dispose();
@@ -153,6 +158,19 @@ namespace Blazored.FluentValidation
                 subscribed.OnFieldChanged -= FieldChanged;
                 messages?.Clear();
             }
+        }
+    }
+
+    public static class EditContextFluentValidationExtensions
+    {
+        /// <summary>Validates the edit context through the given validator component, as rendering it inside the form would.</summary>
+        public static void AddFluentValidation(this EditContext editContext, IServiceProvider serviceProvider, bool disableAssemblyScanning, IValidator validator, FluentValidationValidator fluentValidationValidator)
+        {
+            fluentValidationValidator.ServiceProvider = serviceProvider;
+            fluentValidationValidator.DisableAssemblyScanning = disableAssemblyScanning;
+            fluentValidationValidator.Validator = validator;
+            fluentValidationValidator.CurrentEditContext = editContext;
+            fluentValidationValidator.Attach();
         }
     }
 }

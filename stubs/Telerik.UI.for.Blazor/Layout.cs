@@ -199,6 +199,12 @@ namespace Telerik.Blazor.Components
             }
         }
 
+        public void HideAll()
+        {
+            shown.Clear();
+            InvokeAsync(StateHasChanged);
+        }
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenElement(0, "div");

@@ -16,6 +16,6 @@ namespace ManagementServer.Web.Common.Models.Groups
     string Name { get; }
     long SizeInBytes { get; }
     Task<byte[]> GetContentsAsByteArrayAsync(CancellationToken cancellationToken);
-    Task<Stream> GetContentsAsStreamAsync(CancellationToken cancellationToken);
+    Task<Stream> GetContentsAsStreamAsync(CancellationToken cancellationToken = default);
   }
 }

@@ -14,7 +14,7 @@ namespace ManagementServer.Web.Razor.Mapping.Profiles
                 .ForMember(destinationMember => destinationMember.Type,
                     memberOptions => memberOptions.Ignore())
                 .ForMember(destinationMember => destinationMember.Checked,
-                    memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.Type == BackupSourceType.NetworkShare ? true : false));
+                    memberOptions => memberOptions.MapFrom(sourceMember => (BackupSourceType)sourceMember.Type == BackupSourceType.NetworkShare ? true : false));
         }
     }
 }

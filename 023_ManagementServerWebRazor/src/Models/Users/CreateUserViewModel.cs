@@ -53,8 +53,8 @@ namespace ManagementServer.Web.Razor.Models.Users
                 When(x => x.CreateStorageServerGroupForUser, () =>
                 {
                     RuleFor(x => x.NewStorageServerGroup)
-                        .NotEmpty()
                         .Cascade(CascadeMode.Stop)
+                        .NotEmpty()
                         .MaximumLength(128)
                         .SetValidator(new UniqueStorageServerGroupValidator<CreateUserViewModel>(storageServerRepository));
                 });

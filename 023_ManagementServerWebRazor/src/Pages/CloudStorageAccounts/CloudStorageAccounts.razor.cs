@@ -277,11 +277,11 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
                     // Amazon S3 compatible pages navigate without a forced reload, while ObnoLor
                     // pages force a full reload. OnSave and the row double-click handler use the
                     // same split.
-                    NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/CreateAmazonS3CompatibleCloudStorageAccount"), forceReload: false);
+                    NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/CreateAmazonS3CompatibleCloudStorageAccount"), forceLoad: false);
                     break;
 
                 case Common.Models.StorageServers.ObnoLorStorageServer obnoLorStorageServer:
-                    NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/Create"), forceReload: true);
+                    NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/Create"), forceLoad: true);
                     break;
 
                 default:
@@ -296,13 +296,13 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
             // list built in OnInitializedAsync and these checks must use the same map entries.
             if (newCloudStorageAccount!.CloudStorageAccountType == ODataTypeToCloudStorageAccountTypeMap[typeof(AmazonS3CompatibleCloudStorageAccount)])
             {
-                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/CreateAmazonS3CompatibleCloudStorageAccount"), forceReload: false);
+                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/CreateAmazonS3CompatibleCloudStorageAccount"), forceLoad: false);
                 return;
             }
 
             if (newCloudStorageAccount.CloudStorageAccountType == ODataTypeToCloudStorageAccountTypeMap[typeof(ObnoLorCloudStorageAccount)])
             {
-                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/Create"), forceReload: true);
+                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/Create"), forceLoad: true);
                 return;
             }
 
@@ -360,11 +360,11 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
             // other type throws.
             if (cloudStorageAccount.DisplayType == "Amazon S3 Compatible Cloud Storage Account")
             {
-                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri($"./AmazonS3CompatibleCloudStorageAccount/{cloudStorageAccountId}"), forceReload: false);
+                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri($"./AmazonS3CompatibleCloudStorageAccount/{cloudStorageAccountId}"), forceLoad: false);
             }
             else if (cloudStorageAccount.DisplayType == "ObnoLor Cloud Storage Account")
             {
-                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri($"./CloudStorageAccounts/Details/{cloudStorageAccountId}"), forceReload: true);
+                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri($"./CloudStorageAccounts/Details/{cloudStorageAccountId}"), forceLoad: true);
             }
             else
             {
@@ -381,7 +381,7 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
 
             if (!isCustomBrowser)
             {
-                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri($"./Help/articles/Cloud Storage Accounts/Connect to an account.html"), forceReload: true);
+                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri($"./Help/articles/Cloud Storage Accounts/Connect to an account.html"), forceLoad: true);
                 return;
             }
 
@@ -390,11 +390,11 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
             // Accounts that require a password go through the password page before connecting.
             if (obnoLorCloudStorageAccount.RequireEnterPassword)
             {
-                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/EnterPassword/" + cloudStorageAccountId), forceReload: true);
+                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/EnterPassword/" + cloudStorageAccountId), forceLoad: true);
             }
             else
             {
-                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/Connect/" + cloudStorageAccountId), forceReload: true);
+                NavigationManager.NavigateToWithQueryString(BaseAddressProvider.ToAbsoluteUri("./CloudStorageAccounts/Connect/" + cloudStorageAccountId), forceLoad: true);
             }
         }
     }

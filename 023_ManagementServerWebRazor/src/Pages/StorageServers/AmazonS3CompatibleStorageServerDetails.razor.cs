@@ -242,7 +242,7 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers
                 // After a delete this page has nothing left to show, so the user is sent to the
                 // list, with a query flag asking it to show the success notice.
                 this.NavigationManager.NavigateToWithQueryString(
-                    baseUri: BaseAddressProvider.ToAbsoluteUri("./StorageServers"),
+                    uri: BaseAddressProvider.ToAbsoluteUri("./StorageServers"),
                     new NameValueCollection
                     {
                         { "NotifyStorageServerDeletedSuccessfully", "true" }
