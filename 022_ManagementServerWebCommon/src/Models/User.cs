@@ -75,6 +75,8 @@ namespace ManagementServer.Web.Common.Models
 
         public long NumberOfCloudStorageAccounts { get; set; }
 
+        public decimal? AmazonS3CompatibleCloudStorageAccountsUsedSpaceInGigabytes { get; set; }
+
         public decimal? ObnoLorCloudStorageAccountsUsedSpaceInGigabytes { get; set; }
 
         public decimal? UsedSpaceInGigabytes { get; set; }

@@ -35,6 +35,9 @@ namespace ManagementServer.Web.Razor.Models.Users
         public bool NotifyUserDeletedSuccessfully { get; set; }
 
         [JsonIgnore]
+        public Common.Models.Roles.Role Role { get; set; }
+
+        [JsonIgnore]
         public override ICollection<Group> Groups { get; set; }
 
         [JsonIgnore]

@@ -126,7 +126,7 @@ namespace ManagementServer.Web.Razor.Pages.Groups.Components
                     // The stream is disposed once the request has finished.
                     using (var fileStream = await viewModel.File.GetContentsAsStreamAsync())
                     {
-                        var certificate = await apiClient.CreateSoftwarePublisherCertificateAsync(GroupId, fileStream: new FileParameter(fileStream, this.viewModel.File.Name), name: viewModel.Name, password: viewModel.Password);
+                        var certificate = await apiClient.CreateSoftwarePublisherCertificateAsync(GroupId, file: new FileParameter(fileStream, this.viewModel.File.Name), name: viewModel.Name, password: viewModel.Password);
                         // Adding to the observable collection updates the grid without a fresh
                         // request.
                         this.softwarePublisherCertificates.Add(certificate);

@@ -1,4 +1,4 @@
-namespace ManagementServer.Web.Common.Models.Account
+namespace ManagementServer.Web.Common.Models.Users
 {
     /// <summary>
     /// The query of Manage/ChangeUserName: the signed-in user's new name and the page to return to.
