@@ -148,24 +148,24 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<Components.CustomPageTitle>(0);
+            builder.OpenComponent<Razor.Components.CustomPageTitle>(0);
             builder.AddAttribute(1, "Value", "Create Amazon S3 Compatible Storage Server");
             builder.CloseComponent();
 
-            builder.OpenComponent<Components.Breadcrumbs>(3);
+            builder.OpenComponent<Razor.Components.Breadcrumbs>(3);
             builder.AddAttribute(4, "ChildContent", (RenderFragment)(breadcrumbs =>
             {
-                breadcrumbs.OpenComponent<Components.Breadcrumb>(6);
+                breadcrumbs.OpenComponent<Razor.Components.Breadcrumb>(6);
                 breadcrumbs.AddAttribute(7, "Uri", BaseAddressProvider.ToAbsoluteUri("Settings"));
                 breadcrumbs.AddAttribute(8, "Title", "Settings");
                 breadcrumbs.CloseComponent();
 
-                breadcrumbs.OpenComponent<Components.Breadcrumb>(10);
+                breadcrumbs.OpenComponent<Razor.Components.Breadcrumb>(10);
                 breadcrumbs.AddAttribute(11, "Uri", BaseAddressProvider.ToAbsoluteUri("StorageServers"));
                 breadcrumbs.AddAttribute(12, "Title", "Storage Servers");
                 breadcrumbs.CloseComponent();
 
-                breadcrumbs.OpenComponent<Components.Breadcrumb>(14);
+                breadcrumbs.OpenComponent<Razor.Components.Breadcrumb>(14);
                 breadcrumbs.AddAttribute(15, "Title", "Create Amazon S3 Compatible Storage Server");
                 breadcrumbs.CloseComponent();
             }));
@@ -213,7 +213,7 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers
             }));
             builder.AddAttribute(49, "FormItems", (RenderFragment)(items =>
             {
-                items.OpenComponent<Components.SwitchFormItem>(51);
+                items.OpenComponent<Razor.Components.SwitchFormItem>(51);
                 items.AddAttribute(52, "Id", "IsDefault");
                 items.AddAttribute(53, "Field", "IsDefault");
                 items.AddAttribute(54, "For", (Expression<Func<bool>>)(() => model.IsDefault));
@@ -237,7 +237,7 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers
                 items.AddAttribute(69, "Field", "AccessKeyId");
                 items.CloseComponent();
 
-                items.OpenComponent<Components.PasswordFormItem>(71);
+                items.OpenComponent<Razor.Components.PasswordFormItem>(71);
                 items.AddAttribute(72, "Id", "SecretAccessKey");
                 items.AddAttribute(73, "Field", "SecretAccessKey");
                 items.AddAttribute(74, "For", (Expression<Func<string>>)(() => model.SecretAccessKey));
@@ -251,7 +251,7 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers
                 items.AddAttribute(81, "Field", "BucketName");
                 items.CloseComponent();
 
-                items.OpenComponent<Components.TimeSpanFormItem>(83);
+                items.OpenComponent<Razor.Components.TimeSpanFormItem>(83);
                 items.AddAttribute(84, "Id", "TimeoutDuration");
                 items.AddAttribute(85, "SwitchId", "Timeout");
                 items.AddAttribute(86, "Field", "Timeout");

@@ -249,5 +249,13 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers.Components
         {
             this.pageSize = newPageSize;
         }
+
+        private void RenderGridExport(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<GridExportToCsv>(0);
+            builder.AddAttribute(1, "FileName", this.CsvExportFileName);
+            builder.AddAttribute(2, "AllPages", this.exportAllPages);
+            builder.CloseComponent();
+        }
     }
 }
