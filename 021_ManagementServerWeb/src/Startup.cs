@@ -69,6 +69,9 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.Tokens;
+using BlazorPro.BlazorSize;
+using ManagementServer.Web.Razor.Extensions;
+using MudBlazor.Services;
 using Microsoft.OData;
 using Microsoft.OData.Edm;
 using static ManagementServer.Web.Modules.RedirectHttpsToHttpMiddleware;
@@ -128,11 +131,12 @@ namespace ManagementServer.Web
             });
             services.AddScoped(serviceProvider => new ManagementServerDatabase(serviceProvider.GetRequiredService<DbConnection>()));
 
-            // The maps of the web server (021), the web models (022), the business layer (016) and the
-            // management service library (018), whose repositories and helper run here too.
+            // The maps of the web server (021), the web models (022), the business layer (016), the
+            // management service library (018), whose repositories and helper run here too, and the Blazor UI (023).
             services.AddAutoMapper(configuration => configuration.Internal().ProjectionMappers.Insert(0, new Mapping.ProjectionMappers.NumericConversionProjectionMapper()),
                 typeof(Startup).Assembly, typeof(Common.Models.User).Assembly,
-                typeof(ManagementServer.Service.BLL.Mapping.Profiles.AgentDeviceProfile).Assembly, typeof(ManagementServiceHelper).Assembly);
+                typeof(ManagementServer.Service.BLL.Mapping.Profiles.AgentDeviceProfile).Assembly, typeof(ManagementServiceHelper).Assembly,
+                typeof(ManagementServer.Web.Razor.App).Assembly);
 
             // ASP.NET Core Identity over the database's users.
             services.AddScoped<IUserStore<ApplicationUser>, ApplicationUserStore>();
@@ -406,6 +410,14 @@ namespace ManagementServer.Web
             services.AddSingleton<ManagementServiceClientFactory>();
             services.AddSingleton<ManagementServer.Service.Client.ManagementService.IManagementServiceCallback, ManagementServiceCallback>();
             services.AddScoped<ManagementServiceClientProxyFactory>();
+
+            // The Blazor UI (023, served through HomeController.Blazor): its circuits, MudBlazor, the resize
+            // listener, 023's own services and the API client its pages call this server through.
+            services.AddServerSideBlazor();
+            services.AddMudServices();
+            services.AddResizeListener();
+            services.AddCustomRazorComponents();
+            services.AddScoped<ManagementServer.Web.Razor.Abstractions.IApiClientFactory, ApiClient.ApiClientFactory>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
@@ -446,6 +458,8 @@ namespace ManagementServer.Web
                 endpoints.MapHub<ManagementHub>("/signalr");
                 endpoints.MapControllers();
                 endpoints.MapControllerRoute("default", "{controller=Home}/{action=Index}/{id?}");
+                endpoints.MapBlazorHub();
+                endpoints.MapFallbackToController("Blazor", "Home");
             });
         }
 

@@ -6,6 +6,7 @@ using ManagementServer.Web.Common.Constants;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Filters;
 using ManagementServer.Web.Razor.Models;
+using ErrorViewModel = ManagementServer.Web.Razor.Models.ErrorViewModel;
 using ManagementServer.Web.Security;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Diagnostics;
@@ -76,9 +77,8 @@ namespace ManagementServer.Web.Controllers
             var detailScreenViewModel = new ErrorViewModel
             {
                 ErrorStatusCode = statusCode,
-                RequestId = System.Diagnostics.Activity.Current?.Id ?? HttpContext.TraceIdentifier
-                // The model state the page shows is the view's own ModelState (022's
-                // ErrorViewModel has no member for it).
+                RequestId = System.Diagnostics.Activity.Current?.Id ?? HttpContext.TraceIdentifier,
+                ModelState = ModelState
             };
 
             // Retrieve the exception.
