@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace ManagementServer.Web.Tests
 {
@@ -21,6 +22,13 @@ namespace ManagementServer.Web.Tests
     public class WebServerFactory : WebApplicationFactory<Startup>
     {
         public const string AdminPassword = "Admin-Passw0rd";
+
+        static WebServerFactory()
+        {
+            // The test host's configuration file is the web server's (Enterprise Library logging):
+            // the test host would otherwise look for testhost.dll.config.
+            AppContext.SetData("APP_CONFIG_FILE", Path.Combine(AppContext.BaseDirectory, "ManagementServer.Web.Tests.dll.config"));
+        }
 
         public WebServerFactory()
         {
@@ -40,6 +48,9 @@ namespace ManagementServer.Web.Tests
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
             builder.UseEnvironment("Production");
+            // The in-memory server has no client address: requests come from 127.0.0.1 unless a
+            // test names another in X-Test-Remote-Ip (the client-IP filter's safe list is 127.0.0.1 and ::1).
+            builder.ConfigureServices(services => services.AddSingleton<Microsoft.AspNetCore.Hosting.IStartupFilter>(new RemoteIpStartupFilter()));
             builder.ConfigureAppConfiguration((context, configuration) =>
             {
                 var settings = new Dictionary<string, string>
@@ -110,5 +121,19 @@ namespace ManagementServer.Web.Tests
                 throw new InvalidOperationException("CreateDatabase failed: " + output);
             }
         }
+    }
+
+    internal class RemoteIpStartupFilter : Microsoft.AspNetCore.Hosting.IStartupFilter
+    {
+        public Action<Microsoft.AspNetCore.Builder.IApplicationBuilder> Configure(Action<Microsoft.AspNetCore.Builder.IApplicationBuilder> next) => app =>
+        {
+            app.Use(nextMiddleware => context =>
+            {
+                var named = context.Request.Headers["X-Test-Remote-Ip"].ToString();
+                context.Connection.RemoteIpAddress = string.IsNullOrEmpty(named) ? System.Net.IPAddress.Loopback : System.Net.IPAddress.Parse(named);
+                return nextMiddleware(context);
+            });
+            next(app);
+        };
     }
 }

@@ -23,5 +23,13 @@ namespace ManagementServer.Web.Configuration
         ///     Gets or sets the operation timeout used by the management service client.
         /// </summary>
         public TimeSpan? OperationTimeout { get; set; }
+
+        /// <summary>
+        ///     Whether the net.tcp binding uses a reliable session, as the service host's binding must too. The
+        ///     management service hosted under Mono has none (Mono's WCF lacks reliable sessions), so the
+        ///     settings here turn it off; with it on, an unreachable service is reported only after the
+        ///     session's retries (about a minute).
+        /// </summary>
+        public bool ReliableSessionEnabled { get; set; } = true;
     }
 }

@@ -10,6 +10,13 @@ namespace ManagementServer.Web.ManagementServiceClient
     /// </summary>
     public class ManagementServiceClientFactory
     {
+        private readonly bool reliableSessionEnabled;
+
+        public ManagementServiceClientFactory(Microsoft.Extensions.Options.IOptions<ManagementServer.Web.Configuration.ManagementServiceClientOptions> options)
+        {
+            reliableSessionEnabled = options.Value.ReliableSessionEnabled;
+        }
+
         public virtual ManagementServer.Service.Client.ManagementService.ManagementServiceClient Create(Uri endpointAddressUri, InstanceContext callbackInstance)
         {
             const string configurationName = "ManagementService";
@@ -17,7 +24,7 @@ namespace ManagementServer.Web.ManagementServiceClient
             // receive timeout, and the maximum message size of 2147483647 bytes. The reliable
             // session is ordered and uses an inactivity timeout of Int32.MaxValue ms, about 24.8
             // days.
-            var netTcpBinding = new NetTcpBinding(SecurityMode.None, true) { Name = configurationName, CloseTimeout = TimeSpan.FromMinutes(10), OpenTimeout = TimeSpan.FromMinutes(10), ReceiveTimeout = TimeSpan.MaxValue, SendTimeout = TimeSpan.FromMinutes(10), MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647L, ReliableSession = new OptionalReliableSession { Enabled = true, Ordered = true, InactivityTimeout = TimeSpan.FromMilliseconds(Int32.MaxValue) } };
+            var netTcpBinding = new NetTcpBinding(SecurityMode.None, reliableSessionEnabled) { Name = configurationName, CloseTimeout = TimeSpan.FromMinutes(10), OpenTimeout = TimeSpan.FromMinutes(10), ReceiveTimeout = TimeSpan.MaxValue, SendTimeout = TimeSpan.FromMinutes(10), MaxBufferSize = Int32.MaxValue, MaxReceivedMessageSize = 2147483647L, ReliableSession = new OptionalReliableSession { Enabled = reliableSessionEnabled, Ordered = true, InactivityTimeout = TimeSpan.FromMilliseconds(Int32.MaxValue) } };
             var endpointAddress = new EndpointAddress(endpointAddressUri);
             // The callback instance makes this a duplex channel.
             return new ManagementServer.Service.Client.ManagementService.ManagementServiceClient(callbackInstance, netTcpBinding, endpointAddress);

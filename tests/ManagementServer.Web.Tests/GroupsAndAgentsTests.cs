@@ -1,0 +1,66 @@
+using System.Net;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ManagementServer.Web.Tests
+{
+    /// <summary>Jobs 4 and 5: groups (notes, users) and the agents-and-groups tree, agents' details and notes.</summary>
+    public class GroupsAndAgentsTests : IClassFixture<WebServerFactory>
+    {
+        private readonly WebServerFactory factory;
+
+        public GroupsAndAgentsTests(WebServerFactory factory) => this.factory = factory;
+
+        [Fact]
+        public async Task GroupWithNoteAndUserIsListedInTheTreeAndDeleted()
+        {
+            var api = await factory.CreateApiClientAsync();
+            var created = await api.PostAsync("api/Groups", TestHelpers.Json("{\"Name\":\"Branch\",\"Description\":\"branch office\"}"));
+            Assert.Equal(HttpStatusCode.Created, created.StatusCode);
+            var groupId = (long)(await created.ReadJsonAsync())["GroupId"];
+
+            Assert.Equal(HttpStatusCode.Created, (await api.PostAsync($"api/Groups({groupId})/Notes", TestHelpers.Json("{\"Note\":\"first note\"}"))).StatusCode);
+            Assert.Equal("first note", (string)(await (await api.GetAsync($"api/Groups({groupId})/Notes")).ReadJsonAsync())["value"][0]["Note"]);
+
+            Assert.Equal(HttpStatusCode.NoContent, (await api.PostAsync($"api/Groups({groupId})/Users/$ref", TestHelpers.Json("{\"@odata.id\":\"http://localhost/api/Users(1)\"}"))).StatusCode);
+            Assert.Equal("admin", (string)(await (await api.GetAsync($"api/Groups({groupId})/Users?$select=UserName")).ReadJsonAsync())["value"][0]["UserName"]);
+
+            var tree = await (await api.GetAsync("api/AgentsAndGroups?$filter=Type eq 'Group'&$select=Name")).ReadJsonAsync();
+            Assert.Contains(tree["value"], x => (string)x["Name"] == "Branch");
+
+            Assert.Equal(HttpStatusCode.NoContent, (await api.DeleteAsync($"api/Groups({groupId})/Users(1)/$ref")).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await api.DeleteAsync($"api/AgentsAndGroups('{groupId}')")).StatusCode);
+            // The default group stays: refusing to delete it is a validation problem.
+            Assert.Equal(HttpStatusCode.BadRequest, (await api.DeleteAsync("api/AgentsAndGroups('1')")).StatusCode);
+        }
+
+        [Fact]
+        public async Task AgentIsListedPatchedAndNotedWhileItsJobsWaitForTheManagementService()
+        {
+            var agentId = factory.AddAgent("Workstation 7");
+            var api = await factory.CreateApiClientAsync();
+
+            var agents = await (await api.GetAsync("api/Agents?$select=AgentId,FriendlyName&$expand=Group($select=GroupName)")).ReadJsonAsync();
+            Assert.Equal("Pending", (string)agents["value"][0]["Group"]["GroupName"]);
+
+            Assert.Equal(HttpStatusCode.NoContent, (await api.PatchAsync($"api/Agents({agentId})", TestHelpers.Json("{\"FriendlyName\":\"Workstation Seven\"}"))).StatusCode);
+            Assert.Equal("Workstation Seven", (string)(await (await api.GetAsync($"api/Agents({agentId})?$select=FriendlyName")).ReadJsonAsync())["FriendlyName"]);
+
+            Assert.Equal(HttpStatusCode.Created, (await api.PostAsync($"api/Agents({agentId})/Notes", TestHelpers.Json("{\"Note\":\"new disk\"}"))).StatusCode);
+
+            // Jobs, devices and restore media live on the agent: with no management service the
+            // answer is its "unavailable" problem, not a server error.
+            foreach (var path in new[] { $"api/Agents({agentId})/Jobs", $"api/Agents({agentId})/Devices", $"api/Agents({agentId})/RestoreMedia" })
+            {
+                var unavailable = await api.GetAsync(path);
+                Assert.Equal(HttpStatusCode.ServiceUnavailable, unavailable.StatusCode);
+                Assert.Equal("The management service is unavailable.", (string)(await unavailable.ReadJsonAsync())["title"]);
+            }
+
+            var device = await api.PostAsync($"api/Agents({agentId})/Devices", TestHelpers.Json("{\"@odata.type\":\"#Devices.CreateLocalDeviceRequest\",\"Name\":\"Local backups\",\"Path\":\"D:\\\\Backups\"}"));
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, device.StatusCode);
+
+            Assert.Equal(HttpStatusCode.NotFound, (await api.GetAsync("api/Agents(999)")).StatusCode);
+        }
+    }
+}
