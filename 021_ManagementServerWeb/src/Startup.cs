@@ -65,6 +65,7 @@ using Microsoft.AspNetCore.Mvc.Infrastructure;
 using Microsoft.AspNetCore.Rewrite;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.Tokens;
@@ -289,6 +290,8 @@ namespace ManagementServer.Web
                 }
             }
 
+            // The OData actions join the API explorer's descriptions, so the document lists them.
+            services.TryAddEnumerable(ServiceDescriptor.Transient<Microsoft.AspNetCore.Mvc.ApiExplorer.IApiDescriptionProvider, ODataApiDescriptionProvider>());
             services.AddOpenApiDocument(settings =>
             {
                 settings.Title = "Management Server API";

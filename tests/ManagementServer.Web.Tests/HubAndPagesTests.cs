@@ -51,6 +51,9 @@ namespace ManagementServer.Web.Tests
             var anonymous = factory.CreateBrowser();
             var document = await (await anonymous.GetAsync("swagger/v1/swagger.json")).ReadJsonAsync();
             Assert.NotNull(document["paths"]["/api/Account/Authenticate"]);
+            // The OData actions are described too, with their query options.
+            Assert.Contains(document["paths"]["/api/Users"]["get"]["parameters"], x => (string)x["name"] == "$filter");
+            Assert.NotNull(document["paths"]["/api/Users({key})"]["patch"]);
             Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("swagger/index.html")).StatusCode);
 
             var browser = factory.CreateBrowser();
