@@ -1,184 +1,157 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using Microsoft.AspNet.OData;
 using Microsoft.AspNet.OData.Query;
 using Microsoft.AspNet.OData.Routing;
-using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Abstractions;
 using Microsoft.AspNetCore.Mvc.ActionConstraints;
 using Microsoft.AspNetCore.Mvc.ApiExplorer;
 using Microsoft.AspNetCore.Mvc.Controllers;
-using Microsoft.AspNetCore.Mvc.Formatters;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.AspNetCore.Mvc.Routing;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace ManagementServer.Web.Swagger
 {
     /// <summary>
-    /// Describes the OData actions (controllers and endpoints routed by [ODataRoute] under "api")
-    /// to the API explorer, which sees only attribute-routed actions, so the OpenAPI document lists
-    /// them: path from the route prefix and template, method, key and body parameters, the OData
-    /// query options ($select, $expand, $filter, $orderby, $top, $skip, $count) of an action that
-    /// takes ODataQueryOptions, and the responses its [Produces...] attributes name. This is the
-    /// part of OData API versioning's API explorer the web server's one version (1.0) needs.
+    /// Describes the OData-routed actions ([ODataRoute], routed under "api" by OData rather than by attribute
+    /// routing) to the API explorer, so the OpenAPI document lists them: each is described as if it were
+    /// attribute routed at "api/" + its OData path, and its ODataQueryOptions become the $select, $expand,
+    /// $filter, $orderby, $top, $skip and $count query parameters.
     /// </summary>
     public class ODataApiDescriptionProvider : IApiDescriptionProvider
     {
-        private const string RoutePrefix = "api";
-        private static readonly string[] MethodPrefixes = { "Get", "Post", "Put", "Patch", "Delete" };
-        private readonly IModelMetadataProvider modelMetadataProvider;
+        private static readonly string[] HttpMethods = { "GET", "POST", "PUT", "PATCH", "DELETE" };
 
-        public ODataApiDescriptionProvider(IModelMetadataProvider modelMetadataProvider)
+        /// <summary>The marker the API explorer's provider looks for on an action it describes (internal to MVC).</summary>
+        private static readonly Type ApiDescriptionActionDataType = typeof(ControllerActionDescriptor).Assembly.GetType("Microsoft.AspNetCore.Mvc.ApiDescriptionActionData", true);
+
+        private readonly IServiceProvider serviceProvider;
+
+        public ODataApiDescriptionProvider(IServiceProvider serviceProvider)
         {
-            this.modelMetadataProvider = modelMetadataProvider;
+            this.serviceProvider = serviceProvider;
         }
 
-        /// <summary>After the default provider (-1000).</summary>
-        public int Order => -900;
+        public int Order => 0;
 
         public void OnProvidersExecuting(ApiDescriptionProviderContext context)
         {
-            foreach (var action in context.Actions.OfType<ControllerActionDescriptor>().Where(x => x.AttributeRouteInfo == null))
+            var actions = new List<ActionDescriptor>();
+            // Where two actions claim one path, the one named for the document (OpenApiOperation) is described.
+            foreach (var action in context.Actions.OfType<ControllerActionDescriptor>().Where(x => x.AttributeRouteInfo == null)
+                         .OrderBy(x => x.MethodInfo.IsDefined(typeof(NSwag.Annotations.OpenApiOperationAttribute), true) ? 0 : 1))
             {
-                var routes = action.MethodInfo.GetCustomAttributes<ODataRouteAttribute>().ToList();
-                if (routes.Count == 0 || action.MethodInfo.GetCustomAttributes<ApiExplorerSettingsAttribute>().Any(x => x.IgnoreApi))
+                var prefix = action.ControllerTypeInfo.GetCustomAttributes(typeof(ODataRoutePrefixAttribute), true).Cast<ODataRoutePrefixAttribute>().FirstOrDefault()?.Prefix;
+                var routes = action.MethodInfo.GetCustomAttributes(typeof(ODataRouteAttribute), true).Cast<ODataRouteAttribute>().ToList();
+                if (routes.Count == 0 && typeof(Microsoft.AspNet.OData.ODataController).IsAssignableFrom(action.ControllerTypeInfo) && HttpMethods.Contains(action.MethodInfo.Name.ToUpperInvariant()))
+                {
+                    // Routed by OData's conventions: the entity set named like the controller, with ({key}) when the action takes one.
+                    routes.Add(new ODataRouteAttribute(action.Parameters.Any(x => x.Name == "key") ? "/" + (prefix ?? action.ControllerName) + "({key})" : "/" + (prefix ?? action.ControllerName)));
+                }
+
+                if (routes.Count == 0)
                 {
                     continue;
                 }
+                var httpMethods = action.ActionConstraints?.OfType<HttpMethodActionConstraint>().SelectMany(x => x.HttpMethods).ToList();
+                if (httpMethods == null || httpMethods.Count == 0)
+                {
+                    httpMethods = HttpMethods.Where(x => action.MethodInfo.Name.StartsWith(x, StringComparison.OrdinalIgnoreCase)).Take(1).ToList();
+                }
 
-                var prefix = action.ControllerTypeInfo.GetCustomAttribute<ODataRoutePrefixAttribute>()?.Prefix;
                 foreach (var route in routes)
                 {
-                    var path = RoutePrefix + "/" + Combine(prefix, route.PathTemplate);
-                    foreach (var httpMethod in HttpMethods(action))
+                    var path = route.PathTemplate ?? string.Empty;
+                    if (prefix != null && !path.StartsWith("/"))
                     {
-                        context.Results.Add(Describe(action, path, httpMethod));
+                        path = path.Length == 0 ? prefix : path.StartsWith("(") ? prefix + path : prefix + "/" + path;
                     }
+
+                    var described = new ControllerActionDescriptor
+                    {
+                        ControllerName = action.ControllerName,
+                        ActionName = action.ActionName,
+                        MethodInfo = action.MethodInfo,
+                        ControllerTypeInfo = action.ControllerTypeInfo,
+                        Parameters = action.Parameters,
+                        BoundProperties = action.BoundProperties,
+                        FilterDescriptors = action.FilterDescriptors,
+                        EndpointMetadata = action.EndpointMetadata,
+                        RouteValues = action.RouteValues,
+                        DisplayName = action.DisplayName,
+                        ActionConstraints = new List<IActionConstraintMetadata> { new HttpMethodActionConstraint(httpMethods) },
+                        AttributeRouteInfo = new AttributeRouteInfo { Template = "api/" + path.TrimStart('/'), Name = route.RouteName }
+                    };
+                    described.Properties[ApiDescriptionActionDataType] = Activator.CreateInstance(ApiDescriptionActionDataType, true);
+                    actions.Add(described);
                 }
             }
+
+            var odataContext = new ApiDescriptionProviderContext(actions);
+            var provider = ActivatorUtilities.CreateInstance<DefaultApiDescriptionProvider>(this.serviceProvider);
+            provider.OnProvidersExecuting(odataContext);
+            foreach (var description in odataContext.Results)
+            {
+                // An action that takes ODataQueryOptions, or whose [EnableQuery] applies them to what it returns.
+                var queryOptions = description.ParameterDescriptions.FirstOrDefault(x => typeof(ODataQueryOptions).IsAssignableFrom(x.Type));
+                description.ParameterDescriptions.Remove(queryOptions);
+                // As the OData API explorer describes them: the body optional (a Delta<T> as T), then the api-version every OData
+                // route takes (one version, 1.0, assumed when absent), then the query options - on a single
+                // result only $select and $expand.
+                foreach (var body in description.ParameterDescriptions.Where(x => x.Source == BindingSource.Body))
+                {
+                    body.IsRequired = false;
+                    // A Delta<T> patch is described as the T it carries.
+                    if (body.Type.IsGenericType && body.Type.GetGenericTypeDefinition() == typeof(Microsoft.AspNet.OData.Delta<>))
+                    {
+                        body.Type = body.Type.GetGenericArguments()[0];
+                    }
+                }
+                // A SingleResult<T> is written as the T it holds.
+                foreach (var response in description.SupportedResponseTypes.Where(x => x.Type != null && x.Type.IsGenericType && x.Type.GetGenericTypeDefinition() == typeof(Microsoft.AspNet.OData.SingleResult<>)))
+                {
+                    response.Type = response.Type.GetGenericArguments()[0];
+                }
+                description.ParameterDescriptions.Add(new ApiParameterDescription { Name = "api-version", Type = typeof(string), Source = BindingSource.Query, IsRequired = false });
+                // OData writes the entity a change returns (Prefer: return=representation) through $select and $expand.
+                if (queryOptions != null || description.ActionDescriptor.FilterDescriptors.Any(x => x.Filter is Microsoft.AspNet.OData.EnableQueryAttribute)
+                    || description.SupportedResponseTypes.Any(x => x.StatusCode < 300 && x.Type != null && x.Type != typeof(void) && !typeof(Microsoft.AspNetCore.Mvc.IActionResult).IsAssignableFrom(x.Type)))
+                {
+                    var isCollection = description.SupportedResponseTypes.Any(x => x.StatusCode < 300 && IsCollection(x.Type));
+                    foreach (var (name, type) in new[] { ("$select", typeof(string)), ("$expand", typeof(string)), ("$filter", typeof(string)), ("$orderby", typeof(string)), ("$top", typeof(int?)), ("$skip", typeof(int?)), ("$count", typeof(bool?)) }.Take(isCollection ? 7 : 2))
+                    {
+                        description.ParameterDescriptions.Add(new ApiParameterDescription { Name = name, Type = type, Source = BindingSource.Query, IsRequired = false });
+                    }
+                }
+
+                // One operation per method and path: an action both attribute routed and OData routed, or two
+                // actions on one OData path, is described once.
+                if (!context.Results.Any(x => x.HttpMethod == description.HttpMethod && string.Equals(x.RelativePath, description.RelativePath, StringComparison.OrdinalIgnoreCase)))
+                {
+                    context.Results.Add(description);
+                }
+            }
+        }
+
+        private static bool IsCollection(Type type)
+        {
+            if (type == null || type == typeof(string))
+            {
+                return false;
+            }
+            for (var baseType = type; baseType != null; baseType = baseType.BaseType)
+            {
+                if (baseType.IsGenericType && baseType.GetGenericTypeDefinition() == typeof(Microsoft.AspNet.OData.ODataValue<>))
+                {
+                    return true;
+                }
+            }
+            return typeof(System.Collections.IEnumerable).IsAssignableFrom(type);
         }
 
         public void OnProvidersExecuted(ApiDescriptionProviderContext context)
         {
-        }
-
-        private static string Combine(string prefix, string template)
-        {
-            template = (template ?? string.Empty).TrimStart('/');
-            if (string.IsNullOrEmpty(prefix))
-            {
-                return template;
-            }
-
-            return string.IsNullOrEmpty(template) ? prefix : template.StartsWith("(") ? prefix + template : prefix + "/" + template;
-        }
-
-        private static IEnumerable<string> HttpMethods(ControllerActionDescriptor action)
-        {
-            var methods = action.ActionConstraints?.OfType<HttpMethodActionConstraint>().SelectMany(x => x.HttpMethods).Distinct().ToList() ?? new List<string>();
-            if (methods.Count == 0)
-            {
-                var prefix = MethodPrefixes.FirstOrDefault(x => action.MethodInfo.Name.StartsWith(x, StringComparison.Ordinal));
-                methods.Add((prefix ?? "Get").ToUpperInvariant());
-            }
-
-            return methods;
-        }
-
-        private ApiDescription Describe(ControllerActionDescriptor action, string path, string httpMethod)
-        {
-            var description = new ApiDescription { ActionDescriptor = action, HttpMethod = httpMethod, RelativePath = path };
-            foreach (var parameter in action.Parameters.OfType<ControllerParameterDescriptor>())
-            {
-                var type = parameter.ParameterType;
-                var source = parameter.BindingInfo?.BindingSource;
-                if (source == BindingSource.Services || source == BindingSource.Special || type == typeof(Microsoft.AspNet.OData.Routing.ODataPath) || type == typeof(System.Threading.CancellationToken))
-                {
-                    continue;
-                }
-
-                if (typeof(ODataQueryOptions).IsAssignableFrom(type))
-                {
-                    AddQueryOption(description, "$select", typeof(string));
-                    AddQueryOption(description, "$expand", typeof(string));
-                    AddQueryOption(description, "$filter", typeof(string));
-                    AddQueryOption(description, "$orderby", typeof(string));
-                    AddQueryOption(description, "$top", typeof(int?));
-                    AddQueryOption(description, "$skip", typeof(int?));
-                    AddQueryOption(description, "$count", typeof(bool?));
-                    continue;
-                }
-
-                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Delta<>))
-                {
-                    type = type.GetGenericArguments()[0];
-                    source = BindingSource.Body;
-                }
-                else if (path.Contains("{" + parameter.Name + "}"))
-                {
-                    source = BindingSource.Path;
-                }
-                else if (source == null || source == BindingSource.ModelBinding)
-                {
-                    source = IsSimple(type) ? BindingSource.Query : BindingSource.Body;
-                }
-
-                description.ParameterDescriptions.Add(new ApiParameterDescription
-                {
-                    Name = source == BindingSource.Body ? parameter.Name : parameter.BindingInfo?.BinderModelName ?? parameter.Name,
-                    Type = type,
-                    Source = source,
-                    ModelMetadata = modelMetadataProvider.GetMetadataForType(type),
-                    IsRequired = source == BindingSource.Path || source == BindingSource.Body,
-                    ParameterDescriptor = parameter
-                });
-            }
-
-            if (description.ParameterDescriptions.Any(x => x.Source == BindingSource.Body))
-            {
-                description.SupportedRequestFormats.Add(new ApiRequestFormat { MediaType = "application/json" });
-            }
-
-            var responses = action.MethodInfo.GetCustomAttributes().OfType<IApiResponseMetadataProvider>()
-                .Concat(action.ControllerTypeInfo.GetCustomAttributes().OfType<IApiResponseMetadataProvider>());
-            foreach (var response in responses.GroupBy(x => x.StatusCode).Select(x => x.First()))
-            {
-                var contentTypes = new MediaTypeCollection();
-                response.SetContentTypes(contentTypes);
-                var responseType = new ApiResponseType
-                {
-                    StatusCode = response.StatusCode,
-                    Type = response.Type == typeof(void) ? null : response.Type,
-                    ModelMetadata = response.Type == null || response.Type == typeof(void) ? null : modelMetadataProvider.GetMetadataForType(response.Type)
-                };
-                foreach (var contentType in contentTypes.DefaultIfEmpty(response.StatusCode >= 400 ? "application/problem+json" : "application/json"))
-                {
-                    responseType.ApiResponseFormats.Add(new ApiResponseFormat { MediaType = contentType });
-                }
-
-                description.SupportedResponseTypes.Add(responseType);
-            }
-
-            return description;
-        }
-
-        private void AddQueryOption(ApiDescription description, string name, Type type)
-        {
-            description.ParameterDescriptions.Add(new ApiParameterDescription
-            {
-                Name = name,
-                Type = type,
-                Source = BindingSource.Query,
-                ModelMetadata = modelMetadataProvider.GetMetadataForType(type),
-                IsRequired = false
-            });
-        }
-
-        private static bool IsSimple(Type type)
-        {
-            type = Nullable.GetUnderlyingType(type) ?? type;
-            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(DateTimeOffset) || type == typeof(TimeSpan);
         }
     }
 }

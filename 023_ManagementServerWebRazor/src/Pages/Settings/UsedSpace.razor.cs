@@ -1,11 +1,11 @@
 using System;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Blazored.FluentValidation;
 using Humanizer;
 using Humanizer.Localisation;
-using ManagementServer.Service.Abstractions;
 using ManagementServer.Web.ApiClient;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Razor.Abstractions;
@@ -24,6 +24,7 @@ using MudBlazor;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
 
+using ButtonType = Telerik.Blazor.ButtonType;
 namespace ManagementServer.Web.Razor.Pages.Settings
 {
     /// <summary>
@@ -62,7 +63,7 @@ namespace ManagementServer.Web.Razor.Pages.Settings
 
                 using (var apiClient = ApiClientFactory.CreateClient(BaseAddressProvider, CookieProvider))
                 {
-                    this.applicationSetting = await apiClient.GetApplicationSettingAsync("PeriodicallyRecalculateUsedSpaceIntervalInTicks");
+                    this.applicationSetting = (await apiClient.GetApplicationSettingsAsync(filter: "SettingName eq 'PeriodicallyRecalculateUsedSpaceIntervalInTicks'")).Value.Single();
                 }
 
                 // A null, empty or non-numeric setting value fails to parse and throws. The catch

@@ -178,17 +178,17 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Jobs
                         // new job is created.
                         if (AgentJobId != 0)
                         {
-                            Job = await apiClient.GetManagedJobAsync(AgentId, AgentJobId) ??
+                            Job = (await apiClient.GetJobsByAgentIdAsync(AgentId, filter: $"JobId eq {AgentJobId}")).Value.SingleOrDefault() ??
                                   throw new JobIdNotFoundException(AgentJobId);
                         }
                         else if (UnmanagedJobScheduleId != 0)
                         {
-                            Job = await apiClient.GetUnmanagedJobAsync(AgentId, UnmanagedJobScheduleId) ??
+                            Job = (await apiClient.GetJobsByAgentIdAsync(AgentId, filter: $"ScheduleId eq {UnmanagedJobScheduleId}")).Value.SingleOrDefault() ??
                                   throw new UnmanagedJobNotFoundException(AgentId, UnmanagedJobScheduleId, BaseAddressProvider);
                         }
                         else if (!string.IsNullOrEmpty(UnmanagedScheduledAgentJobName))
                         {
-                            Job = await apiClient.GetUnmanagedVirtualizationJobAsync(AgentId, UnmanagedScheduledAgentJobName) ??
+                            Job = (await apiClient.GetJobsByAgentIdAsync(AgentId, filter: $"JobName eq '{UnmanagedScheduledAgentJobName.Replace("'", "''")}'")).Value.SingleOrDefault() ??
                                   throw new UnmanagedJobNotFoundException(AgentId, UnmanagedScheduledAgentJobName, BaseAddressProvider);
                         }
                         else
@@ -214,14 +214,14 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Jobs
                                     Compression = true,
                                     BackupEmptyFolders = true,
                                     AfterJobAction = AfterBackupAction.None,
-                                    Verification = BackupVerifyMode.Complete,
+                                    Verification = BackupVerifyMode.Full,
                                     WriteMode = BackupWriteMode.Append,
-                                    BackupMode = BackupType.FullBackup,
+                                    BackupMode = BackupType.Full,
                                     RunAs = new RunAsLoggedInUser(),
                                     Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters(),
                                     Email = new NoEmailNotifications(),
-                                    Encryption = EncryptionType.NoEncryption,
-                                    NotificationCondition = SendNotification.AlwaysSend,
+                                    Encryption = EncryptionType.None,
+                                    NotificationCondition = SendNotification.Always,
                                     Retention = new InfiniteRetention()
                                 }
                             };

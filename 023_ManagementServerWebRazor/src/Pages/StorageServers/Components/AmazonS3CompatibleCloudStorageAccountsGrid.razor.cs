@@ -220,10 +220,9 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers.Components
                         storageServerId: this.StorageServerId,
                         select: null,
                         expand: String.Join(',', expandedFields),
-                        filter: null,
-                        searchPhrase: filter,
+                        filter: filter,
                         orderby: orderBy,
-                        take: takeCount,
+                        top: takeCount,
                         skip: skip,
                         count: true,
                         cancellationToken: default);
@@ -249,6 +248,14 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers.Components
         private void PageSizeChangedHandler(int newPageSize)
         {
             this.pageSize = newPageSize;
+        }
+
+        private void RenderGridExport(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<GridExportToCsv>(0);
+            builder.AddAttribute(1, "FileName", this.CsvExportFileName);
+            builder.AddAttribute(2, "AllPages", this.exportAllPages);
+            builder.CloseComponent();
         }
     }
 }
