@@ -307,7 +307,8 @@ namespace ManagementServer.Web
             });
 
             services.AddSignalR();
-            services.AddSingleton<ManagementBroadcaster>();
+            // Scoped: it reads through the scoped repositories; the hub connections it tracks are static.
+            services.AddScoped<ManagementBroadcaster>();
 
             services.AddSingleton<IPeriodicRecalculateUsedSpaceBackgroundServiceOptions, PeriodicRecalculateUsedSpaceBackgroundServiceOptions>();
             services.AddHostedService<PeriodicRecalculateUsedSpaceBackgroundService>();
@@ -457,6 +458,8 @@ namespace ManagementServer.Web
                 });
                 endpoints.EnableDependencyInjection();
                 endpoints.MapHub<ManagementHub>("/signalr");
+                // The management service reports job changes and disconnections here (HubConnectionUrl less "/signalr").
+                endpoints.MapHub<AgentHub>("/AgentHub");
                 endpoints.MapControllers();
                 endpoints.MapControllerRoute("default", "{controller=Home}/{action=Index}/{id?}");
                 endpoints.MapBlazorHub();

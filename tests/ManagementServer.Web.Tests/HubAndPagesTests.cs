@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Jobs 15 and 16: the SignalR management hub, the OpenAPI document and its UI, the MVC pages.</summary>
+    /// <summary>Jobs 15 and 16: the SignalR management hub and the management service's agent hub, the OpenAPI document and its UI, the MVC pages.</summary>
     public class HubAndPagesTests : IClassFixture<WebServerFactory>
     {
         private const char RecordSeparator = '\u001e';
@@ -43,6 +43,77 @@ namespace ManagementServer.Web.Tests
             var completion = JObject.Parse(System.Linq.Enumerable.Single(messages, x => x.Contains("\"invocationId\":\"1\"")));
             Assert.Equal(3, (int)completion["type"]);
             Assert.Contains(completion["result"], x => (string)x["status"] == "Disconnected" && (int)x["total"] == 1);
+        }
+
+        [Fact]
+        public async Task AgentHubReportsReachTheSignedInPagesAndOnlySafeListedAddressesConnect()
+        {
+            var agentId = factory.AddAgent("Desktop 10");
+            var agentGuid = factory.WithDatabase(database => System.Linq.Enumerable.Single(database.agents, x => x.AgentId == agentId).AgentGuid);
+
+            // A signed-in page with an agent grid request on the management hub.
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+            var page = await OpenHubAsync(browser, "signalr");
+            await browser.PostAsync(page, new StringContent("{\"type\":1,\"invocationId\":\"1\",\"target\":\"GetAgents\",\"arguments\":[{\"take\":50,\"skip\":0}]}" + RecordSeparator, Encoding.UTF8));
+            Assert.Contains("\"invocationId\":\"1\"", await PollUntilAsync(browser, page, "\"invocationId\":\"1\""));
+
+            // The management service's connection for the agent (anonymous, from this machine).
+            var service = factory.CreateBrowser();
+            var agentHub = await OpenHubAsync(service, "AgentHub?agentGuid=" + agentGuid);
+            await service.PostAsync(agentHub, new StringContent("{\"type\":1,\"invocationId\":\"2\",\"target\":\"AgentDisconnected\",\"arguments\":[]}" + RecordSeparator, Encoding.UTF8));
+            Assert.Contains("\"invocationId\":\"2\"", await PollUntilAsync(service, agentHub, "\"invocationId\":\"2\""));
+
+            var pushed = await PollUntilAsync(browser, page, "AgentTotalsByConnectedStatusUpdated");
+            Assert.Contains("\"target\":\"AgentUpdated\"", pushed);
+            Assert.Contains("Desktop 10", pushed);
+
+            // From an address outside AdminSafeList the connection is closed at once.
+            var stranger = factory.CreateBrowser();
+            stranger.DefaultRequestHeaders.Add("X-Test-Remote-Ip", "192.0.2.7");
+            var refused = await OpenHubAsync(stranger, "AgentHub?agentGuid=" + agentGuid);
+            var answer = await PollUntilAsync(stranger, refused, "\"type\":7");
+            Assert.Contains("\"type\":7", answer);
+        }
+
+        /// <summary>Negotiates and opens a long-polling connection, sends the handshake and reads its answer; returns the connection's address.</summary>
+        private static async Task<string> OpenHubAsync(HttpClient client, string hub)
+        {
+            var separator = hub.Contains('?') ? "&" : "?";
+            var query = hub.Contains('?') ? hub.Substring(hub.IndexOf('?')) + "&" : "?";
+            var negotiation = await (await client.PostAsync(hub.Split('?')[0] + "/negotiate" + query + "negotiateVersion=1", new StringContent(string.Empty))).ReadJsonAsync();
+            var connection = hub + separator + "id=" + (string)negotiation["connectionToken"];
+            Assert.Equal(string.Empty, await client.GetStringAsync(connection));
+            await client.PostAsync(connection, new StringContent("{\"protocol\":\"json\",\"version\":1}" + RecordSeparator, Encoding.UTF8));
+            return connection;
+        }
+
+        private static async Task<string> PollUntilAsync(HttpClient client, string connection, string expected)
+        {
+            // Each poll waits at most 10 s (the server holds an empty poll for 90 s).
+            var received = string.Empty;
+            for (var i = 0; i < 5 && !received.Contains(expected); i++)
+            {
+                using var timeout = new System.Threading.CancellationTokenSource(System.TimeSpan.FromSeconds(10));
+                HttpResponseMessage response;
+                try
+                {
+                    response = await client.GetAsync(connection, timeout.Token);
+                }
+                catch (System.OperationCanceledException)
+                {
+                    break;
+                }
+
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    break;
+                }
+
+                received += await response.Content.ReadAsStringAsync();
+            }
+
+            return received;
         }
 
         [Fact]

@@ -55,7 +55,7 @@ namespace ManagementServer.Web.Tests
             {
                 var settings = new Dictionary<string, string>
                 {
-                    ["ConnectionStrings:ManagementServerDatabase"] = "Data Source=" + DatabaseFile,
+                    ["ConnectionStrings:ManagementServerDatabase"] = "Data Source=" + DatabaseFile + ";BinaryGUID=True",
                     // Nothing listens there: the management service is unavailable in these tests.
                     ["ManagementServiceClient:EndpointAddressUri"] = "net.tcp://127.0.0.1:1/ManagementService",
                     ["LicenseServerUri"] = "http://127.0.0.1:1/LicenseServer/"

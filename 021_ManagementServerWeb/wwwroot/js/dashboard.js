@@ -49,7 +49,11 @@
     hub.on("AgentTotalsByConnectedStatusUpdated", showAgents);
     hub.on("JobTotalsByTypeUpdated", function (r) { fill("job-totals-by-type", groups(r)); });
     hub.on("JobTotalsByStatusUpdated", function (r) { fill("job-totals-by-status", groups(r)); });
-    hub.on("JobUpdated", showJobs);
+    // A changed job (reported by the management service through the agent hub) comes as a one-row
+    // result: the latest jobs are read again.
+    function loadJobs() { return hub.invoke("GetJobs", { Page: 1, PageSize: 10 }).then(showJobs); }
+    hub.on("JobUpdated", function () { loadJobs(); });
+    hub.on("JobDeleted", function () { loadJobs(); });
     hub.onclose = function () { status.textContent = "Disconnected from the management hub."; };
 
     hub.start()
@@ -59,7 +63,7 @@
                 hub.invoke("GetAgentTotalsByConnectedStatus").then(showAgents),
                 hub.invoke("GetJobTotalsByType", grouped("JobType")).then(function (r) { fill("job-totals-by-type", groups(r)); }),
                 hub.invoke("GetJobTotalsByStatus", grouped("Status")).then(function (r) { fill("job-totals-by-status", groups(r)); }),
-                hub.invoke("GetJobs", { Page: 1, PageSize: 10 }).then(showJobs)
+                loadJobs()
             ]);
         })
         .catch(function (error) { status.textContent = "The management hub could not be read: " + error.message; });
