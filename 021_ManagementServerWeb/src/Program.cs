@@ -173,6 +173,10 @@ namespace ManagementServer.Web
                {
                    webBuilder.UseContentRoot(contentRootFullPath)
                    .UseWebRoot(webRootFullPath)
+                   // The packages' and 023's files (_content/..., _framework/blazor.server.js) come from
+                   // the build's static web assets manifest in every environment, not only in
+                   // Development; a published copy has them under wwwroot and no manifest.
+                   .UseStaticWebAssets()
                    .UseKestrel((WebHostBuilderContext context, KestrelServerOptions options) => {
                        // Binds settings from the final host configuration, so port and HTTPS come
                        // from the merged sources, not only the earlier standalone build.

@@ -138,6 +138,9 @@ namespace ManagementServer.Web.Tests
             Assert.Contains("/css/site.css", await browser.GetStringAsync("Dashboard"));
             Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("css/site.css")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("js/hub.js")).StatusCode);
+            // The Blazor page's framework and package files (static web assets).
+            Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("_framework/blazor.server.js")).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("_content/MudBlazor/MudBlazor.min.js")).StatusCode);
         }
     }
 }
