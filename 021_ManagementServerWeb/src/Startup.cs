@@ -281,6 +281,12 @@ namespace ManagementServer.Web
                     { Status = StatusCodes.Status501NotImplemented, Title = "Not Implemented", Detail = exception.Message, Type = "https://httpstatuses.io/501" });
                 // Two edits of the same record: the later one is refused.
                 options.Map<System.Data.Entity.Infrastructure.DbUpdateConcurrencyException>(exception => new StatusCodeProblemDetails(StatusCodes.Status409Conflict));
+                // A change the database's own rules refuse (a CHECK list of allowed values, a unique
+                // column, a reference) is the request's fault, not the server's.
+                options.Map<System.Data.Entity.Infrastructure.DbUpdateException>(
+                    (context, exception) => !(exception is System.Data.Entity.Infrastructure.DbUpdateConcurrencyException) && exception.GetBaseException() is System.Data.SQLite.SQLiteException { ResultCode: System.Data.SQLite.SQLiteErrorCode.Constraint },
+                    (context, exception) => new ProblemDetails
+                    { Status = StatusCodes.Status409Conflict, Title = "Conflict", Detail = "The database refused the change: a value outside its allowed list, a name already taken, or a missing or still-used reference.", Type = "https://httpstatuses.io/409" });
             });
 
             // OData with the model configurations, the custom serializer and its property handlers.

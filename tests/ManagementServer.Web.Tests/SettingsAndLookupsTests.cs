@@ -44,6 +44,10 @@ namespace ManagementServer.Web.Tests
             var viewState = await api.PostAsync("api/ViewStates", TestHelpers.Json("{\"Page\":\"AgentsAndGroups\",\"Component\":\"TreeList\",\"PageSize\":50}"));
             Assert.Equal(HttpStatusCode.Created, viewState.StatusCode);
             Assert.Equal(HttpStatusCode.Conflict, (await api.PostAsync("api/ViewStates", TestHelpers.Json("{\"Page\":\"AgentsAndGroups\",\"Component\":\"TreeList\",\"PageSize\":25}"))).StatusCode);
+            // A page the table's CHECK does not list: the database's refusal is a problem response, not a crash.
+            var refused = await api.PostAsync("api/ViewStates", TestHelpers.Json("{\"Page\":\"NoSuchPage\",\"Component\":\"Grid\",\"PageSize\":25}"));
+            Assert.Equal(HttpStatusCode.Conflict, refused.StatusCode);
+            Assert.Equal("application/problem+json", refused.Content.Headers.ContentType.MediaType);
         }
     }
 }
