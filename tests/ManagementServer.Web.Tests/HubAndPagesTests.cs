@@ -23,7 +23,7 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, anonymous.StatusCode);
 
             var browser = factory.CreateBrowser();
-            await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
             var negotiation = await (await browser.PostAsync("signalr/negotiate?negotiateVersion=1", new StringContent(string.Empty))).ReadJsonAsync();
             var connection = "signalr?id=" + (string)negotiation["connectionToken"];
 
@@ -53,7 +53,7 @@ namespace ManagementServer.Web.Tests
 
             // A signed-in page with an agent grid request on the management hub.
             var browser = factory.CreateBrowser();
-            await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
             var page = await OpenHubAsync(browser, "signalr");
             await browser.PostAsync(page, new StringContent("{\"type\":1,\"invocationId\":\"1\",\"target\":\"GetAgents\",\"arguments\":[{\"take\":50,\"skip\":0}]}" + RecordSeparator, Encoding.UTF8));
             Assert.Contains("\"invocationId\":\"1\"", await PollUntilAsync(browser, page, "\"invocationId\":\"1\""));
@@ -128,7 +128,7 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("swagger/index.html")).StatusCode);
 
             var browser = factory.CreateBrowser();
-            await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
             foreach (var page in new[] { "Home/About", "Home/Help", "Home/Error?statusCode=404", "Dashboard", "Jobs", "Users", "Roles", "StorageServer", "Billing", "Invoice", "Manage", "Manage/ChangePassword", "Users/Details/1" })
             {
                 var response = await browser.GetAsync(page);

@@ -45,7 +45,7 @@ namespace ManagementServer.Web.Tests
 
             // The job log page renders the same log.
             var browser = factory.CreateBrowser();
-            await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
             var page = await browser.GetAsync($"Jobs/Log/{jobId}");
             Assert.Equal(HttpStatusCode.OK, page.StatusCode);
             Assert.Contains("Backup completed", await page.Content.ReadAsStringAsync());

@@ -20,7 +20,7 @@ namespace ManagementServer.Web.Tests
             Assert.Equal("1", (string)settings["value"][0]["SettingValue"]);
 
             var browser = factory.CreateBrowser();
-            await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
             foreach (var page in new[] { "Settings", "Settings/Agent", "Settings/Notification", "Settings/Security", "Settings/UserRegistration", "Settings/Update", "Settings/WebHook", "Settings/Database", "Settings/Logging", "Notifications", "Notifications/Triggers" })
             {
                 Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync(page)).StatusCode);

@@ -21,7 +21,7 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(HttpStatusCode.Redirect, anonymous.StatusCode);
             Assert.Contains("/Account/Login", anonymous.Headers.Location.ToString());
 
-            var signIn = await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+            var signIn = await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
             Assert.Equal(HttpStatusCode.Redirect, signIn.StatusCode);
             Assert.EndsWith("/Dashboard", signIn.Headers.Location.ToString());
 

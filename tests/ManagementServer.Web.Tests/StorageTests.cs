@@ -80,7 +80,7 @@ namespace ManagementServer.Web.Tests
                 Assert.Equal(HttpStatusCode.OK, (await api.GetAsync("api/StorageServerGroups")).StatusCode);
 
                 var browser = factory.CreateBrowser();
-                await browser.SignInAsync("admin", WebServerFactory.AdminPassword);
+                await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
                 var csv = await browser.GetAsync("StorageServer/ExportToCsv");
                 Assert.Equal("text/csv", csv.Content.Headers.ContentType.MediaType);
                 Assert.StartsWith("Name,Description", await csv.Content.ReadAsStringAsync());

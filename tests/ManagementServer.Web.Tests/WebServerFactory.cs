@@ -17,10 +17,12 @@ namespace ManagementServer.Web.Tests
     /// <summary>
     /// The web server as Program.Main builds it (configuration, NLog, Startup), served in memory,
     /// over a database of its own: made by tools/CreateDatabase (012's InitializeDatabase, Mono)
-    /// with the built-in admin's password set to <see cref="AdminPassword"/>.
+    /// and a user <see cref="AdminUserName"/> with the seeded Administrator role, created by the program's own user store.
     /// </summary>
     public class WebServerFactory : WebApplicationFactory<Startup>
     {
+        public const string AdminUserName = "operator";
+
         public const string AdminPassword = "Admin-Passw0rd";
 
         static WebServerFactory()
@@ -35,7 +37,7 @@ namespace ManagementServer.Web.Tests
             Directory = Path.Combine(Path.GetTempPath(), "web-tests-" + Guid.NewGuid().ToString("N"));
             System.IO.Directory.CreateDirectory(Directory);
             DatabaseFile = Path.Combine(Directory, "ManagementServer.db");
-            CreateDatabase(DatabaseFile, AdminPassword);
+            CreateDatabase(DatabaseFile, AdminUserName, AdminPassword);
         }
 
         public string Directory { get; }
@@ -86,7 +88,7 @@ namespace ManagementServer.Web.Tests
         public HttpClient CreateBrowser() => CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false, HandleCookies = true });
 
         /// <summary>A client carrying the bearer token api/Account/Authenticate gives the user.</summary>
-        public async Task<HttpClient> CreateApiClientAsync(string userName = "admin", string password = AdminPassword)
+        public async Task<HttpClient> CreateApiClientAsync(string userName = AdminUserName, string password = AdminPassword)
         {
             var client = CreateBrowser();
             var response = await client.PostAsync("api/Account/Authenticate", new StringContent($"{{\"UserName\":\"{userName}\",\"Password\":\"{password}\"}}", Encoding.UTF8, "application/json"));
@@ -101,7 +103,7 @@ namespace ManagementServer.Web.Tests
         }
 
         /// <summary>Runs tools/CreateDatabase (built beside the tests' configuration) under Mono.</summary>
-        public static void CreateDatabase(string databaseFile, string adminPassword)
+        public static void CreateDatabase(string databaseFile, string userName, string password)
         {
             var baseDirectory = AppContext.BaseDirectory.TrimEnd('/');
             var parts = baseDirectory.Split('/');
@@ -111,8 +113,10 @@ namespace ManagementServer.Web.Tests
             var startInfo = new ProcessStartInfo("mono") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             startInfo.ArgumentList.Add(tool);
             startInfo.ArgumentList.Add(databaseFile);
-            startInfo.ArgumentList.Add("--admin-password");
-            startInfo.ArgumentList.Add(adminPassword);
+            startInfo.ArgumentList.Add("--user");
+            startInfo.ArgumentList.Add(userName);
+            startInfo.ArgumentList.Add("--password");
+            startInfo.ArgumentList.Add(password);
             using var process = Process.Start(startInfo);
             var output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
             process.WaitForExit();
