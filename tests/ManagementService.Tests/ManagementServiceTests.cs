@@ -80,6 +80,17 @@ namespace ManagementService.Tests
         }
 
         [Fact]
+        public void AnAgentSubscribingWhileTheLicenceIsDisabled_GetsTheShieldedFault()
+        {
+            var factory = new DuplexChannelFactory<ManagementServer.Service.Library.AgentService.IAgentService>(new InstanceContext(new object()), new NetTcpBinding(SecurityMode.None), new EndpointAddress(fixture.AgentAddress));
+            var agent = factory.CreateChannel();
+            ((IClientChannel)agent).OperationTimeout = TimeSpan.FromSeconds(10);
+
+            var fault = Assert.Throws<FaultException>(() => agent.Subscribe(Guid.NewGuid(), "backup-host", string.Empty));
+            Assert.Contains("Error ID", fault.Message);
+        }
+
+        [Fact]
         public void AUserWhoseRoleLacksThePermission_GetsPermissionFault()
         {
             using (var context = fixture.OpenDatabase())

@@ -89,8 +89,9 @@ namespace ManagementService.Tests
 
         /// <summary>
         /// The service object itself, called as the user the request inspector would set. Mono's
-        /// client cannot read the fault messages Mono's service writes (it fails on the fault code),
-        /// so fault paths are checked here rather than over the channel.
+        /// duplex client takes a fault as its call's reply only by an action of the contract's
+        /// messages, which a typed fault does not carry, so typed fault paths are checked here
+        /// rather than over the channel.
         /// </summary>
         public IManagementService ServiceAs(string userName)
         {

@@ -82,14 +82,32 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF
                         "Please contact your administrator for more information. Error ID: " + id), FaultCode.CreateSenderFaultCode("ServiceError", string.Empty));
                 }
             }
-            fault = Message.CreateMessage(version, faultException.CreateMessageFault(), faultException.Action);
+            var context = OperationContext.Current;
+            if (faultException.GetType() == typeof(FaultException))
+            {
+                // Mono writes a fault code without a namespace as a bare name its own reader cannot read back: each
+                // code takes the envelope's namespace (where SOAP 1.2 puts Sender). Mono's duplex client takes a reply
+                // only when its action is one of the contract's messages: the fault goes with the request's action, as
+                // Mono's own dispatcher sends it. A typed fault keeps its action, by which a .NET client picks its detail.
+                fault = Message.CreateMessage(version, MessageFault.CreateFault(InEnvelopeNamespace(faultException.Code, version.Envelope == EnvelopeVersion.Soap11
+                    ? "http://schemas.xmlsoap.org/soap/envelope/" : "http://www.w3.org/2003/05/soap-envelope"), faultException.Reason),
+                    context != null ? context.IncomingMessageHeaders.Action : faultException.Action);
+            }
+            else
+            {
+                fault = Message.CreateMessage(version, faultException.CreateMessageFault(), faultException.Action);
+            }
             // The reply must name the request it answers: Mono's dispatcher leaves RelatesTo off fault replies, and a
             // .NET client then never matches the fault to its call and times out.
-            var context = OperationContext.Current;
             if (context != null && context.IncomingMessageHeaders.MessageId != null)
             {
                 fault.Headers.RelatesTo = context.IncomingMessageHeaders.MessageId;
             }
+        }
+
+        private static FaultCode InEnvelopeNamespace(FaultCode code, string envelopeNamespace)
+        {
+            return code == null ? null : new FaultCode(code.Name, string.IsNullOrEmpty(code.Namespace) ? envelopeNamespace : code.Namespace, InEnvelopeNamespace(code.SubCode, envelopeNamespace));
         }
     }
 }
