@@ -538,6 +538,10 @@ namespace ManagementServer.Agent.Service.Client
             catch (Exception ex)
             {
                 logger.Error(string.Format("Exception calling ManageID().\r\nError: {0}", ex.Message));
+                // A refused subscription leaves the client open, so it is dropped: the next pass makes a new one
+                // and subscribes again.
+                agentServiceClient.Abort();
+                agentServiceClient = null;
                 // It is rethrown so the re-initialization in Create stops before it reports status
                 // or starts policy monitoring.
                 throw;
