@@ -467,6 +467,9 @@ namespace ManagementServer.Web
                 // The management service reports job changes and disconnections here (HubConnectionUrl less "/signalr").
                 endpoints.MapHub<AgentHub>("/AgentHub");
                 endpoints.MapControllers();
+                // The users list and the user wizard are Blazor pages (023 links and redirects to these); the MVC
+                // UsersController keeps Details, Edit and Delete.
+                endpoints.MapControllerRoute("blazorUsers", "Users/{create:regex(^Create$)?}", new { controller = "Home", action = "Blazor" });
                 endpoints.MapControllerRoute("default", "{controller=Home}/{action=Index}/{id?}");
                 endpoints.MapBlazorHub();
                 endpoints.MapFallbackToController("Blazor", "Home");

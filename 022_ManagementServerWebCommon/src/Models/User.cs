@@ -81,6 +81,8 @@ namespace ManagementServer.Web.Common.Models
 
         public decimal? UsedSpaceInGigabytes { get; set; }
 
+        public virtual Roles.Role Role { get; set; }
+
         public virtual ICollection<Group> Groups { get; set; }
 
         public virtual ICollection<StorageServerGroup> StorageServerGroups { get; set; }
