@@ -81,6 +81,7 @@ namespace ManagementServer.Web.Common.Models
 
         public decimal? UsedSpaceInGigabytes { get; set; }
 
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public virtual Roles.Role Role { get; set; }
 
         public virtual ICollection<Group> Groups { get; set; }

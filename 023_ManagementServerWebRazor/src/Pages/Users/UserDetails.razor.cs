@@ -196,7 +196,7 @@ namespace ManagementServer.Web.Razor.Pages.Users
 
                 using (IApiClient apiClient = ApiClientFactory.CreateClient(BaseAddressProvider, CookieProvider))
                 {
-                    Task userRequestTask = apiClient.GetUserAsync(UserId, expand: string.Join(',', expand)).Then(task =>
+                    Task userRequestTask = apiClient.GetUserAsync(UserId, select: string.Join(',', expand)).Then(task =>
                     {
                         model = Mapper.Map<User, ManagementServer.Web.Razor.Models.Users.UserViewModel>(task.Result);
                         // Compares against the name loaded from the server, not the editable
@@ -229,7 +229,7 @@ namespace ManagementServer.Web.Razor.Pages.Users
                     });
 
                     // Only the id and name are requested; the drop-down needs nothing more.
-                    Task rolesTask = apiClient.GetRolesAsync(expand: string.Join(',', new[] {"RoleId", "RoleName"})).Then(task =>
+                    Task rolesTask = apiClient.GetRolesAsync(select: string.Join(',', new[] {"RoleId", "RoleName"})).Then(task =>
                     {
                         roles = task.Result.Value;
                     });
@@ -249,7 +249,7 @@ namespace ManagementServer.Web.Razor.Pages.Users
                     if (canViewStorageServers)
                     {
                         Task storageServersTask =
-                            apiClient.GetStorageServersAsync(expand: string.Join(',', new[] {"StorageServerId"})).Then(task =>
+                            apiClient.GetStorageServersAsync(select: string.Join(',', new[] {"StorageServerId"})).Then(task =>
                             {
                                 // Only the presence of a ObnoLor server matters here. Without one,
                                 // the Storage Server Groups tab is disabled and the group field is
@@ -318,7 +318,7 @@ namespace ManagementServer.Web.Razor.Pages.Users
                     string[] expand = {nameof(model.LastActivityDate), nameof(model.LastLoginDate), nameof(model.LastModified)};
                     // The preference asks the server to return the updated user. Only the three
                     // timestamps are copied back; every other field keeps its local value.
-                    User result = await apiClient.PatchUserAsync(UserId, "return=representation", model, expand: string.Join(',', expand));
+                    User result = await apiClient.PatchUserAsync(UserId, "return=representation", model, select: string.Join(',', expand));
                     model.LastActivityDate = result.LastActivityDate;
                     model.LastLoginDate = result.LastLoginDate;
                     model.LastModified = result.LastModified;
