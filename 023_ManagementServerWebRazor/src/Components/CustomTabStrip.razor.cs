@@ -64,6 +64,9 @@ namespace ManagementServer.Web.Razor.Components
             // occurs earlier in the address, Replace changes that occurrence too.
             var url = (uri.Fragment.Length > 0) ? uri.ToString().Replace(uri.Fragment, uf) : $"{uri}{uf}";
             NavigationManager.NavigateTo(url, false);
+            // Blazor (.NET 8 on) raises no LocationChanged for a change of the fragment alone.
+            ActiveTabIndex = newTabIndex;
+            await ActiveTabIndexChanged.InvokeAsync(ActiveTabIndex);
         }
 
         private void LocationChangedHandler(object sender, LocationChangedEventArgs e)
