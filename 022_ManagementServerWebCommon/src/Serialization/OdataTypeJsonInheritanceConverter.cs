@@ -35,6 +35,12 @@ namespace ManagementServer.Web.Common.Serialization
 
         protected override Type GetDiscriminatorType(JObject jObject, Type objectType, string discriminatorValue)
         {
+            // OData writes no type annotation when the entity is of the type the address names.
+            if (string.IsNullOrEmpty(discriminatorValue) && !objectType.IsAbstract)
+            {
+                return objectType;
+            }
+
             for (var baseType = objectType; baseType != null; baseType = baseType.BaseType)
             {
                 var type = InheritanceAttributes(baseType).FirstOrDefault(x => x.Key == discriminatorValue).Type;
