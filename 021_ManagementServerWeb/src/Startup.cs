@@ -227,6 +227,10 @@ namespace ManagementServer.Web
             // are made by their callers, not by the container.
             services.FindValidatorsInAssemblyContaining<Common.Models.User>(IsConstructibleByContainer);
             services.FindValidatorsInAssemblyContaining<Startup>(IsConstructibleByContainer);
+            // The Blazor forms' validators of 023's own view models (FluentValidationValidator with assembly scanning
+            // off takes them from here); those of 022's request types stay out of the API's validation.
+            services.FindValidatorsInAssemblyContaining<ManagementServer.Web.Razor.App>(scanResult => IsConstructibleByContainer(scanResult) &&
+                scanResult.InterfaceType.GenericTypeArguments[0].Assembly == typeof(ManagementServer.Web.Razor.App).Assembly);
 
             services.AddProblemDetails(options =>
             {
