@@ -183,7 +183,7 @@ namespace ManagementServer.Web
                 });
 
             // The policies 022 names, each the UserExtensions check of the same name; "admin" is the
-            // administrator's own permission.
+            // administrator (the user store gives the user named admin the role "Administrator").
             services.AddAuthorization(options =>
             {
                 foreach (var field in typeof(AuthorizationPolicyConstants).GetFields(BindingFlags.Public | BindingFlags.Static))
@@ -196,7 +196,7 @@ namespace ManagementServer.Web
                     }
                 }
 
-                options.AddPolicy(ManagementServer.Common.PermissionConstants.Admin, policy => policy.RequireRole(ManagementServer.Common.PermissionConstants.Admin));
+                options.AddPolicy(ManagementServer.Common.PermissionConstants.Admin, policy => policy.RequireAssertion(context => context.User.IsAdministrator()));
 
                 // Every page and endpoint needs a signed-in user unless it says [AllowAnonymous]
                 // (sign-in, token, web hooks, error pages), as those attributes expect.

@@ -52,7 +52,7 @@ namespace ManagementServer.Web.Razor.Pages.BackupClientSetupInstallers
         {
             // The upload component posts the file itself to this API endpoint; this page never
             // sends the file body.
-            saveUrl = NavigationManager.BaseUri + "/api/" + "BackupClientSetupInstallers";
+            saveUrl = NavigationManager.BaseUri + "api/" + "BackupClientSetupInstallers";
             fileUploadValidator = new FileUploadBackupClientSetupInstallerValidator(
                 new UniqueBackupClientSetupInstallerBlazorValidator(ApiClientFactory, BaseAddressProvider, CookieProvider));
             fileUploadBackupClientSetupInstaller = new FileUploadBackupClientSetupInstaller();
