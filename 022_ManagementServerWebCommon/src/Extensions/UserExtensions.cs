@@ -159,6 +159,14 @@ namespace ManagementServer.Web.Common.Extensions
                    user.IsInRole("AccessAllStorageServerGroups");
         }
 
+        /// <summary>
+        /// An agent and its devices are seen under the agents-and-groups permission.
+        /// </summary>
+        public static bool CanViewAgents(this ClaimsPrincipal user)
+        {
+            return user.CanViewAgentsAndGroups();
+        }
+
         public static bool CanEditAgents(this ClaimsPrincipal user)
         {
             return user.IsInRole("EditAgents");

@@ -13,7 +13,7 @@ namespace ManagementServer.Web.ApiClient
     {
         public System.Threading.Tasks.Task<Agent> GetAgentAsync(long agentId, System.Threading.CancellationToken cancellationToken = default)
         {
-            return GetAgentDetailsAsync(agentId, null, null, null, cancellationToken);
+            return GetAgentDetailsAsync(agentId, null, null, "Devices", cancellationToken);
         }
 
         public void Dispose()
@@ -48,7 +48,7 @@ namespace ManagementServer.Web.ApiClient
 
     public partial interface IApiClient
     {
-        /// <summary>The agent as GetAgentDetails reads it (one route, Agents({key})).</summary>
+        /// <summary>The agent as GetAgentDetails reads it (one route, Agents({key})), with its devices (the pages read them).</summary>
         System.Threading.Tasks.Task<Agent> GetAgentAsync(long agentId, System.Threading.CancellationToken cancellationToken = default);
 
         System.Threading.Tasks.Task<T> GetAmazonS3CompatibleStorageServerAsync<T>(long key, string api_version = null, string select = null, string expand = null, System.Threading.CancellationToken cancellationToken = default)
