@@ -183,7 +183,7 @@ namespace ManagementServer.Web
                 });
 
             // The policies 022 names, each the UserExtensions check of the same name; "admin" is the
-            // administrator's own permission.
+            // administrator (the user store gives the user named admin the role "Administrator").
             services.AddAuthorization(options =>
             {
                 foreach (var field in typeof(AuthorizationPolicyConstants).GetFields(BindingFlags.Public | BindingFlags.Static))
@@ -196,7 +196,7 @@ namespace ManagementServer.Web
                     }
                 }
 
-                options.AddPolicy(ManagementServer.Common.PermissionConstants.Admin, policy => policy.RequireRole(ManagementServer.Common.PermissionConstants.Admin));
+                options.AddPolicy(ManagementServer.Common.PermissionConstants.Admin, policy => policy.RequireAssertion(context => context.User.IsAdministrator()));
 
                 // Every page and endpoint needs a signed-in user unless it says [AllowAnonymous]
                 // (sign-in, token, web hooks, error pages), as those attributes expect.
@@ -227,6 +227,10 @@ namespace ManagementServer.Web
             // are made by their callers, not by the container.
             services.FindValidatorsInAssemblyContaining<Common.Models.User>(IsConstructibleByContainer);
             services.FindValidatorsInAssemblyContaining<Startup>(IsConstructibleByContainer);
+            // The Blazor forms' validators of 023's own view models (FluentValidationValidator with assembly scanning
+            // off takes them from here); those of 022's request types stay out of the API's validation.
+            services.FindValidatorsInAssemblyContaining<ManagementServer.Web.Razor.App>(scanResult => IsConstructibleByContainer(scanResult) &&
+                scanResult.InterfaceType.GenericTypeArguments[0].Assembly == typeof(ManagementServer.Web.Razor.App).Assembly);
 
             services.AddProblemDetails(options =>
             {
@@ -467,6 +471,9 @@ namespace ManagementServer.Web
                 // The management service reports job changes and disconnections here (HubConnectionUrl less "/signalr").
                 endpoints.MapHub<AgentHub>("/AgentHub");
                 endpoints.MapControllers();
+                // The users list and the user wizard are Blazor pages (023 links and redirects to these); the MVC
+                // UsersController keeps Details, Edit and Delete.
+                endpoints.MapControllerRoute("blazorUsers", "Users/{create:regex(^Create$)?}", new { controller = "Home", action = "Blazor" });
                 endpoints.MapControllerRoute("default", "{controller=Home}/{action=Index}/{id?}");
                 endpoints.MapBlazorHub();
                 endpoints.MapFallbackToController("Blazor", "Home");
