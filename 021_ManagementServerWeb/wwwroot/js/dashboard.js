@@ -22,7 +22,7 @@
 
     function groups(result) {
         // A data source result grouped by one field: [{ Value, Count | Items }] (Kendo form).
-        var data = (result && (result.Data || result.data)) || [];
+        var data = (result && (result.Groups || result.groups)) || [];
         return data.map(function (g) {
             var items = g.Items || g.items || [];
             var count = g.Count !== undefined ? g.Count : (g.count !== undefined ? g.count : items.length);
@@ -44,14 +44,14 @@
         }));
     }
 
-    var grouped = function (field) { return { Page: 1, PageSize: 0, Group: [{ Member: field, Dir: "asc" }] }; };
+    var grouped = function (field) { return { Take: 0, Skip: 0, Group: [{ Field: field, Dir: "asc" }] }; };
 
     hub.on("AgentTotalsByConnectedStatusUpdated", showAgents);
     hub.on("JobTotalsByTypeUpdated", function (r) { fill("job-totals-by-type", groups(r)); });
     hub.on("JobTotalsByStatusUpdated", function (r) { fill("job-totals-by-status", groups(r)); });
     // A changed job (reported by the management service through the agent hub) comes as a one-row
     // result: the latest jobs are read again.
-    function loadJobs() { return hub.invoke("GetJobs", { Page: 1, PageSize: 10 }).then(showJobs); }
+    function loadJobs() { return hub.invoke("GetJobs", { Take: 10, Skip: 0 }).then(showJobs); }
     hub.on("JobUpdated", function () { loadJobs(); });
     hub.on("JobDeleted", function () { loadJobs(); });
     hub.onclose = function () { status.textContent = "Disconnected from the management hub."; };
