@@ -100,7 +100,7 @@ namespace ManagementServer.Web.Controllers.OData
         [ProducesODataStatus201CreatedResponse(typeof(ApplicationSetting))]
         [Authorize(Roles = ManagementServer.Common.PermissionConstants.EditSettings)]
         [NSwag.Annotations.OpenApiOperation("AddApplicationSetting")]
-        public IActionResult Post(ApplicationSetting applicationSetting)
+        public IActionResult Post([FromBody] ApplicationSetting applicationSetting)
         {
             if (!ModelState.IsValid)
             {
