@@ -32,8 +32,10 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(string.Empty, await browser.GetStringAsync(connection));
             await browser.PostAsync(connection, new StringContent("{\"protocol\":\"json\",\"version\":1}" + RecordSeparator, Encoding.UTF8));
             await browser.PostAsync(connection, new StringContent("{\"type\":1,\"invocationId\":\"1\",\"target\":\"GetAgentTotalsByConnectedStatus\",\"arguments\":[]}" + RecordSeparator, Encoding.UTF8));
+            // The dashboard's job totals: a KendoNET.DynamicLinq request grouped by a field.
+            await browser.PostAsync(connection, new StringContent("{\"type\":1,\"invocationId\":\"2\",\"target\":\"GetJobTotalsByStatus\",\"arguments\":[{\"take\":0,\"skip\":0,\"group\":[{\"field\":\"Status\",\"dir\":\"asc\"}]}]}" + RecordSeparator, Encoding.UTF8));
             var received = string.Empty;
-            for (var i = 0; i < 5 && !received.Contains("\"invocationId\":\"1\""); i++)
+            for (var i = 0; i < 5 && !(received.Contains("\"invocationId\":\"1\"") && received.Contains("\"invocationId\":\"2\"")); i++)
             {
                 received += await browser.GetStringAsync(connection);
             }
@@ -43,6 +45,8 @@ namespace ManagementServer.Web.Tests
             var completion = JObject.Parse(System.Linq.Enumerable.Single(messages, x => x.Contains("\"invocationId\":\"1\"")));
             Assert.Equal(3, (int)completion["type"]);
             Assert.Contains(completion["result"], x => (string)x["status"] == "Disconnected" && (int)x["total"] == 1);
+            var totals = JObject.Parse(System.Linq.Enumerable.Single(messages, x => x.Contains("\"invocationId\":\"2\"")));
+            Assert.NotNull(totals["result"]["groups"]);
         }
 
         [Fact]

@@ -28,6 +28,44 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
+        public async Task SettingIsCreatedChangedAndDeleted()
+        {
+            var api = await factory.CreateApiClientAsync();
+            var created = await api.PostAsync("api/ApplicationSettings", TestHelpers.Json("{\"SettingName\":\"Qa Setting\",\"SettingValue\":\"one\"}"));
+            Assert.Equal(HttpStatusCode.Created, created.StatusCode);
+            var id = (long)(await created.ReadJsonAsync())["SettingId"];
+            Assert.Equal(HttpStatusCode.NoContent, (await api.PatchAsync($"api/ApplicationSettings({id})", TestHelpers.Json("{\"SettingValue\":\"two\"}"))).StatusCode);
+            Assert.Equal("two", await api.GetStringAsync("api/ApplicationSettings/Qa Setting/Value"));
+            Assert.Equal(HttpStatusCode.NoContent, (await api.DeleteAsync($"api/ApplicationSettings({id})")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await api.GetAsync($"api/ApplicationSettings({id})")).StatusCode);
+        }
+
+        [Fact]
+        public async Task NotificationIsQueriedAndDeleted()
+        {
+            var api = await factory.CreateApiClientAsync();
+            var trigger = await api.PostAsync("api/Triggers", TestHelpers.Json("{\"NotificationIntervalType\":\"Immediate\",\"RecipientTo\":\"ops@example.com\",\"Subject\":\"s\",\"Body\":\"b\",\"Agents\":[],\"Groups\":[{\"GroupId\":1}]}"));
+            Assert.Equal(HttpStatusCode.Created, trigger.StatusCode);
+            var actionId = (long)(await trigger.ReadJsonAsync())["ActionId"];
+            var agentId = factory.AddAgent("Desktop 11");
+            // What the scheduled task's notification pass stores for a failed job.
+            factory.WithDatabase(database =>
+            {
+                var history = new ManagementServer.Database.Model.job_history { AgentId = agentId, JobName = "Docs", JobType = 0, Status = 3, StartDateTime = System.DateTime.UtcNow };
+                database.job_history.Add(history);
+                database.SaveChanges();
+                database.notifications.Add(new ManagementServer.Database.Model.notification { JobId = history.JobId, ActionId = actionId, Subject = "Job failed", RecipientTo = "ops@example.com", CreatedDate = System.DateTime.UtcNow });
+                return database.SaveChanges();
+            });
+
+            var list = await (await api.GetAsync("api/Notifications?$filter=RecipientTo eq 'ops@example.com'&$orderby=CreatedDate desc&$top=1&$count=true")).ReadJsonAsync();
+            Assert.Equal("Job failed", (string)list["value"][0]["Subject"]);
+            var id = (long)list["value"][0]["NotificationId"];
+            Assert.Equal(HttpStatusCode.NoContent, (await api.DeleteAsync($"api/Notifications({id})")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await api.GetAsync($"api/Notifications({id})")).StatusCode);
+        }
+
+        [Fact]
         public async Task LookupsAndViewStatesAnswer()
         {
             var api = await factory.CreateApiClientAsync();
