@@ -70,6 +70,23 @@ namespace ManagementService.Tests
         }
 
         [Fact]
+        public void AgentsAndBackupPolicies_AStoredAgentIsListedAndACreatedPolicyReadsBack()
+        {
+            using (var context = fixture.OpenDatabase())
+            {
+                context.agents.Add(new agent { AgentGuid = Guid.NewGuid(), MachineName = "backup-host", FriendlyName = "backup-host", GroupId = 1, CreationDate = DateTime.UtcNow, LastActivityDate = DateTime.UtcNow });
+                context.SaveChanges();
+            }
+
+            var client = fixture.Connect("admin");
+            client.CreateBackupPolicy(new BackupPolicy2 { BasicData = new BackupPolicyBasicData { PolicyName = "Nightly", PolicyDescription = "Documents" }, Selections = new System.Collections.Generic.List<BackupPolicySelection> { new BackupPolicySelection { SelectionType = "+", Path = "/home/docs" } } });
+
+            Assert.Contains(client.GetAllAgents(), a => a.MachineName == "backup-host");
+            var policy = client.GetBackupPolicy(client.GetBackupPolicies().Single(p => p.PolicyName == "Nightly").PolicyId, BackupPolicyCategory.All);
+            Assert.Equal("/home/docs", policy.Selections.Single().Path);
+        }
+
+        [Fact]
         public void AgentOperations_OnAnAgentThatIsNotConnected_GiveAgentUnavailableFault()
         {
             var service = fixture.ServiceAs("admin");
@@ -87,7 +104,8 @@ namespace ManagementService.Tests
             ((IClientChannel)agent).OperationTimeout = TimeSpan.FromSeconds(10);
 
             var fault = Assert.Throws<FaultException>(() => agent.Subscribe(Guid.NewGuid(), "backup-host", string.Empty));
-            Assert.Contains("Error ID", fault.Message);
+            var errorId = fault.Message.Substring(fault.Message.IndexOf("Error ID: ") + "Error ID: ".Length);
+            Assert.Contains("HandlingInstanceID: " + errorId, System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ManagementService.Tests.log")));
         }
 
         [Fact]

@@ -72,7 +72,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling
                     {
                         continue;
                     }
-                    var id = Guid.NewGuid();
+                    // One id per handling: a caller that already names it (the WCF shielding fault) keeps it.
+                    var id = exceptionToHandle.Data["HandlingInstanceID"] as Guid? ?? Guid.NewGuid();
                     Exception current = exceptionToHandle;
                     foreach (var handler in entry.Handlers)
                     {

@@ -66,6 +66,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF
             if (faultException == null)
             {
                 var id = Guid.NewGuid();
+                error.Data["HandlingInstanceID"] = id;
                 try
                 {
                     Exception exceptionToThrow;
