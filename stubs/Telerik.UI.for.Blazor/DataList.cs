@@ -37,6 +37,7 @@ namespace Telerik.Blazor.Components
     {
         void AddColumn(DataListColumn column);
         void RemoveColumn(DataListColumn column);
+        void ColumnChanged();
         void ApplyPagerSettings(int buttonCount, List<int?> pageSizes);
         void SetExport(bool csv, bool allPages, string fileName);
         void SetValidatorTemplate(RenderFragment validatorTemplate);
@@ -76,9 +77,22 @@ namespace Telerik.Blazor.Components
         internal virtual bool IsCheckboxColumn => false;
         internal virtual RenderFragment<object> CommandContent => null;
 
+        private bool? renderedVisible;
+
         protected override void OnInitialized()
         {
             Host?.AddColumn(this);
+        }
+
+        /// <summary>The list draws the columns, so it redraws when one is shown or hidden.</summary>
+        protected override void OnParametersSet()
+        {
+            if (renderedVisible.HasValue && renderedVisible != Visible)
+            {
+                Host?.ColumnChanged();
+            }
+
+            renderedVisible = Visible;
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -237,6 +251,11 @@ namespace Telerik.Blazor.Components
         public void RemoveColumn(DataListColumn column)
         {
             Columns.Remove(column);
+        }
+
+        public void ColumnChanged()
+        {
+            InvokeAsync(StateHasChanged);
         }
 
         public void ApplyPagerSettings(int buttonCount, List<int?> pageSizes)
