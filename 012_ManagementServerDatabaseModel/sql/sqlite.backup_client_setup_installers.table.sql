@@ -1,5 +1,5 @@
 CREATE TABLE [backup_client_setup_installers] (
-    [BackupClientSetupInstallerGuid] integer PRIMARY KEY AUTOINCREMENT,
+    [BackupClientSetupInstallerGuid] uniqueidentifier PRIMARY KEY NOT NULL DEFAULT (randomblob(16)),
     [Name] nvarchar(256) NOT NULL,
     [ExecutableBinaryContent] blob,
     UNIQUE ([Name])

@@ -15,21 +15,21 @@ namespace ManagementServer.Web.Common.Validation.AmazonS3Compatible
         /// </summary>
         public AmazonS3CompatibleUserNameBackupDirectoryValidator()
         {
-            // With the When condition the whole rule chain is skipped for an empty name, so
-            // NotEmpty never fires and the field is in effect optional.
+            // The When condition guards only the key-name check (it cannot read null); the
+            // name itself is required.
             this.RuleFor(x => x.UserName)
                 .NotEmpty()
                 .Length(AmazonS3Constants.User.NameMin, AmazonS3Constants.User.NameMax)
                 .AmazonS3ObjectKeyName()
-                .When(x => !string.IsNullOrEmpty(x.UserName));
+                .When(x => !string.IsNullOrEmpty(x.UserName), ApplyConditionTo.CurrentValidator);
 
-            // Same pattern as the user name: an empty directory is allowed, a non-empty one must
+            // Same pattern as the user name: the directory is required, and a non-empty one must
             // meet the length and character rules.
             this.RuleFor(x => x.BackupDirectory)
                 .NotEmpty()
                 .Length(AmazonS3Constants.User.Directory.NameMin, AmazonS3Constants.User.Directory.NameMax)
                 .AmazonS3ObjectKeyName()
-                .When(x => !string.IsNullOrEmpty(x.BackupDirectory));
+                .When(x => !string.IsNullOrEmpty(x.BackupDirectory), ApplyConditionTo.CurrentValidator);
         }
     }
 }
