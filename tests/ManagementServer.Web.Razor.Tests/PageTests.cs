@@ -1,12 +1,12 @@
+using System;
 using System.Linq;
-using System.Threading.Tasks;
 using Bunit;
 using ManagementServer.Web.Tests;
 using Xunit;
 
 namespace ManagementServer.Web.Razor.Tests
 {
-    /// <summary>Issue 8: each page area of the Blazor UI (023) opens and does its job against the web server.</summary>
+    /// <summary>Issue 8: the Blazor UI's (023) page areas, each opened by its address and driven against the web server.</summary>
     public class PageTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory server;
@@ -14,11 +14,79 @@ namespace ManagementServer.Web.Razor.Tests
         public PageTests(WebServerFactory server) => this.server = server;
 
         [Fact]
-        public void UsersListShowsTheUsers()
+        public void UserIsCreatedThroughTheFormAndListed()
         {
             using var ui = new UiContext(server);
-            var page = ui.Open("Users", WebServerFactory.AdminUserName);
-            System.IO.File.WriteAllText("/tmp/bunit/users.html", page.Markup);
+            var page = ui.Open("Users/Create", "Create new user");
+            page.Find("#UserName").Change("dave");
+            page.Find("#Password").Change("Dave-Pass1");
+            page.Find("#ConfirmPassword").Change("Dave-Pass1");
+            page.Find("#EmailAddress").Change("dave@example.com");
+            page.Find("#AddUser").Click();
+            page.WaitForState(() => server.WithDatabase(database => database.users.Any(x => x.UserName == "dave")), TimeSpan.FromSeconds(20));
+
+            using var list = new UiContext(server);
+            list.Open("Users", "dave@example.com");
+        }
+
+        [Fact]
+        public void RoleIsCreatedThroughTheForm()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Roles/Create", "Create new role");
+            page.Find("#RoleName").Change("Auditors");
+            page.Find("#ViewUsers").Change(true);
+            page.Find("form").Submit();
+            page.WaitForState(() => server.WithDatabase(database => database.roles.Any(x => x.RoleName == "Auditors" && x.ViewUsers)), TimeSpan.FromSeconds(20));
+        }
+
+        [Fact]
+        public void EmptyRequiredFieldShowsTheValidationMessage()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Roles/Create", "Create new role");
+            page.Find("form").Submit();
+            UiContext.WaitFor(page, "must not be empty");
+            Assert.False(server.WithDatabase(database => database.roles.Any(x => x.RoleName == "")));
+        }
+
+        [Fact]
+        public void GroupIsCreatedThroughTheForm()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Groups/CreateGroup", "Create new group");
+            page.Find("#GroupName").Change("Laptops");
+            page.Find("#Description").Change("field staff");
+            page.Find("#AddGroup").Click();
+            page.WaitForState(() => server.WithDatabase(database => database.groups.Any(x => x.GroupName == "Laptops")), TimeSpan.FromSeconds(20));
+        }
+
+        [Fact]
+        public void AgentsAndGroupsTreeShowsTheAgentInItsGroup()
+        {
+            server.AddAgent("laptop-7");
+            using var ui = new UiContext(server);
+            ui.Open("AgentsAndGroups", "laptop-7");
+        }
+
+        [Fact]
+        public void UsedSpaceSettingIsSaved()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Settings/UsedSpace", "Used Space and Backup Client License Storage Settings");
+            page.Find("#PeriodicallyRecalculateUsedSpace").Change(true);
+            page.Find("form").Submit();
+            page.WaitForState(() => server.WithDatabase(database => database.application_settings.Single(x => x.SettingName == "PeriodicallyRecalculateUsedSpaceIntervalInTicks").SettingValue) == TimeSpan.FromHours(12).Ticks.ToString(), TimeSpan.FromSeconds(20));
+        }
+
+        [Fact]
+        public void InstallersListShowsAnUploadedInstaller()
+        {
+            var api = server.CreateApiClientAsync().Result;
+            var content = new System.Net.Http.MultipartFormDataContent { { new System.Net.Http.ByteArrayContent(new byte[] { 0x4D, 0x5A, 1, 2 }), "File", "BackupClientSetup.exe" } };
+            Assert.True(api.PostAsync("api/BackupClientSetupInstallers", content).Result.IsSuccessStatusCode);
+            using var ui = new UiContext(server);
+            ui.Open("BackupClientSetupInstallers", "BackupClientSetup.exe");
         }
     }
 }

@@ -55,8 +55,21 @@ namespace ManagementServer.Web.Razor.Tests
             var app = Render<App>(parameters => parameters
                 .Add(x => x.BaseAddressProvider, baseAddress)
                 .Add(x => x.CookieProvider, new CookieProvider()));
-            app.WaitForAssertion(() => Assert.Contains(text, app.Markup), TimeSpan.FromSeconds(20));
+            WaitFor(app, text);
             return app;
+        }
+
+        /// <summary>Waits until the page shows the text; else fails with the page as it stands (its styles left out).</summary>
+        public static void WaitFor(IRenderedComponent<App> app, string text)
+        {
+            try
+            {
+                app.WaitForAssertion(() => Assert.Contains(text, app.Markup), TimeSpan.FromSeconds(20));
+            }
+            catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException)
+            {
+                throw new Xunit.Sdk.XunitException($"'{text}' not shown: " + System.Text.RegularExpressions.Regex.Replace(app.Markup, "(?s)<style.*?</style>", ""));
+            }
         }
 
         private sealed class TestApiClientFactory : IApiClientFactory
