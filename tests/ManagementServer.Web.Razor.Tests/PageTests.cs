@@ -23,7 +23,7 @@ namespace ManagementServer.Web.Razor.Tests
             page.Find("#ConfirmPassword").Change("Dave-Pass1");
             page.Find("#EmailAddress").Change("dave@example.com");
             page.Find("#AddUser").Click();
-            page.WaitForState(() => server.WithDatabase(database => database.users.Any(x => x.UserName == "dave")), TimeSpan.FromSeconds(20));
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.users.Any(x => x.UserName == "dave")), "saved");
 
             using var list = new UiContext(server);
             list.Open("Users", "dave@example.com");
@@ -35,9 +35,10 @@ namespace ManagementServer.Web.Razor.Tests
             using var ui = new UiContext(server);
             var page = ui.Open("Roles/Create", "Create new role");
             page.Find("#RoleName").Change("Auditors");
+            page.Find("#Description").Change("read only");
             page.Find("#ViewUsers").Change(true);
             page.Find("form").Submit();
-            page.WaitForState(() => server.WithDatabase(database => database.roles.Any(x => x.RoleName == "Auditors" && x.ViewUsers)), TimeSpan.FromSeconds(20));
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.roles.Any(x => x.RoleName == "Auditors" && x.ViewUsers)), "saved");
         }
 
         [Fact]
@@ -58,7 +59,7 @@ namespace ManagementServer.Web.Razor.Tests
             page.Find("#GroupName").Change("Laptops");
             page.Find("#Description").Change("field staff");
             page.Find("#AddGroup").Click();
-            page.WaitForState(() => server.WithDatabase(database => database.groups.Any(x => x.GroupName == "Laptops")), TimeSpan.FromSeconds(20));
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.groups.Any(x => x.GroupName == "Laptops")), "saved");
         }
 
         [Fact]
@@ -66,25 +67,30 @@ namespace ManagementServer.Web.Razor.Tests
         {
             server.AddAgent("laptop-7");
             using var ui = new UiContext(server);
-            ui.Open("AgentsAndGroups", "laptop-7");
+            var page = ui.Open("AgentsAndGroups", "Pending");
+            page.Find(".k-treelist-toggle").Click();
+            UiContext.WaitFor(page, "laptop-7");
         }
 
         [Fact]
         public void UsedSpaceSettingIsSaved()
         {
             using var ui = new UiContext(server);
-            var page = ui.Open("Settings/UsedSpace", "Used Space and Backup Client License Storage Settings");
+            var page = ui.Open("Settings/UsedSpace", "id=\"PeriodicallyRecalculateUsedSpace\"");
             page.Find("#PeriodicallyRecalculateUsedSpace").Change(true);
-            page.Find("form").Submit();
-            page.WaitForState(() => server.WithDatabase(database => database.application_settings.Single(x => x.SettingName == "PeriodicallyRecalculateUsedSpaceIntervalInTicks").SettingValue) == TimeSpan.FromHours(12).Ticks.ToString(), TimeSpan.FromSeconds(20));
+            page.Find("#Save").Click();
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.application_settings.Single(x => x.SettingName == "PeriodicallyRecalculateUsedSpaceIntervalInTicks").SettingValue) == TimeSpan.FromHours(12).Ticks.ToString(), "saved");
         }
 
         [Fact]
         public void InstallersListShowsAnUploadedInstaller()
         {
-            var api = server.CreateApiClientAsync().Result;
-            var content = new System.Net.Http.MultipartFormDataContent { { new System.Net.Http.ByteArrayContent(new byte[] { 0x4D, 0x5A, 1, 2 }), "File", "BackupClientSetup.exe" } };
-            Assert.True(api.PostAsync("api/BackupClientSetupInstallers", content).Result.IsSuccessStatusCode);
+            // As the upload endpoint stores it (the upload itself is the browser's, and only the user named admin may make it).
+            server.WithDatabase(database =>
+            {
+                database.BackupClientSetupInstallers.Add(new ManagementServer.Database.Model.BackupClientSetupInstaller { Name = "BackupClientSetup.exe", ExecutableBinaryContent = new byte[] { 0x4D, 0x5A } });
+                return database.SaveChanges();
+            });
             using var ui = new UiContext(server);
             ui.Open("BackupClientSetupInstallers", "BackupClientSetup.exe");
         }

@@ -60,15 +60,17 @@ namespace ManagementServer.Web.Razor.Tests
         }
 
         /// <summary>Waits until the page shows the text; else fails with the page as it stands (its styles left out).</summary>
-        public static void WaitFor(IRenderedComponent<App> app, string text)
+        public static void WaitFor(IRenderedComponent<App> app, string text) => WaitFor(app, () => app.Markup.Contains(text), text);
+
+        public static void WaitFor(IRenderedComponent<App> app, Func<bool> condition, string what)
         {
             try
             {
-                app.WaitForAssertion(() => Assert.Contains(text, app.Markup), TimeSpan.FromSeconds(20));
+                app.WaitForState(condition, TimeSpan.FromSeconds(20));
             }
             catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException)
             {
-                throw new Xunit.Sdk.XunitException($"'{text}' not shown: " + System.Text.RegularExpressions.Regex.Replace(app.Markup, "(?s)<style.*?</style>", ""));
+                throw new Xunit.Sdk.XunitException($"Not reached: {what}. The page: " + System.Text.RegularExpressions.Regex.Replace(app.Markup, "(?s)<style.*?</style>", ""));
             }
         }
 
