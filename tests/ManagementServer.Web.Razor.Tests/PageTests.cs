@@ -67,8 +67,8 @@ namespace ManagementServer.Web.Razor.Tests
         {
             server.AddAgent("laptop-7");
             using var ui = new UiContext(server);
-            var page = ui.Open("AgentsAndGroups", "Pending");
-            page.Find(".k-treelist-toggle").Click();
+            var page = ui.Open("AgentsAndGroups", "k-i-caret-alt-right");
+            page.InvokeAsync(() => page.Find(".k-i-caret-alt-right").Click()).Wait();
             UiContext.WaitFor(page, "laptop-7");
         }
 
