@@ -27,9 +27,11 @@ namespace ManagementServer.Web.Razor.Tests
     /// </summary>
     public sealed class UiContext : BunitContext
     {
+        private readonly IServiceScope scope;
+
         public UiContext(WebServerFactory server)
         {
-            var scope = server.Services.CreateScope();
+            scope = server.Services.CreateScope();
             Services.AddFallbackServiceProvider(scope.ServiceProvider);
             // The services that call the browser take bUnit's JS runtime.
             Services.AddMudServices();
@@ -72,6 +74,12 @@ namespace ManagementServer.Web.Razor.Tests
             {
                 throw new Xunit.Sdk.XunitException($"Not reached: {what}. The page: " + System.Text.RegularExpressions.Regex.Replace(app.Markup, "(?s)<style.*?</style>", ""));
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            scope.Dispose();
         }
 
         private sealed class TestApiClientFactory : IApiClientFactory
