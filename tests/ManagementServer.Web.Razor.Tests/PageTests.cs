@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using Bunit;
+using ManagementServer.Web.Tests;
+using Xunit;
+
+namespace ManagementServer.Web.Razor.Tests
+{
+    /// <summary>Issue 8: the Blazor UI's (023) page areas, each opened by its address and driven against the web server.</summary>
+    public class PageTests : IClassFixture<WebServerFactory>
+    {
+        private readonly WebServerFactory server;
+
+        public PageTests(WebServerFactory server) => this.server = server;
+
+        [Fact]
+        public void UserIsCreatedThroughTheFormAndListed()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Users/Create", "Create new user");
+            page.Find("#UserName").Change("dave");
+            page.Find("#Password").Change("Dave-Pass1");
+            page.Find("#ConfirmPassword").Change("Dave-Pass1");
+            page.Find("#EmailAddress").Change("dave@example.com");
+            page.Find("#AddUser").Click();
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.users.Any(x => x.UserName == "dave")), "saved");
+
+            using var list = new UiContext(server);
+            list.Open("Users", "dave@example.com");
+        }
+
+        [Fact]
+        public void RoleIsCreatedThroughTheForm()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Roles/Create", "Create new role");
+            page.Find("#RoleName").Change("Auditors");
+            page.Find("#Description").Change("read only");
+            page.Find("#ViewUsers").Change(true);
+            page.Find("form").Submit();
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.roles.Any(x => x.RoleName == "Auditors" && x.ViewUsers)), "saved");
+        }
+
+        [Fact]
+        public void EmptyRequiredFieldShowsTheValidationMessage()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Roles/Create", "Create new role");
+            page.Find("form").Submit();
+            UiContext.WaitFor(page, "must not be empty");
+            Assert.False(server.WithDatabase(database => database.roles.Any(x => x.RoleName == "")));
+        }
+
+        [Fact]
+        public void GroupIsCreatedThroughTheForm()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Groups/CreateGroup", "Create new group");
+            page.Find("#GroupName").Change("Laptops");
+            page.Find("#Description").Change("field staff");
+            page.Find("#AddGroup").Click();
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.groups.Any(x => x.GroupName == "Laptops")), "saved");
+        }
+
+        [Fact]
+        public void AgentsAndGroupsTreeShowsTheAgentInItsGroup()
+        {
+            server.AddAgent("laptop-7");
+            using var ui = new UiContext(server);
+            var page = ui.Open("AgentsAndGroups", "k-i-caret-alt-right");
+            page.InvokeAsync(() => page.Find(".k-i-caret-alt-right").Click()).Wait();
+            UiContext.WaitFor(page, "laptop-7");
+        }
+
+        [Fact]
+        public void UsedSpaceSettingIsSaved()
+        {
+            using var ui = new UiContext(server);
+            var page = ui.Open("Settings/UsedSpace", "id=\"PeriodicallyRecalculateUsedSpace\"");
+            page.Find("#PeriodicallyRecalculateUsedSpace").Change(true);
+            page.Find("#Save").Click();
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.application_settings.Single(x => x.SettingName == "PeriodicallyRecalculateUsedSpaceIntervalInTicks").SettingValue) == TimeSpan.FromHours(12).Ticks.ToString(), "saved");
+        }
+
+        [Fact]
+        public void InstallersListShowsAnUploadedInstaller()
+        {
+            // As the upload endpoint stores it (the upload itself is the browser's, and only the user named admin may make it).
+            server.WithDatabase(database =>
+            {
+                database.BackupClientSetupInstallers.Add(new ManagementServer.Database.Model.BackupClientSetupInstaller { Name = "BackupClientSetup.exe", ExecutableBinaryContent = new byte[] { 0x4D, 0x5A } });
+                return database.SaveChanges();
+            });
+            using var ui = new UiContext(server);
+            ui.Open("BackupClientSetupInstallers", "BackupClientSetup.exe");
+        }
+    }
+}
