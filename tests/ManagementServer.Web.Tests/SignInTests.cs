@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Job 1: the cookie sign-in page, the API token, sign-out.</summary>
+    /// <summary>Job 1: the cookie sign-in page, the API token, sign-out, the must-change-password redirect.</summary>
     public class SignInTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory factory;
@@ -34,6 +34,26 @@ namespace ManagementServer.Web.Tests
             var signOut = await browser.PostAsync("Account/LogOff", new System.Net.Http.FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("__RequestVerificationToken", token) }));
             Assert.Equal(HttpStatusCode.Redirect, signOut.StatusCode);
             Assert.Equal(HttpStatusCode.Redirect, (await browser.GetAsync("Dashboard")).StatusCode);
+        }
+
+        [Fact]
+        public async Task UserWhoMustChangeThePasswordIsSentToChangeItUntilChanged()
+        {
+            var api = await factory.CreateApiClientAsync();
+            Assert.Equal(HttpStatusCode.Created, (await api.PostAsync("api/Users", TestHelpers.Json("{\"UserName\":\"newcomer\",\"Password\":\"Newcomer-Pass1\",\"EmailAddress\":\"newcomer@example.com\",\"RoleId\":2,\"RequireSetPasswordOnNextLogin\":true}"))).StatusCode);
+
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync("newcomer", "Newcomer-Pass1");
+            Assert.EndsWith("/Manage/ChangePassword?ReturnUrl=%2fDashboard", (await browser.GetAsync("Dashboard")).Headers.Location.ToString());
+
+            var page = await browser.GetStringAsync("Manage/ChangePassword");
+            var token = System.Text.RegularExpressions.Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+            var changed = await browser.PostAsync("Manage/ChangePassword", new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["OldPassword"] = "Newcomer-Pass1", ["NewPassword"] = "Newcomer-Pass2", ["ConfirmPassword"] = "Newcomer-Pass2", ["__RequestVerificationToken"] = token
+            }));
+            Assert.EndsWith("/Manage/ChangePasswordSuccess", changed.Headers.Location.ToString());
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync("Dashboard")).StatusCode);
         }
 
         [Fact]

@@ -58,6 +58,8 @@ namespace ManagementServer.Service.BLL.Repository
                 return IdentityResult.Failed(new IdentityError { Description = "User does not exist." }) ;
             }
 
+            // Saved with the new password hash (the store's UpdateAsync), so only a successful change clears it.
+            user.RequireSetPasswordOnFirstLogin = false;
             return applicationUserManager.ChangePasswordAsync(user, EncryptionUtility.Decrypt(oldPassword), EncryptionUtility.Decrypt(newPassword)).Result;
         }
 
@@ -69,6 +71,7 @@ namespace ManagementServer.Service.BLL.Repository
             {
                 return false;
             }
+            user.RequireSetPasswordOnFirstLogin = false;
             var result = applicationUserManager.ChangePasswordAsync(user, EncryptionUtility.Decrypt(oldPassword), EncryptionUtility.Decrypt(newPassword)).Result;
             if (!result.Succeeded)
             {

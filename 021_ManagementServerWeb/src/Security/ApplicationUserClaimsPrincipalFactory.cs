@@ -10,7 +10,8 @@ namespace ManagementServer.Web.Security
     /// The signed-in user's identity: name and id as Identity makes them, plus one role claim per
     /// permission the user's role grants (the user store's GetRolesAsync: the role's permission
     /// flags, "admin" for the built-in administrator). The cookie and the API token carry the same
-    /// claims, so [Authorize(Roles = ...)] and the permission policies read them alike.
+    /// claims, so [Authorize(Roles = ...)] and the permission policies read them alike. A user who
+    /// must set a password carries the claim MustChangePasswordMiddleware redirects by.
     /// </summary>
     public class ApplicationUserClaimsPrincipalFactory : UserClaimsPrincipalFactory<ApplicationUser>
     {
@@ -25,6 +26,11 @@ namespace ManagementServer.Web.Security
             foreach (var roleName in await UserManager.GetRolesAsync(user))
             {
                 identity.AddClaim(new Claim(Options.ClaimsIdentity.RoleClaimType, roleName));
+            }
+
+            if (user.RequireSetPasswordOnFirstLogin)
+            {
+                identity.AddClaim(new Claim("http://userswithoutidentity/claims/mustchangepassword", bool.TrueString));
             }
 
             return identity;
