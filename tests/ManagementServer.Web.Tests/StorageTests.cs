@@ -12,7 +12,7 @@ namespace ManagementServer.Web.Tests
     /// <summary>
     /// Jobs 9, 10 and 11: an S3-compatible storage server (moto_server, Python moto) with a cloud
     /// storage account whose used space is recalculated; an ObnoLor storage server (the
-    /// backup-server stand-in) with its groups exported as CSV and PDF; the installers' list.
+    /// backup-server stand-in) with its groups updated and exported as CSV and PDF; the installers' list.
     /// </summary>
     public class StorageTests : IClassFixture<WebServerFactory>, IDisposable
     {
@@ -67,7 +67,7 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
-        public async Task ObnoLorStorageServerGroupsAreExportedAsCsvAndPdf()
+        public async Task ObnoLorStorageServerGroupsAreUpdatedAndExportedAsCsvAndPdf()
         {
             var port = TestHelpers.FreePort();
             var standIn = Path.Combine(TestHelpers.RepositoryRoot, "stubs", "BackupServer", "bin", TestHelpers.Configuration, "net10.0", "BackupServer.dll");
@@ -78,6 +78,12 @@ namespace ManagementServer.Web.Tests
                 var created = await api.PostAsync("api/StorageServers", TestHelpers.Json($"{{\"@odata.type\":\"#StorageServer.CreateObnoLorStorageServerRequest\",\"Url\":\"http://127.0.0.1:{port}\",\"ApiKey\":\"KEY123\",\"ServerAddress\":\"127.0.0.1\",\"ServerPort\":{port},\"Enabled\":true,\"Group\":\"Everyone\",\"PrimaryStoragePath\":\"/srv/backup/storage1\",\"NearQuotaPercent\":90,\"OverQuotaPercent\":110,\"GroupNearQuotaPercent\":90,\"GroupOverQuotaPercent\":110,\"TermsAndConditions\":\"terms\",\"RestoreWindowLength\":1}}"));
                 Assert.Equal(HttpStatusCode.Created, created.StatusCode);
                 Assert.Equal(HttpStatusCode.OK, (await api.GetAsync("api/StorageServerGroups")).StatusCode);
+
+                // A storage server group (made on the backup server with a new user) is replaced through PUT.
+                Assert.Equal(HttpStatusCode.Created, (await api.PostAsync("api/Users", TestHelpers.Json("{\"UserName\":\"seller\",\"Password\":\"Seller-Pass1\",\"EmailAddress\":\"seller@example.com\",\"RoleId\":2,\"CreateStorageServerGroupForUser\":true,\"StorageServerGroup\":\"Sales\"}"))).StatusCode);
+                var groupId = (long)(await (await api.GetAsync("api/StorageServerGroups?$filter=Name eq 'Sales'")).ReadJsonAsync())["value"][0]["GroupId"];
+                Assert.Equal(HttpStatusCode.NoContent, (await api.PutAsync($"api/StorageServerGroups({groupId})", TestHelpers.Json($"{{\"GroupId\":{groupId},\"Name\":\"Sales\",\"Description\":\"Sales team\",\"QuotaInMegabytes\":500}}"))).StatusCode);
+                Assert.Equal(500, (int)(await (await api.GetAsync($"api/StorageServerGroups({groupId})")).ReadJsonAsync())["QuotaInMegabytes"]);
 
                 var browser = factory.CreateBrowser();
                 await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);

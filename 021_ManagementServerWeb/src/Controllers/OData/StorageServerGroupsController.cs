@@ -149,7 +149,7 @@ namespace ManagementServer.Web.Controllers.OData
         [Authorize(Roles = "EditStorageServerGroups")]
         [OpenApiOperation("UpdateStorageServerGroup")]
         [ProducesStatus204NoContentResponse]
-        public IActionResult Put([FromRoute] long key, StorageServerGroup update)
+        public IActionResult Put([FromRoute] long key, [FromBody] StorageServerGroup update)
         {
             var storageServer = storageServerRepository.GetStorageServer();
             if (storageServer == null)
