@@ -111,6 +111,7 @@ namespace Telerik.Blazor.Components
     public class FormItem : ComponentBase, IDisposable
     {
         private EditContext subscribedEditContext;
+        private bool rendering;
 
         [CascadingParameter] public TelerikForm Form { get; set; }
         [CascadingParameter] public EditContext CascadedEditContext { get; set; }
@@ -135,9 +136,14 @@ namespace Telerik.Blazor.Components
             }
         }
 
+        /// <summary>A change raised by this item's own render (a template that validates) is already in the messages it
+        /// renders after the template; re-rendering for it would loop.</summary>
         private void ValidationStateChanged(object sender, ValidationStateChangedEventArgs e)
         {
-            InvokeAsync(StateHasChanged);
+            if (!rendering)
+            {
+                InvokeAsync(StateHasChanged);
+            }
         }
 
         public void Dispose()
@@ -168,6 +174,7 @@ namespace Telerik.Blazor.Components
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            rendering = true;
             var (owner, property) = Resolve();
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "class", "k-form-field " + Class);
@@ -204,6 +211,7 @@ namespace Telerik.Blazor.Components
             }
 
             builder.CloseElement();
+            rendering = false;
         }
 
         private void RenderEditor<T>(RenderTreeBuilder builder, object owner, PropertyInfo property, string id)
