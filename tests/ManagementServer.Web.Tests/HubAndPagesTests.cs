@@ -146,5 +146,19 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("_framework/blazor.server.js")).StatusCode);
             Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("_content/MudBlazor/MudBlazor.min.js")).StatusCode);
         }
+
+        [Fact]
+        public async Task ListPagesNameCollectionsTheirSignedInCookieReads()
+        {
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
+            foreach (var page in new[] { "Roles", "Roles/Users/2", "Jobs", "Notifications", "Notifications/History", "Notifications/Triggers", "Settings/Application" })
+            {
+                var url = WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(await browser.GetStringAsync(page), "data-odata-url=\"/([^\"]+)\"").Groups[1].Value);
+                var rows = await browser.GetAsync(url);
+                Assert.True(rows.StatusCode == HttpStatusCode.OK, page + " " + url + ": " + rows.StatusCode);
+                Assert.True(page != "Roles/Users/2" || (await rows.Content.ReadAsStringAsync()).Contains(WebServerFactory.AdminUserName), url);
+            }
+        }
     }
 }
