@@ -59,6 +59,8 @@ namespace ManagementServer.Web.Tests
 
             var device = await api.PostAsync($"api/Agents({agentId})/Devices", TestHelpers.Json("{\"@odata.type\":\"#Devices.CreateLocalDeviceRequest\",\"Name\":\"Local backups\",\"Path\":\"D:\\\\Backups\"}"));
             Assert.Equal(HttpStatusCode.ServiceUnavailable, device.StatusCode);
+            // Test credentials names its agent in the route only (the body's AgentId is not needed).
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, (await api.PostAsync($"api/Agents({agentId})/TestCredentials", TestHelpers.Json("{\"UserName\":\"dom\\\\user\",\"Password\":\"p\"}"))).StatusCode);
 
             Assert.Equal(HttpStatusCode.NotFound, (await api.GetAsync("api/Agents(999)")).StatusCode);
         }

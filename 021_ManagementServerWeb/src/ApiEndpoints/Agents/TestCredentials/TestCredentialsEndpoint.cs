@@ -56,6 +56,12 @@ namespace ManagementServer.Web.ApiEndpoints.Agents.TestCredentials
         [ProducesStatus500InternalServerErrorResponse]
         public override ActionResult Handle([FromBody] TestCredentialsRequest request)
         {
+            // The body binds whole, so the agent the route names ({key}) is taken from the route.
+            if (long.TryParse(RouteData.Values["key"] as string, out long key))
+            {
+                request.AgentId = key;
+            }
+
             // Invalid bodies return a validation problem without touching the database or the
             // management service.
             if (ModelState.IsValid)
