@@ -153,7 +153,7 @@ namespace ManagementServer.Web.Controllers.OData
             var job_history = Database.job_history.SingleOrDefault(x => x.JobId == key);
             if (job_history == null)
             {
-                return null;
+                throw new StatusCodeException(StatusCodes.Status404NotFound);
             }
 
             HttpEndpointPermissionsValidator.ValidateAgentPermission(job_history.AgentId);
@@ -162,7 +162,7 @@ namespace ManagementServer.Web.Controllers.OData
                 LogFileType.Summary, includeExceptions);
             if (jobLog == null)
             {
-                return null;
+                throw new StatusCodeException(StatusCodes.Status404NotFound);
             }
 
             var messages = new List<JobLogOutput>();
