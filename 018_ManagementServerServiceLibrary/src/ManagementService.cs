@@ -859,7 +859,7 @@ namespace ManagementServer.Service.Library
 
         public List<BackupSourceObject> GetRestoreObjects(Guid agentGuid, RestoreMedia media, string sessionName, string path, string secretKey)
         {
-            Demand("RestoreFile");
+            Demand("CreateRestoreJobs");
             return this.Invoke(() => this.managementServiceHelper.GetRestoreObjects(agentGuid, media, sessionName, path, secretKey));
         }
 

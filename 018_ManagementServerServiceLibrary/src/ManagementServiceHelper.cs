@@ -557,7 +557,7 @@ using JobHistory = ManagementServer.Service.BLL.JobHistory;
             }
         }
 
-        [PrincipalPermission(SecurityAction.Demand, Role = "RestoreFile")]
+        [PrincipalPermission(SecurityAction.Demand, Role = "CreateRestoreJobs")]
         public List<BackupSourceObject> GetRestoreObjects(Guid agentGuid, RestoreMedia media, string sessionName, string path, string secretKey)
         {
             using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
