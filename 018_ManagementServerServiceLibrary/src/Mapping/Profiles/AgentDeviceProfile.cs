@@ -33,6 +33,11 @@ namespace ManagementServer.Service.Library.Mapping.Profiles
 
             CreateMap<AgentFtpDevice, AgentService.AgentFtpDevice>()
                 .IncludeBase<AgentDevice, AgentService.AgentDevice>();
+            CreateMap<AgentService.AgentLocalDevice, AgentLocalDevice>()
+                .IncludeBase<AgentService.AgentDevice, AgentDevice>();
+
+            CreateMap<AgentLocalDevice, AgentService.AgentLocalDevice>()
+                .IncludeBase<AgentDevice, AgentService.AgentDevice>();
             CreateMap<AgentService.AgentNetworkDevice, AgentNetworkDevice>()
                 .IncludeBase<AgentService.AgentDevice, AgentDevice>();
 
