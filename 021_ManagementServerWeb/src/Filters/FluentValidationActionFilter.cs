@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using FluentValidation;
+using ManagementServer.Web.Common.Models.Jobs;
+using ManagementServer.Web.Common.Models.Jobs.Settings;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -26,6 +28,12 @@ namespace ManagementServer.Web.Filters
                 if (argument.Value == null)
                 {
                     continue;
+                }
+
+                // The file backup job's validators (JobHelper) read the job through the request's accessor.
+                if (argument.Value is FileBackupJob fileBackupJob)
+                {
+                    context.HttpContext.RequestServices.GetRequiredService<IFileBackupJobAccessor>().FileBackupJob = fileBackupJob;
                 }
 
                 var validatorType = typeof(IValidator<>).MakeGenericType(argument.Value.GetType());
