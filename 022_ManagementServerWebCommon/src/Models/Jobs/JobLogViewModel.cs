@@ -157,7 +157,7 @@ namespace ManagementServer.Web.Common.Models.Jobs
             {
                 if (string.IsNullOrEmpty(this.JobLogType))
                 {
-                    return (this.JobType == 0 || !Enum.IsDefined(typeof(JobLogType), this.JobType)) ? null : this.JobTypeText;
+                    return (this.JobType == 0 || !Enum.IsDefined(typeof(JobLogType), (int)this.JobType)) ? null : this.JobTypeText;
                 }
 
                 switch (this.JobLogType)
