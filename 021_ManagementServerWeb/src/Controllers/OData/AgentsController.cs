@@ -201,6 +201,7 @@ namespace ManagementServer.Web.Controllers.OData
         }
 
         [AuthorizeAnyRole("EditAgents", "AccessAllGroups")]
+        [HttpDelete]
         [ODataRoute("({key})")]
         [OpenApiOperation("DeleteAgent")]
         [ProducesStatus204NoContentResponse]
