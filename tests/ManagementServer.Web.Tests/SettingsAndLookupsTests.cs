@@ -47,6 +47,7 @@ namespace ManagementServer.Web.Tests
             var trigger = await api.PostAsync("api/Triggers", TestHelpers.Json("{\"NotificationIntervalType\":\"Immediate\",\"RecipientTo\":\"ops@example.com\",\"Subject\":\"s\",\"Body\":\"b\",\"Agents\":[],\"Groups\":[{\"GroupId\":1}]}"));
             Assert.Equal(HttpStatusCode.Created, trigger.StatusCode);
             var actionId = (long)(await trigger.ReadJsonAsync())["ActionId"];
+            Assert.Equal("Send Email", (string)(await (await api.GetAsync($"api/Triggers?$filter=ActionId eq {actionId}&$select=ActionTypeName")).ReadJsonAsync())["value"][0]["ActionTypeName"]);
             var agentId = factory.AddAgent("Desktop 11");
             // What the scheduled task's notification pass stores for a failed job.
             factory.WithDatabase(database =>

@@ -15,9 +15,16 @@ namespace ManagementServer.Web.Common.Mapping.Profiles
     {
         public TriggerProfile()
         {
-            // Lookup rows become plain values on the web model: interval type and weekday become
-            // their names, day of month becomes an int.
+            // Lookup rows become plain values on the web model: action type, interval type and weekday
+            // become their names, day of month becomes an int.
             CreateMap<action, Models.Trigger>()
+                .ForMember(
+                    destinationMember => destinationMember.ActionTypeName,
+                    memberOptions =>
+                    {
+                        memberOptions.MapFrom(sourceMember => sourceMember.action_types.Name);
+                    }
+                )
                 .ForMember(
                     destinationMember => destinationMember.NotificationIntervalType,
                     memberOptions =>
