@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using FluentValidation;
+using ManagementServer.Web.Common.Models.Jobs;
+using ManagementServer.Web.Common.Models.Jobs.Settings;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -32,6 +34,12 @@ namespace ManagementServer.Web.Filters
                 if (context.HttpContext.RequestServices.GetService(validatorType) is not IValidator validator)
                 {
                     continue;
+                }
+
+                if (argument.Value is FileBackupJob fileBackupJob)
+                {
+                    // JobHelper's destination and settings rules read the job from the request's accessor.
+                    context.HttpContext.RequestServices.GetRequiredService<IFileBackupJobAccessor>().FileBackupJob = fileBackupJob;
                 }
 
                 var validationContext = (IValidationContext)Activator.CreateInstance(typeof(ValidationContext<>).MakeGenericType(argument.Value.GetType()), argument.Value);
