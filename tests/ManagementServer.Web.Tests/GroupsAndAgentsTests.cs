@@ -1,3 +1,7 @@
+using ManagementServer.Web.Common.Models.Jobs.Schedules;
+using ManagementServer.Web.Common.Models.Jobs.Settings;
+using ManagementServer.Web.SwaggerExamples;
+using Newtonsoft.Json;
 using System.Net;
 using System.Threading.Tasks;
 using Xunit;
@@ -61,6 +65,20 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(HttpStatusCode.ServiceUnavailable, device.StatusCode);
 
             Assert.Equal(HttpStatusCode.NotFound, (await api.GetAsync("api/Agents(999)")).StatusCode);
+        }
+
+        [Fact]
+        public async Task FileBackupJobIsCheckedAgainstTheAgentsDevicesThenSentToTheManagementService()
+        {
+            var agentId = factory.AddAgent("Workstation 8");
+            factory.WithDatabase(database => database.Database.ExecuteSqlCommand(
+                "INSERT INTO agent_local_devices (AgentId, Name, Path) VALUES (@p0, 'C:', @p1)", agentId, @"C:\My Backups"));
+            var api = await factory.CreateApiClientAsync();
+
+            var job = new CreateFileBackupJobRequestExample("http://localhost", ScheduleType.None);
+            job.Settings.Retention = new InfiniteRetention();
+            var created = await api.PostAsync($"api/Agents({agentId})/Jobs", TestHelpers.Json(JsonConvert.SerializeObject(job)));
+            Assert.Equal("The management service is unavailable.", (string)(await created.ReadJsonAsync())["title"]);
         }
     }
 }
