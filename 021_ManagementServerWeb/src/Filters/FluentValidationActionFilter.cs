@@ -42,12 +42,6 @@ namespace ManagementServer.Web.Filters
                     continue;
                 }
 
-                if (argument.Value is FileBackupJob fileBackupJob)
-                {
-                    // JobHelper's destination and settings rules read the job from the request's accessor.
-                    context.HttpContext.RequestServices.GetRequiredService<IFileBackupJobAccessor>().FileBackupJob = fileBackupJob;
-                }
-
                 var validationContext = (IValidationContext)Activator.CreateInstance(typeof(ValidationContext<>).MakeGenericType(argument.Value.GetType()), argument.Value);
                 var result = await validator.ValidateAsync(validationContext, context.HttpContext.RequestAborted);
                 foreach (var error in result.Errors)
