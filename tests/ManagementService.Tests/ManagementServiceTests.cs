@@ -67,6 +67,8 @@ namespace ManagementService.Tests
 
             Assert.Equal("/home/docs", client.GetCustomSelectionPaths(selection.CustomSelectionId).Single().SelectionPath);
             Assert.Contains(client.GetCustomSelections(1), c => c.CustomSelectionName == "Documents");
+            var agent = new DuplexChannelFactory<ManagementServer.Service.Library.AgentService.IAgentService>(new InstanceContext(new object()), new NetTcpBinding(SecurityMode.None), new EndpointAddress(fixture.AgentAddress)).CreateChannel();
+            Assert.Equal("/home/docs", agent.GetCustomSelectionPaths(Guid.NewGuid(), selection.CustomSelectionId).Single().SelectionPath);
         }
 
         [Fact]

@@ -9,8 +9,9 @@ namespace ManagementServer.Service.Library.Mapping.Profiles
     {
         public CustomSelectionPathsProfile()
         {
-            // Maps agent rows straight into database entities; there is no reverse map for paths.
+            // Maps agent rows into database entities and back (the agent reads a selection's paths).
             CreateMap<custom_selection_paths, Database.Model.custom_selection_paths>();
+            CreateMap<Database.Model.custom_selection_paths, custom_selection_paths>();
         }
     }
 }
