@@ -5,6 +5,7 @@ using ManagementServer.EFProviders.Security;
 using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.EqualityComparers;
 using ManagementServer.Service.BLL.Factories;
+using ManagementServer.Service.BLL.Helpers;
 using ManagementServer.Service.BLL.Jobs.Log;
 using ManagementServer.Service.BLL.Mapping.Actions;
 using ManagementServer.Service.BLL.Mapping.Profiles;
@@ -77,6 +78,7 @@ namespace ManagementServer.Service.WindowsServiceHost
             var frameworkServiceCollection = s.AddLogging()
                                               .AddTransient<DateTimeTruncatedResolver>()
                                               .AddSingleton<AgentAmazonS3CompatibleDeviceAfterMapAction>()
+                                              .AddSingleton<CloudStorageAccountValueCalculator>()
                                               .AddSingleton<ILicenseService, LicenseService>()
                                               .AddSingleton<ILicenseServerApiClientFactory, LicenseServerApiClientFactory>()
                                               .AddSingleton<IAgentHubConnectionFactory, AgentHubConnectionFactory>()
