@@ -89,7 +89,7 @@ namespace ManagementService.Tests
         [Fact]
         public void AgentOperations_OnAnAgentThatIsNotConnected_GiveAgentUnavailableFault()
         {
-            var service = fixture.ServiceAs("admin");
+            var service = fixture.Connect("admin", duplex: false);
             var agentGuid = Guid.NewGuid();
 
             var fault = Assert.Throws<FaultException<AgentUnavailableFault>>(() => service.TestCredentials(agentGuid, "DOMAIN", "backup", "secret"));
@@ -117,7 +117,7 @@ namespace ManagementService.Tests
                 Assert.True(store.CreateAsync(new ApplicationUser { UserName = "operator", Email = "operator@example.org", Enabled = true }, CancellationToken.None).Result.Succeeded);
             }
 
-            var service = fixture.ServiceAs("operator");
+            var service = fixture.Connect("operator", duplex: false);
 
             Assert.Throws<FaultException<PermissionFault>>(() => service.GetAllUsers());
             Assert.Throws<FaultException<PermissionFault>>(() => service.UpdateApplicationSettings(new ApplicationSettings()));
@@ -129,7 +129,7 @@ namespace ManagementService.Tests
             var client = fixture.Connect("admin");
             Assert.False(client.GetLicense().Enabled);
 
-            Assert.Throws<FaultException<LicenseServerUnavailableFault>>(() => fixture.ServiceAs("admin").ActivateLicense("Admin", "Example Ltd", "admin@example.org", "KEY-1", null, false, null));
+            Assert.Throws<FaultException<LicenseServerUnavailableFault>>(() => fixture.Connect("admin", duplex: false).ActivateLicense("Admin", "Example Ltd", "admin@example.org", "KEY-1", null, false, null));
         }
     }
 }

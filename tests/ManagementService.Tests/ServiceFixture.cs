@@ -45,7 +45,6 @@ namespace ManagementService.Tests
             GC.WaitForPendingFinalizers();
 
             var serviceProvider = new ServiceProviderBuilder().Build(null, TimeSpan.FromSeconds(20));
-            Services = serviceProvider;
             var binding = new NetTcpBinding(SecurityMode.None);
 
             ManagementAddress = new Uri($"net.tcp://127.0.0.1:{FreePort()}/ManagementService");
@@ -62,8 +61,6 @@ namespace ManagementService.Tests
             agentHost.Open();
         }
 
-        public IServiceProvider Services { get; }
-
         public Uri ManagementAddress { get; }
 
         public Uri AgentAddress { get; }
@@ -73,8 +70,14 @@ namespace ManagementService.Tests
             return new ManagementServerDatabase();
         }
 
-        /// <summary>A management client that signs its requests with the user's API key, as the web server does.</summary>
-        public IManagementService Connect(string userName)
+        /// <summary>
+        /// A management client that signs its requests with the user's API key, as the web server does. Mono's
+        /// duplex client takes a message as its call's reply only by an action of the contract's messages, which a
+        /// typed fault does not carry (a .NET client picks the detail by the fault's action), so typed fault paths
+        /// use a request-reply client, which takes the next message as the reply. Mono's client ignores the
+        /// contract's [CommonFaults]: it is added here, as the hosts add their service behaviours.
+        /// </summary>
+        public IManagementService Connect(string userName, bool duplex = true)
         {
             Guid apiKey;
             using (var context = OpenDatabase())
@@ -82,22 +85,11 @@ namespace ManagementService.Tests
                 apiKey = context.users.Single(u => u.UserName == userName).ApiKey;
             }
 
-            var factory = new DuplexChannelFactory<IManagementService>(new InstanceContext(new LicenseCallback()), new NetTcpBinding(SecurityMode.None), new EndpointAddress(ManagementAddress));
+            var factory = duplex ? new DuplexChannelFactory<IManagementService>(new InstanceContext(new LicenseCallback()), new NetTcpBinding(SecurityMode.None), new EndpointAddress(ManagementAddress))
+                : new ChannelFactory<IManagementService>(new NetTcpBinding(SecurityMode.None), new EndpointAddress(ManagementAddress));
+            factory.Endpoint.Contract.Behaviors.Add(new CommonFaultsAttribute());
             factory.Endpoint.Behaviors.Add(new CredentialsBehavior(new ClientCultureInfoInspector(userName, Encryption.EncryptionUtility.Encrypt(apiKey.ToString()))));
             return factory.CreateChannel();
-        }
-
-        /// <summary>
-        /// The service object itself, called as the user the request inspector would set. Mono's
-        /// duplex client takes a fault as its call's reply only by an action of the contract's
-        /// messages, which a typed fault does not carry, so typed fault paths are checked here
-        /// rather than over the channel.
-        /// </summary>
-        public IManagementService ServiceAs(string userName)
-        {
-            var roles = new ManagementServer.EFProviders.Security.EFMembershipProvider().GetRolesForUser(userName);
-            System.Threading.Thread.CurrentPrincipal = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity(userName), roles);
-            return Services.GetRequiredService<IManagementService>();
         }
 
         public void Dispose()
