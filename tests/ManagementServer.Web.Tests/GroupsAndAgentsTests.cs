@@ -2,7 +2,9 @@ using ManagementServer.Web.Common.Models.Jobs.Schedules;
 using ManagementServer.Web.Common.Models.Jobs.Settings;
 using ManagementServer.Web.SwaggerExamples;
 using Newtonsoft.Json;
+using System.Collections.Generic;
 using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -36,6 +38,27 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(HttpStatusCode.NoContent, (await api.DeleteAsync($"api/AgentsAndGroups('{groupId}')")).StatusCode);
             // The default group stays: refusing to delete it is a validation problem.
             Assert.Equal(HttpStatusCode.BadRequest, (await api.DeleteAsync("api/AgentsAndGroups('1')")).StatusCode);
+        }
+
+        [Fact]
+        public async Task GroupIsRenamedAndDeletedThroughTheMvcPagesTheDetailsPageLeadsTo()
+        {
+            var groupId = factory.WithDatabase(database => { var g = database.groups.Add(new Database.Model.group { GroupName = "Depot", ParentGroupId = 1 }); database.SaveChanges(); return g.GroupId; });
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
+            async Task<HttpResponseMessage> Post(string path, string name)
+            {
+                var token = System.Text.RegularExpressions.Regex.Match(await browser.GetStringAsync(path), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+                return await browser.PostAsync(path, new FormUrlEncodedContent(new Dictionary<string, string> { ["GroupName"] = name, ["ParentGroupId"] = "1", ["__RequestVerificationToken"] = token }));
+            }
+
+            Assert.Contains("The Name field is required.", await (await Post($"Groups/Edit/{groupId}", "")).Content.ReadAsStringAsync());
+            Assert.Equal($"/Groups/{groupId}", (await Post($"Groups/Edit/{groupId}", "Main depot")).Headers.Location.OriginalString);
+            Assert.Equal("Main depot", factory.WithDatabase(database => database.groups.Find(groupId).GroupName));
+
+            Assert.Contains("The default group cannot be deleted.", await (await Post("Groups/Delete/1", null)).Content.ReadAsStringAsync());
+            Assert.Equal("/AgentsAndGroups", (await Post($"Groups/Delete/{groupId}", null)).Headers.Location.OriginalString);
+            Assert.Null(factory.WithDatabase(database => database.groups.Find(groupId)));
         }
 
         [Fact]
