@@ -201,7 +201,7 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers.Components
                     skip = (gridRequest.Page - 1) * gridRequest.PageSize;
                 }
 
-                // These names are joined with commas into the expand argument. BackupDirectory is
+                // These names are joined with commas into the select argument. BackupDirectory is
                 // reached through a type-cast path to the S3-compatible account type, unlike the
                 // other plain member names.
                 var expandedFields = new List<string>
@@ -218,8 +218,8 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers.Components
                 {
                     var data = await apiClient.GetCloudStorageAccountsForAmazonS3CompatibleStorageServerAsync(
                         storageServerId: this.StorageServerId,
-                        select: null,
-                        expand: String.Join(',', expandedFields),
+                        select: String.Join(',', expandedFields),
+                        expand: null,
                         filter: filter,
                         orderby: orderBy,
                         top: takeCount,
