@@ -63,6 +63,12 @@ namespace ManagementServer.Web.Razor.Tests
 
             using var list = new UiContext(server);
             list.Open("CloudStorageAccounts", "carol");
+
+            // The storage server's row opens onto the accounts it holds.
+            using var servers = new UiContext(server);
+            var serverList = servers.Open("StorageServers", "Default");
+            serverList.FindAll("tr.k-master-row").First(row => row.TextContent.Contains("Default")).QuerySelector("td.k-hierarchy-cell a").Click();
+            UiContext.WaitFor(serverList, "laptop");
         }
     }
 }
