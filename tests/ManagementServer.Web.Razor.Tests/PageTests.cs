@@ -17,7 +17,7 @@ namespace ManagementServer.Web.Razor.Tests
         public void UserIsCreatedThroughTheFormAndListed()
         {
             using var ui = new UiContext(server);
-            var page = ui.Open("Users/Create", "Create new user");
+            var page = ui.Open("Users/Create", "Backup Operator"); // the roles are loaded (the default one is the new user's)
             page.Find("#UserName").Change("dave");
             page.Find("#Password").Change("Dave-Pass1");
             page.Find("#ConfirmPassword").Change("Dave-Pass1");

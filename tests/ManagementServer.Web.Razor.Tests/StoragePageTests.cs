@@ -67,7 +67,10 @@ namespace ManagementServer.Web.Razor.Tests
             // The storage server's row opens onto the accounts it holds.
             using var servers = new UiContext(server);
             var serverList = servers.Open("StorageServers", "Default");
-            serverList.FindAll("tr.k-master-row").First(row => row.TextContent.Contains("Default")).QuerySelector("td.k-hierarchy-cell a").Click();
+            // The list may render again between finding the row and clicking it: find it anew then.
+            for (var attempt = 0; ; attempt++)
+                try { serverList.FindAll("tr.k-master-row").First(row => row.TextContent.Contains("Default")).QuerySelector("td.k-hierarchy-cell a").Click(); break; }
+                catch (Bunit.Rendering.UnknownEventHandlerIdException) when (attempt < 5) { }
             UiContext.WaitFor(serverList, "laptop");
         }
     }
