@@ -603,9 +603,23 @@ namespace ManagementServer.Database.Model
         private T SaveChanges<T>(Func<T> saveChanges)
         {
             new EntityValidator().Validate(GetChangedEntities());
-            if (Database.Connection is SQLiteConnection)
+            // SQLite keeps the pragma per connection and ignores it inside a transaction: it is set on the
+            // connection as the save opens it, before the save's transaction begins (at once if already open).
+            var connection = Database.Connection as SQLiteConnection;
+            System.Data.StateChangeEventHandler foreignKeysOn = (sender, e) =>
             {
-                Database.ExecuteSqlCommand("PRAGMA FOREIGN_KEYS = ON;");
+                if (connection.State == System.Data.ConnectionState.Open)
+                {
+                    using (var command = new SQLiteCommand("PRAGMA FOREIGN_KEYS = ON;", connection))
+                    {
+                        command.ExecuteNonQuery();
+                    }
+                }
+            };
+            if (connection != null)
+            {
+                foreignKeysOn(connection, null);
+                connection.StateChange += foreignKeysOn;
             }
 
             try
@@ -627,6 +641,13 @@ namespace ManagementServer.Database.Model
                 // The original EntityValidationErrors are passed on so callers that inspect them
                 // still see the same per-entity entries.
                 throw new DbEntityValidationException(exceptionMessage, ex.EntityValidationErrors);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    connection.StateChange -= foreignKeysOn;
+                }
             }
         }
     }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using Encryption;
+using ManagementServer.Database.Model;
 using LicenseServer.Client;
 using ManagementServer.EFProviders.Security;
 using ManagementServer.Service.BLL.Repository;
@@ -39,11 +41,17 @@ namespace ManagementServer.Service.BLL.Tests
                 var note = GroupNote.GetGroupNoteList(db, group.GroupId, true).Single();
                 Assert.Equal("new printer", note.Note);
                 GroupNote.DeleteGroupNote(db, note.GroupNoteId);
+                db.users.Single(u => u.UserName == "admin").groups.Add(db.groups.Find(group.GroupId));
                 db.SaveChanges();
-                Group.DeleteGroup(db, group.GroupId);
+                // A new context, as each web request has, knows nothing of the group's user links.
+                using (var request = new ManagementServerDatabase(new SQLiteConnection(db.Database.Connection.ConnectionString)))
+                {
+                    Group.DeleteGroup(request, group.GroupId);
+                }
 
                 Assert.Null(Group.GetGroupById(db, group.GroupId));
                 Assert.Empty(db.group_notes);
+                Assert.Empty(db.Database.SqlQuery<long>("SELECT UserId FROM user_groups WHERE GroupId = @p0", group.GroupId));
             }
         }
 

@@ -26,8 +26,11 @@ namespace ManagementServer.Service.BLL.Tests
 
                 db.SaveChanges();
                 var jobIds = db.job_history.OrderBy(x => x.JobId).Select(x => x.JobId).ToList();
-                db.notifications.Add(new notification { JobId = jobIds[0], RecipientTo = "a@127.0.0.1", Subject = "s", Body = "b" });
-                db.notifications.Add(new notification { JobId = jobIds[1], RecipientTo = "a@127.0.0.1", Subject = "s", Body = "b", SentDateTime = DateTime.UtcNow });
+                var adminId = db.users.Single(x => x.UserName == "admin").UserId;
+                var action = new action { UserId = adminId, CreatedBy = adminId, ModifiedBy = adminId, ActionTypeId = db.action_types.First().ActionTypeId,
+                    NotificationIntervalTypeId = db.notification_interval_types.First().NotificationIntervalTypeId, RecipientTo = "a@127.0.0.1" };
+                db.notifications.Add(new notification { JobId = jobIds[0], action = action, RecipientTo = "a@127.0.0.1", Subject = "s", Body = "b" });
+                db.notifications.Add(new notification { JobId = jobIds[1], action = action, RecipientTo = "a@127.0.0.1", Subject = "s", Body = "b", SentDateTime = DateTime.UtcNow });
                 db.SaveChanges();
 
                 new JobHistoryRepository(db, new ApplicationSettingsRepository(db), null).GroomJobHistory(agent.AgentGuid);
