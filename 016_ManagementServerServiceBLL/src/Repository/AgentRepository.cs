@@ -8,6 +8,7 @@ using ManagementServer.Common;
 using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.ExtensionMethods;
 using Microsoft.Practices.EnterpriseLibrary.Validation.Integration.WCF;
+using Z.EntityFramework.Plus;
 using System.ServiceModel;
 using ManagementServer.Database.Model.Localization;
 
@@ -159,6 +160,8 @@ namespace ManagementServer.Service.BLL.Repository
                 return false;
             }
 
+            // Its job histories go with it (ON DELETE CASCADE), but their notifications hold them (NO ACTION).
+            context.notifications.Where(n => n.job.AgentId == agentId).Delete();
             context.agents.Remove(agent);
             context.SaveChanges();
             return true;

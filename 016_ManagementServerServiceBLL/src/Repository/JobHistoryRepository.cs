@@ -476,6 +476,8 @@ namespace ManagementServer.Service.BLL.Repository
             var jobHistory = context.job_history.SingleOrDefault(j => j.JobId == jobId && j.AgentId == agentId);
             if (jobHistory != null)
             {
+                // Its notifications hold the job (ON DELETE NO ACTION): they go with it.
+                context.notifications.Where(n => n.JobId == jobId).ToList().ForEach(n => context.notifications.Remove(n));
                 context.job_history.Remove(jobHistory);
             }
             context.SaveChanges();
