@@ -1,5 +1,6 @@
 using System;
 using System.Data.Entity;
+using System.Data.SQLite;
 using System.Linq;
 using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Repository;
@@ -38,6 +39,38 @@ namespace ManagementServer.Service.BLL.Tests
                 // The two newest stay; of the two older ones only the one whose notification is unsent stays.
                 Assert.Equal(new[] { jobIds[0], jobIds[2], jobIds[3] }, db.job_history.AsNoTracking().OrderBy(x => x.JobId).Select(x => x.JobId).ToArray());
                 Assert.Equal(new[] { jobIds[0] }, db.notifications.AsNoTracking().Select(x => x.JobId).ToArray());
+            }
+        }
+
+        [Fact]
+        public void AgentAndJobHistoryWithNotificationsAreDeleted()
+        {
+            using (var db = TestDatabase.Create())
+            {
+                var adminId = db.users.Single(x => x.UserName == "admin").UserId;
+                var action = new action { UserId = adminId, CreatedBy = adminId, ModifiedBy = adminId, ActionTypeId = db.action_types.First().ActionTypeId,
+                    NotificationIntervalTypeId = db.notification_interval_types.First().NotificationIntervalTypeId, RecipientTo = "a@127.0.0.1" };
+                var agent = new agent { AgentGuid = Guid.NewGuid(), MachineName = "pc1", FriendlyName = "pc1", GroupId = db.groups.First().GroupId };
+                for (var i = 0; i < 2; i++)
+                {
+                    var job = db.job_history.Add(new job_history { agent = agent, JobName = "job" + i, StartDateTime = DateTime.UtcNow });
+                    db.notifications.Add(new notification { job = job, action = action, RecipientTo = "a@127.0.0.1", Subject = "s", Body = "b", SentDateTime = DateTime.UtcNow });
+                }
+
+                db.SaveChanges();
+                // Each on a new context, as a web request has (notifications.JobId is ON DELETE NO ACTION).
+                using (var request = new ManagementServerDatabase(new SQLiteConnection(db.Database.Connection.ConnectionString)))
+                {
+                    new JobHistoryRepository(request, new ApplicationSettingsRepository(request), null).DeleteJobHistory(agent.AgentId, db.job_history.First().JobId);
+                }
+
+                using (var request = new ManagementServerDatabase(new SQLiteConnection(db.Database.Connection.ConnectionString)))
+                {
+                    Assert.True(new AgentRepository(request, null).DeleteById(agent.AgentId));
+                }
+
+                Assert.Empty(db.job_history.AsNoTracking().ToList());
+                Assert.Empty(db.notifications.AsNoTracking().ToList());
             }
         }
     }
