@@ -92,10 +92,23 @@ namespace ManagementService.Tests
             return factory.CreateChannel();
         }
 
+        /// <summary>
+        /// Closes rather than aborts: Mono's Abort leaves the TCP listener Opened while it stops it, and its accept
+        /// callback then accepts again on the stopped listener, which throws on a pool thread and ends the run.
+        /// </summary>
         public void Dispose()
         {
-            managementHost.Abort();
-            agentHost.Abort();
+            foreach (var host in new[] { managementHost, agentHost })
+            {
+                try
+                {
+                    host.Close(TimeSpan.FromSeconds(2));
+                }
+                catch (Exception)
+                {
+                    host.Abort();
+                }
+            }
         }
 
         private static int FreePort()
