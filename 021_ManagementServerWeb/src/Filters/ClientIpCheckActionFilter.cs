@@ -24,28 +24,7 @@ namespace ManagementServer.Web.Filters
             var remoteIp = context.HttpContext.Connection.RemoteIpAddress;
             logger.LogDebug("Remote IpAddress: {RemoteIp}", remoteIp);
 
-            // The safelist is semicolon separated, with empty entries dropped. A null or empty
-            // list allows no address, so every request gets 403.
-            var ips = safelist?.Split(';', StringSplitOptions.RemoveEmptyEntries) ?? new string[] { };
-
-            // A request is denied unless some entry matches.
-            var badIp = true;
-            if (remoteIp.IsIPv4MappedToIPv6)
-            {
-                remoteIp = remoteIp.MapToIPv4();
-            }
-
-            foreach (var ip in ips)
-            {
-                // Entries are parsed on every request, so a malformed entry throws here.
-                var testIp = IPAddress.Parse(ip);
-
-                if (testIp.Equals(remoteIp))
-                {
-                    badIp = false;
-                    break;
-                }
-            }
+            var badIp = !IsSafeListed(remoteIp, safelist);
 
             if (badIp)
             {
@@ -55,6 +34,35 @@ namespace ManagementServer.Web.Filters
             }
 
             base.OnActionExecuting(context);
+        }
+
+        /// <summary>
+        /// The AdminSafeList rule, also applied by the agent hub to its connections.
+        /// </summary>
+        internal static bool IsSafeListed(IPAddress remoteIp, string safelist)
+        {
+            // The safelist is semicolon separated, with empty entries dropped. A null or empty
+            // list allows no address, so every request gets 403.
+            var ips = safelist?.Split(';', StringSplitOptions.RemoveEmptyEntries) ?? new string[] { };
+
+            if (remoteIp.IsIPv4MappedToIPv6)
+            {
+                remoteIp = remoteIp.MapToIPv4();
+            }
+
+            // An address is denied unless some entry matches.
+            foreach (var ip in ips)
+            {
+                // Entries are parsed on every request, so a malformed entry throws here.
+                var testIp = IPAddress.Parse(ip);
+
+                if (testIp.Equals(remoteIp))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
     }
 }

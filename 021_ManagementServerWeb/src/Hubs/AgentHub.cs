@@ -1,12 +1,12 @@
 using System;
 using System.Data.Entity;
 using System.Linq;
-using System.Net;
 using System.Threading.Tasks;
 using AutoMapper;
 using ManagementServer.Database.Model;
 using ManagementServer.Web.Common.Models.Jobs;
 using ManagementServer.Web.Extensions;
+using ManagementServer.Web.Filters;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Configuration;
@@ -46,7 +46,7 @@ namespace ManagementServer.Web.Hubs
         public override Task OnConnectedAsync()
         {
             var remoteIp = Context.GetHttpContext()?.Connection.RemoteIpAddress;
-            if (!IsSafeListed(remoteIp, configuration["AdminSafeList"]))
+            if (remoteIp == null || !ClientIpCheckActionFilter.IsSafeListed(remoteIp, configuration["AdminSafeList"]))
             {
                 logger.LogWarning("Agent hub connection refused from {RemoteIp}: not in AdminSafeList.", remoteIp);
                 Context.Abort();
@@ -90,22 +90,5 @@ namespace ManagementServer.Web.Hubs
 
         private Guid? AgentGuid =>
             Guid.TryParse(Context.GetHttpContext()?.Request.Query["agentGuid"].ToString(), out var agentGuid) ? agentGuid : null;
-
-        /// <summary>The AdminSafeList rule of ClientIpCheckActionFilter: semicolon-separated addresses, IPv4-mapped addresses compared as IPv4.</summary>
-        internal static bool IsSafeListed(IPAddress remoteIp, string safelist)
-        {
-            if (remoteIp == null)
-            {
-                return false;
-            }
-
-            if (remoteIp.IsIPv4MappedToIPv6)
-            {
-                remoteIp = remoteIp.MapToIPv4();
-            }
-
-            return (safelist ?? String.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries)
-                .Any(entry => IPAddress.TryParse(entry.Trim(), out var address) && address.Equals(remoteIp));
-        }
     }
 }
