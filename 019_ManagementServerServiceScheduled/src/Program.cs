@@ -106,9 +106,9 @@ namespace ManagementServer.Service.ScheduledTask.Console
                                                          ?? DateTime.MinValue;
                             TimeSpan candidateTimeOfDay = candidateDateTime.TimeOfDay;
                             
-                            // AddDays keeps the time of LastRunDateTime, and the notification time
-                            // of day is then added on top of it.
-                            DateTime candidateDate = minimumDateTime.AddDays(1);
+                            // The window ends at the notification time of day, the day after the
+                            // last run's date.
+                            DateTime candidateDate = minimumDateTime.Date.AddDays(1);
                             
                             DateTime proposedDateTime = candidateDate + candidateTimeOfDay;
                             if (utcNow < proposedDateTime)

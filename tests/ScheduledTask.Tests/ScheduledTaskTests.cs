@@ -32,6 +32,8 @@ namespace ScheduledTask.Tests
         public readonly List<string> ReceivedSubjects = new List<string>();
         public readonly Dictionary<string, long> JobIds = new Dictionary<string, long>();
         public readonly int ExitCode;
+        public long DailyActionId;
+        public DateTime SeededAt;
 
         public ScheduledTaskRun()
         {
@@ -90,7 +92,7 @@ namespace ScheduledTask.Tests
 
             var agents = new AgentRepository(db, mapper);
             var jobHistories = new JobHistoryRepository(db, settings, null);
-            var now = DateTime.UtcNow;
+            var now = SeededAt = DateTime.UtcNow;
             var monthlyLastRun = new DateTime(now.Year, now.Month, 1, 0, 0, 0, DateTimeKind.Utc).AddMonths(-2);
             Func<string, Agent> addAgent = name =>
             {
@@ -108,7 +110,7 @@ namespace ScheduledTask.Tests
             // Agent A: one job in each scheduled window, and one older than MaximumLogAgeInDays.
             var agentA = addAgent("pc-a");
             addJob(agentA, "old", now.AddDays(-200), JobStatus.Completed);
-            addJob(agentA, "daily", now.AddHours(-36), JobStatus.Completed);
+            addJob(agentA, "daily", now.Date.AddHours(-28), JobStatus.Completed);
             addJob(agentA, "weekly", now.AddDays(-7.5), JobStatus.CompletedWithWarning);
             addJob(agentA, "monthly", monthlyLastRun.AddDays(1), JobStatus.Stopped);
             // Agent B: the job of the last hour. Agent C: one job more than MaximumLogNumberPerAgent.
@@ -139,7 +141,10 @@ namespace ScheduledTask.Tests
                 db.SaveChanges();
                 return action.ActionId;
             };
-            var dailyActionId = addAction("Daily", "ops@127.0.0.1", JobStatusMapper.Successful, agentA, now.AddDays(-2));
+            // A Daily action at 06:00 created at 14:37 two days ago: its window ends yesterday at 06:00.
+            var dailyActionId = DailyActionId = addAction("Daily", "ops@127.0.0.1", JobStatusMapper.Successful, agentA, now.Date.AddDays(-2).AddMinutes(14 * 60 + 37));
+            db.actions.Find(dailyActionId).NotificationTime = now.Date.AddHours(6);
+            db.SaveChanges();
             addAction("Weekly", "ops@127.0.0.1;lead@127.0.0.1", JobStatusMapper.Warning, agentA, now.AddDays(-8));
             addAction("Monthly", "ops@127.0.0.1", JobStatusMapper.Stopped, agentA, monthlyLastRun);
             addAction("Immediate", "ops@127.0.0.1", JobStatusMapper.Failed, agentB, now.AddHours(-1));
@@ -201,6 +206,15 @@ namespace ScheduledTask.Tests
                 // The action with no recipients sent nothing; its notification stays unsent.
                 var unsent = Assert.Single(notifications, x => x.SentDateTime == null);
                 Assert.Equal(string.Empty, unsent.RecipientTo);
+            }
+        }
+
+        [Fact]
+        public void Run_DailyWindowEndsAtTheNotificationTimeOfDayAfterTheLastRunsDate()
+        {
+            using (var db = run.Open())
+            {
+                Assert.Equal(run.SeededAt.Date.AddDays(-1).AddHours(6), db.actions.Find(run.DailyActionId).LastRunDateTime);
             }
         }
 
