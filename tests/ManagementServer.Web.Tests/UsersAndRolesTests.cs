@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -35,6 +38,28 @@ namespace ManagementServer.Web.Tests
             var forbidden = await alice.GetAsync("api/Users");
             Assert.Equal(HttpStatusCode.Forbidden, forbidden.StatusCode);
             Assert.Equal("application/problem+json", forbidden.Content.Headers.ContentType.MediaType);
+        }
+
+        [Fact]
+        public async Task MvcEditSavesAUserWhoseCommentIsEmpty()
+        {
+            var api = await factory.CreateApiClientAsync();
+            var created = await api.PostAsync("api/Users", TestHelpers.Json("{\"UserName\":\"carol\",\"Password\":\"Carol-Pass1\",\"EmailAddress\":\"carol@example.com\",\"RoleId\":1}"));
+            var userId = (long)(await created.ReadJsonAsync())["UserId"];
+
+            // The edit form posted as a browser posts it (checked boxes only, the first value of each name), with the description changed.
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
+            var page = await browser.GetStringAsync($"Users/Edit/{userId}");
+            var form = Regex.Matches(page, "<input ([^>]*)name=\"([^\"]+)\" type=\"(\\w+)\" value=\"([^\"]*)\"")
+                .Where(m => m.Groups[3].Value != "checkbox" || m.Groups[1].Value.Contains("checked"))
+                .Select(m => new KeyValuePair<string, string>(m.Groups[2].Value, m.Groups[2].Value == "Description" ? "edited" : WebUtility.HtmlDecode(m.Groups[4].Value)))
+                .DistinctBy(field => field.Key);
+            Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync($"Users/Edit/{userId}", new FormUrlEncodedContent(form))).StatusCode);
+
+            var user = factory.WithDatabase(database => database.users.Single(x => x.UserId == userId));
+            Assert.Equal("edited", user.Description);
+            Assert.Equal("", user.Comment);
         }
 
         [Fact]

@@ -76,6 +76,7 @@ namespace ManagementServer.Web.Common.Models.Users
 
         public DateTime? LastModified { get; set; }
 
+        [DisplayFormat(ConvertEmptyStringToNull = false)]
         public string Comment { get; set; }
 
         public int AlertRangeDays { get; set; }
