@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -25,6 +28,30 @@ namespace ManagementServer.Web.Tests
             {
                 Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync(page)).StatusCode);
             }
+        }
+
+        [Fact]
+        public async Task DatabaseTablePageClearsTheCacheOfTheTableItOffers()
+        {
+            var api = await factory.CreateApiClientAsync();
+            const string query = "api/Roles?$filter=RoleId eq 4&$select=Description";
+            await api.GetStringAsync(query);
+            // The row changes behind EF (and its cache).
+            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + factory.DatabaseFile))
+            using (var command = new System.Data.SQLite.SQLiteCommand("update roles set Description = @description where RoleId = 4", connection))
+            {
+                command.Parameters.AddWithValue("@description", "changed behind EF");
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
+            var page = await browser.GetStringAsync("Settings/DatabaseTable");
+            var table = Regex.Match(page, "<option value=\"([^\"]+)\">roles</option>").Groups[1].Value;
+            var cleared = await browser.PostAsync("Settings/DatabaseTable", new FormUrlEncodedContent(new Dictionary<string, string> { ["Table"] = table }));
+            Assert.Contains("The cache of the table was cleared.", await cleared.Content.ReadAsStringAsync());
+            Assert.Contains("changed behind EF", await api.GetStringAsync(query));
         }
 
         [Fact]

@@ -581,9 +581,9 @@ namespace ManagementServer.Web.Controllers
         }
 
         /// <summary>
-        /// The list holds only store entity sets, each shown by its "Table" metadata value when
-        /// present and by its set name otherwise. Dictionary.Add throws if two sets resolve to the
-        /// same table name.
+        /// The list holds only store entity sets, each keyed by its set name (what ClearCache
+        /// invalidates) and shown by its "Table" metadata value when present and by its set name
+        /// otherwise.
         /// </summary>
         private void Initialize(DatabaseTableViewModel viewModel)
         {
@@ -598,7 +598,7 @@ namespace ManagementServer.Web.Controllers
             foreach (EntitySet entitySet in entitySets)
             {
                 string value = entitySet.MetadataProperties.Contains("Table") && entitySet.MetadataProperties["Table"].Value != null ? entitySet.MetadataProperties["Table"].Value.ToString() : entitySet.Name;
-                tables.Add(value, value);
+                tables.Add(entitySet.Name, value);
             }
 
             viewModel.Tables = new SelectList(tables, "Key", "Value", viewModel.Table);
