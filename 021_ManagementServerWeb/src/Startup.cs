@@ -476,7 +476,7 @@ namespace ManagementServer.Web
                 endpoints.MapControllerRoute("blazorUsers", "Users/{create:regex(^Create$)?}", new { controller = "Home", action = "Blazor" });
                 endpoints.MapControllerRoute("default", "{controller=Home}/{action=Index}/{id?}");
                 endpoints.MapBlazorHub();
-                endpoints.MapFallbackToController("Blazor", "Home");
+                endpoints.MapFallbackToController("{*path:nonfile:regex(^(?!api(/|$)))}", "Blazor", "Home");
             });
         }
 

@@ -148,6 +148,17 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
+        public async Task UnknownApiPathsAnswerNotFoundAndOtherPathsTheBlazorPage()
+        {
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
+            Assert.Equal(HttpStatusCode.NotFound, (await browser.GetAsync("api/NoSuchThing")).StatusCode);
+            // api/Account/Authenticate takes POST only.
+            Assert.Equal(HttpStatusCode.NotFound, (await browser.GetAsync("api/Account/Authenticate")).StatusCode);
+            Assert.Contains("_framework/blazor.server.js", await browser.GetStringAsync("AgentsAndGroups"));
+        }
+
+        [Fact]
         public async Task ListPagesNameCollectionsTheirSignedInCookieReads()
         {
             var browser = factory.CreateBrowser();
