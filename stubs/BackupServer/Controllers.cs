@@ -1,6 +1,6 @@
 // Stands in for the OData controllers of the remote backup-server web application: query, read by
-// key, create, patch and delete on Groups, Storages, Users and ApfComputerAccounts, and the
-// DeleteData action bound to a user.
+// key, create, patch and delete on Groups, Storages, Users and ApfComputerAccounts, the
+// DeleteData action bound to a user, and the ini file's keys read by section and key name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -195,6 +195,44 @@ namespace BackupServer
             }
 
             entity.Modified = DateTimeOffset.UtcNow;
+        }
+    }
+
+    public class IniFileController : ODataController
+    {
+        private readonly Store store;
+
+        public IniFileController(Store store)
+        {
+            this.store = store;
+        }
+
+        [EnableQuery]
+        public IActionResult Get()
+        {
+            lock (store.Sync)
+            {
+                return Ok(store.IniFile.ToList().AsQueryable());
+            }
+        }
+
+        /// <summary>
+        /// IniFile(Section='Configuration',Key='Backup Port'); section and key names are matched
+        /// without regard to case, as in an ini file.
+        /// </summary>
+        [EnableQuery]
+        public IActionResult Get(string keySection, string keyKey)
+        {
+            lock (store.Sync)
+            {
+                var found = store.IniFile.Where(x => string.Equals(x.Section, keySection, StringComparison.OrdinalIgnoreCase) && string.Equals(x.Key, keyKey, StringComparison.OrdinalIgnoreCase)).ToList();
+                if (found.Count == 0)
+                {
+                    return NotFound();
+                }
+
+                return Ok(SingleResult.Create(found.AsQueryable()));
+            }
         }
     }
 }

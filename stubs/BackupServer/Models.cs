@@ -2,6 +2,7 @@
 // WebApplication.Models) that 010's generated OData context reads and writes.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace WebApplication.Models
 {
@@ -30,6 +31,21 @@ namespace WebApplication.Models
         public long StorageId { get; set; }
         public string Name { get; set; }
         public string Path { get; set; }
+        public bool Enabled { get; set; }
+        public int Rank { get; set; }
+    }
+
+    /// <summary>
+    /// One key of a section of the server's ini file, with the values it is given there.
+    /// </summary>
+    public class IniFileEntry
+    {
+        // The key is (Section, Key) in this order (by HasKey the key properties would be named in alphabetical order).
+        [System.ComponentModel.DataAnnotations.Key, Column(Order = 0)]
+        public string Section { get; set; }
+        [System.ComponentModel.DataAnnotations.Key, Column(Order = 1)]
+        public string Key { get; set; }
+        public List<string> Values { get; set; } = new List<string>();
     }
 
     public class User

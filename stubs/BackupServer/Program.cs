@@ -1,8 +1,8 @@
 // Stands in for the remote backup-server web application that 010's BackupServerClient talks to:
-// OData service under /odata (Groups, Storages, Users, ApfComputerAccounts, the DeleteData action)
-// guarded by the x-api-key header, and the OAuth password-grant token endpoint api/oauth2/token.
+// OData service under /odata (Groups, Storages, Users, ApfComputerAccounts, the DeleteData action,
+// IniFile) guarded by the x-api-key header, and the OAuth password-grant token endpoint api/oauth2/token.
 // Data is kept in memory. Start:
-//   dotnet run --project stubs/BackupServer -- --urls http://127.0.0.1:5082 --apikey KEY --storage /srv/backup/storage1
+//   dotnet run --project stubs/BackupServer -- --urls http://127.0.0.1:5082 --apikey KEY --storage /srv/backup/storage1 --backup-port 2000
 using System;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -25,7 +25,8 @@ namespace BackupServer
 
         /// <summary>
         /// Settings: apikey (the key every OData request must carry), storage (the storage paths
-        /// the server offers, separated by ';').
+        /// the server offers, separated by ';'), backup-port (the port its ini file's
+        /// [Configuration] Backup Port names, where backup clients connect).
         /// </summary>
         public static Microsoft.AspNetCore.Builder.WebApplication Build(string[] args)
         {
@@ -33,6 +34,10 @@ namespace BackupServer
             var apiKey = builder.Configuration["apikey"];
             var storagePaths = (builder.Configuration["storage"] ?? "/srv/backup/storage1").Split(';', StringSplitOptions.RemoveEmptyEntries);
             var store = new Store(storagePaths);
+            if (builder.Configuration["backup-port"] != null)
+            {
+                store.IniFile.Add(new IniFileEntry { Section = "Configuration", Key = "Backup Port", Values = { builder.Configuration["backup-port"] } });
+            }
 
             builder.Services.AddSingleton(store);
             // Application parts named here so the controllers are found also when a test hosts the server.
@@ -89,6 +94,7 @@ namespace BackupServer
             builder.EntitySet<User>("Users");
             builder.EntitySet<ApfComputerAccount>("ApfComputerAccounts").EntityType.HasKey(x => x.ComputerAccId);
             builder.EntityType<User>().Action("DeleteData");
+            builder.EntitySet<IniFileEntry>("IniFile");
             return builder.GetEdmModel();
         }
     }

@@ -1,5 +1,6 @@
-// Stands in for the database of the remote backup-server web application: groups, storages, users
-// and computer accounts kept in memory, with the group figures the server computes from its users.
+// Stands in for the database and ini file of the remote backup-server web application: groups,
+// storages, users, computer accounts and ini file keys kept in memory, with the group figures the
+// server computes from its users.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,9 +16,10 @@ namespace BackupServer
 
         public Store(IEnumerable<string> storagePaths)
         {
+            // The storages are enabled and ranked in the order given.
             foreach (var path in storagePaths)
             {
-                Storages.Add(new Storage { StorageId = NextId(), Name = path, Path = path });
+                Storages.Add(new Storage { StorageId = NextId(), Name = path, Path = path, Enabled = true, Rank = Storages.Count + 1 });
             }
         }
 
@@ -30,6 +32,11 @@ namespace BackupServer
         public List<User> Users { get; } = new List<User>();
 
         public List<ApfComputerAccount> ApfComputerAccounts { get; } = new List<ApfComputerAccount>();
+
+        /// <summary>
+        /// The keys of the server's ini file (e.g. [Configuration] Backup Port).
+        /// </summary>
+        public List<IniFileEntry> IniFile { get; } = new List<IniFileEntry>();
 
         public long NextId()
         {

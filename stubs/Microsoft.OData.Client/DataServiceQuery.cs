@@ -1,7 +1,7 @@
 // Stands in for Microsoft.OData.Client's queries on net48: DataServiceQuery<T> (a LINQ query over
 // one entity set whose Where, OrderBy, ThenBy, Skip, Take and Expand go to the server as OData
-// query options, everything after them running on the results), DataServiceQuerySingle<T> and
-// DataServiceActionQuery.
+// query options, everything after them running on the results), DataServiceQuerySingle<T> (read
+// by GetValue) and DataServiceActionQuery.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -183,6 +183,14 @@ namespace Microsoft.OData.Client
         public string AppendRequestUri(string nextSegment)
         {
             return RequestUri.OriginalString + "/" + nextSegment;
+        }
+
+        /// <summary>
+        /// Reads the one entity the path addresses; a missing one gives a DataServiceQueryException (404).
+        /// </summary>
+        public TElement GetValue()
+        {
+            return Context.ExecuteQuery<TElement>(RequestUri, path.TrimStart('/').Split('(')[0]).Single();
         }
     }
 

@@ -28,9 +28,12 @@ namespace Microsoft.OData.Client
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class KeyAttribute : Attribute
     {
-        public KeyAttribute(string keyName)
+        /// <summary>
+        /// Updates and deletes address an entity by its first key property.
+        /// </summary>
+        public KeyAttribute(params string[] keyNames)
         {
-            KeyName = keyName;
+            KeyName = keyNames[0];
         }
 
         public string KeyName { get; }

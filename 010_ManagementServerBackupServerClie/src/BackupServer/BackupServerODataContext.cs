@@ -24,6 +24,8 @@ namespace ManagementServer.BackupServerClient.BackupServer
 
         private DataServiceQuery<ApfComputerAccount> apfComputerAccounts;
 
+        private DataServiceQuery<IniFileEntry> iniFile;
+
         public BackupServerODataContext(Uri serviceRoot) : base(serviceRoot, ODataProtocolVersion.V4)
         {
             ResolveName = ResolveNameFromType;
@@ -48,6 +50,11 @@ namespace ManagementServer.BackupServerClient.BackupServer
         public DataServiceQuery<ApfComputerAccount> ApfComputerAccounts
         {
             get { return apfComputerAccounts ?? (apfComputerAccounts = CreateQuery<ApfComputerAccount>("ApfComputerAccounts")); }
+        }
+
+        public DataServiceQuery<IniFileEntry> IniFile
+        {
+            get { return iniFile ?? (iniFile = CreateQuery<IniFileEntry>("IniFile")); }
         }
 
         public void AddToGroups(Group group)
@@ -102,6 +109,16 @@ namespace ManagementServer.BackupServerClient.BackupServer
     }
 
     /// <summary>
+    /// One key of the server's ini file addressed by section and key name.
+    /// </summary>
+    public partial class IniFileEntrySingle : DataServiceQuerySingle<IniFileEntry>
+    {
+        public IniFileEntrySingle(DataServiceContext context, string path) : base(context, path)
+        {
+        }
+    }
+
+    /// <summary>
     /// Key of a group, as WhereIn matches it against Group.GroupId.
     /// </summary>
     public class e<T>
@@ -119,6 +136,16 @@ namespace ManagementServer.BackupServerClient.BackupServer
         public static UserSingle ByKey(this DataServiceQuery<User> source, long userId)
         {
             return new UserSingle(source.Context, source.GetKeyPath(userId.ToString(CultureInfo.InvariantCulture)));
+        }
+
+        public static IniFileEntrySingle ByKey(this DataServiceQuery<IniFileEntry> source, string section, string key)
+        {
+            return new IniFileEntrySingle(source.Context, source.GetKeyPath("Section=" + StringLiteral(section) + ",Key=" + StringLiteral(key)));
+        }
+
+        private static string StringLiteral(string value)
+        {
+            return "'" + value.Replace("'", "''") + "'";
         }
 
         /// <summary>

@@ -14,6 +14,8 @@ namespace ManagementServer.BackupServerClient.WebApplication.Models
         private long _storageId;
         private string _name;
         private string _path;
+        private bool _enabled;
+        private int _rank;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -33,6 +35,21 @@ namespace ManagementServer.BackupServerClient.WebApplication.Models
         {
             get { return _path; }
             set { _path = value; OnPropertyChanged("Path"); }
+        }
+
+        public bool Enabled
+        {
+            get { return _enabled; }
+            set { _enabled = value; OnPropertyChanged("Enabled"); }
+        }
+
+        /// <summary>
+        /// The order in which the server uses its storages, lowest first.
+        /// </summary>
+        public int Rank
+        {
+            get { return _rank; }
+            set { _rank = value; OnPropertyChanged("Rank"); }
         }
 
         protected virtual void OnPropertyChanged(string property)
