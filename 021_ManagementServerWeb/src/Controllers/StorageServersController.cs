@@ -233,6 +233,10 @@ namespace ManagementServer.Web.Controllers
                             // primary key alone, so a posted id cannot change which row is
                             // updated.
                             storageServer.InjectFrom(new StrictTypeLoopInjection(excludeProperties.ToArray()), viewModel);
+                            // The members the entity names otherwise, as the create map stores them.
+                            storageServer.PreviousRestoreWindowLength = viewModel.RestoreWindowLength;
+                            storageServer.PreviousRestoreWindowType = viewModel.RestoreWindowType;
+                            storageServer.MultipleStorageEnabled = !viewModel.RestrictBackupsToPrimaryStorage;
                         }
                
                         // For a new server this save is what assigns StorageServerId, which the

@@ -14,7 +14,7 @@ namespace ManagementServer.Web.Mapping.Profiles
             ;
 
             // Delete pages reuse the local record, mapped purely by matching member names.
-            CreateMap<ManagementServer.Service.BLL.Models.CloudStorageAccountComputer, ManagementServer.Web.Models.CloudStorageAccountComputers.DeleteCloudStorageAccountComputerViewModel>();
+            CreateMap<ManagementServer.Service.BLL.Models.CloudStorageAccountComputer, ManagementServer.Web.Common.Models.CloudStorageAccountComputers.DeleteCloudStorageAccountComputerViewModel>();
         }
     }
 

@@ -17,10 +17,24 @@ namespace ManagementServer.Web.Mapping.Profiles
         public StorageServerProfile()
         {
             // Creating a server stores the inverse of RestrictBackupsToPrimaryStorage as
-            // MasterKeyAccess, and the edit map below inverts it back, so both maps must change
+            // MultipleStorageEnabled, and the edit map below inverts it back, so both maps must change
             // together. A null TermsAndConditions is stored as an empty string. The Previous
-            // restore window fields take the form's RestoreWindow values, and quota and status
-            // fields are left for the service to fill.
+            // restore window fields take the form's RestoreWindow values; the quota and status
+            // fields are stored as chosen (the accounts created on the server take them).
+            CreateMap<CreateStorageServerViewModel, storage_server>()
+                .ForMember(destinationMember => destinationMember.PreviousRestoreWindowLength, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.RestoreWindowLength))
+                .ForMember(destinationMember => destinationMember.PreviousRestoreWindowType, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.RestoreWindowType))
+                .ForMember(destinationMember => destinationMember.MultipleStorageEnabled, memberOptions => memberOptions.MapFrom(sourceMember => !sourceMember.RestrictBackupsToPrimaryStorage))
+                .ForMember(destinationMember => destinationMember.TermsAndConditions, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.TermsAndConditions ?? string.Empty));
+
+            // The edit form reads the restore window from the Previous fields and shows
+            // RestrictBackupsToPrimaryStorage as the inverse of MultipleStorageEnabled, mirroring the
+            // create map.
+            CreateMap<storage_server, EditStorageServerViewModel>()
+                .ForMember(destinationMember => destinationMember.RestoreWindowLength, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.PreviousRestoreWindowLength))
+                .ForMember(destinationMember => destinationMember.RestoreWindowType, memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.PreviousRestoreWindowType))
+                .ForMember(destinationMember => destinationMember.RestrictBackupsToPrimaryStorage, memberOptions => memberOptions.MapFrom(sourceMember => !sourceMember.MultipleStorageEnabled));
+            // Only members with matching names are copied.
             CreateMap<storage_server, DeleteStorageServerViewModel>();
 
             // Specific

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ManagementServer.BackupServerClient;
+using ManagementServer.BackupServerClient.BackupServer;
 using System.Linq;
 using System.Linq.Expressions;
 using ManagementServer.Common;
@@ -185,7 +185,7 @@ namespace ManagementServer.Web.Common.Models.StorageServers
             GroupOverQuotaPercent = 110;
             // Together these give a restore window of 1 month, within the 1 to 2000 length range.
             RestoreWindowLength = 1;
-            RestoreWindowType = RestoreWindowType.Month;
+            RestoreWindowType = RestoreWindowType.Months;
             DeleteAccountAfterGracePeriodDays = 60;
             DisplayTermsAndConditions = false;
             TermsAndConditions = String.Empty;
@@ -241,9 +241,9 @@ namespace ManagementServer.Web.Common.Models.StorageServers
             RestoreWindowTypes = new SelectList(
                  new SelectListItem[]
                  {
-                     new SelectListItem { Text = "Days", Value = RestoreWindowType.Day.ToString() },
-                     new SelectListItem { Text = "Weeks", Value = RestoreWindowType.Week.ToString() },
-                     new SelectListItem { Text = "Months", Value = RestoreWindowType.Month.ToString() }
+                     new SelectListItem { Text = "Days", Value = RestoreWindowType.Days.ToString() },
+                     new SelectListItem { Text = "Weeks", Value = RestoreWindowType.Weeks.ToString() },
+                     new SelectListItem { Text = "Months", Value = RestoreWindowType.Months.ToString() }
                  },
                  "Value",
                  "Text"

@@ -1,17 +1,17 @@
 using Humanizer;
 using Humanizer.Localisation;
-using ManagementServer.Web.Extensions;
+using ManagementServer.Web.Common.Extensions;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 
-namespace ManagementServer.Web.Models.CloudStorageAccounts
+namespace ManagementServer.Web.Common.Models.CloudStorageAccounts
 {
     /// <summary>
     /// View model for one cloud storage account page; derived display strings are computed on each
     /// read from the raw values set on it.
     /// </summary>
-    public class ViewCloudStorageAccountViewModel : BaseViewModel
+    public class ViewCloudStorageAccountViewModel
     {
         public long CloudStorageAccountId { get; set; }
 
@@ -151,7 +151,7 @@ namespace ManagementServer.Web.Models.CloudStorageAccounts
             {
                 // Both unit limits are set to the same unit so the text stays in the stored unit
                 // rather than being rolled up into a larger one.
-                switch (RestoreWindowType)
+                switch (RestoreWindowType?.ToUpperInvariant())
                 {
                     case "MONTHS":
                         // A month is taken as 31 days, so a length of 3 gives 93 days; the 31D
