@@ -463,6 +463,7 @@ namespace ManagementServer.Web
                 {
                     builder.AddService(Microsoft.OData.ServiceLifetime.Singleton, serviceProvider => BuildEdmModel(app.ApplicationServices, apiVersion));
                     builder.AddService<ODataSerializerProvider>(Microsoft.OData.ServiceLifetime.Singleton, serviceProvider => new CustomODataSerializerProvider(serviceProvider, app.ApplicationServices.GetRequiredService<IODataResourceProcessor>()));
+                    builder.AddService<Microsoft.AspNet.OData.Query.Expressions.FilterBinder>(Microsoft.OData.ServiceLifetime.Transient, serviceProvider => new ManagementServer.Web.OData.NullEqualityFilterBinder(serviceProvider));
                     builder.AddService<System.Collections.Generic.IEnumerable<Microsoft.AspNet.OData.Routing.Conventions.IODataRoutingConvention>>(Microsoft.OData.ServiceLifetime.Singleton,
                         serviceProvider => Microsoft.AspNet.OData.Routing.Conventions.ODataRoutingConventions.CreateDefaultWithAttributeRouting("odata", endpoints.ServiceProvider));
                 });

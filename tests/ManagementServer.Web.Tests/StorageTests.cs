@@ -67,6 +67,22 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
+        public async Task TheCloudStorageAccountsPagesFilterOnEnabledObnoLorServersKeepsAnS3Server()
+        {
+            using (var s3 = new AmazonS3Client(AccessKey, SecretKey, new AmazonS3Config { ServiceURL = $"http://127.0.0.1:{s3Port}", ForcePathStyle = true }))
+            {
+                await s3.PutBucketAsync("offsite");
+            }
+
+            var api = await factory.CreateApiClientAsync();
+            Assert.Equal(HttpStatusCode.Created, (await api.PostAsync("api/StorageServers", TestHelpers.Json($"{{\"@odata.type\":\"#StorageServer.CreateAmazonS3CompatibleStorageServerRequest\",\"Name\":\"Offsite\",\"Url\":\"http://127.0.0.1:{s3Port}\",\"AccessKeyId\":\"{AccessKey}\",\"SecretAccessKey\":\"{SecretKey}\",\"BucketName\":\"offsite\"}}"))).StatusCode);
+
+            // An S3 server's ObnoLor-cast Enabled is null, and null ne false holds.
+            var servers = await (await api.GetAsync("api/StorageServers?$filter=StorageServer.ObnoLorStorageServer/Enabled ne false")).ReadJsonAsync();
+            Assert.Contains(servers["value"], x => (string)x["Name"] == "Offsite");
+        }
+
+        [Fact]
         public async Task ObnoLorStorageServerGroupsAreUpdatedAndExportedAsCsvAndPdf()
         {
             var port = TestHelpers.FreePort();
