@@ -80,6 +80,28 @@ namespace ManagementServer.Web.Tests
             Assert.Contains("\"type\":7", answer);
         }
 
+        [Fact]
+        public async Task DeletingAJobOrAnAgentReachesTheSignedInPages()
+        {
+            var agentId = factory.AddAgent("Desktop 11");
+            var jobId = factory.WithDatabase(database =>
+            {
+                var job = database.job_history.Add(new Database.Model.job_history { AgentId = agentId, JobName = "Documents", Status = 1, StartDateTime = System.DateTime.UtcNow });
+                database.SaveChanges();
+                return job.JobId;
+            });
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
+            var page = await OpenHubAsync(browser, "signalr");
+            var api = await factory.CreateApiClientAsync();
+
+            Assert.Equal(HttpStatusCode.NoContent, (await api.DeleteAsync($"api/JobHistories({jobId})")).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, (await api.DeleteAsync($"api/Agents({agentId})")).StatusCode);
+            var pushed = await PollUntilAsync(browser, page, "\"target\":\"AgentDeleted\"");
+            Assert.Contains("\"target\":\"JobDeleted\"", pushed);
+            Assert.Contains("\"target\":\"AgentDeleted\"", pushed);
+        }
+
         /// <summary>Negotiates and opens a long-polling connection, sends the handshake and reads its answer; returns the connection's address.</summary>
         private static async Task<string> OpenHubAsync(HttpClient client, string hub)
         {

@@ -6,6 +6,7 @@ using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Services.BLL.Exceptions;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Common.Providers;
+using ManagementServer.Web.Hubs;
 using Agent = ManagementServer.Web.Common.Models.Agent;
 
 namespace ManagementServer.Web.Services
@@ -20,14 +21,16 @@ namespace ManagementServer.Web.Services
         private readonly AgentRepository agentRepository;
         private readonly UserService userService;
         private readonly IUserProvider userProvider;
+        private readonly ManagementBroadcaster broadcaster;
 
-        public AgentService(ManagementServerDatabase context, UserRepository userRepository, AgentRepository agentRepository, UserService userService, IUserProvider userProvider)
+        public AgentService(ManagementServerDatabase context, UserRepository userRepository, AgentRepository agentRepository, UserService userService, IUserProvider userProvider, ManagementBroadcaster broadcaster)
         {
             this.context = context;
             this.userRepository = userRepository;
             this.agentRepository = agentRepository;
             this.userService = userService;
             this.userProvider = userProvider;
+            this.broadcaster = broadcaster;
         }
 
         public IQueryable<agent> GetAccessible()
@@ -73,10 +76,13 @@ namespace ManagementServer.Web.Services
                 throw new UnauthorizedGroupAccessException();
             }
 
+            var agent = context.agents.SingleOrDefault(x => x.AgentId == agentId);
             if (!agentRepository.DeleteById(agentId))
             {
                 throw new AgentIdNotFoundException(agentId);
             }
+
+            broadcaster.OnAgentDeleted(agent);
         }
     }
 }

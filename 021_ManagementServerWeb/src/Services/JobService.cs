@@ -5,6 +5,7 @@ using ManagementServer.Database.Model;
 using ManagementServer.Service.BLL.Exceptions;
 using ManagementServer.Service.BLL.Repository;
 using ManagementServer.Services.BLL.Exceptions;
+using ManagementServer.Web.Hubs;
 using JobHistory = ManagementServer.Web.Common.Models.Jobs.JobHistory;
 
 namespace ManagementServer.Web.Services
@@ -18,13 +19,15 @@ namespace ManagementServer.Web.Services
         private readonly JobHistoryRepository jobHistoryRepository;
         private readonly UserService userService;
         private readonly IMapper mapper;
+        private readonly ManagementBroadcaster broadcaster;
 
-        public JobService(ManagementServerDatabase context, JobHistoryRepository jobHistoryRepository, UserService userService, IMapper mapper)
+        public JobService(ManagementServerDatabase context, JobHistoryRepository jobHistoryRepository, UserService userService, IMapper mapper, ManagementBroadcaster broadcaster)
         {
             this.context = context;
             this.jobHistoryRepository = jobHistoryRepository;
             this.userService = userService;
             this.mapper = mapper;
+            this.broadcaster = broadcaster;
         }
 
         /// <summary>
@@ -41,6 +44,7 @@ namespace ManagementServer.Web.Services
         {
             var jobHistory = GetAccessibleEntity(jobId);
             jobHistoryRepository.DeleteJobHistory(jobHistory.AgentId, jobId);
+            broadcaster.OnJobDeleted(jobHistory.agent, jobId);
         }
 
         private job_history GetAccessibleEntity(long jobId)
