@@ -269,8 +269,16 @@ namespace ManagementServer.Web
                 });
                 options.Map<ManagementServer.Service.BLL.Exceptions.BackupClientLicenseKeyValidationException>(exception => new ProblemDetails
                     { Status = StatusCodes.Status400BadRequest, Title = "Bad Request", Detail = exception.Message, Type = "https://httpstatuses.io/400" });
-                // The management service (agents, jobs, devices, restore) cannot be reached, or
-                // answers a fault: the operation is unavailable, not a server error.
+                // The management service answers that the agent is not connected: the 404 the agent endpoints
+                // document; any other fault it answers keeps its own message.
+                options.Map<System.ServiceModel.FaultException>((context, exception) => exception.CreateMessageFault() is { HasDetail: true } fault &&
+                    fault.GetReaderAtDetailContents().LocalName == nameof(ManagementServer.Service.Library.AgentUnavailableFault),
+                    (context, exception) => new ProblemDetails { Status = StatusCodes.Status404NotFound, Title = "Not Found", Type = "https://httpstatuses.io/404",
+                        Detail = System.Text.RegularExpressions.Regex.Replace(Attributes.ProducesStatus404AgentNotFoundResponseAttribute.ErrorMessage, "<[^>]+>", string.Empty) });
+                options.Map<System.ServiceModel.FaultException>(exception => new ProblemDetails
+                    { Status = StatusCodes.Status500InternalServerError, Title = "The management service could not complete the operation.", Detail = exception.Message, Type = "https://httpstatuses.io/500" });
+                // The management service (agents, jobs, devices, restore) cannot be reached: the
+                // operation is unavailable, not a server error.
                 options.Map<System.ServiceModel.CommunicationException>(exception => new ProblemDetails
                 {
                     Status = StatusCodes.Status503ServiceUnavailable,
