@@ -745,7 +745,7 @@ namespace ManagementServer.Service.Library.AgentService
             // Collect the client IP that just connected and update the database.
             MessageProperties properties = (MessageProperties)this.operationContextProvider.IncomingMessageProperties;
             var endpointProperty = properties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
-            string clientIp = endpointProperty.Address;
+            string clientIp = endpointProperty?.Address;
             agent.IpAddress = clientIp;
 #endif
             agent.LastActivityDate = DateTime.UtcNow;
