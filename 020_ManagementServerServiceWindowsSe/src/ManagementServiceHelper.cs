@@ -365,6 +365,10 @@ namespace ManagementServer.Service.WindowsServiceHost
                 // this, hence the rebuild as a CustomBinding below.
                 reliableSessionBindingElement.MaxPendingChannels = 4 * 4 * 1024;
             }
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                bindingElements.Insert(0, new AgentCallbackReplyBindingElement());
+            }
             // A CustomBinding would otherwise fall back to default timeouts, name and namespace,
             // so the originals are copied across.
             var customBinding = new CustomBinding(bindingElements)
