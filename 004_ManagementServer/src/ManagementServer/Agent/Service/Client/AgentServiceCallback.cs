@@ -305,22 +305,26 @@ namespace ManagementServer.Agent.Service.Client
 
         AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleAddNewDevice(AgentService.AgentDevice newDevice)
         {
+            newDevice = AsEngineDevice(newDevice);
             return this.deviceManager.CreateDevice(GetDeviceType(newDevice), newDevice);
         }
 
         AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleUpdateDevice(AgentService.AgentDevice updatedDevice)
         {
+            updatedDevice = AsEngineDevice(updatedDevice);
             return this.deviceManager.UpdateDevice(GetDeviceType(updatedDevice), updatedDevice);
         }
 
         AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleDeleteDevice(AgentService.AgentDevice deviceToDelete)
         {
+            deviceToDelete = AsEngineDevice(deviceToDelete);
             return this.deviceManager.DeleteDevice(GetDeviceType(deviceToDelete), deviceToDelete);
         }
 
         AgentService.CheckCredentialResult AgentService.IAgentServiceCallback.HandleCheckDeviceCredential(AgentService.AgentDevice device)
         {
             var result = new AgentService.CheckCredentialResult();
+            device = AsEngineDevice(device);
             this.deviceManager.TestDeviceConnection(GetDeviceType(device), device, ref result);
             return result;
         }
@@ -468,6 +472,15 @@ namespace ManagementServer.Agent.Service.Client
                 return (int)SDSMediaTypes.SDS_NNWEB;
             }
             return device is AgentService.AgentNetworkDevice ? (int)SDSMediaTypes.SDS_NETWORK_DISK : 0;
+        }
+
+        /// <summary>
+        /// A local device is a disk device on a folder: the engine keeps it as its network-disk device on that path.
+        /// </summary>
+        private static AgentService.AgentDevice AsEngineDevice(AgentService.AgentDevice device)
+        {
+            var local = device as AgentService.AgentLocalDevice;
+            return local == null ? device : new AgentService.AgentNetworkDevice { Name = local.Name, Path = local.Path, Domain = local.Domain, UserName = local.UserName, Password = local.Password };
         }
 
         private static AgentService.BackupPolicy AsPolicy(AgentService.Job job)
