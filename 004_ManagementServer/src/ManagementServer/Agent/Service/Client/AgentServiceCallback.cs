@@ -252,7 +252,7 @@ namespace ManagementServer.Agent.Service.Client
 
         void AgentService.IAgentServiceCallback.HandleStartBackupJob(string jobName)
         {
-            // Policies are re-read before the start, so the job runs against the current policy set.
+            // The policies are re-read beside the start: the job runs as the engine holds it now.
             this.RestartAgentMonitorTimer();
             this.callbackSupport.JobStart(jobName);
         }
@@ -613,9 +613,13 @@ namespace ManagementServer.Agent.Service.Client
             return result.ToArray();
         }
 
+        /// <summary>
+        /// The policies are read from the management server off the callback's thread: that thread receives the
+        /// channel's messages under Mono, so a server call made on it never gets its reply.
+        /// </summary>
         private void RestartAgentMonitorTimer()
         {
-            this.monitor.MonitorBackupPolicies();
+            System.Threading.ThreadPool.QueueUserWorkItem(state => this.monitor.MonitorBackupPolicies());
         }
 
         private string[] GetPolicies()
