@@ -17,6 +17,7 @@ namespace ManagementServer.Service.BLL.Jobs
     [KnownType(typeof(HyperVVirtualMachineReplicationBackupJob))]
     [KnownType(typeof(HyperVVirtualMachineFileLevelRestoreJob))]
     [KnownType(typeof(BackupPolicy))]
+    [KnownType(typeof(BackupJob))]
     [KnownType(typeof(BackupPolicy2))]
     public abstract class Job : IJob
     {

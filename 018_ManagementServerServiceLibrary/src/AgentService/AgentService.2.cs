@@ -61,6 +61,7 @@ namespace ManagementServer.Service.Library.AgentService
     [KnownType(typeof(HyperVVirtualMachineReplicationBackupJob))]
     [KnownType(typeof(HyperVVirtualMachineFileLevelRestoreJob))]
     [KnownType(typeof(BackupPolicy))]
+    [KnownType(typeof(BackupJob))]
     [KnownType(typeof(BackupPolicy2))]
     public abstract class Job
     {

@@ -108,6 +108,7 @@ namespace ManagementServer.Agent.Service.AgentService
     [KnownType(typeof(HyperVVirtualMachineReplicationBackupJob))]
     [KnownType(typeof(HyperVVirtualMachineFileLevelRestoreJob))]
     [KnownType(typeof(BackupPolicy))]
+    [KnownType(typeof(BackupJob))]
     [KnownType(typeof(BackupPolicy2))]
     public abstract class Job
     {
