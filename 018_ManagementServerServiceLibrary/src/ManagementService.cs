@@ -977,7 +977,7 @@ namespace ManagementServer.Service.Library
                 var clientCallback = this.managementServiceHelper.GetClientCallBack(agentId, false);
                 if (includeUnmanagedJobsIfOnline && clientCallback != null)
                 {
-                    var managedJobNames = jobs.Select(j => j.Name).ToList();
+                    var managedJobNames = jobs.Select(j => ((BackupPolicy)j).BasicData.PolicyName).ToList();
                     var agentJobs = this.InvokeOnAgent(agentId, callback => this.mappingEngine.Map<List<AgentService.Job>, List<Job>>(callback.GetJobs()));
                     jobs.AddRange(agentJobs.Where(j => !managedJobNames.Contains(j.Name)));
                 }
