@@ -32,6 +32,9 @@ namespace ManagementServer.Common
 
             var driveLetterPattern = "^[a-zA-Z]:\\\\";
             var normalizedPath = path;
+            // An agent under Mono names its folders from the root ("/srv/backup"): checked as a path on a drive.
+            if (normalizedPath.StartsWith("/", System.StringComparison.Ordinal))
+                normalizedPath = "c:" + normalizedPath;
             if (normalizedPath.StartsWith(string.Format("{0}\\", Validation.Paths.Network), System.StringComparison.Ordinal))
                 normalizedPath = normalizedPath.Substring(Validation.Paths.Network.Length);
             else if (!normalizedPath.StartsWith(@"\\", System.StringComparison.Ordinal) &&
