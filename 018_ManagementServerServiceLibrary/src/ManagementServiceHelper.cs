@@ -451,7 +451,7 @@ using JobHistory = ManagementServer.Service.BLL.JobHistory;
                 var agentRepository = new AgentRepository(context, this.mappingEngine);
                 agentRepository.UpdateActivityDate(agentId);
             }
-            catch (TimeoutException)
+            catch (Exception ex) when (ex is TimeoutException || ex is ObjectDisposedException || ex is CommunicationException && !(ex is FaultException))
             {
                 Library.AgentService.AgentService.RemoveClientMachine(context, this.mappingEngine, agentId);
 
@@ -473,7 +473,7 @@ using JobHistory = ManagementServer.Service.BLL.JobHistory;
                 agentRepository.UpdateActivityDate(agentId);
                 return result;
             }
-            catch (TimeoutException)
+            catch (Exception ex) when (ex is TimeoutException || ex is ObjectDisposedException || ex is CommunicationException && !(ex is FaultException))
             {
                 Library.AgentService.AgentService.RemoveClientMachine(context, this.mappingEngine, agentId);
                 throw new FaultException<AgentUnavailableFault>(new AgentUnavailableFault(agentId));
