@@ -33,7 +33,8 @@ namespace ManagementService.Tests
             ManagementServerLicenseActivation.LicenseActivationFile = Path.Combine(directory, "LicenseActivation.xml");
             var creation = new System.Threading.Thread(() =>
             {
-                using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(directory, "ManagementServer.db")))
+                // GUIDs as the service's connection string stores them: EF keeps the first connection's GUID form.
+                using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(directory, "ManagementServer.db") + ";BinaryGUID=True"))
                 using (var context = new ManagementServerDatabase(connection))
                 {
                     new Initializer().InitializeDatabase(context);
@@ -56,7 +57,10 @@ namespace ManagementService.Tests
 
             AgentAddress = new Uri($"net.tcp://127.0.0.1:{FreePort()}/AgentService");
             agentHost = new ServiceHost(serviceProvider.GetRequiredService<IAgentService>());
-            agentHost.AddServiceEndpoint(typeof(IAgentService), binding, AgentAddress);
+            // As the service host builds its agent endpoint under Mono: the callbacks' replies are read apart.
+            var agentBinding = new System.ServiceModel.Channels.CustomBinding(binding);
+            agentBinding.Elements.Insert(0, new AgentCallbackReplyBindingElement());
+            agentHost.AddServiceEndpoint(typeof(IAgentService), agentBinding, AgentAddress);
             agentHost.Description.Behaviors.Add(new ExceptionShieldingAttribute("WCF Exception Shielding"));
             agentHost.Open();
         }
