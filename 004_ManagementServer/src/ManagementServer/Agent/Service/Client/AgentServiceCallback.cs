@@ -252,7 +252,7 @@ namespace ManagementServer.Agent.Service.Client
 
         void AgentService.IAgentServiceCallback.HandleStartBackupJob(string jobName)
         {
-            // Policies are re-read before the start, so the job runs against the current policy set.
+            // The policies are re-read beside the start: the job runs as the engine holds it now.
             this.RestartAgentMonitorTimer();
             this.callbackSupport.JobStart(jobName);
         }
@@ -305,22 +305,26 @@ namespace ManagementServer.Agent.Service.Client
 
         AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleAddNewDevice(AgentService.AgentDevice newDevice)
         {
+            newDevice = AsEngineDevice(newDevice);
             return this.deviceManager.CreateDevice(GetDeviceType(newDevice), newDevice);
         }
 
         AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleUpdateDevice(AgentService.AgentDevice updatedDevice)
         {
+            updatedDevice = AsEngineDevice(updatedDevice);
             return this.deviceManager.UpdateDevice(GetDeviceType(updatedDevice), updatedDevice);
         }
 
         AgentService.DeviceActionResult AgentService.IAgentServiceCallback.HandleDeleteDevice(AgentService.AgentDevice deviceToDelete)
         {
+            deviceToDelete = AsEngineDevice(deviceToDelete);
             return this.deviceManager.DeleteDevice(GetDeviceType(deviceToDelete), deviceToDelete);
         }
 
         AgentService.CheckCredentialResult AgentService.IAgentServiceCallback.HandleCheckDeviceCredential(AgentService.AgentDevice device)
         {
             var result = new AgentService.CheckCredentialResult();
+            device = AsEngineDevice(device);
             this.deviceManager.TestDeviceConnection(GetDeviceType(device), device, ref result);
             return result;
         }
@@ -470,6 +474,15 @@ namespace ManagementServer.Agent.Service.Client
             return device is AgentService.AgentNetworkDevice ? (int)SDSMediaTypes.SDS_NETWORK_DISK : 0;
         }
 
+        /// <summary>
+        /// A local device is a disk device on a folder: the engine keeps it as its network-disk device on that path.
+        /// </summary>
+        private static AgentService.AgentDevice AsEngineDevice(AgentService.AgentDevice device)
+        {
+            var local = device as AgentService.AgentLocalDevice;
+            return local == null ? device : new AgentService.AgentNetworkDevice { Name = local.Name, Path = local.Path, Domain = local.Domain, UserName = local.UserName, Password = local.Password };
+        }
+
         private static AgentService.BackupPolicy AsPolicy(AgentService.Job job)
         {
             var policy = job as AgentService.BackupPolicy;
@@ -600,9 +613,13 @@ namespace ManagementServer.Agent.Service.Client
             return result.ToArray();
         }
 
+        /// <summary>
+        /// The policies are read from the management server off the callback's thread: that thread receives the
+        /// channel's messages under Mono, so a server call made on it never gets its reply.
+        /// </summary>
         private void RestartAgentMonitorTimer()
         {
-            this.monitor.MonitorBackupPolicies();
+            System.Threading.ThreadPool.QueueUserWorkItem(state => this.monitor.MonitorBackupPolicies());
         }
 
         private string[] GetPolicies()
