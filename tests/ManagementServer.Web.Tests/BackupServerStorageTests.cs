@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using ManagementServer.Common;
 using Xunit;
@@ -23,15 +20,6 @@ namespace ManagementServer.Web.Tests
         public static Process Start(int port) => TestHelpers.StartProcess("dotnet", port,
             Path.Combine(TestHelpers.RepositoryRoot, "stubs", "BackupServer", "bin", TestHelpers.Configuration, "net10.0", "BackupServer.dll"),
             "--urls", $"http://127.0.0.1:{port}", "--apikey", ApiKey, "--storage", "/srv/backup/storage1;/srv/backup/storage2", "--backup-port", "2000");
-
-        /// <summary>Posts a page's form (its antiforgery token with the given fields) as a browser does.</summary>
-        public static async Task<HttpResponseMessage> PostFormAsync(this HttpClient browser, string path, params (string Name, string Value)[] fields)
-        {
-            var page = await browser.GetStringAsync(path);
-            var token = Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
-            var form = fields.Select(x => new KeyValuePair<string, string>(x.Name, x.Value)).Append(new KeyValuePair<string, string>("__RequestVerificationToken", token));
-            return await browser.PostAsync(path, new FormUrlEncodedContent(form));
-        }
     }
 
     public class BackupServerStorageServerTests : IClassFixture<WebServerFactory>

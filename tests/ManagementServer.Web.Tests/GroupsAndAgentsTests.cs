@@ -46,11 +46,7 @@ namespace ManagementServer.Web.Tests
             var groupId = factory.WithDatabase(database => { var g = database.groups.Add(new Database.Model.group { GroupName = "Depot", ParentGroupId = 1 }); database.SaveChanges(); return g.GroupId; });
             var browser = factory.CreateBrowser();
             await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
-            async Task<HttpResponseMessage> Post(string path, string name)
-            {
-                var token = System.Text.RegularExpressions.Regex.Match(await browser.GetStringAsync(path), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
-                return await browser.PostAsync(path, new FormUrlEncodedContent(new Dictionary<string, string> { ["GroupName"] = name, ["ParentGroupId"] = "1", ["__RequestVerificationToken"] = token }));
-            }
+            Task<HttpResponseMessage> Post(string path, string name) => browser.PostFormAsync(path, ("GroupName", name), ("ParentGroupId", "1"));
 
             Assert.Contains("The Name field is required.", await (await Post($"Groups/Edit/{groupId}", "")).Content.ReadAsStringAsync());
             Assert.Equal($"/Groups/{groupId}", (await Post($"Groups/Edit/{groupId}", "Main depot")).Headers.Location.OriginalString);

@@ -46,12 +46,7 @@ namespace ManagementServer.Web.Tests
             await browser.SignInAsync("newcomer", "Newcomer-Pass1");
             Assert.EndsWith("/Manage/ChangePassword?ReturnUrl=%2fDashboard", (await browser.GetAsync("Dashboard")).Headers.Location.ToString());
 
-            var page = await browser.GetStringAsync("Manage/ChangePassword");
-            var token = System.Text.RegularExpressions.Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
-            var changed = await browser.PostAsync("Manage/ChangePassword", new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
-            {
-                ["OldPassword"] = "Newcomer-Pass1", ["NewPassword"] = "Newcomer-Pass2", ["ConfirmPassword"] = "Newcomer-Pass2", ["__RequestVerificationToken"] = token
-            }));
+            var changed = await browser.PostFormAsync("Manage/ChangePassword", ("OldPassword", "Newcomer-Pass1"), ("NewPassword", "Newcomer-Pass2"), ("ConfirmPassword", "Newcomer-Pass2"));
             Assert.EndsWith("/Manage/ChangePasswordSuccess", changed.Headers.Location.ToString());
             Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync("Dashboard")).StatusCode);
         }

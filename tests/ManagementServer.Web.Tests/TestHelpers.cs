@@ -22,16 +22,16 @@ namespace ManagementServer.Web.Tests
         public static async Task<JObject> ReadJsonAsync(this HttpResponseMessage response) => JObject.Parse(await response.Content.ReadAsStringAsync());
 
         /// <summary>Signs in through the cookie sign-in page (the form and its antiforgery token), as a browser does.</summary>
-        public static async Task<HttpResponseMessage> SignInAsync(this HttpClient browser, string userName, string password)
+        public static Task<HttpResponseMessage> SignInAsync(this HttpClient browser, string userName, string password) =>
+            browser.PostFormAsync("Account/Login", ("UserName", userName), ("Password", password));
+
+        /// <summary>Posts a page's form (its antiforgery token with the given fields) as a browser does.</summary>
+        public static async Task<HttpResponseMessage> PostFormAsync(this HttpClient browser, string path, params (string Name, string Value)[] fields)
         {
-            var page = await browser.GetStringAsync("Account/Login");
+            var page = await browser.GetStringAsync(path);
             var token = Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
-            return await browser.PostAsync("Account/Login", new FormUrlEncodedContent(new[]
-            {
-                new System.Collections.Generic.KeyValuePair<string, string>("UserName", userName),
-                new System.Collections.Generic.KeyValuePair<string, string>("Password", password),
-                new System.Collections.Generic.KeyValuePair<string, string>("__RequestVerificationToken", token)
-            }));
+            var form = fields.Select(x => new System.Collections.Generic.KeyValuePair<string, string>(x.Name, x.Value)).Append(new System.Collections.Generic.KeyValuePair<string, string>("__RequestVerificationToken", token));
+            return await browser.PostAsync(path, new FormUrlEncodedContent(form));
         }
 
         /// <summary>Works with the program's own database (012's model) in a scope of the server.</summary>
