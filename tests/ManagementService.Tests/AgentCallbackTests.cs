@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading;
+using Encryption;
 using ManagementServer.Agent.Service.Client;
 using ManagementServer.Agent.Service.Client.Services;
 using ManagementServer.Database.Model;
@@ -58,7 +59,13 @@ namespace ManagementService.Tests
             });
             var service = fixture.Connect("admin", duplex: false);
 
-            Assert.Equal("Success", service.AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Backups", Path = destination }).DeviceStatusType);
+            Assert.Equal("Success", service.AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Backups", Path = destination, UserName = "u1", Password = "my password" }).DeviceStatusType);
+            // The engine holds the password in plain text, the stored row holds it encrypted once.
+            Assert.Equal("my password", EncryptionUtility.Decrypt(AgentServiceClientSingleton.DeviceManager.ReadNetworkDevice((int)BackupClientEngineControlLib.SDSMediaTypes.SDS_NETWORK_DISK, "Backups").Password));
+            using (var context = fixture.OpenDatabase())
+            {
+                Assert.Equal("my password", EncryptionUtility.Decrypt(context.AgentLocalDevices.Single(d => d.Name == "Backups").Password));
+            }
             Assert.Contains(service.GetAgentDevices(agentGuid, true), d => d.Name == "Backups");
 
             // The job as the agent keeps it once it has read the job's policy from the service.

@@ -1,4 +1,5 @@
 using AutoMapper;
+using ManagementServer.Database.Model.Mapping.Resolvers;
 using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.Models.Agent.Devices;
 
@@ -36,8 +37,10 @@ namespace ManagementServer.Service.Library.Mapping.Profiles
             CreateMap<AgentService.AgentLocalDevice, AgentLocalDevice>()
                 .IncludeBase<AgentService.AgentDevice, AgentDevice>();
 
+            // The agent decrypts a device's password: the plain password of the business device goes to it encrypted.
             CreateMap<AgentLocalDevice, AgentService.AgentLocalDevice>()
-                .IncludeBase<AgentDevice, AgentService.AgentDevice>();
+                .IncludeBase<AgentDevice, AgentService.AgentDevice>()
+                .ForMember(destinationMember => destinationMember.Password, memberOptions => memberOptions.ConvertUsing(new DecryptedStringResolver(), sourceMember => sourceMember.Password));
             CreateMap<AgentService.AgentNetworkDevice, AgentNetworkDevice>()
                 .IncludeBase<AgentService.AgentDevice, AgentDevice>();
 
