@@ -99,6 +99,12 @@ namespace ManagementServer.Web.Tests
                 Assert.Contains("3 weeks", await browser.GetStringAsync($"CloudStorageAccounts/Details/{id}"));
                 Assert.Contains("LAPTOP-ALICE", await browser.GetStringAsync($"api/CloudStorageAccounts({id})/CloudStorageAccount.ObnoLorCloudStorageAccount?$expand=Computers"));
 
+                // The operator (EditStorageServers) deletes the computer through its account's owner.
+                var computerId = backupServerClient.GetComputerAccounts(user.UserId).Single().ComputerAccId;
+                Assert.Contains("LAPTOP-ALICE", await browser.GetStringAsync($"CloudStorageAccountComputers/Delete/{computerId}"));
+                Assert.Equal(HttpStatusCode.Redirect, (await browser.PostFormAsync($"CloudStorageAccountComputers/Delete/{computerId}")).StatusCode);
+                Assert.Empty(backupServerClient.GetComputerAccounts(user.UserId));
+
                 Assert.Equal(HttpStatusCode.Redirect, (await browser.PostFormAsync($"CloudStorageAccounts/Delete/{id}")).StatusCode);
                 Assert.Equal("DELETED", backupServerClient.GetUser("alice").AccountStatus);
             }

@@ -40,7 +40,7 @@ namespace ManagementServer.Web.Controllers
             // computers of any account. Everyone else is limited to their own user name.
             if (User.IsInRole("EditStorageServers"))
             {
-                userName = cloudStorageAccountService.GetUserNameForCloudStorageAccount(id);
+                userName = cloudStorageAccountService.GetUserNameForCloudStorageAccountComputer(id);
             }
 
             // A computer not found for this user name gives NotFound, so another user's computers
@@ -71,7 +71,7 @@ namespace ManagementServer.Web.Controllers
 
                 if (User.IsInRole("EditStorageServers"))
                 {
-                    userName = cloudStorageAccountService.GetUserNameForCloudStorageAccount(id);
+                    userName = cloudStorageAccountService.GetUserNameForCloudStorageAccountComputer(id);
                 }
 
                 cloudStorageAccountComputer = cloudStorageAccountService.GetCloudStorageAccountComputer(userName, id);

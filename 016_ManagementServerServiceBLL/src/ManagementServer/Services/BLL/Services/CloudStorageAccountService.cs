@@ -219,6 +219,24 @@ namespace ManagementServer.Services.BLL.Services
             return cloudStorageAccount.User.UserName;
         }
 
+        public string GetUserNameForCloudStorageAccountComputer(long cloudStorageAccountComputerId)
+        {
+            var storageServer = storageServerRepository.GetStorageServer();
+            if (storageServer == null)
+            {
+                throw new StorageServerNotFoundException();
+            }
+
+            var client = new ManagementServer.BackupServerClient.BackupServerClient(storageServer.Url, storageServer.ApiKey);
+
+            var computerAccount = client.GetComputerAccountWithExpandedUser(cloudStorageAccountComputerId);
+            if (computerAccount == null)
+            {
+                return null;
+            }
+            return cloudStorageAccountRepository.GetCloudStorageAccounts().SingleOrDefault(x => x.Username == computerAccount.User.UserName)?.User.UserName;
+        }
+
         public cloud_storage_account GetCloudStorageAccount(string userName, long cloudStorageAccountId, bool refreshFromLicenseServer = false)
         {
             var cloudStorageAccount = cloudStorageAccountRepository.GetCloudStorageAccount(userName, cloudStorageAccountId);

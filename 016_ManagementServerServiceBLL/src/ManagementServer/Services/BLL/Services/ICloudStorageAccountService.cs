@@ -41,6 +41,7 @@ namespace ManagementServer.Services.BLL.Services
         IQueryable<cloudStorageAccountDatabaseModel> GetCloudStorageAccounts(string userName);
         string GetUserNameForAmazonS3CompatibleCloudStorageAccount(long cloudStorageAccountId);
         string GetUserNameForCloudStorageAccount(long cloudStorageAccountId);
+        string GetUserNameForCloudStorageAccountComputer(long cloudStorageAccountComputerId);
         bool IsUsernameUnique(string username);
         string SerializeDeviceData(cloudStorageAccount cloudStorageAccount, DeviceConnection deviceConnection);
         bool UpdateCloudStorageAccount(cloudStorageAccountDatabaseModel cloudStorageAccount, License license);
