@@ -1,8 +1,8 @@
 // Stands in for the remote backup-server web application that 010's BackupServerClient talks to:
 // OData service under /odata (Groups, Storages, Users, ApfComputerAccounts, the DeleteData action,
 // IniFile) guarded by the x-api-key header, and the OAuth password-grant token endpoint api/oauth2/token.
-// Data is kept in memory. Start:
-//   dotnet run --project stubs/BackupServer -- --urls http://127.0.0.1:5082 --apikey KEY --storage /srv/backup/storage1 --backup-port 2000
+// Data is kept in memory; --group names the groups it starts with, as a fresh server has one. Start:
+//   dotnet run --project stubs/BackupServer -- --urls http://127.0.0.1:5082 --apikey KEY --storage /srv/backup/storage1 --group Everyone --backup-port 2000
 using System;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -25,8 +25,8 @@ namespace BackupServer
 
         /// <summary>
         /// Settings: apikey (the key every OData request must carry), storage (the storage paths
-        /// the server offers, separated by ';'), backup-port (the port its ini file's
-        /// [Configuration] Backup Port names, where backup clients connect).
+        /// the server offers, separated by ';'), group (the groups it starts with, separated by ';'),
+        /// backup-port (the port its ini file's [Configuration] Backup Port names, where backup clients connect).
         /// </summary>
         public static Microsoft.AspNetCore.Builder.WebApplication Build(string[] args)
         {
@@ -34,6 +34,12 @@ namespace BackupServer
             var apiKey = builder.Configuration["apikey"];
             var storagePaths = (builder.Configuration["storage"] ?? "/srv/backup/storage1").Split(';', StringSplitOptions.RemoveEmptyEntries);
             var store = new Store(storagePaths);
+            foreach (var groupName in (builder.Configuration["group"] ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries))
+            {
+                store.Groups.Add(new Group { GroupId = store.NextId(), Name = groupName, Status = "ACTIVE", QuotaSetting = "OFF", NearQuotaPercent = 90, NearQuotaAction = "NO-ACTION",
+                    AtQuotaAction = "NO-ACTION", OverQuotaPercent = 110, OverQuotaAction = "NO-ACTION" });
+            }
+
             if (builder.Configuration["backup-port"] != null)
             {
                 store.IniFile.Add(new IniFileEntry { Section = "Configuration", Key = "Backup Port", Values = { builder.Configuration["backup-port"] } });
