@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
@@ -38,24 +39,7 @@ namespace ManagementService.Tests
             Environment.SetEnvironmentVariable("BACKUP_ENGINE_DATA", Path.Combine(root, "engine"));
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cmcPolicies.xml"));
             var agentGuid = Guid.NewGuid();
-            using (var context = fixture.OpenDatabase())
-            {
-                context.agents.Add(new agent { AgentGuid = agentGuid, MachineName = "agent-host", FriendlyName = "agent-host", GroupId = 1, BackupClientVersionNumber = "12.0", CreationDate = DateTime.UtcNow, LastActivityDate = DateTime.UtcNow });
-                context.SaveChanges();
-            }
-
-            var services = new DefaultServiceCollection().AddSingleton<ALVONO.ILogger>(new Log4NetLogger()).BuildServiceProvider();
-            AgentServiceClientSingleton.ServiceProvider = services;
-            var callback = services.GetRequiredService<AgentContract.IAgentServiceCallback>();
-            var agent = new AgentContract.AgentServiceClient(new InstanceContext(callback), new NetTcpBinding(SecurityMode.None), new EndpointAddress(fixture.AgentAddress));
-            agent.KeepConnection(agentGuid);
-            WaitUntil(() =>
-            {
-                using (var context = fixture.OpenDatabase())
-                {
-                    return context.agents.Single(a => a.AgentGuid == agentGuid).IsConnected;
-                }
-            });
+            var agent = ConnectAgent(agentGuid, out var callback);
             var service = fixture.Connect("admin", duplex: false);
 
             Assert.Equal("Success", service.AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Backups", Path = destination }).DeviceStatusType);
@@ -76,6 +60,54 @@ namespace ManagementService.Tests
 
             Assert.Equal(1, service.GetRestoreMediaList(agentGuid, volume).Single(m => m.Media == "Set1").TotalFiles);
             agent.Abort();
+        }
+
+        [Fact]
+        public void ALocalDevice_IsKeptAtTheAgentsReport()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "agent-callback-tests-" + Guid.NewGuid().ToString("N"));
+            var path = Directory.CreateDirectory(Path.Combine(root, "destination")).FullName;
+            Environment.SetEnvironmentVariable("BACKUP_ENGINE_DATA", Path.Combine(root, "engine"));
+            var agentGuid = Guid.NewGuid();
+            var agent = ConnectAgent(agentGuid, out _);
+            Assert.Equal("Success", fixture.Connect("admin", duplex: false).AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Local1", Path = path }).DeviceStatusType);
+
+            // The agent's report as AgentServiceClientSingleton.ReportBackupClientServiceStatus sends it.
+            var devices = new List<AgentContract.AgentDevice>();
+            AgentServiceClientSingleton.CallbackSupport.GetDeviceListEx(ref devices);
+            agent.SendReceiveAgentSettings(agentGuid, new AgentContract.AgentSettings { ApplicationInformation = AgentServiceClientSingleton.CallbackSupport.GetApplicationInformation(), OperatingSystemInformation = new AgentContract.OperatingSystemInformation(), Devices = devices.ToArray() });
+
+            using (var context = fixture.OpenDatabase())
+            {
+                Assert.Contains(context.AgentLocalDevices, d => d.Name == "Local1" && d.Path == path);
+            }
+            agent.Abort();
+        }
+
+        /// <summary>
+        /// The agents row a passed Subscribe writes, and the agent's own callback connected through KeepConnection.
+        /// </summary>
+        private AgentContract.AgentServiceClient ConnectAgent(Guid agentGuid, out AgentContract.IAgentServiceCallback callback)
+        {
+            using (var context = fixture.OpenDatabase())
+            {
+                context.agents.Add(new agent { AgentGuid = agentGuid, MachineName = "agent-host", FriendlyName = "agent-host", GroupId = 1, BackupClientVersionNumber = "12.0", CreationDate = DateTime.UtcNow, LastActivityDate = DateTime.UtcNow });
+                context.SaveChanges();
+            }
+
+            var services = new DefaultServiceCollection().AddSingleton<ALVONO.ILogger>(new Log4NetLogger()).BuildServiceProvider();
+            AgentServiceClientSingleton.ServiceProvider = services;
+            callback = services.GetRequiredService<AgentContract.IAgentServiceCallback>();
+            var agent = new AgentContract.AgentServiceClient(new InstanceContext(callback), new NetTcpBinding(SecurityMode.None), new EndpointAddress(fixture.AgentAddress));
+            agent.KeepConnection(agentGuid);
+            WaitUntil(() =>
+            {
+                using (var context = fixture.OpenDatabase())
+                {
+                    return context.agents.Single(a => a.AgentGuid == agentGuid).IsConnected;
+                }
+            });
+            return agent;
         }
 
         private static void WaitUntil(Func<bool> condition)

@@ -168,6 +168,19 @@ namespace ManagementServer.Service.BLL.Repository
             var agentDevicesInDb = this.GetAgentDevices(agentId);
             var conflictingAgentDevices = new List<AgentDevice>();
 
+            // The agent's engine holds a local device as its network-disk device on that path (004
+            // AgentServiceCallback.AsEngineDevice): a reported network device named as a stored local
+            // device is that local device, on the reported path.
+            foreach (var localDevice in this.GetAgentDevices(agentId).OfType<Models.Agent.Devices.AgentLocalDevice>())
+            {
+                var index = latestAgentDevices.FindIndex(x => x is AgentNetworkDevice && x.Name == localDevice.Name);
+                if (index >= 0)
+                {
+                    localDevice.Path = ((AgentNetworkDevice)latestAgentDevices[index]).Path;
+                    latestAgentDevices[index] = localDevice;
+                }
+            }
+
             // The first call assigns the list and the rest append to it, so the empty list created
             // above is replaced by the system-device result.
             conflictingAgentDevices = this.RefreshAgentDevicesOfType(agentDevicesInDb, latestAgentDevices.OfType<AgentSystemDevice>(), agentDevicesInDb.OfType<AgentSystemDevice>(), areDeviceSettingsReadOnly);
