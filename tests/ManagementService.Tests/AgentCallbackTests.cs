@@ -58,8 +58,9 @@ namespace ManagementService.Tests
             });
             var service = fixture.Connect("admin", duplex: false);
 
-            Assert.Equal("Success", service.AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Backups", Path = destination }).DeviceStatusType);
-            Assert.Contains(service.GetAgentDevices(agentGuid, true), d => d.Name == "Backups");
+            var device = service.AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Backups", Path = destination });
+            Assert.Equal("Success", device.DeviceStatusType);
+            Assert.Contains(service.GetAgentDevices(agentGuid, true), d => d.Name == "Backups" && d is AgentLocalDevice && d.AgentDeviceId == device.AgentDeviceId);
 
             // The job as the agent keeps it once it has read the job's policy from the service.
             callback.AddJob(new AgentContract.BackupPolicy

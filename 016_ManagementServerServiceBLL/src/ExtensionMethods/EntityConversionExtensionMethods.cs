@@ -46,7 +46,8 @@ namespace ManagementServer.Service.BLL.ExtensionMethods
                 BackupClientLicense = a.BackupClientLicense,
                 BackupClientOemId = a.BackupClientOemId,
                 BackupClientXspAccount = a.BackupClientXSPAccount,
-                DeviceSettingsAreReadOnly = a.DeviceSettingsAreReadOnly
+                DeviceSettingsAreReadOnly = a.DeviceSettingsAreReadOnly,
+                SupportsGetDevices = true
             };
         }
 
