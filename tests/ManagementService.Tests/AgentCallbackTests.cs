@@ -43,14 +43,15 @@ namespace ManagementService.Tests
             var agent = ConnectAgent(agentGuid, out var callback);
             var service = fixture.Connect("admin", duplex: false);
 
-            Assert.Equal("Success", service.AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Backups", Path = destination, UserName = "u1", Password = "my password" }).DeviceStatusType);
+            var device = service.AddAgentDevice(agentGuid, new AgentLocalDevice { Name = "Backups", Path = destination, UserName = "u1", Password = "my password" });
+            Assert.Equal("Success", device.DeviceStatusType);
             // The engine holds the password in plain text, the stored row holds it encrypted once.
             Assert.Equal("my password", EncryptionUtility.Decrypt(AgentServiceClientSingleton.DeviceManager.ReadNetworkDevice((int)BackupClientEngineControlLib.SDSMediaTypes.SDS_NETWORK_DISK, "Backups").Password));
             using (var context = fixture.OpenDatabase())
             {
                 Assert.Equal("my password", EncryptionUtility.Decrypt(context.AgentLocalDevices.Single(d => d.Name == "Backups").Password));
             }
-            Assert.Contains(service.GetAgentDevices(agentGuid, true), d => d.Name == "Backups");
+            Assert.Contains(service.GetAgentDevices(agentGuid, true), d => d.Name == "Backups" && d is AgentLocalDevice && d.AgentDeviceId == device.AgentDeviceId);
 
             // The job as the agent keeps it once it has read the job's policy from the service.
             callback.AddJob(new AgentContract.BackupPolicy
