@@ -1,10 +1,19 @@
+using ManagementServer.Web.ApiEndpoints.Devices.Update;
+using ManagementServer.Web.Common.Models.Agents.Devices.Local;
 using ManagementServer.Web.Common.Models.Jobs.Schedules;
 using ManagementServer.Web.Common.Models.Jobs.Settings;
 using ManagementServer.Web.SwaggerExamples;
+using Microsoft.AspNet.OData;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Security.Claims;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -86,6 +95,31 @@ namespace ManagementServer.Web.Tests
             Assert.Equal(HttpStatusCode.ServiceUnavailable, (await api.PostAsync($"api/Agents({agentId})/TestCredentials", TestHelpers.Json("{\"UserName\":\"dom\\\\user\",\"Password\":\"p\"}"))).StatusCode);
 
             Assert.Equal(HttpStatusCode.NotFound, (await api.GetAsync("api/Agents(999)")).StatusCode);
+        }
+
+        [Fact]
+        public void PatchOfALocalDevicesDomainHandsTheManagementServiceTheDeviceWithItsPassword()
+        {
+            var agentId = factory.AddAgent("Workstation 9");
+            var deviceId = factory.WithDatabase(database =>
+            {
+                database.Database.ExecuteSqlCommand("INSERT INTO agent_local_devices (AgentId, Name, Path, UserName, Password) VALUES (@p0, 'Dev1', @p1, 'u1', @p2)",
+                    agentId, @"D:\Backups", Encryption.EncryptionUtility.Encrypt("my password"));
+                return database.AgentLocalDevices.Single(d => d.AgentId == agentId).AgentLocalDeviceId;
+            });
+            // The endpoint as the server builds it for the operator's request; the body {"Domain":"DOM1"} is this delta.
+            using var scope = factory.Services.CreateScope();
+            var httpContext = new DefaultHttpContext { RequestServices = scope.ServiceProvider, User = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, WebServerFactory.AdminUserName) }, "Bearer")) };
+            scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>().HttpContext = httpContext;
+            var endpoint = ActivatorUtilities.CreateInstance<PatchLocalDeviceEndpoint>(scope.ServiceProvider);
+            endpoint.ControllerContext = new ControllerContext { HttpContext = httpContext };
+            var request = new Delta<LocalDevice>();
+            request.TrySetPropertyValue(nameof(LocalDevice.Domain), "DOM1");
+
+            // With no management service the call fails after the endpoint built the device it hands on.
+            Assert.ThrowsAny<CommunicationException>(() => endpoint.Handle(deviceId, request));
+            var device = scope.ServiceProvider.GetRequiredService<Database.Model.ManagementServerDatabase>().AgentLocalDevices.Local.Single();
+            Assert.Equal(("DOM1", "u1", "my password"), (device.Domain, device.UserName, device.Password));
         }
 
         [Fact]

@@ -129,10 +129,10 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Update
 
             var changedPropertyValues = request.GetChangedPropertyNames();
 
-            // An explicit null for EncryptionKey does not show up as a changed property, so the
-            // clear is applied here by hand; when the key is left out, the stored value stays as
-            // it is.
-            if (!changedPropertyValues.Contains( nameof( LocalDevice.EncryptionKey ) ) &&
+            // An explicit null for EncryptionKey shows up as a changed property and clears it;
+            // TryGetPropertyValue answers null for a property left out as well, so when the key is
+            // left out, the stored value stays as it is.
+            if (changedPropertyValues.Contains( nameof( LocalDevice.EncryptionKey ) ) &&
                 request.TryGetPropertyValue(nameof(LocalDevice.EncryptionKey), out var encryptionKeyValue) &&
                 encryptionKeyValue == null)
             {
@@ -141,7 +141,7 @@ namespace ManagementServer.Web.ApiEndpoints.Devices.Update
 
             // Password gets the same handling: an explicit null clears it, and leaving it out
             // keeps the current value.
-            if (!changedPropertyValues.Contains( nameof( LocalDevice.Password ) ) &&
+            if (changedPropertyValues.Contains( nameof( LocalDevice.Password ) ) &&
                 request.TryGetPropertyValue(nameof(LocalDevice.Password), out var passwordValue) &&
                 passwordValue == null)
             {
