@@ -446,8 +446,8 @@ namespace FileSystemHelper
                     string findStringTempResult;
                     if (!caseSensitive)
                     {
-                        // In case-insensitive mode the lowercased line is the one written back, so
-                        // unchanged text on a matching line loses its original casing too.
+                        // In case-insensitive mode the lowercased line is used only for matching;
+                        // replacements are applied to the original line, keeping its casing.
                         findStringTempResult = line.ToLower();
                     }
                     else
@@ -470,7 +470,7 @@ namespace FileSystemHelper
                     {
                         // replaceLine swaps the whole matching line for stringToReplace; otherwise
                         // only the occurrences are replaced.
-                        line = replaceLine ? stringToReplace : findStringTempResult.Replace(findStringTemp, stringToReplace);
+                        line = replaceLine ? stringToReplace : ReplaceMatches(line, findStringTempResult, findStringTemp, stringToReplace);
                     }
                     // Every line, the last included, ends with Environment.NewLine, so the
                     // original line endings are not kept; an empty file stays empty.
@@ -758,6 +758,25 @@ namespace FileSystemHelper
                     CopyDirectory(ZlpPathHelper.Combine(source, path), newDestination, excludes, compareDate, overwrite, compareCrc, flatten, compareSize);
                 }
             }
+        }
+
+        private static string ReplaceMatches(string line, string searchLine, string find, string replacement)
+        {
+            if (find.Length == 0)
+            {
+                throw new ArgumentException("String cannot be of zero length.", "find");
+            }
+
+            var result = new StringBuilder();
+            int start = 0;
+            int index;
+            while ((index = searchLine.IndexOf(find, start, StringComparison.Ordinal)) >= 0)
+            {
+                result.Append(line, start, index - start).Append(replacement);
+                start = index + find.Length;
+            }
+
+            return result.Append(line, start, line.Length - start).ToString();
         }
 
         private static bool HasLastSlash(string path)
