@@ -52,6 +52,9 @@ namespace ManagementServer.Agent.Service
             Microsoft.Practices.EnterpriseLibrary.Logging.Logger.Write("Reinitialize connection to Management Service.");
             Disconnect();
             Create();
+            // Disconnect stopped the timer, so it is started again here.
+            if (_timer != null)
+                _timer.Start();
         }
 
         public static void Disconnect()
@@ -221,19 +224,22 @@ namespace ManagementServer.Agent.Service
                         }
                         foreach (BindingCollectionElement bindingCollection in serviceModelSectionGroup.Bindings.BindingCollections)
                         {
-                            // Each binding collection is matched only on its first configured
-                            // binding. A matching name in a later entry of the same collection is
-                            // not found.
-                            if (bindingCollection.ConfiguredBindings.Count > 0 && bindingCollection.ConfiguredBindings[0].Name == bindingConfig)
+                            // Every configured binding of each collection is checked for the
+                            // matching name.
+                            foreach (IBindingConfigurationElement configElement in bindingCollection.ConfiguredBindings)
                             {
-                                IBindingConfigurationElement configElement = bindingCollection.ConfiguredBindings[0];
-                                // The binding type is created from the collection's type, and the
-                                // named configuration is then applied to it.
-                                binding = (Binding)Activator.CreateInstance(bindingCollection.BindingType);
-                                binding.Name = configElement.Name;
-                                configElement.ApplyConfiguration(binding);
-                                break;
+                                if (configElement.Name == bindingConfig)
+                                {
+                                    // The binding type is created from the collection's type, and the
+                                    // named configuration is then applied to it.
+                                    binding = (Binding)Activator.CreateInstance(bindingCollection.BindingType);
+                                    binding.Name = configElement.Name;
+                                    configElement.ApplyConfiguration(binding);
+                                    break;
+                                }
                             }
+                            if (binding != null)
+                                break;
                         }
                         _agentServiceClient = new AgentServiceClient(_instanceContext, binding, endpointAddress);
                     }
@@ -536,8 +542,15 @@ namespace ManagementServer.Agent.Service
             {
                 msg = string.Format("Error calling NsCore:InitObjects() : {0}", ex.ToString());
                 Logger.Write(msg);
-                System.Diagnostics.EventLog eventLog = new System.Diagnostics.EventLog();
-                eventLog.WriteEntry(msg);
+                try
+                {
+                    System.Diagnostics.EventLog eventLog = new System.Diagnostics.EventLog();
+                    eventLog.WriteEntry(msg);
+                }
+                catch (Exception logEx)
+                {
+                    Logger.Write(logEx.ToString());
+                }
             }
 
             return isActive;
