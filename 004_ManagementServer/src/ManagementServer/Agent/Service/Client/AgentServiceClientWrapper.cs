@@ -105,15 +105,12 @@ namespace ManagementServer.Agent.Service.Client
                 // to have a look at binding too
                 foreach (BindingCollectionElement bindingCollection in group.Bindings.BindingCollections)
                 {
-                    // Only the first named binding in each collection is checked against the
+                    // Each named binding in each collection is checked against the
                     // endpoint's bindingConfiguration.
-                    if (bindingCollection.ConfiguredBindings.Count > 0)
+                    foreach (IBindingConfigurationElement bindingConfigurationElement in bindingCollection.ConfiguredBindings)
                     {
-                        if (bindingCollection.ConfiguredBindings[0].Name == bindingConfiguration)
+                        if (bindingConfigurationElement.Name == bindingConfiguration)
                         {
-                            IBindingConfigurationElement bindingConfigurationElement =
-                                bindingCollection.ConfiguredBindings[0];
-
                             // just find the relevant object which will be used later on
                             binding = (Binding)Activator.CreateInstance(bindingCollection.BindingType);
 
@@ -125,6 +122,9 @@ namespace ManagementServer.Agent.Service.Client
                             break;
                         }
                     }
+
+                    if (binding != null)
+                        break;
                 }
 
                 // create the Client like normal
