@@ -152,6 +152,16 @@ namespace Agent.Tests
         }
 
         [Fact]
+        public void A_delete_request_for_a_network_device_the_agent_lacks_adds_no_device()
+        {
+            var device = new AgentNetworkDevice { Name = "Share3", Path = agent.Destination, UserName = "user", Domain = string.Empty, Password = EncryptionUtility.Encrypt("secret"), IsDeleted = true, DeviceStatusType = ManagementServer.Common.DeviceStatusType.DeleteDevicePending };
+
+            agent.Services.GetRequiredService<IDeviceManager>().ProcessDeviceList(new AgentSettings { Devices = new AgentDevice[] { device } });
+
+            Assert.DoesNotContain(agent.Callback.HandleGetAgentDevices(), d => d.Name == "Share3");
+        }
+
+        [Fact]
         public void Restore_lists_media_sets_and_files_and_restores_a_selection_elsewhere()
         {
             agent.Backup.ToString();

@@ -366,9 +366,21 @@ namespace ManagementServer.Agent.Service.Client
             AgentXspDevice agentXspDeviceOld = new AgentXspDevice();
             try
             {
-                // ReadXspDevice catches and logs its own errors, so a failed read leaves the old
-                // fields at their defaults instead of landing in the catch below.
-                ReadXspDevice((int)SDSMediaTypes.SDS_NNWEB, ref agentXspDeviceOld);
+                // The stored device is read here directly, so a failed read lands in the catch
+                // below and stops the update.
+                IControl control = backupEngineFactory.Create();
+                NS_DEVICE device = LocateDevice((int)SDSMediaTypes.SDS_NNWEB, agentXspDeviceOld.Name);
+                NS_DEVICE_DATA data;
+                control.Sds_GetDeviceData(device.hSDD, ref device.deviceId, out data);
+                GCHandle pinnedPacket = GCHandle.Alloc(data.data, GCHandleType.Pinned);
+                try
+                {
+                    GetDeviceDataXsp(pinnedPacket, ref agentXspDeviceOld);
+                }
+                finally
+                {
+                    pinnedPacket.Free();
+                }
             }
             catch (Exception ex)
             {
@@ -549,9 +561,11 @@ namespace ManagementServer.Agent.Service.Client
                             }
                             else //Else create a device with new values
                             {
-                                // Reached even when IsDeleted is set, so a delete request with no
-                                // device on the agent tries to create one.
-                                deviceActionResult = CreateDevice(deviceType, device);
+                                // A delete request is handed to DeleteDevice, which reports a
+                                // missing device as already deleted.
+                                deviceActionResult = device.IsDeleted
+                                    ? DeleteDevice(deviceType, device)
+                                    : CreateDevice(deviceType, device);
                             }
                         }
                         else if (device is AgentNetworkDevice)
@@ -582,8 +596,10 @@ namespace ManagementServer.Agent.Service.Client
                             }
                             else //Else create a device with new values
                             {
-                                // As with xSP, a deleted flag is not checked before the create.
-                                deviceActionResult = CreateDevice(deviceType, device);
+                                // As with xSP, a delete request is handed to DeleteDevice.
+                                deviceActionResult = device.IsDeleted
+                                    ? DeleteDevice(deviceType, device)
+                                    : CreateDevice(deviceType, device);
                             }
                         }
                         else
