@@ -23,14 +23,14 @@ namespace ManagementServer.Common.Extensions
 
         public static string ToStringWithoutCurlyBraces(this Guid guid)
         {
-            // Format "N" gives 32 digits with no hyphens.
-            return guid.ToString("N");
+            // Format "D" keeps hyphens and drops braces.
+            return guid.ToString("D");
         }
 
         public static string ToStringWithoutCurlyBracesAndHyphens(this Guid guid)
         {
-            // Format "D" keeps hyphens and drops braces.
-            return guid.ToString("D");
+            // Format "N" gives 32 digits with no hyphens.
+            return guid.ToString("N");
         }
     }
 }

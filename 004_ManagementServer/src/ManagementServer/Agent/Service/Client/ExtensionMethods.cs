@@ -20,14 +20,14 @@ namespace ManagementServer.Agent.Service.Client
 
         public static string ToStringWithoutCurlyBraces(this Guid guid)
         {
-            // "N" gives 32 hex digits with no braces or hyphens.
-            return guid.ToString("N");
+            // "D" gives the hyphenated form, 8-4-4-4-12, without braces.
+            return guid.ToString("D");
         }
 
         public static string ToStringWithoutCurlyBracesAndHyphens(this Guid guid)
         {
-            // "D" gives the hyphenated form, 8-4-4-4-12, without braces.
-            return guid.ToString("D");
+            // "N" gives 32 hex digits with no braces or hyphens.
+            return guid.ToString("N");
         }
     }
 }
