@@ -296,7 +296,7 @@ namespace ManagementServer.Agent.Service
                 // Every Policy element with this ID is removed, so duplicate IDs added twice are
                 // all cleared at once.
                 IEnumerable<XElement> results = from item in policies.Elements("Policy") where item.Attribute("ID").Value == sValue select item;
-                foreach (XElement o in results)
+                foreach (XElement o in results.ToList())
                 {
                     o.Remove();
                 }
