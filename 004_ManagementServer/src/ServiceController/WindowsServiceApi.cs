@@ -445,9 +445,10 @@ namespace ServiceController {
 
                 // This runs after the start type is set to Automatic, because the delayed flag
                 // takes effect only for services that start automatically.
-                if (startupType == WindowsServiceStartupChangeTypes.AutomaticDelayedStart) {
+                if (startupType == WindowsServiceStartupChangeTypes.AutomaticDelayedStart
+                    || (startupType == WindowsServiceStartupChangeTypes.Automatic && Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6)) {
                     NativeMethods.SERVICE_DELAYED_AUTO_START_INFO delayedAutoStartInfo = new NativeMethods.SERVICE_DELAYED_AUTO_START_INFO();
-                    delayedAutoStartInfo.fDelayedAutostart = true;
+                    delayedAutoStartInfo.fDelayedAutostart = startupType == WindowsServiceStartupChangeTypes.AutomaticDelayedStart;
                     IntPtr bufferDelayedAutoStartInfo = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.SERVICE_DELAYED_AUTO_START_INFO)));
                     Marshal.StructureToPtr(delayedAutoStartInfo, bufferDelayedAutoStartInfo, true);
 
