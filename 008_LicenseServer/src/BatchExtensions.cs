@@ -24,9 +24,12 @@ internal static class BatchExtensions
                 batch = new TItem[batchSize];
             }
         }
-        // The final partial batch keeps the full length. For 7 items in batches of 3, it is the
-        // last item followed by two default(TItem) slots.
+        // The final partial batch is trimmed to the items it holds. For 7 items in batches of 3,
+        // it holds only the last item.
         if ( count != 0 )
+        {
+            Array.Resize( ref batch, count );
             yield return batch;
+        }
     }
 }
