@@ -495,7 +495,10 @@ namespace ManagementServer.ViewModel.AgentsAndGroups
       this.Children.AddRange(results);
 
       if (selection != null)
+      {
+        this.SelectedItems.Clear();
         this.SelectedItems.Add(selection);
+      }
     }
 
     private void PersistIsExpanded(IEnumerable<IAgentGroupViewModel> existingItems, IEnumerable<IAgentGroupViewModel> newItems)
@@ -555,7 +558,10 @@ namespace ManagementServer.ViewModel.AgentsAndGroups
         // parentGroup is null.
         var parentGroup = this.FindParent<AgentGroupViewModel>(parentGroupId, this.Children);
 
-        parentGroup.Children.Remove(itemToRemove);
+        if (parentGroup == null)
+          this.Children.Remove(itemToRemove as AgentGroupViewModel);
+        else
+          parentGroup.Children.Remove(itemToRemove);
       }
     }
 
