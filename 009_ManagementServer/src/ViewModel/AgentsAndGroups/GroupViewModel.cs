@@ -68,8 +68,7 @@ namespace ManagementServer.ViewModel.AgentsAndGroups
             this.Children = new RadObservableCollection<IAgentGroupViewModel>();
             // Viewing needs both model access and the ViewAgentsAndGroups permission.
             this.CanView = this.Model.CanAccess && Client.Common.Helpers.AuthenticationService.User.Permissions.Contains("ViewAgentsAndGroups");
-            // Edit rights need view rights plus either EditGroups or EditBackupJobs. A user with
-            // only EditBackupJobs can therefore delete groups.
+            // Edit rights need view rights plus either EditGroups or EditBackupJobs.
             this.CanEdit = this.CanView
                 && (Client.Common.Helpers.AuthenticationService.User.Permissions.Contains("EditGroups") || Client.Common.Helpers.AuthenticationService.User.Permissions.Contains("EditBackupJobs"));
             this.Groups = new RadObservableCollection<GroupViewModel>();
@@ -591,7 +590,7 @@ namespace ManagementServer.ViewModel.AgentsAndGroups
                                 client.DeleteGroupCompleted += deleteGroupCompleted;
                                 client.DeleteGroupAsync(this.Id);
                             }),
-                    () => this.CanEdit));
+                    () => this.CanEdit && this.CanEditGroups));
             }
         }
 
