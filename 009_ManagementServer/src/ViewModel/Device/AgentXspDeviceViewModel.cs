@@ -557,10 +557,14 @@ namespace ManagementServer.ViewModel.Device
             if (callBaseOnPropertyChanged)
                 base.OnPropertyChanged(propertyName);
 
-            // The required rules for UserName and Password depend on this flag, so both are
-            // re-raised when it changes.
+            // The rules for UserName, Password and ConfirmPassword depend on this flag, so all
+            // three are re-raised when it changes.
             if (propertyName == Helpers.ExpressionHelper.GetPropertyName(() => WindowsAuthentication))
-                OnPropertyChanged(() => UserName, () => Password);
+                OnPropertyChanged(() => UserName, () => Password, () => ConfirmPassword);
+            else if (propertyName == Helpers.ExpressionHelper.GetPropertyName(() => Password))
+                OnPropertyChanged(() => ConfirmPassword);
+            else if (propertyName == Helpers.ExpressionHelper.GetPropertyName(() => ConfirmPassword))
+                ValidateProperty(() => ConfirmPassword);
 
             else if (propertyName == Helpers.ExpressionHelper.GetPropertyName(() => SpecifySecretKey))
                 OnPropertyChanged(() => SecretKey, () => ConfirmSecretKey);
