@@ -63,13 +63,13 @@ namespace ManagementServer.ViewModel.Device
 					initialLoading = false;
 					if (CanAddNetworkDevice)
 					{
-						// deviceTypes is only built by the DeviceTypes getter, so that getter must
-						// have run before this first read or the lookup fails.
-						selectedDevice = deviceTypes.Single(x => x.DeviceType == typeof(AgentNetworkDevice));
+						// deviceTypes is only built by the DeviceTypes getter, so the lookup goes
+						// through that getter.
+						selectedDevice = DeviceTypes.Single(x => x.DeviceType == typeof(AgentNetworkDevice));
 					}
 					else if (CanAddXspDevice)
 					{
-						selectedDevice = deviceTypes.Single(x => x.DeviceType == typeof(AgentXspDevice));
+						selectedDevice = DeviceTypes.Single(x => x.DeviceType == typeof(AgentXspDevice));
 					}
 					else
 					{
