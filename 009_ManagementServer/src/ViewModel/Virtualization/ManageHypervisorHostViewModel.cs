@@ -46,6 +46,7 @@ namespace ManagementServer.ViewModel.Virtualization
         private bool userCredentialsRequired;
         private IDialogService dialogService;
         private Guid agentId;
+        private bool credentialValidationAdded;
 
         public ManageHypervisorHostViewModel(Guid agentId, IManagementServiceClientFactory managementServiceClientFactory, HyperVisor hyperVisor, bool isNew)
         {
@@ -432,18 +433,23 @@ namespace ManagementServer.ViewModel.Virtualization
                 return saveCommand ?? (saveCommand = new RelayCommand<ManageHypervisorHostViewModel>(
                     viewModel =>
                     {
-                        // Credential rules are added at save time because whether they apply
-                        // depends on the host type and the alternate-credentials box, and both can
-                        // change after construction. VMware always requires credentials; Hyper-V
+                        // Credential rules are added once, at the first save, and check on each
+                        // validation whether they apply, because that depends on the host type and
+                        // the alternate-credentials box, and both can change after construction.
+                        // VMware always requires credentials; Hyper-V
                         // requires them only while alternate credentials are in use.
-                        if (this.UserCredentialsRequired || this.SelectedHostType.Key == HostType.VMware)
+                        if (!credentialValidationAdded)
                         {
+                            credentialValidationAdded = true;
+
                             AddValidationFor(() => UserName)
-                            .When(x => string.IsNullOrEmpty(x.UserName))
+                            .When(x => (x.UserCredentialsRequired || x.SelectedHostType.Key == HostType.VMware)
+                                && string.IsNullOrEmpty(x.UserName))
                             .Show(ApplicationStrings.UsernameIsRequired);
 
                             AddValidationFor(() => Password)
-                            .When(x => string.IsNullOrEmpty(x.Password))
+                            .When(x => (x.UserCredentialsRequired || x.SelectedHostType.Key == HostType.VMware)
+                                && string.IsNullOrEmpty(x.Password))
                             .Show(ApplicationStrings.PasswordIsRequired);
                         }
 
