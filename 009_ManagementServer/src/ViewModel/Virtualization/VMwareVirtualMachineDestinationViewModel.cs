@@ -1,10 +1,14 @@
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using ManagementServer.Client.Common;
 using ManagementServer.ManagementService;
 
 namespace ManagementServer.ViewModel.Virtualization {
-    public class VMwareVirtualMachineDestinationViewModel {
+    public class VMwareVirtualMachineDestinationViewModel : INotifyPropertyChanged {
+        private ObservableCollection<VirtualDatastore> dataStores;
+
+        public event PropertyChangedEventHandler PropertyChanged;
         #region Constructors
         /// <summary>
         /// Takes agentId and hyperVisorId so the hierarchical view model is bound to one agent and
@@ -23,7 +27,16 @@ namespace ManagementServer.ViewModel.Virtualization {
         public VirtualMachinesViewModel VirtualMachinesHierarchicalViewModel { get; set; }
         public VMwareVirtualMachineDestinationViewModel ViewModel { get; set; }
         public string VirtualMachineName { get; set; }
-        public ObservableCollection<VirtualDatastore> DataStores { get; set; }
+        public ObservableCollection<VirtualDatastore> DataStores {
+            get { return this.dataStores; }
+            set {
+                this.dataStores = value;
+                PropertyChangedEventHandler handler = this.PropertyChanged;
+                if (handler != null) {
+                    handler(this, new PropertyChangedEventArgs("DataStores"));
+                }
+            }
+        }
         public bool IsBusy { get; set; }
         public VirtualDatastore SelectedDataStore { get; set; }
         #endregion
