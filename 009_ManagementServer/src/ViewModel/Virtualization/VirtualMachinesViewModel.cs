@@ -634,15 +634,15 @@ namespace ManagementServer.ViewModel.Virtualization
             var parent = eventArgs.OriginalSource as RadTreeView;
             if (parent.SelectedItems.Count == 0) return;
 
-            // The item after the selected container supplies SelectedVirtualMachine, so the
+            // The selected container supplies SelectedVirtualMachine, so the
             // fetched folders are added to that machine's Children. Nothing is loaded when the
-            // selection is empty or the selected item has no next item. AddedItems is expected to
+            // selection is empty or the selected item has no container. AddedItems is expected to
             // hold at least one Machine.
             var radTreeViewItem = parent.SelectedContainer;
-            if (radTreeViewItem.NextItem == null) return;
+            if (radTreeViewItem == null) return;
 
             SelectedVirtualMachine = new Machine();
-            var machine = radTreeViewItem.NextItem.Item as Machine;
+            var machine = radTreeViewItem.Item as Machine;
             SelectedVirtualMachine = machine;
 
             var addedItems = eventArgs.AddedItems;
