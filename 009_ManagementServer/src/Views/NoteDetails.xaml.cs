@@ -94,8 +94,12 @@ namespace ManagementServer.Views
                 if (ViewModel.IsAgent)
                 {
                     // With no saved agent there is nothing to attach the note to; the busy
-                    // indicator set above stays on in this case.
-                    if (ViewModel.Agent.AgentId == 0) return;
+                    // indicator set above is cleared in this case.
+                    if (ViewModel.Agent.AgentId == 0)
+                    {
+                        busyIndicator.IsBusy = false;
+                        return;
+                    }
 
                     EventHandler<AsyncCompletedEventArgs> createAgentNoteCompleted = null;
 
@@ -135,8 +139,12 @@ namespace ManagementServer.Views
                 else if (ViewModel.IsGroup)
                 {
                     // Same rule as for agents: a group with GroupId 0 gets no note and the busy
-                    // indicator stays on.
-                    if (ViewModel.Group.GroupId == 0) return;
+                    // indicator is cleared.
+                    if (ViewModel.Group.GroupId == 0)
+                    {
+                        busyIndicator.IsBusy = false;
+                        return;
+                    }
 
                     EventHandler<AsyncCompletedEventArgs> createGroupNoteCompleted = null;
 
