@@ -50,9 +50,9 @@ namespace ManagementServer.Views
 
             if (ViewModel.IsAgent)
             {
-                // An unsaved agent has no notes to fetch; the busy indicator set above is left on
+                // An unsaved agent has no notes to fetch; the busy indicator set above is cleared
                 // here.
-                if (ViewModel.Agent.AgentId == 0) return;
+                if (ViewModel.Agent.AgentId == 0) { busyIndicator.IsBusy = false; return; }
 
                 EventHandler<ManagementService.GetAllAgentNotesCompletedEventArgs> getAllAgentNotesCompleted = null;
 
@@ -93,7 +93,7 @@ namespace ManagementServer.Views
             }
             else if (ViewModel.IsGroup)
             {
-                if (ViewModel.Group.GroupId == 0) return;
+                if (ViewModel.Group.GroupId == 0) { busyIndicator.IsBusy = false; return; }
 
                 EventHandler<ManagementService.GetAllGroupNotesCompletedEventArgs> getAllGroupNotesCompleted = null;
 
@@ -140,6 +140,7 @@ namespace ManagementServer.Views
         {
             // Registered with handledEventsToo true so the mouse-up still arrives after the grid
             // row has handled the click.
+            Mouse.RemoveMouseUpHandler(e.Row, DgNotes_OnMouseUp);
             Mouse.AddMouseUpHandler(e.Row, DgNotes_OnMouseUp, true);
         }
 
@@ -201,7 +202,7 @@ namespace ManagementServer.Views
                 var managementServiceClient = managementServiceClientFactory.Create();
                 if (ViewModel.IsAgent)
                 {
-                    if (ViewModel.Agent.AgentId == 0) return;
+                    if (ViewModel.Agent.AgentId == 0) { busyIndicator.IsBusy = false; return; }
 
                     EventHandler<AsyncCompletedEventArgs> deleteAgentNoteCompleted = null;
 
@@ -226,7 +227,7 @@ namespace ManagementServer.Views
                 }
                 else if (ViewModel.IsGroup)
                 {
-                    if (ViewModel.Group.GroupId == 0) return;
+                    if (ViewModel.Group.GroupId == 0) { busyIndicator.IsBusy = false; return; }
 
                     EventHandler<AsyncCompletedEventArgs> deleteGroupNoteCompleted = null;
 
