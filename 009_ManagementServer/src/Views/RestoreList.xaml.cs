@@ -67,6 +67,7 @@ namespace ManagementServer.Views
                         new JobViewModel()
                         {
                             JobId = job.JobId,
+                            RunningJobId = job.JobId,
                             JobName = jobName,
                             CanStart = false,
                             CanStop = ManagementServer.Client.Common.Helpers.AuthenticationService.User.Permissions.Contains("StopJobs"),
