@@ -222,13 +222,25 @@ namespace ManagementServer.Views
             {
                 List<Group1> groups = new List<Group1>();
 
-                //Get all of the groups selected for this user
-                foreach (var groupId in ViewModel.GroupIdList)
+                try
                 {
-                    // A failed call here is not caught on this thread, so the busy indicator would
-                    // stay set.
-                    var result = client.SynchronousCall<GetGroupByIdCompletedEventArgs>("GetGroupById", groupId);
-                    groups.Add(result.Result);
+                    //Get all of the groups selected for this user
+                    foreach (var groupId in ViewModel.GroupIdList)
+                    {
+                        // A failed call here is reported on the UI thread and clears the busy
+                        // indicator.
+                        var result = client.SynchronousCall<GetGroupByIdCompletedEventArgs>("GetGroupById", groupId);
+                        groups.Add(result.Result);
+                    }
+                }
+                catch (System.Exception exception)
+                {
+                    Dispatcher.BeginInvoke(() =>
+                    {
+                        busyIndicator.IsBusy = false;
+                        ErrorWindow.CreateNew(exception);
+                    });
+                    return;
                 }
 
                 // Dispatch the information back on the UI thread
