@@ -183,6 +183,9 @@ namespace ManagementServer.Views
                         }
 
                         busyIndicator.IsBusy = false;
+
+                        // Refresh data with the current groups users
+                        RefreshData();
                     };
                     managementServiceClient.UpdateUserCompleted += updateUserCompleted;
                     managementServiceClient.UpdateUserAsync(new User1
