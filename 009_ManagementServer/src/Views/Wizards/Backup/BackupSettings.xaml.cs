@@ -384,7 +384,8 @@ namespace ManagementServer.Views.Wizards.Backup
 				cbWriteMode.IsEnabled = !cbiIncremental.IsSelected;
 				// Browsing for a base image needs a connected agent and an incremental or
 				// differential mode.
-				btnBaseImageFilePathBrowse.IsEnabled = AgentGroupViewModel.Agent.IsConnected
+				btnBaseImageFilePathBrowse.IsEnabled = AgentGroupViewModel != null && !AgentGroupViewModel.IsGroup
+					&& AgentGroupViewModel.Agent != null && AgentGroupViewModel.Agent.IsConnected
 					&& (cbiIncremental.IsSelected || cbiDifferential.IsSelected);
 
 				// On returning to Full with no image type chosen, the first type is selected
