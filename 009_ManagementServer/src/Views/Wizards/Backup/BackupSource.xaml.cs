@@ -368,6 +368,11 @@ namespace ManagementServer.Views.Wizards.Backup
             // Checking the radio button in a row makes that row the grid selection, which is what
             // Validate tests.
             CustomSelectionsGridView.SelectedItem = radioButton.DataContext;
+            var checkedViewModel = radioButton.DataContext as CustomSelectionViewModel;
+            if (checkedViewModel != null)
+            {
+                CustomSelection = checkedViewModel.CustomSelection;
+            }
         }
 
         private void OnCustomSelectionsGridViewRowLoaded(object sender, RowLoadedEventArgs e)
