@@ -219,13 +219,16 @@ namespace ManagementServer.Views.Wizards.Backup
 							{
 								item.CustomSelectionPath.CustomSelectionId = CustomSelectionId.Value;
 
+								var pathToken = new object();
 								EventHandler<AddCustomSelectionPathCompletedEventArgs> addCustomSelectionPathCompleted = null;
 								addCustomSelectionPathCompleted = (s2, e2) =>
 									{
 										// Each add puts its own handler on the shared completed
-										// event, so any completion removes only its own handler.
+										// event with its own user state, so a handler acts on and
+										// removes itself only for its own completion.
 										// With several paths, every handler still attached when an
 										// add finishes sees that result.
+										if (e2.UserState != pathToken) return;
 										client.AddCustomSelectionPathCompleted -= addCustomSelectionPathCompleted;
 
 										if (e2.Error != null)
@@ -236,13 +239,15 @@ namespace ManagementServer.Views.Wizards.Backup
 										}
 									};
 								client.AddCustomSelectionPathCompleted += addCustomSelectionPathCompleted;
-								client.AddCustomSelectionPathAsync(CustomSelectionId.Value, item.CustomSelectionPath);
+								client.AddCustomSelectionPathAsync(CustomSelectionId.Value, item.CustomSelectionPath, pathToken);
 							}
 							else
 							{
+								var pathToken = new object();
 								EventHandler<AsyncCompletedEventArgs> updateCustomSelectionPathCompleted = null;
 								updateCustomSelectionPathCompleted = (s2, e2) =>
 									{
+										if (e2.UserState != pathToken) return;
 										client.UpdateCustomSelectionPathCompleted -= updateCustomSelectionPathCompleted;
 
 										if (e2.Error != null)
@@ -253,16 +258,18 @@ namespace ManagementServer.Views.Wizards.Backup
 										}
 									};
 								client.UpdateCustomSelectionPathCompleted += updateCustomSelectionPathCompleted;
-								client.UpdateCustomSelectionPathAsync(item.CustomSelectionPath);
+								client.UpdateCustomSelectionPathAsync(item.CustomSelectionPath, pathToken);
 							}
 						}
 
 						// Delete Custom Selection Paths
 						foreach (var customSelectionPathId in CustomSelectionPathsToDelete)
 						{
+							var deleteToken = new object();
 							EventHandler<AsyncCompletedEventArgs> deleteCustomSelectionPathCompleted = null;
 							deleteCustomSelectionPathCompleted = (s2, e2) =>
 								{
+									if (e2.UserState != deleteToken) return;
 									client.DeleteCustomSelectionPathCompleted -= deleteCustomSelectionPathCompleted;
 
 									if (e2.Error != null)
@@ -273,7 +280,7 @@ namespace ManagementServer.Views.Wizards.Backup
 									}
 								};
 							client.DeleteCustomSelectionPathCompleted += deleteCustomSelectionPathCompleted;
-							client.DeleteCustomSelectionPathAsync(customSelectionPathId);
+							client.DeleteCustomSelectionPathAsync(customSelectionPathId, deleteToken);
 						}
 
 						DialogResult = true;
@@ -303,9 +310,11 @@ namespace ManagementServer.Views.Wizards.Backup
 
 						foreach (CustomSelectionPathViewModel item in gvCustomSelectionPaths.Items)
 						{
+							var pathToken = new object();
 							EventHandler<AddCustomSelectionPathCompletedEventArgs> addCustomSelectionPathCompleted = null;
 							addCustomSelectionPathCompleted = (s2, e2) =>
 								{
+									if (e2.UserState != pathToken) return;
 									client.AddCustomSelectionPathCompleted -= addCustomSelectionPathCompleted;
 
 									if (e2.Error != null)
@@ -316,7 +325,7 @@ namespace ManagementServer.Views.Wizards.Backup
 									}
 								};
 							client.AddCustomSelectionPathCompleted += addCustomSelectionPathCompleted;
-							client.AddCustomSelectionPathAsync(result.CustomSelectionId, item.CustomSelectionPath);
+							client.AddCustomSelectionPathAsync(result.CustomSelectionId, item.CustomSelectionPath, pathToken);
 						}
 
 						DialogResult = true;
