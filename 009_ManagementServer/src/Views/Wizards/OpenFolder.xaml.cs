@@ -68,6 +68,8 @@ namespace ManagementServer.Views.Wizards
 
             if (isFileSystemBackup)
                 UpdateBackupPath();
+            else
+                SelectedPath = tbBackupPath.Text;
         }
 
         /// <summary>
