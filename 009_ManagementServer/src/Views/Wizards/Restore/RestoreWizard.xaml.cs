@@ -183,12 +183,12 @@ namespace ManagementServer.Views.Wizards.Restore
             if (this.restoreSettingsPage.runAsSettings.rbRunAsSpecificUser.IsChecked != null
                 && this.restoreSettingsPage.runAsSettings.rbRunAsSpecificUser.IsChecked.Value)
             {
-                // The user name and password come from the network credentials controls, not the
-                // run-as controls. The password is encrypted before it goes into the job.
+                // The user name and password come from the run-as controls. The password is
+                // encrypted before it goes into the job.
                 return new RunAsSpecifiedUser
                 {
-                    UserName = networkCredentialsControl.tbUserName.Text,
-                    Password = Encryption.EncryptionUtility.Encrypt((networkCredentialsControl.tbPassword).Password)
+                    UserName = this.restoreSettingsPage.runAsSettings.tbRunAsUserName.Text,
+                    Password = Encryption.EncryptionUtility.Encrypt((this.restoreSettingsPage.runAsSettings.tbPassword).Password)
                 };
             }
             else
@@ -677,9 +677,12 @@ namespace ManagementServer.Views.Wizards.Restore
                         }
                     }
 
-                    // Clears the busy state on every validation-result path, including while the
+                    // Clears the busy state on every validation-result path except while the
                     // restore job call is still pending.
-                    this.busyIndicator.IsBusy = false;
+                    if (!(result.IsValid && lastPage && !IsVirtualizationEnabled))
+                    {
+                        this.busyIndicator.IsBusy = false;
+                    }
                 }
             }
         }
