@@ -411,9 +411,8 @@ namespace ManagementServer.Views.Wizards.Backup
 		{
 			var openFile = new OpenFile(AgentGuid, tbBaseImageFilePath.Text);
 			openFile.FileSystemBrowser.FolderBrowser.ViewModel.BrowserType = BrowserTypes.BaseImageObjects;
-			// The text box takes whatever the dialog's file name box holds when it closes, however
-			// it was closed.
-			openFile.Closed += (s, e2) => { tbBaseImageFilePath.Text = openFile.FileNameTextBox.Text; };
+			// The text box takes the dialog's file name only when the dialog was confirmed.
+			openFile.Closed += (s, e2) => { if (openFile.DialogResult == true) tbBaseImageFilePath.Text = openFile.FileNameTextBox.Text; };
 			openFile.ShowDialog();
 		}
 	}

@@ -348,10 +348,11 @@ namespace ManagementServer.Views.Wizards.Backup
         {
             var openFile = new OpenFile(AgentGuid, BackupJobTextBox.Text);
 
-            // The text box is overwritten whenever the dialog closes, whatever the dialog result.
+            // The text box is overwritten only when the dialog was confirmed.
             openFile.Closed += (s, e2) =>
             {
-                BackupJobTextBox.Text = openFile.FileNameTextBox.Text;
+                if (openFile.DialogResult == true)
+                    BackupJobTextBox.Text = openFile.FileNameTextBox.Text;
             };
 
             openFile.ShowDialog();

@@ -103,9 +103,9 @@ namespace ManagementServer.Views.Wizards.Settings
             var openFile = new OpenFile(AgentGuid, tbExecuteBefore.Text);
             openFile.Closed += (s, e2) =>
             {
-                // Runs on any close, so whatever the dialog's file name box holds is written back,
-                // even if the dialog was cancelled.
-                tbExecuteBefore.Text = openFile.FileNameTextBox.Text;
+                // Runs on any close; the dialog's file name is written back only when it was confirmed.
+                if (openFile.DialogResult == true)
+                    tbExecuteBefore.Text = openFile.FileNameTextBox.Text;
             };
             openFile.ShowDialog();
         }
@@ -115,7 +115,8 @@ namespace ManagementServer.Views.Wizards.Settings
             var openFile = new OpenFile(AgentGuid, tbExecuteAfter.Text);
             openFile.Closed += (s, e2) =>
             {
-                tbExecuteAfter.Text = openFile.FileNameTextBox.Text;
+                if (openFile.DialogResult == true)
+                    tbExecuteAfter.Text = openFile.FileNameTextBox.Text;
             };
             openFile.ShowDialog();
         }
