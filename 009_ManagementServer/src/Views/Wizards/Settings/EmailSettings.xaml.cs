@@ -303,11 +303,12 @@ namespace ManagementServer.Views.Wizards.Settings
             bool nsServiceAvailable = Agent != null && Agent.IsNsServiceAvailable;
             bool supportsTestEmailSettings = Agent != null && Agent.SupportsTestEmailSettings;
 
-            // Username and password count only when authentication is checked; otherwise all three
-            // address fields alone decide the result. Whitespace-only text counts as missing here,
+            // Username and password count only when authentication is checked; otherwise the three
+            // address fields and the port alone decide the result. Whitespace-only text counts as missing here,
             // while Validate rejects only empty text.
             bool requiredFieldsPopulated = !String.IsNullOrWhiteSpace(tbEmailAddress.Text) && // EmailSendFrom
                                            !String.IsNullOrWhiteSpace(tbSMTPServerAddress.Text) && // EmailSMTPHost
+                                           tbSMTPServerPort.Value.HasValue && // EmailSMTPPort
                                            !String.IsNullOrWhiteSpace(tbRecipientsTo.Text) && // EmailSendTo
                                            (!cbRequiresAuthentication.IsChecked.Value || // EmailSMTPAuthenticate
                                             (cbRequiresAuthentication.IsChecked.Value &&
@@ -378,6 +379,12 @@ namespace ManagementServer.Views.Wizards.Settings
 
         private void OnTestEmailSettingsButtonClick(object sender, RoutedEventArgs e)
         {
+            if (!tbSMTPServerPort.Value.HasValue)
+            {
+                RadWindow.Alert(ApplicationStrings.SmtpServerPortMustBeBetween0_2147483647);
+                return;
+            }
+
             var managementServiceClient = new ManagementServiceClientFactory().Create();
             EventHandler<TestEmailSettingsCompletedEventArgs> testEmailSettingsCompleted = null;
             // The handler removes itself on the first callback, so this client instance raises the
