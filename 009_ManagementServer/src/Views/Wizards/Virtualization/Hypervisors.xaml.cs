@@ -160,7 +160,7 @@ namespace ManagementServer.Views.Wizards.Virtualization
                         error = IsReplicationEnabled ? ManagementServer.Assets.Resources.ApplicationStrings.SelectSourceVirtualMachineForReplication : ManagementServer.Assets.Resources.ApplicationStrings.SelectSourceVirtualMachineForBackup;
                        isValid = false; 
                     }
-                    else if ((HypervisorHostsViewModel.DestinationHypervisor == null || !selectectedHyperVisor.IsSelected) && selectectedHyperVisor == null && DestinationHypervisor)
+                    else if (DestinationHypervisor && (selectectedHyperVisor == null || !selectectedHyperVisor.IsSelected))
                     {
                         error = IsReplicationEnabled ? ManagementServer.Assets.Resources.ApplicationStrings.SelectDestinationVirtualMachineValidationForReplication : ManagementServer.Assets.Resources.ApplicationStrings.SelectDestinationVirtualMachineForBackup;
                         isValid = false;
