@@ -48,7 +48,7 @@ namespace ManagementServer.BackupServerClient
         }
 
         /// <summary>
-        /// Status codes 500, 400, 304, 404 and 403 are not retried, because repeating the same
+        /// Status codes 500, 400, 401, 304, 404, 403 and 409 are not retried, because repeating the same
         /// request gets the same answer. Any other code is retried.
         /// </summary>
         private static bool IsRetryableStatusCode(int statusCode)
@@ -57,7 +57,9 @@ namespace ManagementServer.BackupServerClient
                 && statusCode != 400
                 && statusCode != 304
                 && statusCode != 404
-                && statusCode != 403;
+                && statusCode != 403
+                && statusCode != 401
+                && statusCode != 409;
         }
 
         public Group GetGroup(string groupName)

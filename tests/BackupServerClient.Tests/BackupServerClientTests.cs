@@ -112,6 +112,17 @@ namespace BackupServerClient.Tests
         }
 
         [Fact]
+        public async Task AGroupSavedWithAWrongApiKeyFailsAtOnceInsteadOfBeingRetried()
+        {
+            var client = new ManagementServer.BackupServerClient.BackupServerClient(url, "wrong-key");
+            client.AddToGroups(new Group { Name = "Sales", Status = GroupStatus.Active });
+            var save = Task.Run(() => client.SaveChanges());
+
+            Assert.Same(save, await Task.WhenAny(save, Task.Delay(TimeSpan.FromSeconds(10))));
+            Assert.Equal(401, (await Assert.ThrowsAsync<DataServiceRequestException>(() => save)).Response.Single().StatusCode);
+        }
+
+        [Fact]
         public void PasswordGrantGivesATokenOnlyForTheRightPassword()
         {
             var group = CreateGroup("Legal");
