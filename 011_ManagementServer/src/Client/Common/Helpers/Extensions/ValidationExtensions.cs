@@ -76,7 +76,7 @@ namespace ManagementServer.Client.Common.Helpers.Extensions
         /// <returns>True if the text is valid otherwise false</returns>
         public static bool IsTextValid(this string inputText)
         {
-            return !inputText.Any(x => char.IsWhiteSpace(x) || char.IsLetterOrDigit(x) || CharUnicodeInfo.GetUnicodeCategory(x) == UnicodeCategory.NonSpacingMark);
+            return inputText.All(x => char.IsWhiteSpace(x) || char.IsLetterOrDigit(x) || CharUnicodeInfo.GetUnicodeCategory(x) == UnicodeCategory.NonSpacingMark);
         }
 
         /// <summary>

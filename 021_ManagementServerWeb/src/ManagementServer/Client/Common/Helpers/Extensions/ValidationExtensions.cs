@@ -10,14 +10,14 @@ namespace ManagementServer.Client.Common.Helpers.Extensions
         public const string EmailExpression = @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*\s*$";
 
         /// <summary>
-        /// Check that the input text contains no whitespace, letters, digits or non-spacing marks
+        /// Check that the input text contains only whitespace, letters, digits or non-spacing marks
         /// </summary>
         /// <param name="inputText">Reference to input text for validation</param>
-        /// <returns>Return bool  True if no such character is found
-        /// Return bool  False if the text contains such a character</returns>
+        /// <returns>Return bool  True if no other character is found
+        /// Return bool  False if the text contains another character</returns>
         public static bool IsTextValid(this string inputText)
         {
-            return !inputText.Any(
+            return inputText.All(
                 x =>
                     char.IsWhiteSpace(x) ||
                     char.IsLetterOrDigit(x) ||
