@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ManagementServer.Database.Model.Attributes;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -47,7 +48,7 @@ namespace ManagementServer.Database.Model
         /// <summary>
         /// -1 is the "not calculated" marker, and the upper bound is decimal.MaxValue.
         /// </summary>
-        [Range(typeof(decimal), "-1", "79228162514264337593543950335")]
+        [ThreadSafeRange(typeof(decimal), "-1", "79228162514264337593543950335")]
         public decimal? UsedSpaceInBytes { get; set; }
         [NotMapped]
         public bool HasCalculatedUsedSpace { get { return UsedSpaceInBytes != -1; } }
