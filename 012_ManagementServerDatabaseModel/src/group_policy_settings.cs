@@ -4,7 +4,8 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace ManagementServer.Database.Model
 {
     /// <summary>
-    /// Shared setting columns come from PolicySettingsBase. The key here is GroupId alone.
+    /// Shared setting columns come from PolicySettingsBase. The key here is GroupId and the
+    /// inherited PolicyId.
     /// </summary>
     [Table("group_policy_settings")]
     public class group_policy_settings : PolicySettingsBase
