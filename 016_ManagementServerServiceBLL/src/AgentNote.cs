@@ -8,6 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.Validation;
 
 namespace ManagementServer.Service.BLL
 {
+    [HasSelfValidation]
     public class AgentNote
     {
         public long AgentNoteId { get; set; }
@@ -62,8 +63,8 @@ namespace ManagementServer.Service.BLL
         }
 
         /// <summary>
-        /// The class lacks HasSelfValidation, so the block may not pick this method up unless it is
-        /// invoked some other way.
+        /// The class has HasSelfValidation, so the block picks this method up when it validates
+        /// a note.
         /// </summary>
         [SelfValidation]
         public void Validate(ValidationResults results)
