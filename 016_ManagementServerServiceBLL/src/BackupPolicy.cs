@@ -70,8 +70,8 @@ namespace ManagementServer.Service.BLL
                 return;
             }
 
-            // For selection type 1, Settings is dereferenced here without a null check.
-            if (this.BasicData.PolicySelectionType == 1)
+            // For selection type 1, Settings is checked only when it is present.
+            if (this.BasicData.PolicySelectionType == 1 && this.Settings != null)
             {
                 // Differential and incremental image backups need a base image path to build on.
                 if (Settings.BackupType == BackupType.Differential || Settings.BackupType == BackupType.Incremental)
