@@ -188,7 +188,7 @@ namespace ManagementServer.Service.BLL
                    IntervalMonths == s.IntervalMonths &&
                    IntervalSeconds == s.IntervalSeconds &&
                    IntervalWeeks == s.IntervalWeeks &&
-                   MaximumRuntimeMinutes == s.MaximumRuntimeMinutes;
+                   MaximumRuntimeMinutes == (s.MaximumRuntimeMinutes ?? 0);
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace ManagementServer.Service.BLL
                    IntervalMonths == s.IntervalMonths &&
                    IntervalSeconds == s.IntervalSeconds &&
                    IntervalWeeks == s.IntervalWeeks &&
-                   MaximumRuntimeMinutes == s.MaximumRuntimeMinutes;
+                   MaximumRuntimeMinutes == (s.MaximumRuntimeMinutes ?? 0);
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace ManagementServer.Service.BLL
                    IntervalMonths == s.IntervalMonths &&
                    IntervalSeconds == s.IntervalSeconds &&
                    IntervalWeeks == s.IntervalWeeks &&
-                   MaximumRuntimeMinutes == s.MaximumRuntimeMinutes;
+                   MaximumRuntimeMinutes == (s.MaximumRuntimeMinutes ?? 0);
         }
 
         /// <summary>
