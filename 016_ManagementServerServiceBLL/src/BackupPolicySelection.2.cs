@@ -15,7 +15,7 @@ using ManagementServer.SystemProvider;
 
 namespace ManagementServer.Service.BLL
 {
-    public class BackupPolicySelection : BasePolicySelection
+    public partial class BackupPolicySelection : BasePolicySelection
     {
         /// <summary>
         /// No credential check and no deleted-policy filter. The query is deferred, so the caller's
