@@ -29,7 +29,7 @@ namespace ManagementServer.Service.BLL
             {
                 db.ContextOptions.UseCSharpNullComparisonBehavior = true;
 
-                var result = from p in db.agent_groups
+                var result = from p in db.agent_groups.Include("agents")
                          where p.IsShadow == false
                          select p; 
 
