@@ -215,9 +215,9 @@ namespace ManagementServer.Service.BLL
         return groups;
       }
 
-      foreach (var group in groups)
+      foreach (var group in groups.ToList())
       {
-        groups.Union(GetSubGroups(context, group.GroupId));
+        groups = groups.Union(GetSubGroups(context, group.GroupId));
       }
 
       return groups;
