@@ -8,6 +8,7 @@ namespace ManagementServer.Service.BLL
   using Microsoft.Practices.EnterpriseLibrary.Validation;
   using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
 
+  [HasSelfValidation]
   public class GroupNote
   {
     public long GroupNoteId { get; set; }
