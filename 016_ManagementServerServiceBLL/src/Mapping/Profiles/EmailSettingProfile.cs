@@ -22,10 +22,11 @@ namespace ManagementServer.Service.BLL.Mapping.Profiles
         /// </summary>
         protected override void Configure()
         {
-            // Reading keeps the password as stored; it is not decrypted here.
-            Mapper.CreateMap<email_settings, EmailSetting>();
-            // Each write back encrypts the password again, so a password already in stored form
-            // gets encrypted a second time.
+            // Reading decrypts the stored password.
+            Mapper.CreateMap<email_settings, EmailSetting>()
+                .ForMember(destinationMember => destinationMember.Password,
+                    memberOptions => memberOptions.MapFrom(sourceMember => EncryptionUtility.Decrypt(sourceMember.Password)));
+            // Each write back encrypts the plain password into its stored form.
             Mapper.CreateMap<EmailSetting, email_settings>()
                 .ForMember(destinationMember => destinationMember.Password,
                     memberOptions => memberOptions.MapFrom(sourceMember => EncryptionUtility.Encrypt(sourceMember.Password)))
