@@ -112,11 +112,11 @@ namespace ManagementServer.Service.BLL.Repository
         public override void DeleteDevice(AgentNetworkDevice device)
         {
             // Validation runs first, so a missing target or one owned by another agent raises a
-            // fault before the lookup by name.
+            // fault before the lookup by id.
             _ = this.ValidateExistingDevice(device);
 
-            // Single throws if no row, or more than one row, matches this agent and name.
-            agent_network_devices networkDevice = this.context.agent_network_devices.Single(x => x.AgentId == device.AgentId && x.Name == device.Name);
+            // Single throws if no row, or more than one row, matches this agent and id.
+            agent_network_devices networkDevice = this.context.agent_network_devices.Single(x => x.AgentId == device.AgentId && x.AgentNetworkDeviceId == device.AgentDeviceId);
             _ = this.context.agent_network_devices.Remove(networkDevice);
             _ = this.context.SaveChanges();
         }
