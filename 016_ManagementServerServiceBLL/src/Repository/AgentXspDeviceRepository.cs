@@ -103,7 +103,7 @@ namespace ManagementServer.Service.BLL.Repository
                                                           string deviceStatus)
         {
             var existingDevice = ValidateExistingDevice(device);
-            // This test reads DeviceStatusType, while the add check below reads DeviceStatus. A
+            // This test and the add check below both read DeviceStatusType. A
             // confirmed pending delete removes the row outright and returns null instead of a
             // device.
             if (existingDevice.DeviceStatusType == DeviceStatusType.DeleteDevicePending && deviceStatusType == DeviceStatusType.Success)
@@ -112,7 +112,7 @@ namespace ManagementServer.Service.BLL.Repository
                 // This query runs before SaveChanges, so the database still holds the row being
                 // removed. The agent's account is cleared only when no other non-deleted device is
                 // found.
-                if (!context.agent_xsp_devices.Any(x => x.AgentId == device.AgentId && !x.IsDeleted))
+                if (!context.agent_xsp_devices.Any(x => x.AgentId == device.AgentId && !x.IsDeleted && x.AgentXspDeviceId != existingDevice.AgentXspDeviceId))
                 {
                     agentRepository.UpdateBackupClientXspAccount(existingDevice.AgentId, null);
                 }
@@ -122,7 +122,7 @@ namespace ManagementServer.Service.BLL.Repository
 
             // The account name is set on the agent only when a pending add is confirmed as
             // successful.
-            if(existingDevice.DeviceStatus == DeviceStatusType.AddDevicePending && deviceStatusType == DeviceStatusType.Success)
+            if(existingDevice.DeviceStatusType == DeviceStatusType.AddDevicePending && deviceStatusType == DeviceStatusType.Success)
             {
                 agentRepository.UpdateBackupClientXspAccount(existingDevice.AgentId, existingDevice.UserName);
             }
@@ -140,9 +140,8 @@ namespace ManagementServer.Service.BLL.Repository
         {
             ValidateExistingDevice(device);
 
-            // The row is loaded again by agent and name. Single throws if no row, or more than one
-            // row, matches that pair, even after the id check passed.
-            var existingDeviceDataModel = context.agent_xsp_devices.Single(x => x.AgentId == device.AgentId && x.Name == device.Name);
+            // The row is loaded again by the id that the check above has already validated.
+            var existingDeviceDataModel = context.agent_xsp_devices.Single(x => x.AgentXspDeviceId == device.AgentDeviceId);
             context.agent_xsp_devices.Remove(existingDeviceDataModel);
 
             // The account is cleared on every delete, whatever other devices the agent has.
