@@ -479,12 +479,11 @@ namespace ManagementServer.Service.BLL.Repository
                 InsertOrUpdateSetting("EmailServerUserName", updatedSettings.EmailServerUserName ?? string.Empty);
 
                 // An empty or null password leaves the stored value untouched, so a form that
-                // omits the password does not wipe it; only a non-empty value is encrypted and
-                // written.
+                // omits the password does not wipe it; only a non-empty value is written, in the
+                // same form that UpdateEmailServerSettings stores and the readers return.
                 if (!string.IsNullOrEmpty(updatedSettings.EmailServerPassword))
                 {
-                    string encryptedPassword = EncryptionUtility.Encrypt(updatedSettings.EmailServerPassword);
-                    InsertOrUpdateSetting("EmailServerPassword", encryptedPassword);
+                    InsertOrUpdateSetting("EmailServerPassword", updatedSettings.EmailServerPassword);
                 }
 
                 InsertOrUpdateSetting("EmailServerRetryCount", updatedSettings.EmailServerRetryCount.ToString(CultureInfo.InvariantCulture));
