@@ -185,7 +185,7 @@ namespace ManagementServer.Service.BLL.Repository
     {
       // Compares without regard to case, e.g. "Bob" and "bob" collide. Only plain accounts are
       // checked.
-      return !this.context.cloud_storage_accounts.Any(u => u.Username.Equals(username, StringComparison.OrdinalIgnoreCase));
+      return !this.context.cloud_storage_accounts.Any(u => u.Username.ToLower() == username.ToLower());
     }
 
     /// <summary>
@@ -213,7 +213,7 @@ namespace ManagementServer.Service.BLL.Repository
         storageServerId = account.AmazonS3CompatibleStorageServerId;
       }
 
-      return !this.context.AmazonS3CompatibleCloudStorageAccounts.Any(u => u.UserName.Equals(username, StringComparison.OrdinalIgnoreCase) && u.BackupDirectory.Equals(backupDirectory, StringComparison.OrdinalIgnoreCase) && u.AmazonS3CompatibleStorageServerId == storageServerId && u.AmazonS3CompatibleCloudStorageAccountId != cloudStorageAccountId);
+      return !this.context.AmazonS3CompatibleCloudStorageAccounts.Any(u => u.UserName.ToLower() == username.ToLower() && u.BackupDirectory.ToLower() == backupDirectory.ToLower() && u.AmazonS3CompatibleStorageServerId == storageServerId && u.AmazonS3CompatibleCloudStorageAccountId != cloudStorageAccountId);
     }
 
     #region Disable/Enable

@@ -95,7 +95,7 @@ namespace ManagementServer.Service.BLL.Repository
         }
         public bool IsUserNameUnique(string userName)
         {
-            return !context.users.Any(u => u.UserName.Equals(userName, StringComparison.OrdinalIgnoreCase));
+            return !context.users.Any(u => u.UserName.ToLower() == userName.ToLower());
         }
 
         public List<User> GetUsersWithStorageServerGroup(string storageServerGroup)
