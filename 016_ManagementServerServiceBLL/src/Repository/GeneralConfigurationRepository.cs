@@ -42,10 +42,10 @@ namespace ManagementServer.Service.BLL.Repository
       generalConfiguration.TimeoutInterval = applicationSettings.AgentConnectionTimeoutMinutes;
       // Zero stands for "retention disabled": an enabled limit of 50 reports 50, a disabled one
       // reports 0.
-      generalConfiguration.NumberOfLogs = applicationSettings.EnableDeleteOldLogs ? applicationSettings.MaximumLogNumberPerAgent : 0;
-      // NumberOfDays is tied to EnableDeleteAgentExcessLogs and NumberOfLogs to
-      // EnableDeleteOldLogs. InsertOrUpdate writes the same pairing, so the two stay consistent.
-      generalConfiguration.NumberOfDays = applicationSettings.EnableDeleteAgentExcessLogs ? applicationSettings.MaximumLogAgeInDays : 0;
+      generalConfiguration.NumberOfLogs = applicationSettings.EnableDeleteAgentExcessLogs ? applicationSettings.MaximumLogNumberPerAgent : 0;
+      // NumberOfDays is tied to EnableDeleteOldLogs and NumberOfLogs to
+      // EnableDeleteAgentExcessLogs. InsertOrUpdate writes the same pairing, so the two stay consistent.
+      generalConfiguration.NumberOfDays = applicationSettings.EnableDeleteOldLogs ? applicationSettings.MaximumLogAgeInDays : 0;
       return generalConfiguration;
     }
 
@@ -84,9 +84,9 @@ namespace ManagementServer.Service.BLL.Repository
       applicationSettings.AgentConnectionTimeoutMinutes = generalConfiguration.TimeoutInterval;
       // A value of 0 turns off that kind of log cleanup. Any other value enables it and becomes
       // the limit.
-      applicationSettings.EnableDeleteOldLogs = generalConfiguration.NumberOfLogs != 0;
+      applicationSettings.EnableDeleteAgentExcessLogs = generalConfiguration.NumberOfLogs != 0;
       applicationSettings.MaximumLogNumberPerAgent = generalConfiguration.NumberOfLogs;
-      applicationSettings.EnableDeleteAgentExcessLogs = generalConfiguration.NumberOfDays != 0;
+      applicationSettings.EnableDeleteOldLogs = generalConfiguration.NumberOfDays != 0;
       applicationSettings.MaximumLogAgeInDays = generalConfiguration.NumberOfDays;
       applicationSettingsRepository.UpdateAgentSettings(applicationSettings);
     }
