@@ -21,8 +21,8 @@ namespace ManagementServer.Service.BLL.Repository
             // Returns true when a row for this user, page and component already exists. Page and
             // component match regardless of case.
             return context.ViewStates.Any(u => u.UserId == userid &&
-                                                u.Page.Equals(page, StringComparison.OrdinalIgnoreCase) &&
-                                                u.Component.Equals(component, StringComparison.OrdinalIgnoreCase));
+                                                u.Page.ToLower() == page.ToLower() &&
+                                                u.Component.ToLower() == component.ToLower());
         }        
     }
 }
