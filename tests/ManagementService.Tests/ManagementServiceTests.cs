@@ -89,6 +89,31 @@ namespace ManagementService.Tests
         }
 
         [Fact]
+        public void AgentBackupPolicy_AnUpdateThatSendsNoNetworkPassword_KeepsTheStoredOne()
+        {
+            var agent = new agent { AgentGuid = Guid.NewGuid(), MachineName = "file-server", FriendlyName = "file-server", GroupId = 1, CreationDate = DateTime.UtcNow, LastActivityDate = DateTime.UtcNow };
+            using (var context = fixture.OpenDatabase())
+            {
+                context.agents.Add(agent);
+                context.SaveChanges();
+            }
+
+            var client = fixture.Connect("admin");
+            var policy = client.CreateBackupPolicyForAgent2(new BackupPolicy2 { BasicData = new BackupPolicyBasicData { PolicyName = "Shares", PolicyDescription = "Shares" }, Device = new BackupPolicyDevice { DevicePath = "/srv/backup" }, Schedule = new BackupPolicySchedule { FirstRunDateTime = DateTime.UtcNow }, Settings = new BackupPolicySetting2() }, agent.AgentId);
+            policy.Settings.NetworkCredentialsUser = "backup";
+            policy.Settings.NetworkCredentialsPassword = "Share-Pass1";
+            client.UpdateBackupPolicyForAgent(agent.AgentId, policy);
+            policy.Settings.NetworkCredentialsPassword = null;
+            policy.Settings.BackupCompressFiles = !policy.Settings.BackupCompressFiles;
+            client.UpdateBackupPolicyForAgent(agent.AgentId, policy);
+
+            using (var context = fixture.OpenDatabase())
+            {
+                Assert.Equal("Share-Pass1", Encryption.EncryptionUtility.Decrypt(context.agent_policy_settings.Single(s => s.AgentId == agent.AgentId).NetworkCredentialsPassword));
+            }
+        }
+
+        [Fact]
         public void AgentOperations_OnAnAgentThatIsNotConnected_GiveAgentUnavailableFault()
         {
             var service = fixture.Connect("admin", duplex: false);

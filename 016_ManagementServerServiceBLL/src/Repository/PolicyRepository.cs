@@ -674,6 +674,7 @@ namespace ManagementServer.Service.BLL.Repository
                     // Keep current RunAsPassword if no new password was sent
                     string currentRunAsPassword = agentPolicy.agent_policy_settings.RunAsPassword;
                     string currentSmptPassword = agentPolicy.agent_policy_settings.EmailSMTPPassword;
+                    string currentNetworkCredentialsPassword = agentPolicy.agent_policy_settings.NetworkCredentialsPassword;
 
                     updatedBackupPolicy.Settings.ApplyChanges(agentPolicy.agent_policy_settings);
 
@@ -683,7 +684,6 @@ namespace ManagementServer.Service.BLL.Repository
                     }
 
                     // Keep current Network Credentials password if no new one was sent
-                    string currentNetworkCredentialsPassword = agentPolicy.agent_policy_settings.NetworkCredentialsPassword;
 
                     if (!string.IsNullOrEmpty(updatedBackupPolicy.Settings.NetworkCredentialsUser))
                     {
@@ -818,7 +818,7 @@ namespace ManagementServer.Service.BLL.Repository
                 while (currentGroup != null)
                 {
                     // custom selection is assigned ot group, it's valid
-                    if (policy.Selections[0].GroupId.Value == currentGroup.GroupId)
+                    if (policy.Selections[0].GroupId == currentGroup.GroupId)
                     {
                         policy.CustomSelection = null;
                         return;
