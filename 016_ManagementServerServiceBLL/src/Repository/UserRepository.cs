@@ -46,6 +46,10 @@ namespace ManagementServer.Service.BLL.Repository
             }
 
             var user = applicationSignInManager.UserManager.FindByNameAsync(userName).Result;
+            if (user == null)
+            {
+                return false;
+            }
             return applicationSignInManager.CheckPasswordSignInAsync(user, EncryptionUtility.Decrypt(password), true).Result.Succeeded;
         }
 
@@ -217,8 +221,9 @@ namespace ManagementServer.Service.BLL.Repository
 
                 var prevGroupIdList = userInDb.groups.Select(g => g.GroupId).ToList();
 
-                var deletedGroupIdList = prevGroupIdList.Except(updatedUser.GroupIdList).ToList();
-                var newGroupIdList = updatedUser.GroupIdList.Except(prevGroupIdList).ToList();
+                var updatedGroupIdList = updatedUser.GroupIdList ?? Enumerable.Empty<long>();
+                var deletedGroupIdList = prevGroupIdList.Except(updatedGroupIdList).ToList();
+                var newGroupIdList = updatedGroupIdList.Except(prevGroupIdList).ToList();
 
                 foreach (var deletedGroupId in deletedGroupIdList)
                 {
