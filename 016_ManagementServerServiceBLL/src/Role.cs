@@ -92,10 +92,10 @@ namespace ManagementServer.Service.BLL
             else
                 return (RoleId == r.RoleId && RoleName == r.RoleName && Description == r.Description && AccessAllGroups == r.AccessAllGroups && CreateRestoreJobs == r.CreateRestoreJobs && 
                     EditAgents == r.EditAgents && EditAlerts == r.EditAlerts && EditBackupJobs == r.EditBackupJobs && EditDashboard == r.EditDashboard && EditGroups == r.EditGroups &&
-                    EditReports == r.EditReports && EditRoles == r.EditRoles && EditSettings == r.EditSettings && EditStorageServers == r.EditStorageServers && 
+                    EditReports == r.EditReports && EditRoles == r.EditRoles && EditSettings == r.EditSettings && EditCloudStorageAccounts == r.EditCloudStorageAccounts && EditStorageServers == r.EditStorageServers && 
                     EditUsers == r.EditUsers && StartBackupJobs == r.StartBackupJobs && StopJobs == r.StopJobs && ViewAgentsAndGroups == r.ViewAgentsAndGroups && ViewAlerts == r.ViewAlerts && 
                     ViewBackupJobs == r.ViewBackupJobs && ViewBackupLogs == r.ViewBackupLogs && ViewDashboard == r.ViewDashboard && ViewJobHistory == r.ViewJobHistory && 
-                    ViewReports == r.ViewReports && ViewRoles == r.ViewRoles && ViewSettings == r.ViewSettings && ViewStorageServers == r.ViewStorageServers && 
+                    ViewReports == r.ViewReports && ViewRoles == r.ViewRoles && ViewSettings == r.ViewSettings && ViewCloudStorageAccounts == r.ViewCloudStorageAccounts && ViewStorageServers == r.ViewStorageServers && 
                     ViewStorageServerDetails == r.ViewStorageServerDetails && ViewUsers == r.ViewUsers);
         }
 
