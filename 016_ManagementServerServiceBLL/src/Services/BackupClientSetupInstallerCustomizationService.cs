@@ -155,8 +155,12 @@ namespace ManagementServer.Service.BLL.Services
 				}
 				catch
 				{
-					// A partly updated executable is deleted, and the exception is not rethrown.
-					File.Delete(outputSetupExeFilePath);
+					// A partly updated copy is deleted, and the exception is rethrown.
+					if (setupExeFilePath != outputSetupExeFilePath)
+					{
+						File.Delete(outputSetupExeFilePath);
+					}
+					throw;
 				}
 			}
 		}
