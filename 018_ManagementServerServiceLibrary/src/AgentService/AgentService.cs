@@ -758,7 +758,8 @@ namespace ManagementServer.Service.Library.AgentService
             // serialize new session creation per Agent GUID.
 
             var remoteMachine = this.operationContextProvider.GetCallbackChannel();
-            _ = AgentService.ClientCallbackList.GetOrAdd(agent.AgentGuid, agentGuid2 =>
+            var channel = this.operationContextProvider.Channel;
+            _ = AgentService.ClientCallbackList.GetOrAdd(agent.AgentGuid, agentGuid2 => new Lazy<RegisteredClient>(() =>
             {
                 // Perform the callback machine addition.
                 string hubUrl = String.Empty;
@@ -770,11 +771,11 @@ namespace ManagementServer.Service.Library.AgentService
                 var agentHubConnection = this.agentHubConnectionFactory.Create($"{hubUrl}/AgentHub?agentGuid={agent.AgentGuid}");
                 var agentHubConnectionStartTask = agentHubConnection.StartAsync();
 
-                this.operationContextProvider.Channel.Faulted += OnClientFaulted;
-                this.operationContextProvider.Channel.Closed += OnClientClosed;
-                this.operationContextProvider.Channel.OperationTimeout = this.agentServiceSettings.OperationTimeout;
+                channel.Faulted += OnClientFaulted;
+                channel.Closed += OnClientClosed;
+                channel.OperationTimeout = this.agentServiceSettings.OperationTimeout;
 
-                return new Lazy<RegisteredClient>(() => new RegisteredClient
+                return new RegisteredClient
                 {
                     AgentGuid = agent.AgentGuid,
                     AgentId = agent.AgentId,
@@ -783,8 +784,8 @@ namespace ManagementServer.Service.Library.AgentService
                     SupportsPing = (agent.BackupClientVersionNumber != null && agent.BackupClientVersionNumber != "12.0"),
                     AgentHubConnection = agentHubConnection,
                     AgentHubConnectionStartTask = agentHubConnectionStartTask,
-                });
-            }).Value;
+                };
+            })).Value;
         }
 
         private void OnRefreshClientCallbackListTimerElapsed(object sender, ElapsedEventArgs e)
