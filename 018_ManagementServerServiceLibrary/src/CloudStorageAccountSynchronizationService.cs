@@ -70,14 +70,15 @@ namespace ManagementServer.Service.Library
             try
             {
                 Synchronize();
-                // The timer starts only after the first run succeeds. If that run throws, the
-                // error is logged and no later run is scheduled.
-                timer.Start();
             }
             catch (Exception exception)
             {
                 Microsoft.Practices.EnterpriseLibrary.Logging.Logger.Write(exception, "Error");
             }
+
+            // The timer starts after the first run, also when that run threw and was logged, so
+            // later runs are still scheduled.
+            timer.Start();
         }
 
         private void OnTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
@@ -85,15 +86,18 @@ namespace ManagementServer.Service.Library
             try
             {
                 // Stopping the timer while the run is in progress stops elapsed events from
-                // overlapping when a run takes longer than the interval. A run that throws leaves
-                // the timer stopped, so synchronization ends until restarted.
+                // overlapping when a run takes longer than the interval. A run that throws is
+                // logged and the timer is started again, so later runs still happen.
                 timer.Stop();
                 Synchronize();
-                timer.Start();
             }
             catch (System.Exception exception)
             {
                 Microsoft.Practices.EnterpriseLibrary.Logging.Logger.Write(exception, "Error");
+            }
+            finally
+            {
+                timer.Start();
             }
         }
 
