@@ -749,9 +749,20 @@ using JobHistory = ManagementServer.Service.BLL.JobHistory;
                     {
                         ThreadPool.QueueUserWorkItem((state) =>
                         {
-                            using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
+                            try
                             {
-                                this.RemoveAgentIfTimedOutAndThrowAgentUnavailableFault(context, client.AgentGuid, () => client.Callback.HandleBackupPoliciesChanged(), false);
+                                using (var context = new ManagementServerDatabase(this.databaseCommandTimeoutInSeconds))
+                                {
+                                    this.RemoveAgentIfTimedOutAndThrowAgentUnavailableFault(context, client.AgentGuid, () => client.Callback.HandleBackupPoliciesChanged(), false);
+                                }
+                            }
+                            catch (CommunicationException)
+                            {
+                                // The agent's channel can no longer be used, so it cannot be notified.
+                            }
+                            catch (ObjectDisposedException)
+                            {
+                                // The agent's channel has been closed, so it cannot be notified.
                             }
                         });
                     }
