@@ -54,6 +54,7 @@ namespace ManagementServer.Service.Library.Mapping.Profiles
 
             // file level
             this.CreateMap<AgentService.FileLevelRestoreJob, FileLevelRestoreJob>().IncludeBase<AgentService.RestoreJob, RestoreJob>();
+            this.CreateMap<FileLevelRestoreJob, AgentService.FileLevelRestoreJob>().IncludeBase<RestoreJob, AgentService.RestoreJob>();
 
             // virtualization
             this.CreateMap<AgentService.VirtualMachineBackupJob, VirtualMachineBackupJob>().IncludeBase<AgentService.BackupJob, BackupJob>();
