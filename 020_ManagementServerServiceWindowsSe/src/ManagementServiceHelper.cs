@@ -148,14 +148,29 @@ namespace ManagementServer.Service.WindowsServiceHost
             {
                 if (agentStreamServerHost.State != CommunicationState.Closed && agentStreamServerHost.State != CommunicationState.Faulted)
                 {
-                    agentStreamServerHost.Close();
+                    try
+                    {
+                        agentStreamServerHost.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(ex);
+                    }
                 }
                 if (agentStreamServerHost.State == CommunicationState.Faulted)
                 {
                     agentStreamServerHost.Abort();
                 }
 
-                ((IDisposable)agentStreamServerHost).Dispose();
+                try
+                {
+                    ((IDisposable)agentStreamServerHost).Dispose();
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex);
+                    agentStreamServerHost.Abort();
+                }
                 agentStreamServerHost = null;
             }
 
@@ -163,14 +178,29 @@ namespace ManagementServer.Service.WindowsServiceHost
             {
                 if (managementServerHost.State != CommunicationState.Closed && managementServerHost.State != CommunicationState.Faulted)
                 {
-                    managementServerHost.Close();
+                    try
+                    {
+                        managementServerHost.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(ex);
+                    }
                 }
                 if (managementServerHost.State == CommunicationState.Faulted)
                 {
                     managementServerHost.Abort();
                 }
 
-                ((IDisposable)managementServerHost).Dispose();
+                try
+                {
+                    ((IDisposable)managementServerHost).Dispose();
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex);
+                    managementServerHost.Abort();
+                }
                 managementServerHost = null;
             }
 
@@ -178,14 +208,29 @@ namespace ManagementServer.Service.WindowsServiceHost
             {
                 if (reliableManagementServerHost.State != CommunicationState.Closed && reliableManagementServerHost.State != CommunicationState.Faulted)
                 {
-                    reliableManagementServerHost.Close();
+                    try
+                    {
+                        reliableManagementServerHost.Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(ex);
+                    }
                 }
                 if (reliableManagementServerHost.State == CommunicationState.Faulted)
                 {
                     reliableManagementServerHost.Abort();
                 }
 
-                ((IDisposable)reliableManagementServerHost).Dispose();
+                try
+                {
+                    ((IDisposable)reliableManagementServerHost).Dispose();
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex);
+                    reliableManagementServerHost.Abort();
+                }
                 reliableManagementServerHost = null;
             }
 
