@@ -49,7 +49,7 @@ namespace ManagementServer.Web.Tests
             await browser.SignInAsync(WebServerFactory.AdminUserName, WebServerFactory.AdminPassword);
             var page = await browser.GetStringAsync("Settings/DatabaseTable");
             var table = Regex.Match(page, "<option value=\"([^\"]+)\">roles</option>").Groups[1].Value;
-            var cleared = await browser.PostAsync("Settings/DatabaseTable", new FormUrlEncodedContent(new Dictionary<string, string> { ["Table"] = table }));
+            var cleared = await browser.PostFormAsync("Settings/DatabaseTable", ("Table", table));
             Assert.Contains("The cache of the table was cleared.", await cleared.Content.ReadAsStringAsync());
             Assert.Contains("changed behind EF", await api.GetStringAsync(query));
         }

@@ -214,6 +214,7 @@ namespace ManagementServer.Web.Controllers
     }
 
     [HttpPost]
+    [ValidateAntiForgeryToken]
     [AuthorizeRedirect(Roles = "EditAgents")]
     public ActionResult CreateNetworkDevice(long? id, CreateNetworkDeviceViewModel viewModel)
     {
@@ -491,6 +492,7 @@ namespace ManagementServer.Web.Controllers
     }
 
     [HttpPost]
+    [ValidateAntiForgeryToken]
     [AuthorizeRedirect(Roles = "EditAgents")]
     public ActionResult CreateCloudDevice(long? id, CreateCloudDeviceViewModel viewModel, string testConnectionButton, string addDeviceButton)
     {
@@ -595,6 +597,7 @@ namespace ManagementServer.Web.Controllers
     [HttpPost]
     [AuthorizeRedirect(Roles = "EditAgents")]
     [AuthorizeRedirect(Roles = "ViewCloudStorageAccounts")]
+    [ValidateAntiForgeryToken]
     public ActionResult CreateCloudDeviceFromExistingCloudStorageAccount(long? id, CreateCloudDeviceFromExistingCloudStorageAccountViewModel viewModel, string backButton, string nextButton, string testConnectionButton, string saveButton)
     {
       try

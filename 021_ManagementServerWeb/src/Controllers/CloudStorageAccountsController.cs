@@ -60,6 +60,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditCloudStorageAccounts")]
+        [ValidateAntiForgeryToken]
         public ActionResult Create(CreateCloudStorageAccountViewModel viewModel, uint? hSDD, string deviceId)
         {
             try
@@ -207,6 +208,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "ViewCloudStorageAccounts")]
+        [ValidateAntiForgeryToken]
         public ActionResult EnterPassword(long id, EnterPasswordCloudStorageAccountViewModel viewModel)
         {
             if (!ModelState.IsValid)
@@ -291,6 +293,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditCloudStorageAccounts")]
+        [ValidateAntiForgeryToken]
         public ActionResult Edit(long id, EditCloudStorageAccountViewModel viewModel)
         {
             if (!ModelState.IsValid)
@@ -367,6 +370,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditCloudStorageAccounts")]
+        [ValidateAntiForgeryToken]
         public ActionResult ChangePassword(long id, ChangeCloudStorageAccountPasswordViewModel viewModel)
         {
             if (!ModelState.IsValid)
@@ -431,6 +435,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditCloudStorageAccounts")]
+        [ValidateAntiForgeryToken]
         public ActionResult ChangeLicenseKey(long id, ChangeCloudStorageAccountLicenseKeyViewModel viewModel)
         {
             var userName = this.userProvider.GetName();

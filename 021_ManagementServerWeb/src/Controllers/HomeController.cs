@@ -151,6 +151,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "ViewSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult About(String checkForUpdatesButton, String remindMeLaterButton, String skipThisUpdateButton)
         {
             // This will be the model to redisplay.

@@ -90,6 +90,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult Agent(AgentSettingsViewModel viewModel)
         {
             // This is set before the validity check so an invalid form renders with it too.
@@ -119,6 +120,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult Notification(NotificationSettingsViewModel viewModel, string testButton, string saveButton)
         {
             // A recipient is required only for a test send; saving is allowed with the field
@@ -206,6 +208,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult Security(SecuritySettingsViewModel viewModel)
         {
             if (!this.ModelState.IsValid)
@@ -243,6 +246,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult UserRegistration(
             UserRegistrationSettingsViewModel viewModel,
             string testButton,
@@ -370,6 +374,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult Update(UpdateSettingsViewModel viewModel)
         {
             if (!this.ModelState.IsValid)
@@ -396,6 +401,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult WebHook(WebHookSettingsViewModel viewModel)
         {
             // The URL is recomputed before validation because it is display-only and not bound
@@ -445,6 +451,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult Application()
         {
             if (!this.ModelState.IsValid)
@@ -479,6 +486,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult Database(DatabaseViewModel viewModel)
         {
             if (!this.ModelState.IsValid)
@@ -511,6 +519,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult DatabaseTable(DatabaseTableViewModel viewModel)
         {
             // The select lists are rebuilt on POST because they are not posted back, and an
@@ -547,6 +556,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditSettings")]
+        [ValidateAntiForgeryToken]
         public ActionResult Logging(LoggingViewModel viewModel)
         {
             this.Initialize(viewModel);

@@ -263,6 +263,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditStorageServerGroups")]
+        [ValidateAntiForgeryToken]
         public ActionResult EditGroup(long id, EditStorageServerGroupViewModel viewModel)
         {
             storage_server storageServer = storageServerRepository.GetStorageServer();
