@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq.Expressions;
+using System.Text.Encodings.Web;
 using cloudscribe.Web.Navigation;
 using ManagementServer.Database.Model;
 using ManagementServer.Web.Common.Models.Jobs;
@@ -134,7 +136,9 @@ namespace ManagementServer.Web.Controllers
         {
             // Formatting through DisplayFor makes the breadcrumb show the start time in the same
             // display format the view uses.
-            var start = htmlHelper.DisplayFor(model => viewModel.StartDateTime);
+            var startWriter = new StringWriter();
+            htmlHelper.DisplayFor(model => viewModel.StartDateTime).WriteTo(startWriter, HtmlEncoder.Default);
+            var start = startWriter.ToString();
 
             var nodeAdjuster = new NavigationNodeAdjuster(Request.HttpContext)
             {
