@@ -173,15 +173,13 @@ namespace ManagementServer.Web.Controllers
             var password = TempData["password"];
             if (password == null)
             {
-                password = this.userProvider.GetPassword();
-                // With neither a handed-over password nor a signed-in password, the view is told
-                // to ask for one.
-                if (password == null)
-                    cloudStorageAccount.RequireEnterPassword = true;
+                // The signed-in password is used only if it is valid for the account. Otherwise
+                // the view is told to ask for one.
+                SetPassword(createUserName, cloudStorageAccount);
             }
 
-            // A password held in TempData or by the user provider is not checked against the
-            // account here, unlike in SetPassword.
+            // A password held in TempData is not checked against the account here, unlike in
+            // SetPassword.
             if (password != null)
                 cloudStorageAccount.Password = password.ToString();
 
