@@ -9,6 +9,7 @@ namespace ManagementServer.Web.Controllers
     using Database.Model.Localization;
     using ManagementServer.Web.Common.Models.Groups;
     using ManagementServer.Web.ExceptionHandling;
+    using ManagementServer.Web.ManagementServiceClient;
     using ManagementServer.Web.Security;
     using ManagementServer.Web.Services;
     using Microsoft.AspNetCore.Mvc;
@@ -23,13 +24,15 @@ namespace ManagementServer.Web.Controllers
         private readonly ManagementServerDatabase context;
         private readonly UserService userService;
         private readonly ExceptionToModelErrorHandler exceptionToModelErrorHandler;
+        private readonly ManagementServiceClientProxyFactory managementServiceClientProxyFactory;
 
-        public GroupsController(IMapper mapper, ManagementServerDatabase context, UserService userService, ExceptionToModelErrorHandler exceptionToModelErrorHandler)
+        public GroupsController(IMapper mapper, ManagementServerDatabase context, UserService userService, ExceptionToModelErrorHandler exceptionToModelErrorHandler, ManagementServiceClientProxyFactory managementServiceClientProxyFactory)
         {
             this.mapper = mapper;
             this.context = context;
             this.userService = userService;
             this.exceptionToModelErrorHandler = exceptionToModelErrorHandler;
+            this.managementServiceClientProxyFactory = managementServiceClientProxyFactory;
         }
 
         [AuthorizeRedirect(Roles = ManagementServer.Common.PermissionConstants.EditGroups)]
@@ -89,6 +92,10 @@ namespace ManagementServer.Web.Controllers
                 }
 
                 this.context.SaveChanges();
+                using (var proxy = this.managementServiceClientProxyFactory.Create())
+                {
+                    proxy.InvalidateCache(new[] { "group" });
+                }
 
                 return this.RedirectWithQueryString($"~/Groups/{id}");
             }
@@ -156,6 +163,10 @@ namespace ManagementServer.Web.Controllers
 
                 this.context.groups.Remove(group);
                 this.context.SaveChanges();
+                using (var proxy = this.managementServiceClientProxyFactory.Create())
+                {
+                    proxy.InvalidateCache(new[] { "group" });
+                }
 
                 return this.RedirectWithQueryString("~/AgentsAndGroups");
             }

@@ -292,6 +292,10 @@ namespace ManagementServer.Web.Controllers.OData
             try
             {
                 Database.SaveChanges();
+                using (var client = managementServiceClientProxyFactory.Create())
+                {
+                    client.InvalidateCache(new[] { "group" });
+                }
             }
             catch (DbUpdateConcurrencyException)
             {
@@ -364,9 +368,12 @@ namespace ManagementServer.Web.Controllers.OData
                 throw new ValidationException(LocalizedText.DeleteGroupWithAgentsError);
             }
 
-            // Delete does not refresh the service cache.
             Database.groups.Remove(group);
             Database.SaveChanges();
+            using (var client = managementServiceClientProxyFactory.Create())
+            {
+                client.InvalidateCache(new[] { "group" });
+            }
 
             return NoContent();
         }
@@ -385,8 +392,8 @@ namespace ManagementServer.Web.Controllers.OData
         /// </summary>
         private IQueryable<AgentGroup> MapAndCombine(List<group> groups, List<agent> agents, List<string> membersToExpand)
         {
-            var mappedGroups = Mapper.ProjectTo<AgentGroup>(groups.AsQueryable(), null, source => membersToExpand).ToList();
-            var mappedAgents = Mapper.ProjectTo<AgentGroup>(agents.AsQueryable(), null, source => membersToExpand).ToList();
+            var mappedGroups = Mapper.ProjectTo<AgentGroup>(groups.AsQueryable(), null, membersToExpand.ToArray()).ToList();
+            var mappedAgents = Mapper.ProjectTo<AgentGroup>(agents.AsQueryable(), null, membersToExpand.ToArray()).ToList();
 
             foreach (var agent in mappedAgents)
             {

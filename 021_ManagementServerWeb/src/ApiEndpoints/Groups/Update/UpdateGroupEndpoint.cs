@@ -5,6 +5,7 @@ using ManagementServer.Web.Attributes;
 using ManagementServer.Web.Common.Models;
 using ManagementServer.Web.Exceptions;
 using ManagementServer.Web.Extensions;
+using ManagementServer.Web.ManagementServiceClient;
 using ManagementServer.Web.OData.Attributes;
 using ManagementServer.Web.OData.Endpoints;
 using ManagementServer.Web.Security;
@@ -32,12 +33,14 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.Update
         private readonly IMapper mapper;
         private readonly ManagementServerDatabase database;
         private readonly UserService userService;
+        private readonly ManagementServiceClientProxyFactory managementServiceClientProxyFactory;
 
-        public UpdateGroupEndpoint(IMapper mapper, ManagementServerDatabase database, UserService userService)
+        public UpdateGroupEndpoint(IMapper mapper, ManagementServerDatabase database, UserService userService, ManagementServiceClientProxyFactory managementServiceClientProxyFactory)
         {
             this.mapper = mapper;
             this.database = database;
             this.userService = userService;
+            this.managementServiceClientProxyFactory = managementServiceClientProxyFactory;
         }
 
         [HttpPatch]
@@ -120,6 +123,11 @@ namespace ManagementServer.Web.ApiEndpoints.Groups.Update
             // Changes reach the database only after every check passes; an earlier return leaves
             // the tracked entity modified but unsaved.
             database.SaveChanges();
+
+            using (var proxy = managementServiceClientProxyFactory.Create())
+            {
+                proxy.InvalidateCache(new[] { "group" });
+            }
 
             // return the updated group
             var result = mapper.Map<group, Group>(existingGroup);
