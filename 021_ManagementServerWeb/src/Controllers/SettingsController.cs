@@ -603,7 +603,7 @@ namespace ManagementServer.Web.Controllers
             IEnumerable<EntitySet> containerBaseEntitySets = workspace.GetItemCollection(DataSpace.SSpace)
                 .GetItems<EntityContainer>().Single().BaseEntitySets.OfType<EntitySet>();
 
-            IEnumerable<EntitySet> entitySets = containerBaseEntitySets.Where(s => !s.MetadataProperties.Contains("Type") || s.MetadataProperties["Type"].ToString() == "Tables");
+            IEnumerable<EntitySet> entitySets = containerBaseEntitySets.Where(s => !s.MetadataProperties.Contains("Type") || (s.MetadataProperties["Type"].Value as string) == "Tables");
 
             foreach (EntitySet entitySet in entitySets)
             {
