@@ -50,6 +50,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditStorageServers")]
+        [ValidateAntiForgeryToken]
         public ActionResult Create(CreateStorageServerViewModel viewModel, string backButton, string nextButton, string saveButton)
         {
             return CreateOrEdit(null, viewModel, backButton, nextButton, saveButton);
@@ -91,6 +92,7 @@ namespace ManagementServer.Web.Controllers
 
         [HttpPost]
         [AuthorizeRedirect(Roles = "EditStorageServers")]
+        [ValidateAntiForgeryToken]
         public ActionResult Edit(int id, EditStorageServerViewModel viewModel, string backButton, string nextButton, string saveButton)
         {
             return CreateOrEdit(id, viewModel, backButton, nextButton, saveButton);
