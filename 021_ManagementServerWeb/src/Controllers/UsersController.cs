@@ -194,6 +194,27 @@ namespace ManagementServer.Web.Controllers
                             Enabled = viewModel.Enabled
                         };
 
+                        foreach (var groupId in viewModel.GroupIds)
+                        {
+                            if (this.userService.IsGroupAccessible(groupId) == false)
+                            {
+                                var group = this.db.groups.Single(x => x.GroupId == groupId);
+                                ModelState.AddModelError(string.Empty, "You are not authorized to add the group '" + group.GroupName + "' to the new user.");
+                                return View(viewModel);
+                            }
+                        }
+
+                        foreach (var storageServerGroupId in viewModel.StorageServerGroupIds)
+                        {
+                            var storageServer = this.storageServerRepository.GetStorageServer();
+                            if (this.userService.IsStorageServerGroupAccessible(storageServer.StorageServerId, storageServerGroupId) == false)
+                            {
+                                var storageServerGroup = this.storageServerGroupRepository.GetGroup(storageServerGroupId);
+                                ModelState.AddModelError(string.Empty, "You are not authorized to add the storage server group '" + storageServerGroup.Name + "' to the new user.");
+                                return View(viewModel);
+                            }
+                        }
+
                         var createResult = this.applicationUserStore.CreateAsync(applicationUser, new CancellationToken()).Result;
 
                         if (createResult.Succeeded == false)
