@@ -42,7 +42,7 @@ namespace ManagementServer.Web.DependencyResolver
         {
             // Returns container registrations followed by SignalR defaults, so a type can appear
             // from both sources.
-            return container.ResolveAll(serviceType).Concat(base.GetServices(serviceType));
+            return container.ResolveAll(serviceType).Concat(base.GetServices(serviceType) ?? Enumerable.Empty<object>());
         }
     }
 }
