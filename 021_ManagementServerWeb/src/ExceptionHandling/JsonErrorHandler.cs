@@ -46,15 +46,15 @@ namespace ManagementServer.Web.ExceptionHandling
             fault = GetJsonFaultMessage(version, error);
             ApplyJsonSettings(ref fault);
 
-            // Fault exceptions are caller-facing and map to 400; anything else maps to 500. Both
-            // put the exception message in the status line.
+            // Fault exceptions are caller-facing and map to 400 with the exception message in the
+            // status line; anything else maps to 500 with a generic status line.
             if (error is FaultException)
             {
                 ApplyHttpResponseSettings(ref fault, HttpStatusCode.BadRequest, error.Message);
             }
             else
             {
-                ApplyHttpResponseSettings(ref fault, HttpStatusCode.InternalServerError, error.Message);
+                ApplyHttpResponseSettings(ref fault, HttpStatusCode.InternalServerError, "An internal error occurred.");
             }
         }
 
@@ -99,7 +99,7 @@ namespace ManagementServer.Web.ExceptionHandling
             Type type = error.GetType();
             var fault = new JsonValidationFault
             {
-                Message = error.Message,
+                Message = error is FaultException ? error.Message : "An internal error occurred.",
                 FaultType = type.Name
             };
 
