@@ -34,7 +34,8 @@ namespace ManagementServer.Web.Extensions
                 .Where(prop => prop.GetCustomAttributes(false)
                 .OfType<ValidationStepAttribute>()
                 .Any(attr => attr.Step != step))
-                .Select(prop => prop.Name);
+                .Select(prop => prop.Name)
+                .Except(modifiedChildProperties);
 
             // Errors of properties tagged only for other steps are cleared before checking, so
             // later steps' fields do not block the current one; the ModelState is changed in
