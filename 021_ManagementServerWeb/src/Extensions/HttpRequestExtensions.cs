@@ -24,10 +24,10 @@ namespace ManagementServer.Web.Extensions
                 return false;
             }
 
-            var contentType = request.ContentType;
+            var contentType = request.ContentType.Split(';')[0].Trim();
 
-            // Matches the content type exactly, so a value carrying parameters such as
-            // "application/json; charset=utf-8" is not treated as JSON.
+            // Matches the media type with any parameters removed, so a value such as
+            // "application/json; charset=utf-8" is treated as JSON.
             if (string.Equals(contentType, "application/json", StringComparison.OrdinalIgnoreCase)
                 || string.Equals(contentType, "text/json", StringComparison.OrdinalIgnoreCase)
                 || ((contentType.StartsWith("application/", StringComparison.OrdinalIgnoreCase)
