@@ -14,7 +14,12 @@ namespace ManagementServer.Web.Extensions
             foreach (var key in nameValueCollection.AllKeys)
             {
                 // A key that repeats in the collection arrives as one comma-joined value. A null
-                // key from a valueless item throws ArgumentNullException.
+                // key from a valueless item is skipped.
+                if (key == null)
+                {
+                    continue;
+                }
+
                 dict.Add(key, nameValueCollection[key]);
             }
 
