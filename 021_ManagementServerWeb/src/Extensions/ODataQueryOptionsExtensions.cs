@@ -216,20 +216,30 @@ namespace ManagementServer.Web.Extensions
 			var expandedNavigationSelectItems = options.SelectExpand?.SelectExpandClause?.SelectedItems?.OfType<ExpandedNavigationSelectItem>() ?? Array.Empty<ExpandedNavigationSelectItem>();
 			foreach (var expandItem in expandedNavigationSelectItems)
 			{
-				var expandItems = new List<ExpandedNavigationSelectItem>();
-				ExpandItems(expandItem, ref expandItems);
-
-				// Joins the identifiers of an expand and all nested expands with dots, e.g.
-				// expanding Group with nested Parent gives "Group.Parent"; sibling nested expands
-				// are flattened into the same chain.
-				var joinedSubExpand = string.Join(".",
-												  expandItems.SelectMany(i => i.PathToNavigationProperty.Select(j => j.Identifier))
-														   .ToArray());
-
-				returnList.Add(joinedSubExpand);
+				// Joins the identifiers of an expand and its nested expands with dots, e.g.
+				// expanding Group with nested Parent gives "Group.Parent"; each sibling nested
+				// expand yields its own path.
+				AddExpandPaths(expandItem, string.Empty, returnList);
 			}
 
 			return returnList.ToArray();
+		}
+
+		private static void AddExpandPaths(ExpandedNavigationSelectItem expandItem, string prefix, List<string> paths)
+		{
+			var path = prefix + string.Join(".", expandItem.PathToNavigationProperty.Select(j => j.Identifier));
+			var subExpands = expandItem.SelectAndExpand?.SelectedItems?.OfType<ExpandedNavigationSelectItem>()?.ToList();
+
+			if (subExpands == null || subExpands.Count == 0)
+			{
+				paths.Add(path);
+				return;
+			}
+
+			foreach (var subExpand in subExpands)
+			{
+				AddExpandPaths(subExpand, path + ".", paths);
+			}
 		}
 
 		private static bool IsCloudStorageAccountPropertySelected(this ODataQueryOptions options, string propertyName)
