@@ -23,7 +23,7 @@ namespace ManagementServer.Web.Extensions
 			// "~/" is an application-relative path.
 			if (url.StartsWith("~/"))
 			{
-				return true;
+				return url.Length == 2 || (url[2] != '/' && url[2] != '\\' && !char.IsControl(url[2]));
 			}
 
 			// Absolute URL could theoretically still be local (like "//google.com/foo") or a local path using back slashes (like "/\\foo")
@@ -35,7 +35,7 @@ namespace ManagementServer.Web.Extensions
 
 			if (url.StartsWith("/"))
 			{
-				return true;
+				return url.Length == 1 || !char.IsControl(url[1]);
 			}
 
 			// Absolute URLs are local only when their host equals the request host, compared
@@ -110,7 +110,7 @@ namespace ManagementServer.Web.Extensions
 																				 .Single()));
 
 			// Create new query string parts in the form "param1=a&param2=b&..."
-			string queryReconstructed = string.Join("&", queryStringItems.Select(kvp => string.Format("{0}={1}", kvp.Key, kvp.Value)));
+			string queryReconstructed = string.Join("&", queryStringItems.Select(kvp => string.Format("{0}={1}", HttpUtility.UrlEncode(kvp.Key), HttpUtility.UrlEncode(kvp.Value))));
 
 			if (!string.IsNullOrEmpty(queryReconstructed))
 			{
