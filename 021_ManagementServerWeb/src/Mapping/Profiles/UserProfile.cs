@@ -49,8 +49,11 @@ namespace ManagementServer.Web.Mapping.Profiles
                 .ForMember(destinationMember => destinationMember.AmazonS3CompatibleStorageServers,
                     memberOptions => memberOptions.Ignore())
                 .ForMember(destinationMember => destinationMember.UserPassword,
-                    memberOptions => memberOptions
-                        .ConvertUsing(new PasswordHasherResolver(), sourceMember => sourceMember.Password))
+                    memberOptions =>
+                    {
+                        memberOptions.PreCondition(sourceMember => sourceMember.Password != null);
+                        memberOptions.ConvertUsing(new PasswordHasherResolver(), sourceMember => sourceMember.Password);
+                    })
                 .ForMember(destinationMember => destinationMember.Comment,
                     memberOptions => memberOptions.MapFrom(sourceMember => sourceMember.Comments));
         }
