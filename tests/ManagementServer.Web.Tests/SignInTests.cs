@@ -52,6 +52,19 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
+        public async Task UserWhoMustChangeThePasswordGetsNoOtherPage()
+        {
+            var api = await factory.CreateApiClientAsync();
+            Assert.Equal(HttpStatusCode.Created, (await api.PostAsync("api/Users", TestHelpers.Json("{\"UserName\":\"latecomer\",\"Password\":\"Latecomer-Pass1\",\"EmailAddress\":\"latecomer@example.com\",\"RoleId\":2,\"RequireSetPasswordOnNextLogin\":true}"))).StatusCode);
+
+            var browser = factory.CreateBrowser();
+            await browser.SignInAsync("latecomer", "Latecomer-Pass1");
+            var dashboard = await browser.GetAsync("Dashboard");
+            Assert.Equal(HttpStatusCode.Redirect, dashboard.StatusCode);
+            Assert.DoesNotContain("management hub", await dashboard.Content.ReadAsStringAsync());
+        }
+
+        [Fact]
         public async Task WrongPasswordStaysOnTheSignInPage()
         {
             var browser = factory.CreateBrowser();

@@ -39,10 +39,11 @@ namespace ManagementServer.Web.Middleware
                     string returnUrl = context.Request.Path.Value == "/" ? string.Empty : $"?ReturnUrl={HttpUtility.UrlEncode(context.Request.Path.Value)}";
 
                     context.Response.Redirect($"{context.Request.PathBase}/{manageController}/{changePasswordAction}{returnUrl}");
+                    return;
                 }
             }
 
-            // The next delegate still runs even after Redirect has been set.
+            // The next delegate runs only when no redirect has been issued.
             await this.next(context).ConfigureAwait(true);
         }
     }
