@@ -114,9 +114,12 @@ namespace ManagementServer.Web.OData
         private static Type GetTypeFromModels(string typeName)
         {
             // Map entries take precedence over the assembly scan.
-            if (TypeMap.ContainsKey(typeName))
+            lock (TypeMap)
             {
-                return TypeMap[typeName];
+                if (TypeMap.ContainsKey(typeName))
+                {
+                    return TypeMap[typeName];
+                }
             }
 
             // Only assemblies already loaded whose full name starts with "ManagementServer" are
@@ -130,7 +133,10 @@ namespace ManagementServer.Web.OData
                 if (entityType != null)
                 {
                     // Hits are stored in the map so later lookups skip the scan.
-                    TypeMap.Add(typeName, entityType);
+                    lock (TypeMap)
+                    {
+                        TypeMap[typeName] = entityType;
+                    }
                     return entityType;
                 }
             }
