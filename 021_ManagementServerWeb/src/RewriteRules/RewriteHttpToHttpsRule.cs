@@ -14,7 +14,7 @@ namespace ManagementServer.Web.RewriteRules
         {
             this.regex = new Regex(regex);
             this.replacement = replacement;
-            this.resultIfRewrite = skipRemainingRules ? RuleResult.SkipRemainingRules : RuleResult.ContinueRules;
+            this.resultIfRewrite = RuleResult.EndResponse;
         }
         public void ApplyRule(RewriteContext context)
         {
