@@ -83,6 +83,15 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
+        public async Task AUserOfTheDefaultRoleGetsTheS3ServersTheCreatePageAsksFor()
+        {
+            var api = await factory.CreateApiClientAsync();
+            Assert.Equal(HttpStatusCode.Created, (await api.PostAsync("api/Users", TestHelpers.Json("{\"UserName\":\"dora\",\"Password\":\"Dora-Pass1\",\"EmailAddress\":\"dora@example.com\",\"RoleId\":1}"))).StatusCode);
+            var user = await factory.CreateApiClientAsync("dora", "Dora-Pass1");
+            Assert.Equal(HttpStatusCode.OK, (await user.GetAsync("api/StorageServers/StorageServer.AmazonS3CompatibleStorageServer?includeDefaultStorageServerWithLimitedFieldsEvenIfNotAccessible=true&$select=StorageServerId")).StatusCode);
+        }
+
+        [Fact]
         public async Task ObnoLorStorageServerGroupsAreUpdatedAndExportedAsCsvAndPdf()
         {
             var port = TestHelpers.FreePort();

@@ -200,9 +200,8 @@ namespace ManagementServer.Web.Services
         {
             string userName = userProvider.GetName();
             user user = context.users.Include(x => x.role).SingleOrDefault(u => u.UserName == userName);
-            // This checks AccessAllStorageServerGroups, not AccessAllStorageServers, unlike the
-            // single-server check above.
-            if (user.role.AccessAllStorageServerGroups)
+            // This checks AccessAllStorageServers, like the single-server check above.
+            if (user.role.AccessAllStorageServers)
             {
                 return context.amazon_s3_compatible_storage_servers;
             }
@@ -213,7 +212,9 @@ namespace ManagementServer.Web.Services
                 // The default server is found only when both application settings name an
                 // S3-compatible server and the id matches. Single throws if either setting row is
                 // missing.
-                defaultAmazonS3CompatibleStorageServer = context.amazon_s3_compatible_storage_servers.Where(x => ((context.application_settings.Single(y => y.SettingName == "UserRegistrationDefaultStorageServerType").SettingValue == "Amazon S3 Compatible Storage Server") && (x.AmazonS3CompatibleStorageServerId.ToString() == context.application_settings.Single(y => y.SettingName == "UserRegistrationDefaultStorageServerId").SettingValue))).SingleOrDefault();
+                var defaultStorageServerType = context.application_settings.Single(y => y.SettingName == "UserRegistrationDefaultStorageServerType").SettingValue;
+                var defaultStorageServerId = context.application_settings.Single(y => y.SettingName == "UserRegistrationDefaultStorageServerId").SettingValue;
+                defaultAmazonS3CompatibleStorageServer = context.amazon_s3_compatible_storage_servers.Where(x => ((defaultStorageServerType == "Amazon S3 Compatible Storage Server") && (x.AmazonS3CompatibleStorageServerId.ToString() == defaultStorageServerId))).SingleOrDefault();
             }
 
             List<AmazonS3CompatibleStorageServer> result = context.users.Where(x => (x.UserId == user.UserId)).Include(x => x.AmazonS3CompatibleStorageServers).SelectMany(x => x.AmazonS3CompatibleStorageServers).ToList();
