@@ -53,7 +53,7 @@ namespace ManagementServer.Web.Common.Models.Jobs.Schedules
                 // The range check runs on the UTC values. Only the message shows local times.
                 RuleFor(x => x.StartDateTime)
                 .InclusiveBetween(MinimumStartDateTime, MaximumStartDateTime)
-                .WithMessage(f => $"'{{PropertyName}}' must be between {localMinimumStartDateTime} and {localMaximumStartDateTime}. You entered {TimeZoneInfo.ConvertTimeFromUtc(f.StartDateTime, userTimeZoneProvider.UserTimeZoneInfo)}.");
+                .WithMessage(f => $"'{{PropertyName}}' must be between {localMinimumStartDateTime} and {localMaximumStartDateTime}. You entered {TimeZoneInfo.ConvertTimeFromUtc(f.StartDateTime, userTimeZoneProvider.UserTimeZoneInfo ?? TimeZoneInfo.Utc)}.");
 
                 RuleFor(x => x.MaximumRuntimeInMinutes).InclusiveBetween(1, MaximumRuntimeMinutes);
             }
