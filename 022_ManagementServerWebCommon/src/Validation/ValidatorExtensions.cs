@@ -277,12 +277,13 @@ namespace ManagementServer.Web.Common.Validation
         public static IRuleBuilderOptions<T, TimeSpan?> WithinAmazonS3CompatibleStorageServerTimeoutRangeWithMessage<T>(this IRuleBuilder<T, TimeSpan?> ruleBuilder)
             where T : IAmazonS3CompatibleStorageServer
         {
-            // NotNull runs first so the message's x.Timeout.Value is only reached for a non-null
-            // timeout; the message reads the model's Timeout property, not the validated value.
+            // NotNull reports a null timeout and the range check lets null pass, so the message's
+            // x.Timeout.Value is only reached for a non-null timeout; the message reads the
+            // model's Timeout property, not the validated value.
             // precision 3 with units hours to seconds renders e.g. 90061000 ms as "1 day..."
             // capped to hours, giving "25 hours, 1 minute, 1 second".
             return ruleBuilder.NotNull()
-                              .Must(x => x == TimeSpan.FromMilliseconds(-1) || (x > TimeSpan.Zero && x <= TimeSpan.FromMilliseconds(86399000)))
+                              .Must(x => x == null || x == TimeSpan.FromMilliseconds(-1) || (x > TimeSpan.Zero && x <= TimeSpan.FromMilliseconds(86399000)))
                               .WithMessage(x => $"'{{PropertyName}}' must be disabled or between '1 second' and '23 hours, 59 minutes, and 59 seconds'. You entered {x.Timeout.Value.Humanize(precision: 3, maxUnit: Humanizer.Localisation.TimeUnit.Hour, minUnit: Humanizer.Localisation.TimeUnit.Second)}.");
         }
 
