@@ -24,7 +24,7 @@ namespace ManagementServer.Web.Razor.Components
         /// match without clashing with other items.
         /// </summary>
         [Parameter]
-        public string Id { get; set; } = Guid.NewGuid().ToString();
+        public string Id { get; set; } = "id-" + Guid.NewGuid().ToString();
         [Parameter]
         public string Field { get; set; }
         [Parameter]

@@ -51,7 +51,7 @@ namespace ManagementServer.Web.Razor.Components
         }
 
         [Parameter]
-        public string Id { get; set; } = Guid.NewGuid().ToString();
+        public string Id { get; set; } = "id-" + Guid.NewGuid().ToString();
 
         [Parameter]
         public string Field { get; set; }
