@@ -72,7 +72,7 @@ namespace ManagementServer.Web.Razor.Components
         private void LocationChangedHandler(object sender, LocationChangedEventArgs e)
         {
             string fragment = new Uri(NavigationManager.Uri, UriKind.Absolute).Fragment;
-            fragment = fragment.TrimStart('#');
+            fragment = Uri.UnescapeDataString(fragment.TrimStart('#'));
             if (string.IsNullOrEmpty(fragment))
                 return;
 
