@@ -52,14 +52,14 @@ namespace ManagementServer.Web.Razor.Components
         private CultureInfo UserCultureInfo { get; set; }
 
 
-        protected override async Task OnInitializedAsync()
+        protected override async Task OnParametersSetAsync()
         {
-            // The local values are computed only once, at initialization, so later changes to
-            // StartDate or EndDate from the parent are not reflected here. ConvertTimeFromUtc
+            // The local values are recomputed whenever parameters are set, so later changes to
+            // StartDate or EndDate from the parent are reflected here. ConvertTimeFromUtc
             // throws if the value's Kind is Local.
             StartDateLocal = StartDate is not null ? TimeZoneInfo.ConvertTimeFromUtc(StartDate.Value, UserTimeZoneInfo) : StartDate;
             EndDateLocal = EndDate is not null ? TimeZoneInfo.ConvertTimeFromUtc(EndDate.Value, UserTimeZoneInfo) : EndDate;
-            await base.OnInitializedAsync();
+            await base.OnParametersSetAsync();
         }
 
         private Task OnStartDateChanged(DateTime? dt)
