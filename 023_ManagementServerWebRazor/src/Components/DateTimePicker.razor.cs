@@ -19,8 +19,15 @@ namespace ManagementServer.Web.Razor.Components
         protected override void OnInitialized()
         {
             base.OnInitialized();
-            // Value and MaximumValue are expected in UTC; both are converted once at
-            // initialization, after the base has run.
+            // Value and MaximumValue are expected in UTC; both are converted at initialization,
+            // after the base has run, and again whenever parameters are set.
+            LocalDateTime = TimeZoneInfo.ConvertTimeFromUtc(Value, UserTimeZoneInfo);
+            MaximumLocalDateTime = TimeZoneInfo.ConvertTimeFromUtc(MaximumValue, UserTimeZoneInfo);
+        }
+
+        protected override void OnParametersSet()
+        {
+            base.OnParametersSet();
             LocalDateTime = TimeZoneInfo.ConvertTimeFromUtc(Value, UserTimeZoneInfo);
             MaximumLocalDateTime = TimeZoneInfo.ConvertTimeFromUtc(MaximumValue, UserTimeZoneInfo);
         }
