@@ -53,6 +53,7 @@ namespace ManagementServer.Web.Razor.Components
                 if (agent != value)
                 {
                     agent = value;
+                    rootTreeViewItems = null;
                     // Not awaited, because a property setter cannot await. Errors are caught
                     // inside GetRootItems instead.
                     InvokeAsync(CascadingParametersChanged);
@@ -147,8 +148,8 @@ namespace ManagementServer.Web.Razor.Components
                     return;
                 }
 
-                // Roots are fetched only once per component instance. A later change of agent
-                // keeps the tree it already loaded.
+                // Roots are fetched only once per agent. A change of agent clears the tree so
+                // it is loaded again.
                 if (rootTreeViewItems == null)
                 {
                     using (var apiClient = ApiClientFactory.CreateClient(BaseAddressProvider, CookieProvider))
