@@ -149,10 +149,10 @@ namespace ManagementServer.Web.Razor.Components
 
                 this.gridItems = new ObservableCollection<TreeViewObjectViewModel>(this.rootTreeViewItems);
 
-                // Blocks until the Selections setter signals the AutoResetEvent, so the tree is
-                // only checked once the job's selections have arrived. Each Set releases a single
-                // wait and then resets.
-                this.waitHandle.WaitOne();
+                // Waits, off the dispatcher, until the Selections setter signals the AutoResetEvent,
+                // so the tree is only checked once the job's selections have arrived. Each Set
+                // releases a single wait and then resets.
+                await Task.Run(() => this.waitHandle.WaitOne());
 
                 this.CheckItems();
 
@@ -605,6 +605,11 @@ namespace ManagementServer.Web.Razor.Components
                     // ensure we have a disabled, unchecked node that's a sibling of this node to maintain
                     // the states of this node going forward.
                     var parent = this.GetParent(treeViewItem);
+                    var existingPlaceholder = parent.Children?.FirstOrDefault(x => x.IsPlaceholder && x.Path == treeViewItem.Path);
+                    if (existingPlaceholder != null)
+                    {
+                        existingPlaceholder.Checked = true;
+                    }
                     var placeholderChild = new TreeViewObjectViewModel()
                     {
                         Path = treeViewItem.Path,
@@ -612,7 +617,10 @@ namespace ManagementServer.Web.Razor.Components
                         Checked = true,
                         IsPlaceholder = true
                     };
-                    parent.Children.Add(placeholderChild);
+                    if (existingPlaceholder == null)
+                    {
+                        parent.Children.Add(placeholderChild);
+                    }
                 }
 
                 // Ensure we don't get children that are ignored when unchecking a parent.
