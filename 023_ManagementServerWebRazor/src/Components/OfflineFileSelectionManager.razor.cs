@@ -59,6 +59,7 @@ namespace ManagementServer.Web.Razor.Components
 
         private void OnSelectionsChanged()
         {
+            rootTreeViewItems.Clear();
             foreach (BackupSourceSelection selection in Selections)
             {
                 // RemoveEmptyEntries drops the backslash after a drive, e.g. "C:\Data\x" splits
@@ -154,7 +155,47 @@ namespace ManagementServer.Web.Razor.Components
 
             treeItem.Name = item.Name;
             treeItem.Checked = item.Checked;
-            treeItem.OriginalPath = Path.Join(item.ParentPath, item.Name);
+            if (UpdatePaths(treeItem, Path.Join(item.ParentPath, item.Name)))
+            {
+                SelectionsChanged.InvokeAsync(Selections);
+            }
+        }
+
+        private bool UpdatePaths(SelectionPath node, string newPath)
+        {
+            bool changed = false;
+            var selection = Selections.SingleOrDefault(x => x.Path == node.OriginalPath);
+            if (selection != null && selection.Path != newPath)
+            {
+                selection.Path = newPath;
+                changed = true;
+            }
+
+            node.OriginalPath = newPath;
+            foreach (SelectionPath child in node.Children)
+            {
+                changed |= UpdatePaths(child, Path.Join(newPath, child.Name));
+            }
+
+            return changed;
+        }
+
+        private bool RemoveSelections(SelectionPath node)
+        {
+            bool removed = false;
+            var selection = Selections.SingleOrDefault(x => x.Path == node.OriginalPath);
+            if (selection != null)
+            {
+                Selections.Remove(selection);
+                removed = true;
+            }
+
+            foreach (SelectionPath child in node.Children)
+            {
+                removed |= RemoveSelections(child);
+            }
+
+            return removed;
         }
 
         private void DeleteItem(TreeListCommandEventArgs args)
@@ -180,10 +221,8 @@ namespace ManagementServer.Web.Razor.Components
                 parent.Children.Remove(foundParent);
             }
 
-            var selection = Selections.SingleOrDefault(x => x.Path == arg.OriginalPath);
-            if (selection != null)
+            if (RemoveSelections(foundParent))
             {
-                Selections.Remove(selection);
                 SelectionsChanged.InvokeAsync(Selections);
             }
         }
