@@ -35,7 +35,7 @@ namespace ManagementServer.Web.Razor.Components
         /// fields.
         /// </summary>
         [Parameter]
-        public string Id { get; set; } = Guid.NewGuid().ToString();
+        public string Id { get; set; } = "pwd-" + Guid.NewGuid().ToString();
 
         /// <summary>
         /// Defaults to enabled when the parent does not set it.
