@@ -147,7 +147,11 @@ namespace ManagementServer.Web.Razor.Components
                 builder.AddAttribute(4, "ValueField", "Operator");
                 builder.AddAttribute(5, "Width", "260px");
                 builder.AddAttribute(6, "Value", FromFilterOperator);
-                builder.AddAttribute(7, "ValueChanged", EventCallback.Factory.Create<FilterOperator>(this, value => FromFilterOperator = value));
+                builder.AddAttribute(7, "ValueChanged", EventCallback.Factory.Create<FilterOperator>(this, value =>
+                {
+                    FromFilterOperator = value;
+                    (Descriptor.FilterDescriptors[0] as FilterDescriptor).Operator = value;
+                }));
                 builder.AddAttribute(8, "ValueExpression", (Expression<Func<FilterOperator>>)(() => FromFilterOperator));
                 builder.AddAttribute(9, "ChildContent", popupSettings);
                 builder.CloseComponent();
@@ -192,7 +196,11 @@ namespace ManagementServer.Web.Razor.Components
                 builder.AddAttribute(36, "ValueField", "Operator");
                 builder.AddAttribute(37, "Width", "260px");
                 builder.AddAttribute(38, "Value", ToFilterOperator);
-                builder.AddAttribute(39, "ValueChanged", EventCallback.Factory.Create<FilterOperator>(this, value => ToFilterOperator = value));
+                builder.AddAttribute(39, "ValueChanged", EventCallback.Factory.Create<FilterOperator>(this, value =>
+                {
+                    ToFilterOperator = value;
+                    (Descriptor.FilterDescriptors[1] as FilterDescriptor).Operator = value;
+                }));
                 builder.AddAttribute(40, "ValueExpression", (Expression<Func<FilterOperator>>)(() => ToFilterOperator));
                 builder.AddAttribute(41, "ChildContent", popupSettings);
                 builder.CloseComponent();
@@ -258,9 +266,7 @@ namespace ManagementServer.Web.Razor.Components
             else
             {
                 FilterDescriptor.FilterDescriptors.Clear();
-                // Two empty range composites are added; the filter properties only ever read the
-                // first.
-                FilterDescriptor.FilterDescriptors.Add(GetFilterForRange(null, null));
+                // One empty range composite is added; the filter properties read it at index 0.
                 FilterDescriptor.FilterDescriptors.Add(GetFilterForRange(null, null));
             }
         }
