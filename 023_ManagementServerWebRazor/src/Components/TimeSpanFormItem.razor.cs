@@ -45,8 +45,8 @@ namespace ManagementServer.Web.Razor.Components
                     previousTimeSpan = Value.Value;
                     Value = Infinite;
                 }
-                // The setter cannot await, so it blocks until the parent callback has run.
-                RaiseValueChanged(Value).Wait();
+                // The setter cannot await, so the parent callback is started without waiting for it.
+                _ = RaiseValueChanged(Value);
             }
         }
 
