@@ -141,9 +141,9 @@ namespace ManagementServer.Web.Razor.Extensions
                     result = "contains(" + memberName + "," + valueToFilter + ")";
                     break;
                 case FilterOperator.IsContainedIn:
-                    // The value and member swap places here, and the member name is sent as a
-                    // quoted literal.
-                    result = "contains(" + valueToFilter + ",'" + memberName + "')";
+                    // The value and member swap places here, so the value is searched for the
+                    // member's field.
+                    result = "contains(" + valueToFilter + "," + memberName + ")";
                     break;
                 case FilterOperator.DoesNotContain:
                     result = "indexof(" + memberName + "," + valueToFilter + ") eq -1";
