@@ -20,8 +20,11 @@ namespace ManagementServer.Web.Razor.Extensions
 
             if (substitutes != null)
             {
-                // Add appends values rather than replacing them, so a key already present ends up
-                // with both values, comma-joined.
+                // Keys supplied as substitutes replace any existing values for those keys.
+                foreach (var key in substitutes.AllKeys)
+                {
+                    queryString.Remove(key);
+                }
                 queryString.Add(substitutes);
             }
 
