@@ -25,7 +25,7 @@ namespace ManagementServer.Web.Razor.Models.Settings
                 // passes, 30 seconds fails.
                 RuleFor(x => x.Interval)
                     .NotNull()
-                    .Must(x => x == TimeSpan.FromMilliseconds(-1) || (x >= TimeSpan.FromMinutes(1) && x <= new TimeSpan(99, 23, 59, 0)))
+                    .Must(x => x == null || x == TimeSpan.FromMilliseconds(-1) || (x >= TimeSpan.FromMinutes(1) && x <= new TimeSpan(99, 23, 59, 0)))
                     .WithMessage(x => $"'{{PropertyName}}' must be between '1 minute' and '99 days, 23 hours, and 59 minutes'. You entered {x.Interval.Value.Humanize(3, maxUnit: TimeUnit.Day, minUnit: TimeUnit.Minute)}.");
             }
         }
