@@ -30,6 +30,18 @@ namespace ManagementServer.Web.Razor.Tests
         }
 
         [Fact]
+        public void MissingAmazonS3CompatibleCloudStorageAccountOrServerShowsNotFound()
+        {
+            foreach (var path in new[] { "AmazonS3CompatibleCloudStorageAccount/999", "AmazonS3CompatibleStorageServer/999" })
+            {
+                using var ui = new UiContext(server);
+                ui.Open(path, "could not be found");
+                // The page under the message must render without the record it could not load.
+                Assert.False(ui.Renderer.UnhandledException.Wait(TimeSpan.FromSeconds(2)), path);
+            }
+        }
+
+        [Fact]
         public void RoleIsCreatedThroughTheForm()
         {
             using var ui = new UiContext(server);

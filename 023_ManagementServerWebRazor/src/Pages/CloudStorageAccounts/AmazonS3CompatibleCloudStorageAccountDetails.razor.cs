@@ -283,8 +283,9 @@ namespace ManagementServer.Web.Razor.Pages.CloudStorageAccounts
             }
             finally
             {
-                // Set again here so a failed load still replaces the skeleton with the page.
-                isInitialDataLoadComplete = true;
+                // Left false after a failed load, so the form is never rendered without an edit
+                // context.
+                isInitialDataLoadComplete = cloudStorageAccountEditContext != null;
                 StateHasChanged();
             }
 

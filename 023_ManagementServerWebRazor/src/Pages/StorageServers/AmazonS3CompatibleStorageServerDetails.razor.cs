@@ -150,8 +150,7 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers
 
                 this.UpdateContext();
 
-                // Set here and again in finally, so the skeleton is replaced by the form even when
-                // loading fails.
+                // Set here and again in finally; a failed load leaves the skeleton in place.
                 this.isInitialDataLoadComplete = true;
             }
             catch (Exception ex)
@@ -160,9 +159,9 @@ namespace ManagementServer.Web.Razor.Pages.StorageServers
             }
             finally
             {
-                // On failure the model keeps its initial placeholder values and the edit context
-                // may still be null.
-                this.isInitialDataLoadComplete = true;
+                // Left false after a failed load, so the form is never rendered without an edit
+                // context.
+                this.isInitialDataLoadComplete = this.sorageServerEditContext != null;
                 this.StateHasChanged();
             }
 
