@@ -244,11 +244,14 @@ namespace ManagementServer.Web.Razor.Pages.Users.Components
             }
             finally
             {
-                // Releases on every read, success or failure, so the wait in OnInitializedAsync
-                // always ends once the first read is done. Later reads raise the count further,
-                // and nothing ever waits on it again.
-                semaphoreSlim.Release();
-                StateHasChanged();
+                // Releases on every read, success or failure, while the component is not disposed,
+                // so the wait in OnInitializedAsync ends once the first read is done. Later reads
+                // raise the count further, and nothing ever waits on it again.
+                if (!disposed)
+                {
+                    semaphoreSlim.Release();
+                    StateHasChanged();
+                }
             }
         }
 
