@@ -204,7 +204,8 @@ namespace ManagementServer.Web.Razor.Pages.Users.Components
             }
             finally
             {
-                semaphoreSlim.Release();
+                if(!this.disposed)
+                    semaphoreSlim.Release();
                 StateHasChanged();
             }
         }

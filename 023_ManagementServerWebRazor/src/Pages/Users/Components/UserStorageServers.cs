@@ -199,7 +199,10 @@ public sealed partial class UserStorageServers : ComponentBase, IDisposable
         }
         finally
         {
-            semaphoreSlim.Release();
+            if (!disposed)
+            {
+                semaphoreSlim.Release();
+            }
             StateHasChanged();
         }
     }
