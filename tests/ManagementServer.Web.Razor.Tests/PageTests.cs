@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using Bunit;
 using ManagementServer.Web.Tests;
 using Xunit;
@@ -27,6 +28,25 @@ namespace ManagementServer.Web.Razor.Tests
 
             using var list = new UiContext(server);
             list.Open("Users", "dave@example.com");
+        }
+
+        [Fact]
+        public void UserIsCreatedByARoleThatCannotViewStorageServers()
+        {
+            var api = server.CreateApiClientAsync().Result;
+            Assert.Equal(HttpStatusCode.Created, api.PostAsync("api/Roles", TestHelpers.Json("{\"RoleName\":\"UserAdmins\",\"Description\":\"users only\",\"ViewUsers\":true,\"EditUsers\":true,\"ViewRoles\":true,\"EditRoles\":true}")).Result.StatusCode);
+            var roleId = server.WithDatabase(database => database.roles.Single(x => x.RoleName == "UserAdmins").RoleId);
+            Assert.Equal(HttpStatusCode.Created, api.PostAsync("api/Users", TestHelpers.Json($"{{\"UserName\":\"ursula\",\"Password\":\"Ursula-Pass1\",\"EmailAddress\":\"ursula@example.com\",\"RoleId\":{roleId}}}")).Result.StatusCode);
+
+            using var ui = new UiContext(server, "ursula", "Ursula-Pass1");
+            var page = ui.Open("Users/Create", "UserAdmins");
+            page.Find("#UserName").Change("erin");
+            page.Find("#Password").Change("Erin-Pass1");
+            page.Find("#ConfirmPassword").Change("Erin-Pass1");
+            page.Find("#EmailAddress").Change("erin@example.com");
+            UiContext.WaitFor(page, () => !page.Find("#AddUser").HasAttribute("disabled"), "Add user enabled");
+            page.Find("#AddUser").Click();
+            UiContext.WaitFor(page, () => server.WithDatabase(database => database.users.Any(x => x.UserName == "erin")), "saved");
         }
 
         [Fact]

@@ -29,18 +29,18 @@ namespace ManagementServer.Web.Razor.Tests
     {
         private readonly IServiceScope scope;
 
-        public UiContext(WebServerFactory server)
+        public UiContext(WebServerFactory server, string userName = WebServerFactory.AdminUserName, string password = WebServerFactory.AdminPassword)
         {
             scope = server.Services.CreateScope();
             Services.AddFallbackServiceProvider(scope.ServiceProvider);
             // The services that call the browser take bUnit's JS runtime.
             Services.AddMudServices();
             Services.AddResizeListener();
-            Services.AddSingleton<IApiClientFactory>(new TestApiClientFactory(server));
+            Services.AddSingleton<IApiClientFactory>(new TestApiClientFactory(server, userName, password));
             Services.AddSingleton(scope.ServiceProvider.GetRequiredService<IAuthorizationService>());
             Services.AddSingleton(scope.ServiceProvider.GetRequiredService<IAuthorizationPolicyProvider>());
             var authentication = scope.ServiceProvider.GetRequiredService<AuthenticationStateProvider>();
-            var user = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>().FindByNameAsync(WebServerFactory.AdminUserName).Result;
+            var user = scope.ServiceProvider.GetRequiredService<UserManager<ApplicationUser>>().FindByNameAsync(userName).Result;
             var principal = scope.ServiceProvider.GetRequiredService<IUserClaimsPrincipalFactory<ApplicationUser>>().CreateAsync(user).Result;
             ((IHostEnvironmentAuthenticationStateProvider)authentication).SetAuthenticationState(Task.FromResult(new AuthenticationState(principal)));
             Services.AddSingleton(authentication);
@@ -87,10 +87,10 @@ namespace ManagementServer.Web.Razor.Tests
             private readonly WebServerFactory server;
             private readonly string token;
 
-            public TestApiClientFactory(WebServerFactory server)
+            public TestApiClientFactory(WebServerFactory server, string userName, string password)
             {
                 this.server = server;
-                token = server.CreateApiClientAsync().Result.DefaultRequestHeaders.Authorization.Parameter;
+                token = server.CreateApiClientAsync(userName, password).Result.DefaultRequestHeaders.Authorization.Parameter;
             }
 
             public IApiClient CreateClient(IBaseAddressProvider baseAddressProvider, ICookieProvider cookieProvider)

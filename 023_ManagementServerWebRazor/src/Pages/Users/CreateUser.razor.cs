@@ -214,6 +214,7 @@ namespace ManagementServer.Web.Razor.Pages.Users
                         // spinners stop at once.
                         storageServerGroupsTabLoading = false;
                         storageServersTabLoading = false;
+                        getStorageServersAndStorageServerGroupsTaskCompleted = true;
                     }
 
                     await Task.WhenAll(getStorageServersAndStorageServerGroupsTasks);
