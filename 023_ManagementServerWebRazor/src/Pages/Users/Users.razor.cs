@@ -96,7 +96,7 @@ namespace ManagementServer.Web.Razor.Pages.Users
 
 			this.disposed = true;
 
-			// A read that finishes after disposal would hit the released semaphore here.
+			// A read that finishes after disposal checks this flag and skips the release.
 			this.semaphoreSlim.Dispose();
 		}
 
@@ -188,7 +188,10 @@ namespace ManagementServer.Web.Razor.Pages.Users
 			{
 				// Released in finally so a failed read still unblocks OnInitializedAsync; without
 				// it the initial loader would never hide.
-				this.semaphoreSlim.Release(); //// Tell the OnInitializedAsync something has changed.
+				if (!this.disposed)
+				{
+					this.semaphoreSlim.Release(); //// Tell the OnInitializedAsync something has changed.
+				}
 
 				this.StateHasChanged();
 			}
