@@ -160,7 +160,6 @@ namespace OleDbHelper
 			 */
 			connectionStringsSection.ConnectionStrings.Remove("Connection String");
 			connectionStringsSection.ConnectionStrings.Add(new ConnectionStringSettings("Connection String", connectionString, providerName));
-			connectionStringsSection.ConnectionStrings.Remove("Connection String");
 
 			/*
 			 * EntityFramework Connection String
