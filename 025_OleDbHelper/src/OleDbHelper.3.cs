@@ -250,7 +250,7 @@ namespace OleDbHelper
                     return source.CanConnect() ? 0 : 1;
                 }
                 LogAndDisplayMessage("Checking if source database exists...");
-                LogInfo(string.Format(CultureInfo.InvariantCulture, "Source Database Connection String: {0}", source.ConnectionString));
+                LogInfo(string.Format(CultureInfo.InvariantCulture, "Source Database: {0} {1}", source.ServerAddress, source.DatabaseName));
                 sourceDatabaseExists = source.DatabaseExists();
                 if (options.VerifyDatabaseExistsOnly)
                 {
@@ -324,7 +324,7 @@ namespace OleDbHelper
                     EnableFilestream = EnableFilestream
                 };
                 LogAndDisplayMessage("Checking if destination database exists...");
-                LogInfo(string.Format(CultureInfo.InvariantCulture, "Destination Database Connection String: {0}", destination.ConnectionString));
+                LogInfo(string.Format(CultureInfo.InvariantCulture, "Destination Database: {0} {1}", destination.ServerAddress, destination.DatabaseName));
                 destinationDatabaseExists = destination.DatabaseExists();
                 if (destinationDatabaseExists)
                 {

@@ -154,6 +154,7 @@ namespace OleDbHelper
 						// Loop through queries until MaxRowsPerRead is less than the number of records added
 						DataColumn primaryKeyDataColumn = null;
 						string primaryKeyValue = null;
+						object lastPrimaryKey = null;
 
 						if (sourceDataSet.Tables[strTableName].PrimaryKey.Length > 0)
 						{
@@ -240,11 +241,16 @@ namespace OleDbHelper
 										{
 											string dataType = primaryKeyDataColumn.DataType.FullName;
 
-											// On MySQL only string keys are quoted, so date and
-											// Guid keys take the unquoted branch.
+											// On MySQL string keys are quoted. Date and Guid keys are
+											// passed as a parameter, so they compare in the form the
+											// provider stores. Other key types go into the SQL unquoted.
 											if (dataType == "System.String")
 											{
 												selectSql = "SELECT * FROM " + strEscapedTableName + " WHERE " + primaryKeyDataColumn.ColumnName + " > '" + PrepareValue(primaryKeyValue) + "' ORDER BY " + primaryKeyDataColumn.ColumnName + " LIMIT " + options.MaxRowsPerRead;
+											}
+											else if (dataType == "System.DateTime" || dataType == "System.Guid")
+											{
+												selectSql = "SELECT * FROM " + strEscapedTableName + " WHERE " + primaryKeyDataColumn.ColumnName + " > @PrimaryKeyValue ORDER BY " + primaryKeyDataColumn.ColumnName + " LIMIT " + options.MaxRowsPerRead;
 											}
 											else
 											{
@@ -265,11 +271,15 @@ namespace OleDbHelper
 										{
 											string dataType = primaryKeyDataColumn.DataType.FullName;
 
-											// On SQLite only string keys are quoted, as in the
-											// MySQL branch.
+											// On SQLite keys are given as in the MySQL branch: a Guid key
+											// is stored as a blob and a date key as text of its own form.
 											if (dataType == "System.String")
 											{
 												selectSql = "SELECT * FROM " + strEscapedTableName + " WHERE " + primaryKeyDataColumn.ColumnName + " > '" + PrepareValue(primaryKeyValue) + "' ORDER BY " + primaryKeyDataColumn.ColumnName + " LIMIT " + options.MaxRowsPerRead;
+											}
+											else if (dataType == "System.DateTime" || dataType == "System.Guid")
+											{
+												selectSql = "SELECT * FROM " + strEscapedTableName + " WHERE " + primaryKeyDataColumn.ColumnName + " > @PrimaryKeyValue ORDER BY " + primaryKeyDataColumn.ColumnName + " LIMIT " + options.MaxRowsPerRead;
 											}
 											else
 											{
@@ -301,6 +311,16 @@ namespace OleDbHelper
 									// A timeout of zero lets large chunk reads run without a
 									// command timeout.
 									da.SelectCommand.CommandTimeout = 0;
+
+									// A date or Guid key of the MySQL and SQLite statements is
+									// given as the key value of the last row read.
+									if (selectSql.Contains("@PrimaryKeyValue"))
+									{
+										DbParameter parameter = da.SelectCommand.CreateParameter();
+										parameter.ParameterName = "@PrimaryKeyValue";
+										parameter.Value = lastPrimaryKey;
+										da.SelectCommand.Parameters.Add(parameter);
+									}
 
 									try
 									{
@@ -363,7 +383,8 @@ namespace OleDbHelper
 								// Record the key of the last row of this chunk; the next query
 								// starts strictly after it. With 1000 rows per read, the key at
 								// row index 999 becomes the lower bound of the following chunk.
-								primaryKeyValue = sourceDataSet.Tables[strTableName].Rows[rowsAdded - 1][primaryKeyDataColumn].ToString();
+								lastPrimaryKey = sourceDataSet.Tables[strTableName].Rows[rowsAdded - 1][primaryKeyDataColumn];
+								primaryKeyValue = lastPrimaryKey.ToString();
 							}
 
 							UpdateAndCommitData(options.DatabaseUpdateAssembly, options.DatabaseUpdateClassName, source, temp, destinationDataSet, sourceDataSet);
@@ -513,7 +534,7 @@ namespace OleDbHelper
 			// the query.
 			if (databaseHelper.DetailedLogging)
 			{
-				LogConnection(string.Format("{0} {1} open connections: {2}", databaseHelper.ConnectionString, uniqueIdentifier, databaseHelper.GetNumberOfOpenConnections()));
+				LogConnection(string.Format("{0} {1} {2} open connections: {3}", databaseHelper.ServerAddress, databaseHelper.DatabaseName, uniqueIdentifier, databaseHelper.GetNumberOfOpenConnections()));
 			}
 		}
 

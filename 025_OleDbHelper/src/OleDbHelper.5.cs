@@ -1233,7 +1233,7 @@ namespace OleDbHelper
                 throw new OleDbHelperException("Provider is required");
             }
 
-            LogInfo(MasterOleDbConnectionString);
+            LogInfo(ServerAddress);
 
             LogInfo(string.Format("Checking if database exists: {0}", databaseName));
 
@@ -1339,7 +1339,7 @@ namespace OleDbHelper
                 ds.Tables.Remove(tableName);
             }
 
-            LogInfo(ConnectionString);
+            LogInfo(ServerAddress + " " + DatabaseName);
 
             switch (Provider.ToLower())
             {

@@ -810,11 +810,7 @@ namespace OleDbHelper
                 uniqueDatabaseName = DatabaseName;
             }
 
-            LogInfo("OriginalConnectionString: " + OriginalConnectionString);
-            LogInfo("ConnectionString: " + ConnectionString);
-            LogInfo("OleDbConnectionString: " + OleDbConnectionString);
-            LogInfo("MasterConnectionString: " + MasterConnectionString);
-            LogInfo("MasterOleDbConnectionString: " + MasterOleDbConnectionString);
+            LogInfo("Server: " + ServerAddress + ", database: " + DatabaseName);
             var uniqueDatabaseFiles = new List<DatabaseFile>();
             if (!DatabaseExists())
             {

@@ -125,7 +125,7 @@ namespace OleDbHelper
         /// </summary>
         public void FillTableSchema(DataSet ds)
         {
-            LogSchema(OleDbConnectionString);
+            LogSchema(ServerAddress + " " + DatabaseName);
 
             IDbConnection conn = null;
             bool closeConnection = false;
@@ -217,7 +217,7 @@ namespace OleDbHelper
                 return false;
             }
 
-            this.LogConnection(conn.ConnectionString + " Open");
+            this.LogConnection(ServerAddress + " " + conn.Database + " Open");
             conn.Open();
             return true;
         }
@@ -238,7 +238,7 @@ namespace OleDbHelper
                 return false;
             }
 
-            this.LogConnection(conn.ConnectionString + " Close");
+            this.LogConnection(ServerAddress + " " + conn.Database + " Close");
             conn.Close();
             return true;
         }
@@ -1099,7 +1099,7 @@ namespace OleDbHelper
             try
             {
                 ADOX.CatalogClass catalogClass = new ADOX.CatalogClass();
-                this.LogConnection(OleDbConnectionString + " Open");
+                this.LogConnection(ServerAddress + " " + DatabaseName + " Open");
                 // ADOX needs its own ADODB connection, opened for each table and closed in finally
                 // if it was opened.
                 adodbConnection.Open(OleDbConnectionString, null, null, 0);
@@ -1123,7 +1123,7 @@ namespace OleDbHelper
                 // 1 is the open state of the ADODB connection.
                 if (adodbConnection.State == 1)
                 {
-                    this.LogConnection(adodbConnection.ConnectionString + " Close");
+                    this.LogConnection(ServerAddress + " " + DatabaseName + " Close");
                     adodbConnection.Close();
                 }
             }

@@ -112,5 +112,28 @@ namespace DatabaseUpdater.Tests
             // Columns the earlier schema lacked take the new schema's defaults.
             Assert.Equal(new object[] { 30 }, Query("SELECT AlertRangeDays FROM users WHERE UserName = 'admin'"));
         }
+
+        [Fact]
+        public void MigrateReadsAGuidKeyedTableInChunks()
+        {
+            var folder = Path.GetDirectoryName(Path.GetFullPath(typeof(ManagementServer.Database.Updater.DatabaseUpdater).Assembly.Location));
+            Run(File.ReadAllText(Path.Combine(folder, "earlier-schema-19.0.0.0.sql")) +
+                "CREATE TABLE [backup_client_setup_installers] ([BackupClientSetupInstallerGuid] uniqueidentifier NOT NULL DEFAULT (randomblob(16)) PRIMARY KEY, [Name] nvarchar(256) NOT NULL, [ExecutableBinaryContent] blob); " +
+                "INSERT INTO [backup_client_setup_installers] ([Name]) VALUES ('Setup A'), ('Setup B'), ('Setup C')");
+
+            new OleDbHelper.OleDbHelper(connectionString) { DetailedLogging = false, DisplayRetryDialogs = false }.Migrate(new MigrateOptions
+            {
+                SourceDatabaseConnectionString = connectionString,
+                DestinationDatabaseConnectionString = connectionString,
+                UseCreationScript = true,
+                MaxRowsPerRead = 2,
+                DatabaseCreationScriptFiles = Directory.GetFiles(folder, "sqlite.*.table.sql"),
+                DatabaseConstraintsCreationScript = string.Join(";", Directory.GetFiles(folder, "sqlite.*.trigger.sql")),
+                DatabaseUpdateAssembly = Path.Combine(folder, "ManagementServer.Database.Updater.dll"),
+                DatabaseUpdateClassName = typeof(ManagementServer.Database.Updater.DatabaseUpdater).FullName
+            });
+
+            Assert.Equal(new object[] { "Setup A", "Setup B", "Setup C" }, Query("SELECT Name FROM backup_client_setup_installers ORDER BY Name"));
+        }
     }
 }
