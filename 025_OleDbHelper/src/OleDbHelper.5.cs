@@ -768,6 +768,7 @@ namespace OleDbHelper
                     catch (Exception ex)
                     {
                         LogError(ex.ToString());
+                        throw;
                     }
                     finally
                     {
@@ -1039,14 +1040,18 @@ namespace OleDbHelper
 
                     try
                     {
-                        reader = cmd.ExecuteReader();
+                        reader = cmd.ExecuteReader(openedConnection
+                            ? CommandBehavior.CloseConnection
+                            : CommandBehavior.Default);
                     }
-                    finally
+                    catch
                     {
                         if (openedConnection)
                         {
                             CloseConnection(cmd.Connection);
                         }
+
+                        throw;
                     }
                 }
             }, NumberOfRetries, WaitRetriesInSeconds,
