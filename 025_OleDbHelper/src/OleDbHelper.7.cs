@@ -87,9 +87,10 @@ namespace OleDbHelper
             }
 
             var isSingleUserMode = IsDatabaseInSingleUserMode();
-            // Locking a database already in single-user mode, or unlocking one already in
+            var isUserAccessQueried = Provider.ToLower() == "mssql" || Provider.ToLower() == "microsoft.data.sqlclient";
+            // Locking a database already in single-user mode, or unlocking one known to be in
             // multi-user mode, does nothing and reports false.
-            if (isSingleUserMode && lockDatabase || !isSingleUserMode && !lockDatabase)
+            if (isSingleUserMode && lockDatabase || !isSingleUserMode && !lockDatabase && isUserAccessQueried)
             {
                 LogInfo("Warning: Database is already locked/unlocked.");
                 return false;
@@ -672,7 +673,8 @@ namespace OleDbHelper
             }
 
             var storedProcedures = GetDatabaseProcedures();
-            while (storedProcedures.Count > 0)
+            var failedInARow = 0;
+            while (storedProcedures.Count > 0 && failedInARow < storedProcedures.Count)
             {
                 var storedProcedure = storedProcedures[0];
                 var removed = false;
@@ -691,6 +693,11 @@ namespace OleDbHelper
                 if (!removed)
                 {
                     storedProcedures.Add(storedProcedure);
+                    failedInARow++;
+                }
+                else
+                {
+                    failedInARow = 0;
                 }
             }
         }
