@@ -85,9 +85,11 @@ namespace OleDbHelper
                     // runs under en-US.
                     Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                     // Fill with a DataSet and no table name writes into the table named "Table",
-                    // not into the table named tn, so the rows land there; IsSystemTable also
-                    // treats "table" as a system name.
-                    CreateDataAdapter("SELECT * FROM " + sql, OleDbConnectionString).Fill(ds);
+                    // so that name is mapped to tn and the rows land in the table named tn;
+                    // IsSystemTable also treats "table" as a system name.
+                    var adapter = CreateDataAdapter("SELECT * FROM " + sql, OleDbConnectionString);
+                    adapter.TableMappings.Add("Table", tn);
+                    adapter.Fill(ds);
                 }
             }
 
@@ -610,7 +612,7 @@ namespace OleDbHelper
                                 {
                                     if (columnType.FullName == "System.String")
                                     {
-                                        int length = 0;
+                                        int length = -1;
 
                                         if (oMaxLength != DBNull.Value)
                                         {
@@ -905,7 +907,7 @@ namespace OleDbHelper
                 {
                     case "smallint":
                     case "2":
-                        t = typeof(ushort);
+                        t = typeof(short);
                         break;
 
                     case "tinyint":

@@ -135,5 +135,16 @@ namespace DatabaseUpdater.Tests
 
             Assert.Equal(new object[] { "Setup A", "Setup B", "Setup C" }, Query("SELECT Name FROM backup_client_setup_installers ORDER BY Name"));
         }
+
+        [Fact]
+        public void RemoveDataEmptiesEveryTable()
+        {
+            var folder = Path.GetDirectoryName(Path.GetFullPath(typeof(ManagementServer.Database.Updater.DatabaseUpdater).Assembly.Location));
+            Run(File.ReadAllText(Path.Combine(folder, "earlier-schema-19.0.0.0.sql")));
+
+            new OleDbHelper.OleDbHelper(connectionString) { DetailedLogging = false, DisplayRetryDialogs = false }.RemoveData();
+
+            Assert.Equal(new object[] { 0L }, Query("SELECT (SELECT count(*) FROM groups) + (SELECT count(*) FROM users) + (SELECT count(*) FROM agents)"));
+        }
     }
 }
