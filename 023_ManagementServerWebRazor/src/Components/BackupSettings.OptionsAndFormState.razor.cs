@@ -48,8 +48,8 @@ namespace ManagementServer.Web.Razor.Components
         public List<EncryptionType> EncryptionTypes { get; set; } = Enum.GetValues(typeof(EncryptionType)).Cast<EncryptionType>().ToList();
         public List<SelectListItem> SendNotificationsTypes { get; set; } = Enum.GetValues(typeof(SendNotification)).Cast<SendNotification>().Select(x => new SelectListItem() { Text = x.GetDisplayName(), Value = x.ToString() }).ToList();
         /// <summary>
-        /// Default choice is OnFailure, stored by member name to match the Value strings in
-        /// SendNotificationsTypes.
+        /// Default choice is WhenLogContainsErrors ("When errors occur"), stored by member name to
+        /// match the Value strings in SendNotificationsTypes.
         /// </summary>
         public string SelectedSendNotificationsType { get; set; } = SendNotification.WhenLogContainsErrors.ToString();
     }
