@@ -401,18 +401,18 @@ namespace BackupClient.Oem
             // Throw out PPC if it exists
             platMap &= 0x01;
 
-            string lgE = "no";
-            string lgG = "no";
-            string lgS = "no";
-            string lgF = "no";
-            string lgI = "no";
-            string lgJ = "no";
-            string lgC = "no";
-            string lgK = "no";
-            string lgP = "no";
-            string lgR = "no";
-            string lgT = "no";
-            string lgH = "no";
+            string lngENU = "no";
+            string lngDEU = "no";
+            string lngESN = "no";
+            string lngFRA = "no";
+            string lngITA = "no";
+            string lngJPN = "no";
+            string lngPOR = "no";
+            string lngCHS = "no";
+            string lngCHT = "no";
+            string lngKOR = "no";
+            string lngRUS = "no";
+            string lngTUR = "no";
             // Each language ORs a fixed small code into langMap and sets its yes/no flag. The
             // flags drive setup.inf and setup.config. "ENU" ORs in zero and so sets its flag
             // without changing the map. An unknown id throws before any later file is written.
@@ -422,51 +422,51 @@ namespace BackupClient.Oem
                 switch (l.id)
                 {
                     case "DEU":
-                        lgG = "yes";
+                        lngDEU = "yes";
                         langMap |= (1 << 1);
                         break;
                     case "ENU":
-                        lgE = "yes";
+                        lngENU = "yes";
                         langMap |= (0 << 0);
                         break;
                     case "ESN":
-                        lgS = "yes";
+                        lngESN = "yes";
                         langMap |= (1 << 2);
                         break;
                     case "FRA":
-                        lgF = "yes";
+                        lngFRA = "yes";
                         langMap |= (1 << 0);
                         break;
                     case "ITA":
-                        lgI = "yes";
+                        lngITA = "yes";
                         langMap |= (1 << 1) | (1 << 0);
                         break;
                     case "JPN":
-                        lgJ = "yes";
+                        lngJPN = "yes";
                         langMap |= (1 << 2) | (1 << 0);
                         break;
                     case "POR":
-                        lgC = "yes";
+                        lngPOR = "yes";
                         langMap |= (1 << 3) | (1 << 1);
                         break;
                     case "CHS":
-                        lgK = "yes";
+                        lngCHS = "yes";
                         langMap |= (1 << 2) | (1 << 1) | (1 << 0);
                         break;
                     case "CHT":
-                        lgP = "yes";
+                        lngCHT = "yes";
                         langMap |= (1 << 3);
                         break;
                     case "KOR":
-                        lgR = "yes";
+                        lngKOR = "yes";
                         langMap |= (1 << 2) | (1 << 1);
                         break;
                     case "RUS":
-                        lgT = "yes";
+                        lngRUS = "yes";
                         langMap |= (1 << 3) | (1 << 0);
                         break;
                     case "TUR":
-                        lgH = "yes";
+                        lngTUR = "yes";
                         langMap |= (1 << 3) | (1 << 1) | (1 << 0);
                         break;
                     default:
@@ -752,62 +752,62 @@ namespace BackupClient.Oem
                 // Lists one line per selected language, as locale id=name. The order of the checks
                 // fixes the order of the lines.
                 sb.AppendLine("[languages]");
-                if (lgE == "yes")
+                if (lngENU == "yes")
                 {
                     sb.AppendLine("1033=English");
                 }
 
-                if (lgG == "yes")
+                if (lngDEU == "yes")
                 {
                     sb.AppendLine("1031=Deutsch");
                 }
 
-                if (lgS == "yes")
+                if (lngESN == "yes")
                 {
                     sb.AppendLine("1034=Español");
                 }
 
-                if (lgF == "yes")
+                if (lngFRA == "yes")
                 {
                     sb.AppendLine("1036=Français");
                 }
 
-                if (lgI == "yes")
+                if (lngITA == "yes")
                 {
                     sb.AppendLine("1040=Italiano");
                 }
 
-                if (lgC == "yes")
+                if (lngPOR == "yes")
                 {
                     sb.AppendLine("1046=Português brasileiro");
                 }
 
-                if (lgK == "yes")
+                if (lngCHS == "yes")
                 {
                     sb.AppendLine("2052=简体中文");
                 }
 
-                if (lgP == "yes")
+                if (lngCHT == "yes")
                 {
                     sb.AppendLine("1028=繁體中文");
                 }
 
-                if (lgJ == "yes")
+                if (lngJPN == "yes")
                 {
                     sb.AppendLine("1041=日本語");
                 }
 
-                if (lgH == "yes")
+                if (lngTUR == "yes")
                 {
                     sb.AppendLine("1055=Tϋrkçe");
                 }
 
-                if (lgT == "yes")
+                if (lngRUS == "yes")
                 {
                     sb.AppendLine("1049=Pyccĸий");
                 }
 
-                if (lgR == "yes")
+                if (lngKOR == "yes")
                 {
                     sb.AppendLine("1042=한국어");
                 }
@@ -1003,18 +1003,18 @@ namespace BackupClient.Oem
 
                 // Language defines take the same yes/no flags used for setup.inf, so the installer
                 // and the language list stay in step.
-                sb.AppendLine("     <?define lng_DEU = \"" + lgG + "\" ?>");
-                sb.AppendLine("     <?define lng_ENU = \"" + lgE + "\" ?>");
-                sb.AppendLine("     <?define lng_SPA = \"" + lgS + "\" ?>");
-                sb.AppendLine("     <?define lng_FRA = \"" + lgF + "\" ?>");
-                sb.AppendLine("     <?define lng_ITA = \"" + lgI + "\" ?>");
-                sb.AppendLine("     <?define lng_RUS = \"" + lgT + "\" ?>");
-                sb.AppendLine("     <?define lng_CHS = \"" + lgK + "\" ?>");
-                sb.AppendLine("     <?define lng_CHT = \"" + lgP + "\" ?>");
-                sb.AppendLine("     <?define lng_JPN = \"" + lgJ + "\" ?>");
-                sb.AppendLine("     <?define lng_POR = \"" + lgC + "\" ?>");
-                sb.AppendLine("     <?define lng_TUR = \"" + lgH + "\" ?>");
-                sb.AppendLine("     <?define lng_KOR = \"" + lgR + "\" ?>");
+                sb.AppendLine("     <?define lng_DEU = \"" + lngDEU + "\" ?>");
+                sb.AppendLine("     <?define lng_ENU = \"" + lngENU + "\" ?>");
+                sb.AppendLine("     <?define lng_SPA = \"" + lngESN + "\" ?>");
+                sb.AppendLine("     <?define lng_FRA = \"" + lngFRA + "\" ?>");
+                sb.AppendLine("     <?define lng_ITA = \"" + lngITA + "\" ?>");
+                sb.AppendLine("     <?define lng_RUS = \"" + lngRUS + "\" ?>");
+                sb.AppendLine("     <?define lng_CHS = \"" + lngCHS + "\" ?>");
+                sb.AppendLine("     <?define lng_CHT = \"" + lngCHT + "\" ?>");
+                sb.AppendLine("     <?define lng_JPN = \"" + lngJPN + "\" ?>");
+                sb.AppendLine("     <?define lng_POR = \"" + lngPOR + "\" ?>");
+                sb.AppendLine("     <?define lng_TUR = \"" + lngTUR + "\" ?>");
+                sb.AppendLine("     <?define lng_KOR = \"" + lngKOR + "\" ?>");
 
                 // The bin directory combines the project directory with the WiX variable
                 // var.config, which is left for the installer build to resolve.
