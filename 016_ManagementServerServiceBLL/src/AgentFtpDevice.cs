@@ -4,7 +4,7 @@ namespace ManagementServer.Service.BLL
     {
         public override int GetDeviceType()
         {
-            return (int)Common.DeviceTypes.FTP;
+            return Common.DeviceTypes.FTP;
         }
     }
 }

@@ -56,7 +56,7 @@ namespace ManagementServer.Service.BLL
 
         public override int GetDeviceType()
         {
-            return (int)Common.DeviceTypes.Network;
+            return Common.DeviceTypes.Network;
         }
     }
 }

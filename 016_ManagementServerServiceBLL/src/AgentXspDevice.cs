@@ -111,7 +111,7 @@ namespace ManagementServer.Service.BLL
 
         public override int GetDeviceType()
         {
-            return (int)Common.DeviceTypes.XSP;
+            return Common.DeviceTypes.XSP;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace ManagementServer.Web.Services
                 // serve the old device.
                 DatabaseConfiguration.Cache.InvalidateSets(
                     new[] { nameof(AgentAmazonS3CompatibleDevice) });
-                return result as ManagementServer.Service.BLL.Models.Agent.Devices.AgentAmazonS3CompatibleDevice;
+                return result;
             }
         }
 

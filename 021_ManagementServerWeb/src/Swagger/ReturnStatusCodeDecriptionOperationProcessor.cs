@@ -62,7 +62,7 @@ namespace ManagementServer.Web.Swagger
                 {
                     if (string.IsNullOrEmpty(producesResponseAttribute.Description) == false)
                     {
-                        var knownResponse = (OpenApiResponse)operationResponse.Value;
+                        var knownResponse = operationResponse.Value;
                         var generatedDescription = knownResponse.Description;
 
                         knownResponse.Description = producesResponseAttribute.Description;

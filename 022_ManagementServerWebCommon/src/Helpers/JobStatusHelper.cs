@@ -29,12 +29,12 @@ namespace ManagementServer.Web.Common.Helpers
         {
             switch (jobState)
             {
-                case (byte)State.None: return "None";
-                case (byte)State.Running: return "Running";
-                case (byte)State.Paused: return "Paused";
-                case (byte)State.StopPending: return "Stop Pending";
-                case (byte)State.Completed: return "Completed";
-                case (byte)State.Preparing: return "Preparing";
+                case State.None: return "None";
+                case State.Running: return "Running";
+                case State.Paused: return "Paused";
+                case State.StopPending: return "Stop Pending";
+                case State.Completed: return "Completed";
+                case State.Preparing: return "Preparing";
                 default: return "Unknown";
             }
         }

@@ -668,32 +668,32 @@ namespace ManagementServer.Agent.Service
                     scriptFilter.AccessDateMaximumEnable = 1;
                     // Each date bound is shifted by AdjustForDST before conversion to the engine's
                     // long form. ActivatePolicy reads dates back without this shift.
-                    scriptFilter.AccessDateMaximum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateAccessedEnd));
+                    scriptFilter.AccessDateMaximum = ALVONO.BackupClientService.DateTimeToLong(ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateAccessedEnd));
                 }
                 if (bp.Settings.DateAccessedStart != null) 
                 {
                     scriptFilter.AccessDateMinimumEnable = 1;
-                    scriptFilter.AccessDateMinimum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateAccessedStart));
+                    scriptFilter.AccessDateMinimum = ALVONO.BackupClientService.DateTimeToLong(ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateAccessedStart));
                 }
                 if (bp.Settings.DateCreatedEnd != null) 
                 {
                     scriptFilter.CreateDateMaximumEnable = 1;
-                    scriptFilter.CreateDateMaximum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateCreatedEnd));
+                    scriptFilter.CreateDateMaximum = ALVONO.BackupClientService.DateTimeToLong(ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateCreatedEnd));
                 }
                 if (bp.Settings.DateCreatedStart != null) 
                 {
                     scriptFilter.CreateDateMinimumEnable = 1;
-                    scriptFilter.CreateDateMinimum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateCreatedStart));
+                    scriptFilter.CreateDateMinimum = ALVONO.BackupClientService.DateTimeToLong(ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateCreatedStart));
                 }
                 if (bp.Settings.DateModifiedEnd != null) 
                 {
                     scriptFilter.ModifyDateMaximumEnable = 1;
-                    scriptFilter.ModifyDateMaximum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateModifiedEnd));
+                    scriptFilter.ModifyDateMaximum = ALVONO.BackupClientService.DateTimeToLong(ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateModifiedEnd));
                 }
                 if (bp.Settings.DateModifiedStart != null) 
                 {
                     scriptFilter.ModifyDateMinimumEnable = 1;
-                    scriptFilter.ModifyDateMinimum = ALVONO.BackupClientService.DateTimeToLong((DateTime)ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateModifiedStart));
+                    scriptFilter.ModifyDateMinimum = ALVONO.BackupClientService.DateTimeToLong(ALVONO.BackupClientService.AdjustForDST((DateTime)bp.Settings.DateModifiedStart));
                 }
 
                 // The filter must be written into the settings object before the script is saved,
@@ -942,9 +942,9 @@ namespace ManagementServer.Agent.Service
             bp.Settings.BackupEjectMedia = (settings.Settings_BackupEjectMedia == EjectMode.eject ? true : false);
             bp.Settings.BackupEnableVSS = (settings.Settings_BackupEnableVSS == OpenFileMode.openFileAgent ? true : false);
             bp.Settings.BackupEncryptFiles = (settings.Settings_BackupEncryptFiles == EncryptionMode.encrypt ? true : false);
-            bp.Settings.BackupType = (BackupType)(int)settings.Settings_BackupType;
+            bp.Settings.BackupType = (BackupType)settings.Settings_BackupType;
             bp.Settings.BackupVerify = (settings.Settings_BackupVerify == VerifyMode.verify ? true : false);
-            bp.Settings.BackupWriteMode = (BackupWriteMode)(int)settings.Settings_BackupWriteMode;
+            bp.Settings.BackupWriteMode = (BackupWriteMode)settings.Settings_BackupWriteMode;
             bp.Settings.ChunkSize = settings.Settings_ChunkSize / 1024;
             if (scriptFilter.ExcludeAttributesEnable == 1)
             {
@@ -1010,7 +1010,7 @@ namespace ManagementServer.Agent.Service
             bp.Settings.EmailUseSsl = (settings.Settings_iUseSSL == 1 ? true : false);
             bp.Settings.EmailSMTPUserName = settings.Settings_username;
             bp.Settings.LogNotifyOption = (LogNotifyOption)(int)settings.Settings_LogNotifyOpt;
-            bp.Settings.LogWriteOption = (LogMode)(int)settings.Settings_LogWriteOpt;
+            bp.Settings.LogWriteOption = (LogMode)settings.Settings_LogWriteOpt;
             bp.Settings.PrintLog = (settings.Settings_PrintLog == 1 ? true : false);
             bp.Settings.RunAsUser = settings.Settings_RunAsUser;
             bp.Settings.RunAsDomain = settings.Settings_RunAsDomain;
