@@ -71,7 +71,7 @@ namespace ManagementServer.Service.BLL
             }
 
             // For selection type 1, Settings is checked only when it is present.
-            if (this.BasicData.PolicySelectionType == 1 && this.Settings != null)
+            if (this.BasicData.PolicySelectionType == Common.SelectionType.DiskAndPartition && this.Settings != null)
             {
                 // Differential and incremental image backups need a base image path to build on.
                 if (Settings.BackupType == BackupType.Differential || Settings.BackupType == BackupType.Incremental)

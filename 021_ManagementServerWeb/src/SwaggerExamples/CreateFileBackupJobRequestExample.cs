@@ -29,7 +29,7 @@ namespace ManagementServer.Web.SwaggerExamples
             bool withCustomCommands = false,
             bool withEncryption = false,
             bool withNetworkCredentials = false,
-            int destinationDeviceType = 4,
+            int destinationDeviceType = ManagementServer.Common.DeviceTypes.System,
             RetentionTypes? retentionType = null)
             : base(applicationBaseUrl, scheduleType, scheduleStartDateTime, runAsLoggedInUser, withFilters, sendEmailNotification, customEmailServer, emailAuthentication, withCustomCommands, withEncryption, withNetworkCredentials, (DeviceType)destinationDeviceType, retentionType)
         {

@@ -20,7 +20,7 @@ namespace ManagementServer.Web.SwaggerExamples
         /// withFilters, so a null throws InvalidOperationException. That includes the default
         /// OneTime schedule.
         /// </summary>
-        public CreateFileBackupJobResponseExample(string applicationBaseUrl, ScheduleType scheduleType = ScheduleType.OneTime, DateTime? relativeDateTime = null, bool runAsLoggedInUser = true, bool noFilters = false, bool withFilters = false, bool sendEmailNotification = false, bool customEmailServer = false, bool emailAuthentication = false, bool withCustomCommands = false, bool withEncryption = false, bool withNetworkCredentials = false, int destinationDeviceType = 4, RetentionTypes? retentionType = null)
+        public CreateFileBackupJobResponseExample(string applicationBaseUrl, ScheduleType scheduleType = ScheduleType.OneTime, DateTime? relativeDateTime = null, bool runAsLoggedInUser = true, bool noFilters = false, bool withFilters = false, bool sendEmailNotification = false, bool customEmailServer = false, bool emailAuthentication = false, bool withCustomCommands = false, bool withEncryption = false, bool withNetworkCredentials = false, int destinationDeviceType = ManagementServer.Common.DeviceTypes.System, RetentionTypes? retentionType = null)
         {
             // 5 * 1024 * 1024 = 5,242,880 bytes (5 MiB), the upper size bound used by the filter
             // example.
@@ -116,7 +116,7 @@ namespace ManagementServer.Web.SwaggerExamples
                         } : new NoEmailNotifications(),
                 Retention = destinationDeviceType switch
                 {
-                    32 => retentionSettings,
+                    ManagementServer.Common.DeviceTypes.AmazonS3Compatible => retentionSettings,
                     _ => new InfiniteRetention()
                 },
                 NotificationCondition = SendNotification.Always
@@ -144,13 +144,13 @@ namespace ManagementServer.Web.SwaggerExamples
             // been built.
             Destination = destinationDeviceType switch
             {
-                4 => new DestinationDevice
+                ManagementServer.Common.DeviceTypes.System => new DestinationDevice
                 {
                     Path = @"C:\My Backups",
                     MediaName = "My Media Name",
                     SessionName = "My Session Name"
                 },
-                32 => new DestinationDevice
+                ManagementServer.Common.DeviceTypes.AmazonS3Compatible => new DestinationDevice
                 {
                     Path = "My Amazon S3 compatible device",
                     SessionName = "My Session Name"
@@ -160,7 +160,7 @@ namespace ManagementServer.Web.SwaggerExamples
 
             // These extra settings are set only for destination type 32, so examples for type 4
             // show the defaults.
-            if (destinationDeviceType == 32)
+            if (destinationDeviceType == ManagementServer.Common.DeviceTypes.AmazonS3Compatible)
             {
                 Settings.Verification = BackupVerifyMode.Full;
                 Settings.BackupEmptyFolders = true;

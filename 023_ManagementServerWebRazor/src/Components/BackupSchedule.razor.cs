@@ -635,7 +635,7 @@ namespace ManagementServer.Web.Razor.Components
             {
                 // The inputs allow 1 to 23 hours. Larger spans use the daily type.
                 AddFormItem(builder, 8, typeof(HourlySchedule), "IntervalInHours", templateBuilder =>
-                    BuildNumericTemplate(templateBuilder, "hours", "Repeat", "Hours", 23,
+                    BuildNumericTemplate(templateBuilder, "hours", "Repeat", "Hours", HourlySchedule.MaximumInterval,
                         HourlySchedule.IntervalInHours,
                         value => { HourlySchedule.IntervalInHours = value; },
                         () => HourlySchedule.IntervalInHours));
@@ -644,7 +644,7 @@ namespace ManagementServer.Web.Razor.Components
             {
                 // 1 to 999 days. The daily type also needs the weekday selection below.
                 AddFormItem(builder, 12, typeof(DailySchedule), "IntervalInDays", templateBuilder =>
-                    BuildNumericTemplate(templateBuilder, "days", "Repeat", "Days", 999,
+                    BuildNumericTemplate(templateBuilder, "days", "Repeat", "Days", DailySchedule.MaximumInterval,
                         DailySchedule.IntervalInDays,
                         value => { DailySchedule.IntervalInDays = value; },
                         () => DailySchedule.IntervalInDays));
@@ -654,7 +654,7 @@ namespace ManagementServer.Web.Razor.Components
             else if (Schedule is WeeklySchedule)
             {
                 AddFormItem(builder, 20, typeof(WeeklySchedule), "IntervalInWeeks", templateBuilder =>
-                    BuildNumericTemplate(templateBuilder, "weeks", "Repeat", "Weeks", 52,
+                    BuildNumericTemplate(templateBuilder, "weeks", "Repeat", "Weeks", WeeklySchedule.MaximumInterval,
                         WeeklySchedule.IntervalInWeeks,
                         value => { WeeklySchedule.IntervalInWeeks = value; },
                         () => WeeklySchedule.IntervalInWeeks));
@@ -662,14 +662,14 @@ namespace ManagementServer.Web.Razor.Components
             else if (Schedule is MonthlySchedule)
             {
                 AddFormItem(builder, 24, typeof(MonthlySchedule), "IntervalInMonths", templateBuilder =>
-                    BuildNumericTemplate(templateBuilder, "months", "Repeat", "Months", 12,
+                    BuildNumericTemplate(templateBuilder, "months", "Repeat", "Months", MonthlySchedule.MaximumInterval,
                         MonthlySchedule.IntervalInMonths,
                         value => { MonthlySchedule.IntervalInMonths = value; },
                         () => MonthlySchedule.IntervalInMonths));
 
                 // Capped at 31. The shown code does not check the day against shorter months.
                 AddFormItem(builder, 28, typeof(MonthlySchedule), "DayOfMonth", templateBuilder =>
-                    BuildNumericTemplate(templateBuilder, "dayOfMonth", "Repeat on", "Day of the month", 31,
+                    BuildNumericTemplate(templateBuilder, "dayOfMonth", "Repeat on", "Day of the month", MonthlySchedule.MaximumDayOfMonth,
                         MonthlySchedule.DayOfMonth,
                         value => { MonthlySchedule.DayOfMonth = value; },
                         () => MonthlySchedule.DayOfMonth));
@@ -757,10 +757,10 @@ namespace ManagementServer.Web.Razor.Components
             // Only triggers validation. The two values are stored by MinutesChanged and
             // SecondsChanged.
             builder.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<TimeSpan>(this, () => { EditContext.Validate(); }));
-            builder.AddAttribute(6, "MinimumMinutes", 0);
-            builder.AddAttribute(7, "MaximumMinutes", 59);
-            builder.AddAttribute(8, "MinimumSeconds", 0);
-            builder.AddAttribute(9, "MaximumSeconds", 59);
+            builder.AddAttribute(6, "MinimumMinutes", MinuteSchedule.MinimumInterval);
+            builder.AddAttribute(7, "MaximumMinutes", MinuteSchedule.MaximumInterval);
+            builder.AddAttribute(8, "MinimumSeconds", MinuteSchedule.MinimumInterval);
+            builder.AddAttribute(9, "MaximumSeconds", MinuteSchedule.MaximumInterval);
             builder.AddAttribute(10, "Enabled", Editable);
             builder.AddAttribute(11, "Minutes", MinuteSchedule.IntervalInMinutes);
             builder.AddAttribute(12, "MinutesChanged", EventCallback.Factory.Create<int>(this, value => { MinuteSchedule.IntervalInMinutes = value; }));

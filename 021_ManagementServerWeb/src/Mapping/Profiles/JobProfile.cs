@@ -24,7 +24,7 @@ namespace ManagementServer.Web.Mapping.Profiles {
             CreateMap<Service.BLL.Jobs.Job, Web.Common.Models.Jobs.Job>()
             .ConstructUsing((source, context) => source.JobType switch
             {
-                JobType.Backup => source is Service.BLL.BackupPolicy policy && policy.BasicData?.PolicySelectionType == 1
+                JobType.Backup => source is Service.BLL.BackupPolicy policy && policy.BasicData?.PolicySelectionType == ManagementServer.Common.SelectionType.DiskAndPartition
                     ? context.Mapper.Map<Service.BLL.Jobs.Job, ImageBackupJob>(source)
                     : context.Mapper.Map<Service.BLL.Jobs.Job, FileBackupJob>(source),
                 JobType.BackupRetention => context.Mapper.Map<Service.BLL.Jobs.Job, BackupRetentionJob>(source),

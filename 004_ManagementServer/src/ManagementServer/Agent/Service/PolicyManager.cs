@@ -317,7 +317,7 @@ namespace ManagementServer.Agent.Service
                 CreateScriptFromPolicy(bp);
                 // A schedule type of 0 means no schedule is created, so only the script is
                 // written.
-                if ((byte)bp.Schedule.ScheduleType != 0)
+                if (bp.Schedule.ScheduleType != ScheduleType.None)
                 {
                     CreateScheduleFromPolicy(bp);
                 }
