@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Razor.Tests
 {
-    /// <summary>Issue 8: the Blazor UI's (023) page areas, each opened by its address and driven against the web server.</summary>
+    /// <summary>The Blazor UI's (023) page areas, each opened by its address and driven against the web server.</summary>
     public class PageTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory server;

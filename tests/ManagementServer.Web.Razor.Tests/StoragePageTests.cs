@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Razor.Tests
 {
-    /// <summary>Issue 8: the storage server and cloud storage account pages over an S3-compatible server (moto_server, Python moto).</summary>
+    /// <summary>The storage server and cloud storage account pages over an S3-compatible server (moto_server, Python moto).</summary>
     public class StoragePageTests : IClassFixture<WebServerFactory>, IDisposable
     {
         private readonly WebServerFactory server;

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Jobs 4 and 5: groups (notes, users) and the agents-and-groups tree, agents' details and notes.</summary>
+    /// <summary>Groups (notes, users) and the agents-and-groups tree, agents' details and notes.</summary>
     public class GroupsAndAgentsTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory factory;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Jobs 15 and 16: the SignalR management hub and the management service's agent hub, the OpenAPI document and its UI, the MVC pages.</summary>
+    /// <summary>The SignalR management hub and the management service's agent hub, the OpenAPI document and its UI, the MVC pages.</summary>
     public class HubAndPagesTests : IClassFixture<WebServerFactory>
     {
         private const char RecordSeparator = '\u001e';

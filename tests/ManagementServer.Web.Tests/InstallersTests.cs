@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Job 11: backup client setup installers uploaded (by the built-in admin only), listed, given to a group, downloaded (as stored and customized) and deleted.</summary>
+    /// <summary>Backup client setup installers uploaded (by the built-in admin only), listed, given to a group, downloaded (as stored and customized) and deleted.</summary>
     public class InstallersTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory factory;

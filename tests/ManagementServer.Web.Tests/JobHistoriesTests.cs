@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Job 7: job histories and their logs (as the management service stores what agents report).</summary>
+    /// <summary>Job histories and their logs (as the management service stores what agents report).</summary>
     public class JobHistoriesTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory factory;

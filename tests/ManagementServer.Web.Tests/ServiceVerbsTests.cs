@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Job 17: Program.Main's install and uninstall verbs, through WindowsServiceManager to the service control manager (the AdvApi32 stand-in keeps its services in a folder).</summary>
+    /// <summary>Program.Main's install and uninstall verbs, through WindowsServiceManager to the service control manager (the AdvApi32 stand-in keeps its services in a folder).</summary>
     public class ServiceVerbsTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Jobs 12 and 13: application settings (OData and the MVC settings pages), notifications, lookups, view states.</summary>
+    /// <summary>Application settings (OData and the MVC settings pages), notifications, lookups, view states.</summary>
     public class SettingsAndLookupsTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory factory;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Job 1: the cookie sign-in page, the API token, sign-out, the must-change-password redirect.</summary>
+    /// <summary>The cookie sign-in page, the API token, sign-out, the must-change-password redirect.</summary>
     public class SignInTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory factory;

@@ -10,7 +10,7 @@ using Xunit;
 namespace ManagementServer.Web.Tests
 {
     /// <summary>
-    /// Jobs 9, 10 and 11: an S3-compatible storage server (moto_server, Python moto) with a cloud
+    /// An S3-compatible storage server (moto_server, Python moto) with a cloud
     /// storage account whose used space is recalculated; an ObnoLor storage server (the
     /// backup-server stand-in) with its groups updated and exported as CSV and PDF; the installers' list.
     /// </summary>

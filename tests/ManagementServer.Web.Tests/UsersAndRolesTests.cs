@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Jobs 2 and 3: users and roles through the API endpoints and OData, with the rules they rest on.</summary>
+    /// <summary>Users and roles through the API endpoints and OData, with the rules they rest on.</summary>
     public class UsersAndRolesTests : IClassFixture<WebServerFactory>
     {
         private readonly WebServerFactory factory;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ManagementServer.Web.Tests
 {
-    /// <summary>Job 14: the web hook receiver checks the HMAC-SHA256 signature of the body with the configured secret.</summary>
+    /// <summary>The web hook receiver checks the HMAC-SHA256 signature of the body with the configured secret.</summary>
     public class WebHooksTests : IClassFixture<WebServerFactory>
     {
         private const string Secret = "0123456789abcdef0123456789abcdef0123";
