@@ -116,6 +116,8 @@ namespace Telerik.Blazor.Components
         [CascadingParameter] public TelerikForm Form { get; set; }
         [CascadingParameter] public EditContext CascadedEditContext { get; set; }
         [Parameter] public string Field { get; set; }
+        // The type of Field's model; the editors below take the type of the property Field resolves to.
+        [Parameter] public Type FieldType { get; set; }
         [Parameter] public string LabelText { get; set; }
         [Parameter] public RenderFragment Template { get; set; }
         [Parameter] public bool Enabled { get; set; } = true;

@@ -115,6 +115,23 @@ namespace ManagementServer.Web.Razor.Tests
         }
 
         [Fact]
+        public void JobScheduleWindowShowsTheFieldsOfADailySchedule()
+        {
+            // As a job's details page opens it (that page needs a connected agent): the schedule, its edit context and the
+            // user's time zone and culture that the app cascades.
+            using var ui = new UiContext(server);
+            var schedule = new ManagementServer.Web.Common.Models.Jobs.Schedules.DailySchedule();
+            var window = ui.Render<Components.BackupSchedule>(parameters => parameters
+                .AddCascadingValue(TimeZoneInfo.Utc)
+                .AddCascadingValue(System.Globalization.CultureInfo.GetCultureInfo("en-US"))
+                .Add(x => x.Context, schedule)
+                .Add(x => x.EditContext, new Microsoft.AspNetCore.Components.Forms.EditContext(schedule))
+                .Add(x => x.Editable, true)
+                .Add(x => x.Visible, true));
+            window.WaitForState(() => window.Markup.Contains("Start time") && window.Markup.Contains("Repeat on"), TimeSpan.FromSeconds(20));
+        }
+
+        [Fact]
         public void InstallersListShowsAnUploadedInstaller()
         {
             // As the upload endpoint stores it (the upload itself is the browser's, and only the user named admin may make it).
