@@ -44,24 +44,14 @@ namespace ManagementServer.Web.Tests
 
             var browser = factory.CreateBrowser();
             await browser.SignInAsync("newcomer", "Newcomer-Pass1");
-            Assert.EndsWith("/Manage/ChangePassword?ReturnUrl=%2fDashboard", (await browser.GetAsync("Dashboard")).Headers.Location.ToString());
+            var redirected = await browser.GetAsync("Dashboard");
+            Assert.EndsWith("/Manage/ChangePassword?ReturnUrl=%2fDashboard", redirected.Headers.Location.ToString());
+            // The redirect ends the request: the page's action does not run behind it.
+            Assert.DoesNotContain("management hub", await redirected.Content.ReadAsStringAsync());
 
             var changed = await browser.PostFormAsync("Manage/ChangePassword", ("OldPassword", "Newcomer-Pass1"), ("NewPassword", "Newcomer-Pass2"), ("ConfirmPassword", "Newcomer-Pass2"));
             Assert.EndsWith("/Manage/ChangePasswordSuccess", changed.Headers.Location.ToString());
             Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync("Dashboard")).StatusCode);
-        }
-
-        [Fact]
-        public async Task UserWhoMustChangeThePasswordGetsNoOtherPage()
-        {
-            var api = await factory.CreateApiClientAsync();
-            Assert.Equal(HttpStatusCode.Created, (await api.PostAsync("api/Users", TestHelpers.Json("{\"UserName\":\"latecomer\",\"Password\":\"Latecomer-Pass1\",\"EmailAddress\":\"latecomer@example.com\",\"RoleId\":2,\"RequireSetPasswordOnNextLogin\":true}"))).StatusCode);
-
-            var browser = factory.CreateBrowser();
-            await browser.SignInAsync("latecomer", "Latecomer-Pass1");
-            var dashboard = await browser.GetAsync("Dashboard");
-            Assert.Equal(HttpStatusCode.Redirect, dashboard.StatusCode);
-            Assert.DoesNotContain("management hub", await dashboard.Content.ReadAsStringAsync());
         }
 
         [Fact]
