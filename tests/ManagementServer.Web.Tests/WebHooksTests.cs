@@ -31,8 +31,7 @@ namespace ManagementServer.Web.Tests
             var body = "{\"Id\":\"1\",\"Attempt\":1,\"Notifications\":[{\"Action\":\"LicenseUpdated\",\"Licenses\":[]}]}";
             using var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(secret));
             var signature = Convert.ToHexString(hmac.ComputeHash(Encoding.UTF8.GetBytes(body))).ToLowerInvariant();
-            var request = new HttpRequestMessage(HttpMethod.Post, "api/WebHooks/incoming/webhook") { Content = new StringContent(body, Encoding.UTF8) };
-            request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
+            var request = new HttpRequestMessage(HttpMethod.Post, "api/WebHooks/incoming/webhook") { Content = new StringContent(body, Encoding.UTF8, "application/json") };
             request.Headers.Add("ms-signature", "sha256=" + signature);
             return request;
         }
@@ -53,14 +52,6 @@ namespace ManagementServer.Web.Tests
             var outsider = Notification(Secret);
             outsider.Headers.Add("X-Test-Remote-Ip", "10.1.2.3");
             Assert.Equal(HttpStatusCode.Forbidden, (await client.SendAsync(outsider)).StatusCode);
-        }
-
-        [Fact]
-        public async Task NotificationWhoseContentTypeNamesACharsetIsAccepted()
-        {
-            var request = Notification(Secret);
-            request.Content.Headers.ContentType.CharSet = "utf-8";
-            Assert.Equal(HttpStatusCode.OK, (await factory.CreateBrowser().SendAsync(request)).StatusCode);
         }
     }
 }
