@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using ManagementServer.Common;
 using ManagementServer.Service.BLL;
 using ManagementServer.Service.BLL.Jobs;
@@ -37,7 +40,7 @@ namespace ManagementServer.Web.ManagementServiceClient
         public void InitializeConnection(string username, string apiKey)
         {
             client = managementServiceClientFactory.Create(new Uri(options.EndpointAddressUri), new InstanceContext(callback));
-            client.Endpoint.EndpointBehaviors.Add(new ClientCultureInfoBehavior(username, apiKey));
+            client.Endpoint.EndpointBehaviors.Add(new CredentialsBehavior(username, apiKey));
             if (options.OperationTimeout != null)
             {
                 client.Endpoint.Binding.SendTimeout = options.OperationTimeout.Value;
@@ -149,6 +152,28 @@ namespace ManagementServer.Web.ManagementServiceClient
                 logger.LogDebug(exception, "Closing the management service connection failed.");
                 client.Abort();
             }
+        }
+
+        /// <summary>
+        /// Sends this connection's user name and API key, as ClientCultureInfoBehavior does. That behavior shares one inspector
+        /// in the process (the console's one signed-in user): here each signed-in user's requests keep their own credentials.
+        /// </summary>
+        private class CredentialsBehavior : IEndpointBehavior
+        {
+            private readonly ClientCultureInfoInspector inspector;
+
+            public CredentialsBehavior(string username, string apiKey)
+            {
+                inspector = new ClientCultureInfoInspector(username, Encryption.EncryptionUtility.Encrypt(apiKey));
+            }
+
+            public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters) { }
+
+            public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime) => clientRuntime.ClientMessageInspectors.Add(inspector);
+
+            public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher) { }
+
+            public void Validate(ServiceEndpoint endpoint) { }
         }
     }
 }
