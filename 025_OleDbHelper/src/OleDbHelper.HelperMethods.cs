@@ -411,10 +411,15 @@ namespace OleDbHelper
                 case "System.Int16":
                 case "System.Int32":
                 case "System.Byte":
-                case "System.Boolean":
-                case "System.Double":
-                case "System.Decimal":
                     return "int";
+                case "System.Boolean":
+                    return "bit";
+                case "System.Double":
+                    return "float";
+                case "System.Decimal":
+                    // A bare decimal keeps no fraction on SQL Server; 28 is the largest precision
+                    // Jet takes.
+                    return "decimal(28,10)";
             }
             // A null result marks a type with no mapping; callers must handle it.
             return null;

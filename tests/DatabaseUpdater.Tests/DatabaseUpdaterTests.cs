@@ -137,6 +137,24 @@ namespace DatabaseUpdater.Tests
         }
 
         [Fact]
+        public void CreateTablesKeepsFractionsAndFlags()
+        {
+            var table = new System.Data.DataTable("measures");
+            table.Columns.Add("Ratio", typeof(double));
+            table.Columns.Add("Amount", typeof(decimal));
+            table.Columns.Add("Enabled", typeof(bool));
+            var dataSet = new System.Data.DataSet();
+            dataSet.Tables.Add(table);
+
+            new OleDbHelper.OleDbHelper(connectionString) { DetailedLogging = false, DisplayRetryDialogs = false }.CreateTables(dataSet);
+            Run("INSERT INTO measures VALUES (1.5, 2.25, 1)");
+
+            Assert.Equal(new object[] { 1.5 }, Query("SELECT Ratio FROM measures"));
+            Assert.Equal(new object[] { 2.25m }, Query("SELECT Amount FROM measures"));
+            Assert.Equal(new object[] { true }, Query("SELECT Enabled FROM measures"));
+        }
+
+        [Fact]
         public void RemoveDataEmptiesEveryTable()
         {
             var folder = Path.GetDirectoryName(Path.GetFullPath(typeof(ManagementServer.Database.Updater.DatabaseUpdater).Assembly.Location));
