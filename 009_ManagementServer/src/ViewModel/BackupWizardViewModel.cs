@@ -3214,9 +3214,8 @@ namespace ManagementServer.ViewModel
           {
             this.Index++;
             this.ShowWizardStep();
+            this.SetIsBusy(false);
           }
-
-          this.SetIsBusy(false);
         }
       }
     }
