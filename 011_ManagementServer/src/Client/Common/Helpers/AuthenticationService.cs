@@ -75,11 +75,11 @@ namespace ManagementServer.Client.Common.Helpers
                 if (e.Error == null && e.Result != null)
                 {
                     AuthenticationService.User.IsAuthenticated = true;
+                    AuthenticationService.User.Permissions = new System.Collections.Generic.List<string>(e.Result);
                     if (AuthenticationService.LoggedIn != null)
                     {
                         var args = new AuthenticationEventArgs();
                         args.User = AuthenticationService.User;
-                        AuthenticationService.User.Permissions = new System.Collections.Generic.List<string>(e.Result);
                         AuthenticationService.LoggedIn(null, args);
                     }
                 }
