@@ -68,6 +68,27 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
+        public async Task CertificateErrorSettingRefusesAValueThatIsNotTrueOrFalse()
+        {
+            var api = await factory.CreateApiClientAsync();
+            var id = (long)(await (await api.GetAsync("api/ApplicationSettings?$filter=SettingName eq 'IgnoreSSLCertificateErrors'")).ReadJsonAsync())["value"][0]["SettingId"];
+            Assert.Equal(HttpStatusCode.BadRequest, (await api.PutAsync($"api/ApplicationSettings({id})", TestHelpers.Json($"{{\"SettingId\":{id},\"SettingName\":\"IgnoreSSLCertificateErrors\",\"SettingValue\":\"yes\"}}"))).StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, (await api.PatchAsync($"api/ApplicationSettings({id})", TestHelpers.Json("{\"SettingValue\":\"yes\"}"))).StatusCode);
+            Assert.Equal("false", await api.GetStringAsync("api/ApplicationSettings/IgnoreSSLCertificateErrors/Value"));
+        }
+
+        [Fact]
+        public async Task CertificateErrorSettingChangedByPatchTakesEffectAtOnce()
+        {
+            var api = await factory.CreateApiClientAsync();
+            var id = (long)(await (await api.GetAsync("api/ApplicationSettings?$filter=SettingName eq 'IgnoreSSLCertificateErrors'")).ReadJsonAsync())["value"][0]["SettingId"];
+            Assert.Equal(HttpStatusCode.NoContent, (await api.PatchAsync($"api/ApplicationSettings({id})", TestHelpers.Json("{\"SettingValue\":\"true\"}"))).StatusCode);
+            Assert.True(System.Net.ServicePointManager.ServerCertificateValidationCallback?.Invoke(null, null, null, System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors));
+            Assert.Equal(HttpStatusCode.NoContent, (await api.PatchAsync($"api/ApplicationSettings({id})", TestHelpers.Json("{\"SettingValue\":\"false\"}"))).StatusCode);
+            Assert.Null(System.Net.ServicePointManager.ServerCertificateValidationCallback);
+        }
+
+        [Fact]
         public async Task NotificationIsQueriedAndDeleted()
         {
             var api = await factory.CreateApiClientAsync();

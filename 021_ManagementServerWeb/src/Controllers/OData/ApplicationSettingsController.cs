@@ -74,6 +74,11 @@ namespace ManagementServer.Web.Controllers.OData
             entity.SettingName = update.SettingName;
             entity.SettingValue = update.SettingValue;
 
+            if (update.SettingName == "IgnoreSSLCertificateErrors" && !bool.TryParse(update.SettingValue, out _))
+            {
+                throw new ValidationException("The setting value must be true or false.");
+            }
+
             try
             {
                 Database.SaveChanges();
@@ -143,9 +148,20 @@ namespace ManagementServer.Web.Controllers.OData
                 return BadRequest(ModelState);
             }
 
+            bool ignoreSslCertificateErrors = false;
+            if (entity.SettingName == "IgnoreSSLCertificateErrors" && !bool.TryParse(entity.SettingValue, out ignoreSslCertificateErrors))
+            {
+                throw new ValidationException("The setting value must be true or false.");
+            }
+
             try
             {
                 Database.SaveChanges();
+
+                if (entity.SettingName == "IgnoreSSLCertificateErrors")
+                {
+                    SslCertificateValidator.IgnoreSslCertificateErrors(ignoreSslCertificateErrors);
+                }
             }
             catch (DbUpdateConcurrencyException)
             {
