@@ -55,6 +55,15 @@ namespace ManagementServer.Web.Tests
         }
 
         [Fact]
+        public async Task SignInWithAReturnUrlKeepsTheRequestsValueOfAQueryKeyBothHave()
+        {
+            var browser = factory.CreateBrowser();
+            var signIn = await browser.PostFormAsync("Account/Login?ReturnUrl=%2FDashboard%3Fpage%3D1&page=2", ("UserName", WebServerFactory.AdminUserName), ("Password", WebServerFactory.AdminPassword));
+            Assert.Equal(HttpStatusCode.Redirect, signIn.StatusCode);
+            Assert.Equal("/Dashboard?page=2", signIn.Headers.Location.ToString());
+        }
+
+        [Fact]
         public async Task WrongPasswordStaysOnTheSignInPage()
         {
             var browser = factory.CreateBrowser();

@@ -101,13 +101,13 @@ namespace ManagementServer.Web.Extensions
 				newQueryStringCollection.Remove("ReturnUrl");
 			}
 
-			// Keys are grouped so each appears once; Single() throws if a key is left with more
-			// than one distinct value.
+			// Keys are grouped so each appears once; a key left with more than one distinct value
+			// keeps the last one, the current request's.
 			var queryStringItems = newQueryStringCollection.AllKeys.GroupBy(g => g)
 															 .Select(s => new KeyValuePair<string, string>(
 																		 s.Key, newQueryStringCollection.GetValues(s.Key)
 																				 .Distinct()
-																				 .Single()));
+																				 .Last()));
 
 			// Create new query string parts in the form "param1=a&param2=b&..."
 			string queryReconstructed = string.Join("&", queryStringItems.Select(kvp => string.Format("{0}={1}", HttpUtility.UrlEncode(kvp.Key), HttpUtility.UrlEncode(kvp.Value))));
