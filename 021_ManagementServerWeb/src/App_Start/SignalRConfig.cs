@@ -18,7 +18,6 @@ namespace ManagementServer.Web.App_Start
             ApplicationSettingsRepository applicationSettingsRepository = container.Resolve<ApplicationSettingsRepository>();
             bool enableDetailedErrors = applicationSettingsRepository.GetEnableDetailedErrors();
             HubConfiguration hubConfiguration = new HubConfiguration { EnableDetailedErrors = enableDetailedErrors };
-            RouteTable.Routes.MapHubs(hubConfiguration);
 
             ManagementBroadcaster managementBroadcaster = new ManagementBroadcaster(container);
             container.RegisterInstance(managementBroadcaster, new ContainerControlledLifetimeManager());
@@ -28,6 +27,7 @@ namespace ManagementServer.Web.App_Start
             dependencyResolver.Register(typeof(AgentHub), () => container.Resolve<AgentHub>());
 
             GlobalHost.DependencyResolver = dependencyResolver;
+            RouteTable.Routes.MapHubs(hubConfiguration);
             GlobalHost.HubPipeline.AddModule(new LoggingPipelineModule());
             GlobalHost.HubPipeline.AddModule(new ErrorHandlingPipelineModule());
         }
