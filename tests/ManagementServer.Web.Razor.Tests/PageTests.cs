@@ -105,6 +105,29 @@ namespace ManagementServer.Web.Razor.Tests
         }
 
         [Fact]
+        public void GroupDroppedOnItsOwnSubgroupStaysWhereItIsAndTheRefusalIsShown()
+        {
+            var parentId = server.WithDatabase(database => { var g = database.groups.Add(new ManagementServer.Database.Model.group { GroupName = "Depots", ParentGroupId = 1 }); database.SaveChanges(); return g.GroupId; });
+            server.WithDatabase(database => { database.groups.Add(new ManagementServer.Database.Model.group { GroupName = "North depot", ParentGroupId = parentId }); return database.SaveChanges(); });
+            using var ui = new UiContext(server);
+            var page = ui.Open("AgentsAndGroups", "k-i-caret-alt-right");
+            while (!page.Markup.Contains("North depot"))
+            {
+                page.InvokeAsync(() => page.Find(".k-i-caret-alt-right").Click()).Wait();
+            }
+
+            // The server refuses to put a group under its own subgroup; twice, as the item still has its own parent.
+            for (int i = 0; i < 2; i++)
+            {
+                page.InvokeAsync(() => page.FindAll("tr").First(x => x.TextContent.Contains("Depots")).DragStart()).Wait();
+                page.InvokeAsync(() => page.FindAll("tr").First(x => x.TextContent.Contains("North depot")).DropAsync()).Wait();
+                UiContext.WaitFor(page, "Failed to move the agent or group.");
+            }
+            Assert.DoesNotContain("Drop target is the same.", page.Markup);
+            Assert.Equal(1, server.WithDatabase(database => database.groups.Find(parentId).ParentGroupId));
+        }
+
+        [Fact]
         public void UsedSpaceSettingIsSaved()
         {
             using var ui = new UiContext(server);

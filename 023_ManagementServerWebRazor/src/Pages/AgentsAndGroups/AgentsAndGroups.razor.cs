@@ -234,24 +234,38 @@ namespace ManagementServer.Web.Razor.Pages.AgentsAndGroups
             // The client is disposed when the handler returns, after both the validation and the
             // update call.
             using var apiClient = ApiClientFactory.CreateClient(BaseAddressProvider, CookieProvider);
+            var parentGroupId = args.Item.ParentGroupId;
+            var groupId = args.Item.GroupId;
 
-            if (args.Item.Type.Equals(Common.Models.AgentGroupType.Group))
+            try
             {
-                // ParentGroupId is set before the update call because the whole item is sent as
-                // the request body.
-                args.Item.ParentGroupId = args.DestinationItem.GroupId;
+                if (args.Item.Type.Equals(Common.Models.AgentGroupType.Group))
+                {
+                    // ParentGroupId is set before the update call because the whole item is sent as
+                    // the request body.
+                    args.Item.ParentGroupId = args.DestinationItem.GroupId;
 
-                await apiClient.UpdateAgentGroupAsync(args.Item.GroupId.ToString(), agentGroup: args.Item);
+                    await apiClient.UpdateAgentGroupAsync(args.Item.GroupId.ToString(), agentGroup: args.Item);
+                }
+                else
+                {
+                    args.Item.GroupId = args.DestinationItem.GroupId;
+
+                    // Mapping happens after GroupId is reassigned, so the Agent sent to the API
+                    // already carries the destination group.
+                    var agent = Mapper.Map<Agent>(args.Item);
+
+                    await apiClient.UpdateAgentAsync((long)args.Item.AgentId, agent: agent);
+                }
             }
-            else
+            catch (Exception exc)
             {
-                args.Item.GroupId = args.DestinationItem.GroupId;
+                // A refused move leaves the item with the ids of the place where it is still shown.
+                args.Item.ParentGroupId = parentGroupId;
+                args.Item.GroupId = groupId;
+                await ErrorHandler.ProcessErrorAsync("Failed to move the agent or group.", exc);
 
-                // Mapping happens after GroupId is reassigned, so the Agent sent to the API
-                // already carries the destination group.
-                var agent = Mapper.Map<Agent>(args.Item);
-
-                await apiClient.UpdateAgentAsync((long)args.Item.AgentId, agent: agent);
+                return;
             }
 
             // The tree links rows by AgentGroupId and ParentAgentGroupId, not by GroupId or
