@@ -2,6 +2,9 @@ using System;
 using System.Linq;
 using System.Net;
 using Bunit;
+using ManagementServer.Web.Common.Models.Agents.Devices.Cloud;
+using ManagementServer.Web.Common.Models.Agents.Devices.Local;
+using ManagementServer.Web.Common.Models.Jobs.Settings;
 using ManagementServer.Web.Tests;
 using Xunit;
 
@@ -125,6 +128,26 @@ namespace ManagementServer.Web.Razor.Tests
             }
             Assert.DoesNotContain("Drop target is the same.", page.Markup);
             Assert.Equal(1, server.WithDatabase(database => database.groups.Find(parentId).ParentGroupId));
+        }
+
+        [Fact]
+        public void BackupSettingsGetTheirOwnValuesBackWhenTheDestinationLeavesACloudDevice()
+        {
+            // As the job's details page tells the settings window of each new destination (that page needs a connected agent).
+            using var ui = new UiContext(server);
+            var settings = new BackupSettings { Compression = false, RunAs = new RunAsLoggedInUser(), Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters(), Email = new NoEmailNotifications(), Retention = new InfiniteRetention() };
+            var window = ui.Render<Components.BackupSettings>(parameters => parameters
+                .AddCascadingValue(TimeZoneInfo.Utc)
+                .AddCascadingValue(System.Globalization.CultureInfo.GetCultureInfo("en-US"))
+                .AddCascadingValue(new ManagementServer.Web.Common.Models.Agent())
+                .Add(x => x.DestinationDeviceType, typeof(LocalDevice))
+                .Add(x => x.Context, settings)
+                .Add(x => x.EditContext, new Microsoft.AspNetCore.Components.Forms.EditContext(settings))
+                .Add(x => x.Editable, true));
+            window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(CloudDevice))).Wait();
+            Assert.True(settings.Compression);
+            window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(LocalDevice))).Wait();
+            Assert.False(settings.Compression);
         }
 
         [Fact]

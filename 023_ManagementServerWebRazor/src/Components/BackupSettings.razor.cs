@@ -199,9 +199,9 @@ namespace ManagementServer.Web.Razor.Components
         /// </summary>
         public void OnDestinationDeviceTypeChanged(Type destinationDeviceType)
         {
-            // Setting the property here only re-enters this method when the value differs, and the
-            // property setter assigns the field before calling in, so this line does not recurse.
-            DestinationDeviceType = destinationDeviceType;
+            // The field is set, not the property, whose setter would run this method once more
+            // for a new type and so save the values just forced as the ones to put back.
+            this.destinationDeviceType = destinationDeviceType;
 
             // Context may still be unset when DestinationDeviceType arrives first; the Context
             // setter calls this method again once a value is bound.
