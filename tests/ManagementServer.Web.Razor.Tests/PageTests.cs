@@ -135,7 +135,7 @@ namespace ManagementServer.Web.Razor.Tests
         {
             // As the job's details page tells the settings window of each new destination (that page needs a connected agent).
             using var ui = new UiContext(server);
-            var settings = new BackupSettings { Compression = false, RunAs = new RunAsLoggedInUser(), Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters(), Email = new NoEmailNotifications(), Retention = new InfiniteRetention() };
+            var settings = new BackupSettings { Compression = false, PrintLog = true, RunAs = new RunAsLoggedInUser(), Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters(), Email = new NoEmailNotifications(), Retention = new InfiniteRetention() };
             var window = ui.Render<Components.BackupSettings>(parameters => parameters
                 .AddCascadingValue(TimeZoneInfo.Utc)
                 .AddCascadingValue(System.Globalization.CultureInfo.GetCultureInfo("en-US"))
@@ -146,8 +146,10 @@ namespace ManagementServer.Web.Razor.Tests
                 .Add(x => x.Editable, true));
             window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(CloudDevice))).Wait();
             Assert.True(settings.Compression);
+            Assert.False(settings.PrintLog);
             window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(LocalDevice))).Wait();
             Assert.False(settings.Compression);
+            Assert.True(settings.PrintLog);
         }
 
         [Fact]

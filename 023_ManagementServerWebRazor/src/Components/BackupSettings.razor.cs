@@ -355,6 +355,15 @@ namespace ManagementServer.Web.Razor.Components
             {
                 previousEncryption = Context.Encryption;
             }
+
+            if (previousPrintLog != null)
+            {
+                Context.PrintLog = previousPrintLog.Value;
+            }
+            else
+            {
+                previousPrintLog = Context.PrintLog;
+            }
             
             // Restore writes the captured state into the current Filters instance; when nothing
             // was captured, the current filters become the memento.
