@@ -285,7 +285,7 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Jobs
 
         /// <summary>
         /// When the destination changes, the device type is recomputed and pushed to the browsers
-        /// and the settings dialog. The settings dialog may depend on the device type.
+        /// and, when it is new, to the settings dialog. The settings dialog may depend on the device type.
         /// </summary>
         private void OnDestinationDeviceChanged()
         {
@@ -294,7 +294,13 @@ namespace ManagementServer.Web.Razor.Pages.Agents.Jobs
             // completed.
             destinationBrowser?.OnDestinationDeviceTypeChanged(DestinationDeviceType);
             offlineDestinationBrowser?.OnDestinationDeviceTypeChanged(DestinationDeviceType);
-            backupSettings.OnDestinationDeviceTypeChanged(DestinationDeviceType);
+            // The settings dialog forces or puts back its options for a new device type only;
+            // another path on the same device would save the forced values again, or put old ones
+            // back over the user's.
+            if (backupSettings.DestinationDeviceType != DestinationDeviceType)
+            {
+                backupSettings.OnDestinationDeviceTypeChanged(DestinationDeviceType);
+            }
         }
 
         /// <summary>
