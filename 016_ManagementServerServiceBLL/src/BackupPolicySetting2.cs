@@ -864,9 +864,10 @@ namespace ManagementServer.Service.BLL
 
         /// <summary>
         /// Writes every setting onto an existing global record. PolicyId is left unchanged, so the
-        /// record keeps its identity. Passwords and the secret key are encrypted again from the
-        /// values on this object, and empty or null values follow the same rules as
-        /// ConvertToPolicySettings. Null does nothing.
+        /// record keeps its identity. Passwords and the secret key are encrypted from the values on
+        /// this object, and empty or null values follow the same rules as ConvertToPolicySettings.
+        /// A value equal to the record's is the stored, already encrypted value read back, and is
+        /// kept as it is; the group and agent overloads do the same. Null does nothing.
         /// </summary>
         public new void ApplyChanges(ManagementServer.Database.Model.policy_settings s)
         {
@@ -905,7 +906,7 @@ namespace ManagementServer.Service.BLL
             s.EmailSMTPHost = this.EmailSMTPHost ?? string.Empty;
             // An empty SMTP password is stored as an empty string, while the RunAs and network
             // passwords below are stored as null.
-            s.EmailSMTPPassword = String.IsNullOrEmpty(this.EmailSMTPPassword) ? string.Empty : Encryption.EncryptionUtility.Encrypt(this.EmailSMTPPassword);
+            s.EmailSMTPPassword = String.IsNullOrEmpty(this.EmailSMTPPassword) ? string.Empty : this.EmailSMTPPassword == s.EmailSMTPPassword ? s.EmailSMTPPassword : Encryption.EncryptionUtility.Encrypt(this.EmailSMTPPassword);
             s.EmailSMTPPort = this.EmailSMTPPort;
             s.EmailSMTPUserName = this.EmailSMTPUserName ?? string.Empty;
             s.EmailSubject = this.EmailSubject ?? string.Empty;
@@ -921,13 +922,13 @@ namespace ManagementServer.Service.BLL
             s.RunAfter = this.RunAfter ?? string.Empty;
             s.RunAsDomain = this.RunAsDomain;
             s.RunAsLoggedIn = this.RunAsLoggedIn;
-            s.RunAsPassword = String.IsNullOrEmpty(this.RunAsPassword) ? null : Encryption.EncryptionUtility.Encrypt(this.RunAsPassword);
+            s.RunAsPassword = String.IsNullOrEmpty(this.RunAsPassword) ? null : this.RunAsPassword == s.RunAsPassword ? s.RunAsPassword : Encryption.EncryptionUtility.Encrypt(this.RunAsPassword);
             s.RunAsUser = this.RunAsUser;
             s.RunBefore = this.RunBefore ?? string.Empty;
             s.NetworkCredentialsDomain = this.NetworkCredentialsDomain;
             s.NetworkCredentialsUser = this.NetworkCredentialsUser;
-            s.NetworkCredentialsPassword = String.IsNullOrEmpty(this.NetworkCredentialsPassword) ? null : Encryption.EncryptionUtility.Encrypt(this.NetworkCredentialsPassword);
-            s.SecretKey = string.IsNullOrEmpty(this.SecretKey) ? string.Empty : Encryption.EncryptionUtility.Encrypt(this.SecretKey);
+            s.NetworkCredentialsPassword = String.IsNullOrEmpty(this.NetworkCredentialsPassword) ? null : this.NetworkCredentialsPassword == s.NetworkCredentialsPassword ? s.NetworkCredentialsPassword : Encryption.EncryptionUtility.Encrypt(this.NetworkCredentialsPassword);
+            s.SecretKey = string.IsNullOrEmpty(this.SecretKey) ? string.Empty : this.SecretKey == s.SecretKey ? s.SecretKey : Encryption.EncryptionUtility.Encrypt(this.SecretKey);
             s.VirusEnabled = this.VirusEnabled;
             s.VirusAction = (byte)this.VirusAction;
             s.DRImageType = this.DRImageType;
@@ -978,7 +979,7 @@ namespace ManagementServer.Service.BLL
             s.EmailSendTo = this.EmailSendTo ?? string.Empty;
             s.EmailSMTPAuthenticate = this.EmailSMTPAuthenticate;
             s.EmailSMTPHost = this.EmailSMTPHost ?? string.Empty;
-            s.EmailSMTPPassword = String.IsNullOrEmpty(this.EmailSMTPPassword) ? string.Empty : Encryption.EncryptionUtility.Encrypt(this.EmailSMTPPassword);
+            s.EmailSMTPPassword = String.IsNullOrEmpty(this.EmailSMTPPassword) ? string.Empty : this.EmailSMTPPassword == s.EmailSMTPPassword ? s.EmailSMTPPassword : Encryption.EncryptionUtility.Encrypt(this.EmailSMTPPassword);
             s.EmailSMTPPort = this.EmailSMTPPort;
             s.EmailSMTPUserName = this.EmailSMTPUserName ?? string.Empty;
             s.EmailSubject = this.EmailSubject ?? string.Empty;
@@ -994,13 +995,13 @@ namespace ManagementServer.Service.BLL
             s.RunAfter = this.RunAfter ?? string.Empty;
             s.RunAsDomain = this.RunAsDomain;
             s.RunAsLoggedIn = this.RunAsLoggedIn;
-            s.RunAsPassword = String.IsNullOrEmpty(this.RunAsPassword) ? null : Encryption.EncryptionUtility.Encrypt(this.RunAsPassword);
+            s.RunAsPassword = String.IsNullOrEmpty(this.RunAsPassword) ? null : this.RunAsPassword == s.RunAsPassword ? s.RunAsPassword : Encryption.EncryptionUtility.Encrypt(this.RunAsPassword);
             s.RunAsUser = this.RunAsUser;
             s.RunBefore = this.RunBefore ?? string.Empty;
             s.NetworkCredentialsDomain = this.NetworkCredentialsDomain;
             s.NetworkCredentialsUser = this.NetworkCredentialsUser;
-            s.NetworkCredentialsPassword = String.IsNullOrEmpty(this.NetworkCredentialsPassword) ? null : Encryption.EncryptionUtility.Encrypt(this.NetworkCredentialsPassword);
-            s.SecretKey = String.IsNullOrEmpty(this.SecretKey) ? string.Empty : Encryption.EncryptionUtility.Encrypt(this.SecretKey);
+            s.NetworkCredentialsPassword = String.IsNullOrEmpty(this.NetworkCredentialsPassword) ? null : this.NetworkCredentialsPassword == s.NetworkCredentialsPassword ? s.NetworkCredentialsPassword : Encryption.EncryptionUtility.Encrypt(this.NetworkCredentialsPassword);
+            s.SecretKey = String.IsNullOrEmpty(this.SecretKey) ? string.Empty : this.SecretKey == s.SecretKey ? s.SecretKey : Encryption.EncryptionUtility.Encrypt(this.SecretKey);
             s.VirusEnabled = this.VirusEnabled;
             s.VirusAction = (byte)this.VirusAction;
             s.DRImageType = this.DRImageType;
@@ -1050,7 +1051,7 @@ namespace ManagementServer.Service.BLL
             s.EmailSendTo = this.EmailSendTo ?? string.Empty;
             s.EmailSMTPAuthenticate = this.EmailSMTPAuthenticate;
             s.EmailSMTPHost = this.EmailSMTPHost ?? string.Empty;
-            s.EmailSMTPPassword = String.IsNullOrEmpty(this.EmailSMTPPassword) ? string.Empty : Encryption.EncryptionUtility.Encrypt(this.EmailSMTPPassword);
+            s.EmailSMTPPassword = String.IsNullOrEmpty(this.EmailSMTPPassword) ? string.Empty : this.EmailSMTPPassword == s.EmailSMTPPassword ? s.EmailSMTPPassword : Encryption.EncryptionUtility.Encrypt(this.EmailSMTPPassword);
             s.EmailSMTPPort = this.EmailSMTPPort;
             s.EmailSMTPUserName = this.EmailSMTPUserName ?? string.Empty;
             s.EmailSubject = this.EmailSubject ?? string.Empty;
@@ -1066,13 +1067,13 @@ namespace ManagementServer.Service.BLL
             s.RunAfter = this.RunAfter ?? string.Empty;
             s.RunAsDomain = this.RunAsDomain;
             s.RunAsLoggedIn = this.RunAsLoggedIn;
-            s.RunAsPassword = String.IsNullOrEmpty(this.RunAsPassword) ? null : Encryption.EncryptionUtility.Encrypt(this.RunAsPassword);
+            s.RunAsPassword = String.IsNullOrEmpty(this.RunAsPassword) ? null : this.RunAsPassword == s.RunAsPassword ? s.RunAsPassword : Encryption.EncryptionUtility.Encrypt(this.RunAsPassword);
             s.RunAsUser = this.RunAsUser;
             s.RunBefore = this.RunBefore ?? string.Empty;
             s.NetworkCredentialsDomain = this.NetworkCredentialsDomain;
             s.NetworkCredentialsUser = this.NetworkCredentialsUser;
-            s.NetworkCredentialsPassword = String.IsNullOrEmpty(this.NetworkCredentialsPassword) ? null : Encryption.EncryptionUtility.Encrypt(this.NetworkCredentialsPassword);
-            s.SecretKey = String.IsNullOrEmpty(this.SecretKey) ? string.Empty : Encryption.EncryptionUtility.Encrypt(this.SecretKey);
+            s.NetworkCredentialsPassword = String.IsNullOrEmpty(this.NetworkCredentialsPassword) ? null : this.NetworkCredentialsPassword == s.NetworkCredentialsPassword ? s.NetworkCredentialsPassword : Encryption.EncryptionUtility.Encrypt(this.NetworkCredentialsPassword);
+            s.SecretKey = String.IsNullOrEmpty(this.SecretKey) ? string.Empty : this.SecretKey == s.SecretKey ? s.SecretKey : Encryption.EncryptionUtility.Encrypt(this.SecretKey);
             s.VirusEnabled = this.VirusEnabled;
             s.VirusAction = (byte)this.VirusAction;
             s.DRImageType = this.DRImageType;

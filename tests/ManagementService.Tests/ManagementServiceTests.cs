@@ -114,6 +114,32 @@ namespace ManagementService.Tests
         }
 
         [Fact]
+        public void AgentBackupPolicy_UpdatesThatSendBackThePolicyAsRead_KeepTheStoredPasswordAndKey()
+        {
+            var agent = new agent { AgentGuid = Guid.NewGuid(), MachineName = "mail-server", FriendlyName = "mail-server", GroupId = 1, CreationDate = DateTime.UtcNow, LastActivityDate = DateTime.UtcNow };
+            using (var context = fixture.OpenDatabase())
+            {
+                context.agents.Add(agent);
+                context.SaveChanges();
+            }
+
+            var client = fixture.Connect("admin");
+            var policy = client.CreateBackupPolicyForAgent2(new BackupPolicy2 { BasicData = new BackupPolicyBasicData { PolicyName = "Mail", PolicyDescription = "Mail" }, Device = new BackupPolicyDevice { DevicePath = "/srv/backup" }, Schedule = new BackupPolicySchedule { FirstRunDateTime = DateTime.UtcNow }, Settings = new BackupPolicySetting2 { EmailSMTPAuthenticate = true, EmailSMTPPassword = "Smtp-Pass1", SecretKey = "Secret-Key1" } }, agent.AgentId);
+            policy.Settings.BackupCompressFiles = !policy.Settings.BackupCompressFiles;
+            client.UpdateBackupPolicyForAgent(agent.AgentId, policy);
+            policy = client.GetBackupPolicyForAgent(policy.BasicData.PolicyId, agent.AgentId, BackupPolicyCategory.All);
+            policy.Settings.EmailSubject = "Nightly mail backup";
+            client.UpdateBackupPolicyForAgent(agent.AgentId, policy);
+
+            using (var context = fixture.OpenDatabase())
+            {
+                var stored = context.agent_policy_settings.Single(s => s.AgentId == agent.AgentId);
+                Assert.Equal("Smtp-Pass1", Encryption.EncryptionUtility.Decrypt(stored.EmailSMTPPassword));
+                Assert.Equal("Secret-Key1", Encryption.EncryptionUtility.Decrypt(stored.SecretKey));
+            }
+        }
+
+        [Fact]
         public void AgentOperations_OnAnAgentThatIsNotConnected_GiveAgentUnavailableFault()
         {
             var service = fixture.Connect("admin", duplex: false);

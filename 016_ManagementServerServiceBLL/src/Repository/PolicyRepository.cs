@@ -638,6 +638,13 @@ namespace ManagementServer.Service.BLL.Repository
 
                     agent_policy_settings settingsToAdd = updatedBackupPolicy.Settings.ConvertToAgentPolicySettings(agentId);
 
+                    // A password or the secret key sent back as it was read is the stored value, already
+                    // encrypted, and is kept as it is.
+                    settingsToAdd.RunAsPassword = !string.IsNullOrEmpty(currentBackupPolicy.Settings.RunAsPassword) && updatedBackupPolicy.Settings.RunAsPassword == currentBackupPolicy.Settings.RunAsPassword ? currentBackupPolicy.Settings.RunAsPassword : settingsToAdd.RunAsPassword;
+                    settingsToAdd.EmailSMTPPassword = !string.IsNullOrEmpty(currentBackupPolicy.Settings.EmailSMTPPassword) && updatedBackupPolicy.Settings.EmailSMTPPassword == currentBackupPolicy.Settings.EmailSMTPPassword ? currentBackupPolicy.Settings.EmailSMTPPassword : settingsToAdd.EmailSMTPPassword;
+                    settingsToAdd.NetworkCredentialsPassword = !string.IsNullOrEmpty(currentBackupPolicy.Settings.NetworkCredentialsPassword) && updatedBackupPolicy.Settings.NetworkCredentialsPassword == currentBackupPolicy.Settings.NetworkCredentialsPassword ? currentBackupPolicy.Settings.NetworkCredentialsPassword : settingsToAdd.NetworkCredentialsPassword;
+                    settingsToAdd.SecretKey = !string.IsNullOrEmpty(currentBackupPolicy.Settings.SecretKey) && updatedBackupPolicy.Settings.SecretKey == currentBackupPolicy.Settings.SecretKey ? currentBackupPolicy.Settings.SecretKey : settingsToAdd.SecretKey;
+
                     // Keep current RunAsPassword if no new password was sent
                     if (!settingsToAdd.RunAsLoggedIn && string.IsNullOrEmpty(settingsToAdd.RunAsPassword))
                     {
@@ -1330,6 +1337,12 @@ namespace ManagementServer.Service.BLL.Repository
                 if (groupPolicy.group_policy_settings == null)
                 {
                     var settingsToAdd = updatedBackupPolicy.Settings.ConvertToGroupPolicySettings(groupId);
+                    // A password or the secret key sent back as it was read is the stored value, already
+                    // encrypted, and is kept as it is.
+                    settingsToAdd.RunAsPassword = !string.IsNullOrEmpty(currentBackupPolicy.Settings.RunAsPassword) && updatedBackupPolicy.Settings.RunAsPassword == currentBackupPolicy.Settings.RunAsPassword ? currentBackupPolicy.Settings.RunAsPassword : settingsToAdd.RunAsPassword;
+                    settingsToAdd.EmailSMTPPassword = !string.IsNullOrEmpty(currentBackupPolicy.Settings.EmailSMTPPassword) && updatedBackupPolicy.Settings.EmailSMTPPassword == currentBackupPolicy.Settings.EmailSMTPPassword ? currentBackupPolicy.Settings.EmailSMTPPassword : settingsToAdd.EmailSMTPPassword;
+                    settingsToAdd.NetworkCredentialsPassword = !string.IsNullOrEmpty(currentBackupPolicy.Settings.NetworkCredentialsPassword) && updatedBackupPolicy.Settings.NetworkCredentialsPassword == currentBackupPolicy.Settings.NetworkCredentialsPassword ? currentBackupPolicy.Settings.NetworkCredentialsPassword : settingsToAdd.NetworkCredentialsPassword;
+                    settingsToAdd.SecretKey = !string.IsNullOrEmpty(currentBackupPolicy.Settings.SecretKey) && updatedBackupPolicy.Settings.SecretKey == currentBackupPolicy.Settings.SecretKey ? currentBackupPolicy.Settings.SecretKey : settingsToAdd.SecretKey;
                     settingsToAdd.group_policies = groupPolicy;
                     context.group_policy_settings.Add(settingsToAdd);
                 }
