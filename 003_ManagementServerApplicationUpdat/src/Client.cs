@@ -99,21 +99,29 @@ namespace ManagementServer.ApplicationUpdateServerClient
             if (response != null)
             {
                 string responseBodyContent = response.ResponseMessage.Content.ReadAsStringAsync().Result;
-                var apiExceptionResponseBody = JsonConvert.DeserializeAnonymousType(responseBodyContent, anonymousTypeObject);
-                if (apiExceptionResponseBody.ModelState != null)
+                try
                 {
-                    var validationErrors = apiExceptionResponseBody.ModelState.Select(kvp => string.Join(". ", kvp.Value)).ToList();
-                    for (var counter = 0; counter < validationErrors.Count; counter++)
+                    var apiExceptionResponseBody = JsonConvert.DeserializeAnonymousType(responseBodyContent, anonymousTypeObject);
+                    if (apiExceptionResponseBody?.ModelState != null)
                     {
-                        apiException.Data.Add(counter, validationErrors[counter]);
+                        var validationErrors = apiExceptionResponseBody.ModelState.Select(kvp => string.Join(". ", kvp.Value)).ToList();
+                        for (var counter = 0; counter < validationErrors.Count; counter++)
+                        {
+                            apiException.Data.Add(counter, validationErrors[counter]);
+                        }
+                    }
+                    else if (apiExceptionResponseBody != null)
+                    {
+                        foreach (var details in JsonConvert.DeserializeObject<Dictionary<string, string>>(responseBodyContent))
+                        {
+                            apiException.Data.Add(details.Key, details.Value);
+                        }
                     }
                 }
-                else
+                catch (JsonException)
                 {
-                    foreach (var details in JsonConvert.DeserializeObject<Dictionary<string, string>>(responseBodyContent))
-                    {
-                        apiException.Data.Add(details.Key, details.Value);
-                    }
+                    // A body that is not JSON (an error page) adds no details, as an empty one
+                    // does; the inner exception keeps the status code.
                 }
             }
 

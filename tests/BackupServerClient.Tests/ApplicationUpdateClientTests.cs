@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using ManagementServer.ApplicationUpdateServerClient;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Xunit;
 
 namespace BackupServerClient.Tests
@@ -59,6 +61,21 @@ namespace BackupServerClient.Tests
             var ex = Assert.Throws<ApiException>(() => client.GetLatestProductUpdate(new[] { "Stable" }, new Product { CompanyName = "Acme", Version = new Version(1, 0) }));
 
             Assert.Contains(ex.Errors, x => x.Contains("Name"));
+        }
+
+        [Fact]
+        public async Task UpdateCheckAnsweredWithAnEmptyOrHtmlErrorRaisesApiException()
+        {
+            await using var errorServer = Microsoft.AspNetCore.Builder.WebApplication.CreateBuilder(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" }).Build();
+            errorServer.MapGet("/empty", () => Results.StatusCode(502));
+            errorServer.MapGet("/page", () => Results.Content("<html><body>Service Unavailable</body></html>", "text/html", statusCode: 503));
+            await errorServer.StartAsync();
+
+            foreach (var path in new[] { "/empty", "/page" })
+            {
+                var client = new Client(new Uri(errorServer.Urls.First() + path), false);
+                Assert.Throws<ApiException>(() => client.GetLatestProductUpdate(new[] { "Stable" }, Product("19.2.0.0")));
+            }
         }
     }
 }
