@@ -72,8 +72,9 @@ namespace ManagementServer.Service.ScheduledTask.Console
         private static void ConfigureLogging()
         {
             using(var configurationSource = DotNetCoreEnterpriseLibraryConfigurationSourceFactory.Create())
-            using (DotNetCoreEnterpriseLibraryLogWriter writer = new DotNetCoreEnterpriseLibraryLogWriterFactory(configurationSource).Create())
             {
+                // The writer serves the Logger for the rest of the run, so it is not disposed here.
+                DotNetCoreEnterpriseLibraryLogWriter writer = new DotNetCoreEnterpriseLibraryLogWriterFactory(configurationSource).Create();
                 DotNetCoreEnterpriseLibraryLogger.SetLogWriter(writer, true);
             }
         }
