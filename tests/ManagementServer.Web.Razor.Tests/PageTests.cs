@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using Bunit;
+using ManagementServer.Web.Common.Models.Agents.Devices.AmazonS3Compatible;
 using ManagementServer.Web.Common.Models.Agents.Devices.Cloud;
 using ManagementServer.Web.Common.Models.Agents.Devices.Local;
 using ManagementServer.Web.Common.Models.Jobs.Settings;
@@ -135,7 +136,7 @@ namespace ManagementServer.Web.Razor.Tests
         {
             // As the job's details page tells the settings window of each new destination (that page needs a connected agent).
             using var ui = new UiContext(server);
-            var settings = new BackupSettings { Compression = false, PrintLog = true, RunAs = new RunAsLoggedInUser(), Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters(), Email = new NoEmailNotifications(), Retention = new InfiniteRetention() };
+            var settings = new BackupSettings { Compression = false, PrintLog = true, RunAs = new RunAsLoggedInUser(), Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters { IncludeFiles = "*.doc" }, Email = new NoEmailNotifications(), Retention = new InfiniteRetention() };
             var window = ui.Render<Components.BackupSettings>(parameters => parameters
                 .AddCascadingValue(TimeZoneInfo.Utc)
                 .AddCascadingValue(System.Globalization.CultureInfo.GetCultureInfo("en-US"))
@@ -150,6 +151,29 @@ namespace ManagementServer.Web.Razor.Tests
             window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(LocalDevice))).Wait();
             Assert.False(settings.Compression);
             Assert.True(settings.PrintLog);
+            window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(AmazonS3CompatibleDevice))).Wait();
+            Assert.IsType<NoFilters>(settings.Filters);
+            window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(LocalDevice))).Wait();
+            Assert.Equal("*.doc", Assert.IsType<ManagementServer.Web.Common.Models.Jobs.Settings.Filters>(settings.Filters).IncludeFiles);
+        }
+
+        [Fact]
+        public void BackupSettingsRetentionKeepsItsPeriodWhenItsUnitChanges()
+        {
+            using var ui = new UiContext(server);
+            var settings = new BackupSettings { RunAs = new RunAsLoggedInUser(), Filters = new NoFilters(), Email = new NoEmailNotifications(), Retention = new RetentionWithDays { Period = 7 } };
+            var window = ui.Render<Components.BackupSettings>(parameters => parameters
+                .AddCascadingValue(TimeZoneInfo.Utc)
+                .AddCascadingValue(System.Globalization.CultureInfo.GetCultureInfo("en-US"))
+                .AddCascadingValue(new ManagementServer.Web.Common.Models.Agent())
+                .Add(x => x.DestinationDeviceType, typeof(AmazonS3CompatibleDevice))
+                .Add(x => x.Context, settings)
+                .Add(x => x.EditContext, new Microsoft.AspNetCore.Components.Forms.EditContext(settings))
+                .Add(x => x.Editable, true)
+                .Add(x => x.Visible, true));
+            window.FindAll("li").Single(x => x.TextContent == "Retention").Click();
+            window.Find("#retentionPeriodType").Change(((int)RetentionTypes.RetentionWithMonths).ToString());
+            Assert.Equal(7, Assert.IsType<RetentionWithMonths>(settings.Retention).Period);
         }
 
         [Fact]

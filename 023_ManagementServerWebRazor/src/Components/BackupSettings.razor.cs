@@ -365,10 +365,11 @@ namespace ManagementServer.Web.Razor.Components
                 previousPrintLog = Context.PrintLog;
             }
             
-            // Restore writes the captured state into the current Filters instance; when nothing
-            // was captured, the current filters become the memento.
+            // The captured filters are put back and their captured state written into them; when
+            // nothing was captured, the current filters become the memento.
             if (previousFilters != null)
             {
+                Context.Filters = previousFilters.Originator;
                 previousFilters.Restore(Context.Filters);
             }
             else
@@ -508,8 +509,8 @@ namespace ManagementServer.Web.Razor.Components
         }
 
         /// <summary>
-        /// Leaves retentionType unchanged for infinite retention, so re-enabling retention reuses
-        /// the last chosen unit.
+        /// Takes the unit and the remembered period from a retention with a period. Leaves both
+        /// unchanged for infinite retention, so re-enabling retention reuses the last ones chosen.
         /// </summary>
         private void SetRetentionType()
         {
@@ -517,6 +518,8 @@ namespace ManagementServer.Web.Razor.Components
             {
                 return;
             }
+
+            previousRetentionPeriod = RetentionWithPeriod.Period;
 
             if (Context.Retention is RetentionWithDays)
             {
