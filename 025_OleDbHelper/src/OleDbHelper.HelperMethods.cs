@@ -898,7 +898,9 @@ namespace OleDbHelper
         private int RunSqlAsStoredProcedure(string storedProcedureName, string sql, string returnParameterName)
         {
             var connection = CreateMasterConnection();
-            var retVal = 0;
+            // -1 stands for a run that failed or gave no return code; callers take only 0 as
+            // success.
+            var retVal = -1;
             bool connectionOpen = false;
 
             try
@@ -926,14 +928,13 @@ namespace OleDbHelper
 
                     command.ExecuteNonQuery();
                     // A DBNull output value makes int.Parse throw; the catch blocks below log that
-                    // and leave retVal at 0.
+                    // and leave retVal at -1.
                     retVal = int.Parse(((IDataParameter)command.Parameters[returnParameterName]).Value.ToString());
                 }
             }
             catch (OleDbException oleDbException)
             {
-                // Errors are logged and swallowed, so a failed run returns 0, which callers treat
-                // as success.
+                // Errors are logged and swallowed, so a failed run returns -1.
                 foreach (OleDbError oleDbError in oleDbException.Errors)
                 {
                     LogError("OleDbError NativeError: " + oleDbError.NativeError.ToString(CultureInfo.InvariantCulture) + Environment.NewLine + "OleDbError Message: " + oleDbError.Message + Environment.NewLine + "OleDbError Source: " + oleDbError.Source + Environment.NewLine + "OleDbError SQLState: " + oleDbError.SQLState);
