@@ -12,7 +12,7 @@ using Xunit;
 namespace ManagementService.Tests
 {
     /// <summary>The management service's operations over net.tcp, as the web server calls them.</summary>
-    public class ManagementServiceTests : IClassFixture<ServiceFixture>
+    public class ManagementServiceTests : IClassFixture<ServiceFixture>, IDisposable
     {
         private readonly ServiceFixture fixture;
 
@@ -20,6 +20,8 @@ namespace ManagementService.Tests
         {
             this.fixture = fixture;
         }
+
+        public void Dispose() => fixture.CloseClients();
 
         [Fact]
         public void UsersAndRoles_AreListedForTheAdministrator()

@@ -24,6 +24,7 @@ namespace ManagementService.Tests
     {
         private readonly ServiceHost managementHost;
         private readonly ServiceHost agentHost;
+        private readonly System.Collections.Generic.List<ICommunicationObject> clients = new System.Collections.Generic.List<ICommunicationObject>();
 
         public ServiceFixture()
         {
@@ -93,7 +94,19 @@ namespace ManagementService.Tests
                 : new ChannelFactory<IManagementService>(new NetTcpBinding(SecurityMode.None), new EndpointAddress(ManagementAddress));
             factory.Endpoint.Contract.Behaviors.Add(new CommonFaultsAttribute());
             factory.Endpoint.Behaviors.Add(new CredentialsBehavior(new ClientCultureInfoInspector(userName, Encryption.EncryptionUtility.Encrypt(apiKey.ToString()))));
-            return factory.CreateChannel();
+            var client = factory.CreateChannel();
+            clients.Add((ICommunicationObject)client);
+            return client;
+        }
+
+        /// <summary>
+        /// Ends the sessions of the clients made so far. The hosts keep Mono's default throttle of 10 concurrent
+        /// sessions, as the service host does, so a client left open holds a place until the collector finalizes it.
+        /// </summary>
+        public void CloseClients()
+        {
+            clients.ForEach(x => x.Abort());
+            clients.Clear();
         }
 
         /// <summary>
