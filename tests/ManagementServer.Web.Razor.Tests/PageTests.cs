@@ -137,14 +137,7 @@ namespace ManagementServer.Web.Razor.Tests
             // As the job's details page tells the settings window of each new destination (that page needs a connected agent).
             using var ui = new UiContext(server);
             var settings = new BackupSettings { Compression = false, PrintLog = true, RunAs = new RunAsLoggedInUser(), Filters = new ManagementServer.Web.Common.Models.Jobs.Settings.Filters { IncludeFiles = "*.doc" }, Email = new NoEmailNotifications(), Retention = new InfiniteRetention() };
-            var window = ui.Render<Components.BackupSettings>(parameters => parameters
-                .AddCascadingValue(TimeZoneInfo.Utc)
-                .AddCascadingValue(System.Globalization.CultureInfo.GetCultureInfo("en-US"))
-                .AddCascadingValue(new ManagementServer.Web.Common.Models.Agent())
-                .Add(x => x.DestinationDeviceType, typeof(LocalDevice))
-                .Add(x => x.Context, settings)
-                .Add(x => x.EditContext, new Microsoft.AspNetCore.Components.Forms.EditContext(settings))
-                .Add(x => x.Editable, true));
+            var window = RenderBackupSettings(ui, settings, typeof(LocalDevice));
             window.InvokeAsync(() => window.Instance.OnDestinationDeviceTypeChanged(typeof(CloudDevice))).Wait();
             Assert.True(settings.Compression);
             Assert.False(settings.PrintLog);
@@ -162,18 +155,24 @@ namespace ManagementServer.Web.Razor.Tests
         {
             using var ui = new UiContext(server);
             var settings = new BackupSettings { RunAs = new RunAsLoggedInUser(), Filters = new NoFilters(), Email = new NoEmailNotifications(), Retention = new RetentionWithDays { Period = 7 } };
-            var window = ui.Render<Components.BackupSettings>(parameters => parameters
+            var window = RenderBackupSettings(ui, settings, typeof(AmazonS3CompatibleDevice));
+            window.FindAll("li").Single(x => x.TextContent == "Retention").Click();
+            window.Find("#retentionPeriodType").Change(((int)RetentionTypes.RetentionWithMonths).ToString());
+            Assert.Equal(7, Assert.IsType<RetentionWithMonths>(settings.Retention).Period);
+        }
+
+        /// <summary>The settings window open on a job's settings, with what the app cascades to it.</summary>
+        private static IRenderedComponent<Components.BackupSettings> RenderBackupSettings(UiContext ui, BackupSettings settings, Type destinationDeviceType)
+        {
+            return ui.Render<Components.BackupSettings>(parameters => parameters
                 .AddCascadingValue(TimeZoneInfo.Utc)
                 .AddCascadingValue(System.Globalization.CultureInfo.GetCultureInfo("en-US"))
                 .AddCascadingValue(new ManagementServer.Web.Common.Models.Agent())
-                .Add(x => x.DestinationDeviceType, typeof(AmazonS3CompatibleDevice))
+                .Add(x => x.DestinationDeviceType, destinationDeviceType)
                 .Add(x => x.Context, settings)
                 .Add(x => x.EditContext, new Microsoft.AspNetCore.Components.Forms.EditContext(settings))
                 .Add(x => x.Editable, true)
                 .Add(x => x.Visible, true));
-            window.FindAll("li").Single(x => x.TextContent == "Retention").Click();
-            window.Find("#retentionPeriodType").Change(((int)RetentionTypes.RetentionWithMonths).ToString());
-            Assert.Equal(7, Assert.IsType<RetentionWithMonths>(settings.Retention).Period);
         }
 
         [Fact]
